@@ -1,0 +1,103 @@
+using System;
+
+namespace NorvoZo.Proofing
+{
+    public sealed class SuggestionCollection : System.Collections.CollectionBase, System.Collections.IEnumerable, System.Collections.IEnumerator
+    {
+        internal SuggestionCollection()
+        {
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return this.GetEnumerator();
+        }
+
+        private int hi = -1;
+
+        public bool MoveNext()
+        {
+            this.hi++;
+            return this.hi < base.List.Count;
+        }
+
+        public void Reset()
+        {
+            this.hi = -1;
+        }
+
+        public object Current
+        {
+            get
+            {
+                object result;
+                try
+                {
+                    result = base.List[this.hi];
+                }
+                catch (IndexOutOfRangeException)
+                {
+                    throw new System.InvalidOperationException();
+                }
+                return result;
+            }
+        }
+
+        public Suggestion this[int number]
+        {
+            get
+            {
+                return (Suggestion)base.List[number];
+            }
+        }
+
+        internal int AddUnique(Suggestion c)
+        {
+            foreach (object obj in this.InnerList)
+            {
+                Suggestion suggestion = (Suggestion)obj;
+                if (suggestion.CompareTo(c) == 0)
+                {
+                    return -1;
+                }
+            }
+            return base.List.Add(c);
+        }
+
+        internal void AddRange(SuggestionCollection c)
+        {
+            for (int i = 0; i < c.Count; i++)
+            {
+                base.List.Add(c[i]);
+            }
+        }
+
+        internal void Remove(Suggestion c)
+        {
+            if (base.List.Contains(c))
+            {
+                base.List.Remove(c);
+                return;
+            }
+            throw new NullReferenceException();
+        }
+
+        internal void Sort()
+        {
+            SuggestionCollection.SuggestionComparer iComparer = new SuggestionCollection.SuggestionComparer();
+            this.InnerList.Sort(iComparer);
+        }
+
+        private class SuggestionComparer : System.Collections.IComparer
+        {
+            public int Compare(object x, object y)
+            {
+                return ((Suggestion)x).CompareTo((Suggestion)y);
+            }
+
+            public SuggestionComparer()
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,703 @@
+namespace NorvoZo.Proofing
+{
+	using System;
+    using System.Windows.Forms;
+    using System.Drawing;
+    using System.Resources;
+    using TXSpell;
+
+	/// <summary>
+	/// Represents a dialog button
+	/// </summary>
+	public sealed class DialogButton
+	{
+        #region fields
+
+        internal ButtonType buttonType;
+        private bool isUndoEditButton = false;
+        private bool isDeleteButton = false;
+        internal string defaultText = "Button";
+
+        internal TXSpellChecker spellChecker = null;
+        internal SpellCheckDialog spellCheckDialog = null;
+        internal bool isHighlighted = false;
+        internal bool isLocked = false;
+        internal ButtonType originalType;
+        internal bool isEnabledSet = false;
+        internal Button button =
+            new Button();
+        internal SpellCheckDialogForm dialogForm = null;
+        internal bool isFontSet = false;
+        private ResourceManager resourceManager;
+        #endregion
+
+        #region constructors
+
+        /// <summary>
+        /// Initialized a new instance of the dialog button
+        /// </summary>
+        /// <param name="type">Type of the dialog button</param>
+        public DialogButton(ButtonType type)
+		{
+            this.buttonType = type;
+            this.originalType = type;
+
+            this.button.Text = this.defaultText;
+			this.button.MinimumSize = new Size(75, 23);
+			this.button.AutoSize = true;
+			this.button.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+            this.resourceManager = new ResourceManager(typeof(TXSpell));
+		}
+		#endregion
+
+        #region properties
+
+        /// <summary>
+		/// Gets or sets a value that determines if the button is enabled.
+		/// </summary>
+		public bool Enabled
+		{
+			get
+			{
+				return this.button.Enabled;
+			}
+			set
+			{
+                this.isEnabledSet = true;
+                this.button.Enabled = value;
+			}
+        }
+
+		/// <summary>
+		/// Get or sets a value that determines the font.
+		/// </summary>
+		public System.Drawing.Font Font
+		{
+			get
+			{
+				return this.button.Font;
+			}
+			set
+			{
+				if (this.button.Font != value)
+				{
+                    this.isFontSet = true;
+                    this.button.Font = value;
+				}
+			}
+        }
+
+		/// <summary>
+		/// Gets or sets the value that determines that the button works as a delete button
+		/// for the current text.
+		/// </summary>
+		public bool IsDeleteButton
+		{
+			get
+			{
+                return this.isDeleteButton;
+			}
+			set
+			{
+                if (this.spellCheckDialog != null)
+                {
+                    bool bButtonListContainsThis = this.spellCheckDialog.bx.Contains(this);
+
+                    if (value == true)
+                    {
+                        if (!bButtonListContainsThis)
+                        {
+                            this.spellCheckDialog.bx.Add(this);
+                        }
+                    }
+                    else
+                    {
+                        if (bButtonListContainsThis)
+                        {
+                            this.spellCheckDialog.bx.Remove(this);
+                            this.button.Text = this.defaultText;
+                            this.button.Enabled = true;
+                            this.buttonType = this.originalType;
+                            this.button.Refresh();
+                        }
+                    }
+                }
+
+                this.isDeleteButton = value;
+			}
+		}
+
+        /// <summary>
+		/// Gets or sets the value that determines that the button works as a undo button
+		/// for the edit box.
+		/// </summary>
+		public bool IsUndoEditButton
+		{
+			get
+			{
+                return this.isUndoEditButton;
+			}
+			set
+			{
+                if (this.spellCheckDialog != null)
+                {
+                    bool bButtonListContainsThis = this.spellCheckDialog.bz.Contains(this);
+
+                    if (value == true)
+                    {
+                        if (!bButtonListContainsThis)
+                        {
+                            this.spellCheckDialog.bz.Add(this);
+                        }
+                    }
+                    else
+                    {
+                        if (bButtonListContainsThis)
+                        {
+                            this.spellCheckDialog.bz.Remove(this);
+                        }
+                    }
+                }
+
+                this.isUndoEditButton = value;
+			}
+        }
+
+		/// <summary>
+		/// Gets or sets a value that determines the text on the button.
+		/// </summary>
+		public string Text
+		{
+			get
+			{
+				return this.button.Text;
+			}
+			set
+			{
+				this.button.Text = this.defaultText = value;
+			}
+        }
+
+        /// <summary>
+        /// Gets the type of the dialog button
+        /// </summary>
+        public ButtonType Type
+        {
+            get
+            {
+                return this.buttonType;
+            }
+        }
+
+        #endregion
+
+        #region methods
+
+		internal void OnPrimaryClick(object sender, EventArgs e)
+		{
+			if (this.spellCheckDialog.cw)
+			{
+                this.PrimaryInControlMode();
+			}
+			else
+			{
+                this.PrimaryInTextMode();
+			}
+		}
+
+		internal void OnSkipClick(object sender, EventArgs e)
+		{
+			if (this.spellCheckDialog.cw)
+			{
+                this.SkipInControlMode();
+			}
+			else
+			{
+                this.SkipInTextMode();
+			}
+		}
+
+		internal void OnSkipAllClick(object sender, EventArgs e)
+		{
+			if (this.spellCheckDialog.cw)
+			{
+                this.SkipAllInControlMode();
+			}
+			else
+			{
+                this.SkipAllInTextMode();
+			}
+		}
+
+		internal void OnChangeClick(object sender, EventArgs e)
+		{
+			if (this.spellCheckDialog.cw)
+			{
+                this.ChangeInControlMode();
+			}
+			else
+			{
+                this.ChangeInTextMode();
+			}
+		}
+
+		internal void OnChangeAllClick(object sender, EventArgs e)
+		{
+			if (this.spellCheckDialog.cw)
+			{
+                this.ChangeAllInControlMode();
+			}
+			else
+			{
+                this.ChangeAllInTextMode();
+			}
+		}
+
+		internal void OnAddClick(object sender, EventArgs e)
+		{
+            if (this.spellCheckDialog.cw)
+			{
+                this.AddInControlMode();
+			}
+			else
+			{
+                this.AddInTextMode();
+			}
+		}
+
+		internal void OnIgnoreClick(object sender, EventArgs e)
+		{
+			if (this.spellCheckDialog.cw)
+			{
+                this.IgnoreInControlMode();
+			}
+			else
+			{
+                this.IgnoreInTextMode();
+			}
+		}
+
+		internal void OnCloseClick(object sender, EventArgs e)
+		{
+			if (this.spellCheckDialog.cw)
+			{
+                this.CloseInControlMode();
+			}
+			else
+			{
+                this.CloseInTextMode();
+			}
+		}
+
+		internal void OnUndoClick(object sender, EventArgs e)
+		{
+			if (this.spellCheckDialog.cw)
+			{
+                this.UndoInControlMode();
+			}
+			else
+			{
+                this.UndoInTextMode();
+			}
+        }
+
+        internal void OnCustomClick(object sender, EventArgs e)
+        {
+            this.spellChecker.RaiseDialogButtonClicked(new DialogButtonEventArgs(this, this.spellCheckDialog.cj));
+        }
+
+        internal void OnFinishedClick(object sender, EventArgs e)
+        {
+            if (this.Type != ButtonType.Close)
+            {
+                this.spellCheckDialog.ᜊ();
+
+                if (!this.dialogForm.ej)
+                {
+                    if ((this.spellCheckDialog.ᜰ == null) && (this.spellCheckDialog.ds == null))
+                    {
+                        if (this.spellCheckDialog.CloseOnFinished)
+                        {
+                            this.dialogForm.Close();
+                        }
+                    }
+                }
+
+                this.dialogForm.ej = false;
+            }
+        }
+
+        private void PrimaryInControlMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ᜐ();
+            }
+            else
+            {
+                if (this.buttonType != ButtonType.DeleteButton)
+                {
+                    this.spellCheckDialog.ᜑ();
+                }
+                else
+                {
+                    this.dialogForm.hi();
+                    this.spellCheckDialog.ck.fa = false;
+                }
+            }
+        }
+
+        private void SkipInControlMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ᜐ();
+            }
+            else
+            {
+                if (this.buttonType != ButtonType.DeleteButton)
+                {
+                    this.spellCheckDialog.dt();
+                }
+                else
+                {
+                    this.dialogForm.hi();
+                    this.spellCheckDialog.ck.fa = false;
+                }
+            }
+        }
+
+        private void SkipAllInControlMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ᜐ();
+            }
+            else
+            {
+                if (this.buttonType != ButtonType.DeleteButton)
+                {
+                    this.spellCheckDialog.ᜏ();
+                    this.dialogForm.hi();
+
+                    this.spellCheckDialog.ck.fa = false;
+                }
+                else
+                {
+                    this.dialogForm.hi();
+                    this.spellCheckDialog.ck.fa = false;
+                }
+            }
+        }
+
+        private void ChangeInControlMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ᜐ();
+            }
+            else
+            {
+                if (this.buttonType != ButtonType.DeleteButton)
+                {
+                    if (this.spellCheckDialog.ck.fa)
+                    {
+                        this.spellCheckDialog.hf(this.spellCheckDialog.ᝀ);
+                        this.dialogForm.hi();
+
+                        this.spellCheckDialog.ck.fa = false;
+                    }
+                    else
+                    {
+                        if (this.dialogForm.ᜎ.SelectedItem != null)
+                        {
+                            this.spellCheckDialog.hf(this.dialogForm.ᜎ.SelectedItem.ToString());
+                        }
+                        else
+                        {
+                            throw new ArgumentException(this.resourceManager.GetString("ERR_NO_SUGGESTION"));
+                        }
+                    }
+                }
+                else
+                {
+                    this.dialogForm.hi();
+                    this.spellCheckDialog.ck.fa = false;
+                }
+            }
+        }
+
+        private void ChangeAllInControlMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ᜐ();
+                return;
+            }
+            if (this.buttonType != ButtonType.DeleteButton)
+            {
+                if (this.spellCheckDialog.ck.fa)
+                {
+                    this.spellCheckDialog.ᜁ(this.spellCheckDialog.ᝀ);
+                    this.spellCheckDialog.ᜇ();
+                    this.spellCheckDialog.ᜌ();
+                    this.spellCheckDialog.ck.fa = false;
+                }
+                else
+                {
+                    if (this.dialogForm.ᜎ.SelectedItem != null)
+                    {
+                        this.spellCheckDialog.ᜁ(this.dialogForm.ᜎ.SelectedItem.ToString());
+                    }
+                    else
+                    {
+                        throw new ArgumentException(this.resourceManager.GetString("ERR_NO_SUGGESTION"));
+                    }
+                }
+            }
+            else
+            {
+                this.dialogForm.hi();
+                this.spellCheckDialog.ck.fa = false;
+            }
+        }
+
+        private void AddInControlMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ᜐ();
+            }
+            else
+            {
+                if (this.buttonType != ButtonType.DeleteButton)
+                {
+                    this.spellCheckDialog.du();
+                    this.spellCheckDialog.ck.fa = false;
+                }
+            }
+        }
+
+        private void IgnoreInControlMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ᜐ();
+            }
+            else
+            {
+                this.dialogForm.hi();
+                this.spellCheckDialog.ck.fa = false;
+            }
+        }
+
+        private void CloseInControlMode()
+        {
+            if (this.buttonType != ButtonType.DeleteButton)
+            {
+                this.spellCheckDialog.ᜐ();
+            }
+            else
+            {
+                this.dialogForm.hi();
+                this.spellCheckDialog.ck.fa = false;
+            }
+        }
+
+        private void UndoInControlMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ᜐ();
+            }
+        }
+
+        private void PrimaryInTextMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ed();
+            }
+            else
+            {
+                if (this.buttonType != ButtonType.DeleteButton)
+                {
+                    this.spellCheckDialog.ee();
+                }
+                else
+                {
+                    this.dialogForm.hi();
+                    this.spellCheckDialog.ck.fa = false;
+                }
+            }
+        }
+
+        private void SkipInTextMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ed();
+            }
+            else
+            {
+                if (this.buttonType != ButtonType.DeleteButton)
+                {
+                    this.spellCheckDialog.ef();
+                }
+                else
+                {
+                    this.dialogForm.hi();
+                    this.spellCheckDialog.ck.fa = false;
+                }
+            }
+        }
+
+        private void SkipAllInTextMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ed();
+            }
+            else
+            {
+                if (this.buttonType != ButtonType.DeleteButton)
+                {
+                    this.spellCheckDialog.ec();
+                    this.dialogForm.hi();
+
+                    this.spellCheckDialog.ck.fa = false;
+                }
+                else
+                {
+                    this.dialogForm.hi();
+                    this.spellCheckDialog.ck.fa = false;
+                }
+            }
+        }
+
+        private void ChangeInTextMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ed();
+            }
+            else
+            {
+                if (this.buttonType != ButtonType.DeleteButton)
+                {
+                    if (this.spellCheckDialog.ck.fa)
+                    {
+                        this.spellCheckDialog.ᜂ(this.spellCheckDialog.ᝀ);
+                        this.dialogForm.hi();
+
+                        this.spellCheckDialog.ck.fa = false;
+                    }
+                    else
+                    {
+                        if (this.dialogForm.ᜎ.SelectedItem != null)
+                        {
+                            this.spellCheckDialog.ᜂ(this.dialogForm.ᜎ.SelectedItem.ToString());
+                        }
+                        else
+                        {
+                            throw new ArgumentException(this.resourceManager.GetString("ERR_NO_SUGGESTION"));
+                        }
+                    }
+                }
+                else
+                {
+                    this.dialogForm.hi();
+                    this.spellCheckDialog.ck.fa = false;
+                }
+            }
+        }
+
+        private void ChangeAllInTextMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ed();
+            }
+            else
+            {
+                if (this.buttonType != ButtonType.DeleteButton)
+                {
+                    if (this.spellCheckDialog.ck.fa)
+                    {
+                        this.spellCheckDialog.ᜃ(this.spellCheckDialog.ᝀ);
+                        this.spellCheckDialog.ᜇ();
+                        this.spellCheckDialog.ᜌ();
+                        this.spellCheckDialog.ck.fa = false;
+                    }
+                    else
+                    {
+                        if (this.dialogForm.ᜎ.SelectedItem != null)
+                        {
+                            this.spellCheckDialog.ᜃ(this.dialogForm.ᜎ.SelectedItem.ToString());
+                        }
+                        else
+                        {
+                            throw new ArgumentException(this.resourceManager.GetString("ERR_NO_SUGGESTION"));
+                        }
+                    }
+                }
+                else
+                {
+                    this.dialogForm.hi();
+                    this.spellCheckDialog.ck.fa = false;
+                }
+            }
+        }
+
+        private void AddInTextMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ed();
+            }
+            else
+            {
+                if (this.buttonType != ButtonType.DeleteButton)
+                {
+                    this.spellCheckDialog.ᜟ();
+                    this.spellCheckDialog.ck.fa = false;
+                }
+            }
+        }
+
+        private void IgnoreInTextMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ed();
+            }
+            else
+            {
+                this.dialogForm.hi();
+                this.spellCheckDialog.ck.fa = false;
+            }
+        }
+
+        private void CloseInTextMode()
+        {
+            if (this.buttonType != ButtonType.DeleteButton)
+            {
+                this.spellCheckDialog.ed();
+            }
+            else
+            {
+                this.dialogForm.hi();
+                this.spellCheckDialog.ck.fa = false;
+            }
+        }
+
+        private void UndoInTextMode()
+        {
+            if (this.buttonType == ButtonType.HelpButton)
+            {
+                this.spellCheckDialog.ed();
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,754 @@
+namespace NorvoZo.Proofing
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Reflection;
+    using System.Text.RegularExpressions;
+    using System.Windows.Forms;
+    using TXSpell;
+
+    /// <summary>
+    /// Represents a context menu item
+    /// </summary>
+    public sealed class MenuItem : ToolStripMenuItem
+    {
+        #region fields
+
+        private MenuItemType itemType;
+        private IncorrectWord incorrectWord = null;
+        internal string sourceText = null;
+        private string changedText = null;
+        private TXSpellChecker spellChecker = null;
+        private object misspelledWord = null;
+        private object obteZo = null;
+        private ProofingGrids.ObteZoHelper obteZoHelper = null;
+        internal List<MenuItem> menuItems = null;
+        private string newWord;
+        private Regex lineRegex =
+            new Regex(@"(.*\r\n)|(.*\n)|(.*\r)|(.*$)");
+        private Regex whitespaceRegex =
+            new Regex(@"\s");
+        private Regex wordRegex =
+            new Regex(@"\w+");
+        private Regex nonWhitespaceRegex =
+            new Regex(@"\S");
+        private List<ProofingGrids.ᝃ> savedEntries =
+            new List<ProofingGrids.ᝃ>();
+
+        #endregion
+
+        #region constructors
+
+        internal MenuItem(MenuItemType p_mitType, IncorrectWord p_iwIncorrectWord,
+            string p_strSourceText, TXSpellChecker p_txsParent, List<MenuItem> p_lstMenuItems)
+        {
+            this.itemType = p_mitType;
+            this.incorrectWord = p_iwIncorrectWord;
+            this.sourceText = p_strSourceText;
+            this.spellChecker = p_txsParent;
+            this.menuItems = p_lstMenuItems;
+            this.Click += new EventHandler(this.OnClick);
+            this.m_ItemClickedHandler += new ItemClickedHandler(this.OnItemClicked);
+        }
+
+        internal MenuItem(MenuItemType p_mitType, object p_oMisspelledWord,
+            object p_oObteZo, TXSpellChecker p_txsParent, ProofingGrids.ObteZoHelper p_pnorvoZo)
+        {
+            this.itemType = p_mitType;
+            this.misspelledWord = p_oMisspelledWord;
+            this.obteZo = p_oObteZo;
+            this.spellChecker = p_txsParent;
+            this.obteZoHelper = p_pnorvoZo;
+            this.Click += new EventHandler(this.OnClick);
+            this.m_ItemClickedHandler += new ItemClickedHandler(this.OnItemClicked);
+        }
+
+        #endregion
+
+        #region properties
+
+        /// <summary>
+        /// Gets the type of the menu item
+        /// </summary>
+        public MenuItemType Type
+        {
+            get { return this.itemType; }
+        }
+
+        /// <summary>
+        /// Gets or sets the new word
+        /// </summary>
+        [Obfuscation(Exclude = true)]
+        internal string NewWord
+        {
+            get { return this.newWord; }
+            set { this.newWord = value; }
+        }
+
+        /// <summary>
+        /// Gets the new text
+        /// </summary>
+        [Obfuscation(Exclude = true)]
+        internal string ChangedText
+        {
+            get { return this.changedText; }
+        }
+
+        /// <summary>
+        /// Gets the source text
+        /// </summary>
+        [Obfuscation(Exclude = true)]
+        internal string SourceText
+        {
+            get { return this.sourceText; }
+        }
+
+        #endregion
+
+        #region methods
+
+        private Match GetLineAt(int position)
+        {
+            foreach (Match x in this.lineRegex.Matches(this.sourceText))
+            {
+                if (x.Index <= position && x.Index + x.Length > position)
+                {
+                    return x;
+                }
+            }
+            return null;
+        }
+
+        private void RestoreSavedEntries()
+        {
+            this.savedEntries.Sort();
+
+            if (this.savedEntries.Count > 0)
+            {
+                int iBodyIndex = 0;
+                int iFirstEntry = 0;
+
+                foreach (object oBodyText in this.obteZoHelper.ᜁ(this.obteZo))
+                {
+                    System.Collections.ICollection oParagraphs = this.obteZoHelper.ᜀ(oBodyText);
+
+                    if (oParagraphs.Count > 0)
+                    {
+                        for (int i = iFirstEntry; i < this.savedEntries.Count; i++)
+                        {
+                            ProofingGrids.ᝃ w = this.savedEntries[i];
+                            
+                            if (w.ᜀ == iBodyIndex)
+                            {
+                                object oParagraph = this.obteZoHelper.ᜀ((object)oParagraphs, w.ᜁ);
+                                if (oParagraph != null)
+                                {
+                                    if (this.obteZoHelper.ᜂ(oParagraph) == w.ᜁ)
+                                    {
+                                        if (this.obteZoHelper.ᜀ(oParagraph) == w.ᜃ)
+                                        {
+                                            this.obteZoHelper.ᜁ(oParagraph, w.ᜂ);
+                                        }
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                iFirstEntry = i;
+                                break;
+                            }
+                        }
+                    }
+                    iBodyIndex++;
+                }
+            }
+        }
+
+        private void SaveEntries()
+        {
+            System.Collections.ICollection oBodyText = this.obteZoHelper.ᜁ(this.obteZo);
+            int iParagraphCount = 0;
+            this.savedEntries.Clear();
+            foreach (object oParagraphs in oBodyText)
+            {
+                int iParagraphCount2;
+                object oParagraph = this.obteZoHelper.ᜀ(oParagraphs);
+                if ((iParagraphCount2 = this.obteZoHelper.ᜅ(oParagraph)) > 0)
+                {
+                    int iParagraph = 0;
+                    for (int i = 0; i < iParagraphCount2; i++)
+                    {
+                        object oSplittedParagraph = this.obteZoHelper.ᜁ(oParagraph, iParagraph);
+
+                        int iStart = this.obteZoHelper.ᜂ(oSplittedParagraph);
+                        int iLength = this.obteZoHelper.ᜁ(oSplittedParagraph);
+
+                        string strText = this.obteZoHelper.ᜀ(oSplittedParagraph);
+
+                        ProofingGrids.ᝃ word = new ProofingGrids.ᝃ(iParagraphCount, iStart, strText);
+                        word.ᜂ = this.obteZoHelper.ᜁ(oSplittedParagraph);
+                        this.savedEntries.Add(word);
+
+                        iParagraph = iStart + iLength;
+                    }
+                }
+                iParagraphCount++;
+            }
+        }
+
+        /// <summary>
+        /// Tests, if the new entered word is a duplicate of another word
+        /// </summary>
+        /// <param name="p_oMisspelledWord">The misspelled word</param>
+        /// <param name="p_strNewWord">The new word</param>
+        /// <returns>True or false</returns>
+        [Obfuscation(Exclude = true)]
+        internal bool WillBeDuplicate(object p_oMisspelledWord, string p_strNewWord)
+        {
+            bool bNorvoZo = (this.obteZoHelper.ᜀ() == 17);
+            if (!bNorvoZo)
+            {
+                this.obteZoHelper.ᜀ(p_oMisspelledWord, false);
+            }
+
+            if ((this.spellChecker.IgnoreWord & IgnoreOptions.IgnoreDuplicate) == IgnoreOptions.IgnoreDuplicate)
+            {
+                return false;
+            }
+
+            object oBodyText = this.obteZoHelper.ᜁ(this.obteZo);
+            object oParagraphs = this.obteZoHelper.ᜈ(oBodyText);
+            object oParagraph = this.obteZoHelper.ᜁ(oParagraphs);
+
+            int iStart = this.obteZoHelper.ᜂ(p_oMisspelledWord);
+            object oWord = this.obteZoHelper.ᜀ(p_oMisspelledWord);
+
+            object oNewParagraph = this.obteZoHelper.ᜄ(oParagraph, (iStart - 1));
+
+            int iParaStart = this.obteZoHelper.ᜈ(oNewParagraph);
+            string strParaText = this.obteZoHelper.ᜁ(oNewParagraph);
+
+            MatchCollection mWords = this.wordRegex.Matches(strParaText);
+
+            for (int i = 1; i < mWords.Count; i++)
+            {
+                Match c = mWords[i];
+                Match p = mWords[i - 1];
+
+                if (c.Index == (iStart - iParaStart))
+                {
+                    if (p.Value.ToLower() == p_strNewWord.ToLower())
+                    {
+                        int iP = p.Index + p.Length;
+                        string strBetween = strParaText.Substring(iP, c.Index - iP);
+
+                        if (!this.nonWhitespaceRegex.IsMatch(strBetween))
+                        {
+                            if (!bNorvoZo)
+                            {
+                                this.obteZoHelper.ᜀ(p_oMisspelledWord, true);
+                            }
+                            return true;
+                        }
+                    }
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Tests, if the new entered word is a duplicate of another word
+        /// </summary>
+        /// <param name="p_icwCurIncorrectWord">The incorrect word</param>
+        /// <param name="p_strNewWord">The new word</param>
+        /// <returns>True or false</returns>
+        [Obfuscation(Exclude = true)]
+        internal bool WillBeDuplicateBefore(IncorrectWord p_icwCurIncorrectWord, string p_strNewWord)
+        {
+            p_icwCurIncorrectWord.ᜀ = false;
+
+            if ((this.spellChecker.IgnoreWord & IgnoreOptions.IgnoreDuplicate) == IgnoreOptions.IgnoreDuplicate)
+            {
+                return false;
+            }
+
+            Match mSentence = this.GetLineAt(p_icwCurIncorrectWord.Start);
+            int iSentenceStart = mSentence.Index;
+            string strSentenceText = mSentence.Value;         
+
+            MatchCollection mWords = this.wordRegex.Matches(strSentenceText);
+
+            for (int i = 1; i < mWords.Count; i++)
+            {
+                Match c = mWords[i];
+                Match p = mWords[i - 1];
+
+                if (c.Index == (p_icwCurIncorrectWord.Start - iSentenceStart))
+                {
+                    if (p.Value.ToLower() == p_strNewWord.ToLower())
+                    {
+                        int iP = p.Index + p.Length;
+                        string strBetween = strSentenceText.Substring(iP, c.Index - iP);
+
+                        if (!this.nonWhitespaceRegex.IsMatch(strBetween))
+                        {
+                            p_icwCurIncorrectWord.ᜀ = true;
+                            return true;
+                        }
+                    }
+                }
+            }
+
+            return false;
+        }
+
+        private void ChangeMisspelledWord()  // replace misspelled word
+        {
+            this.newWord = this.Text;
+
+            object oBodyText = this.obteZoHelper.ᜁ(this.obteZo);
+            object oParagraphs = this.obteZoHelper.ᜈ(oBodyText);
+            object oParagraphText = this.obteZoHelper.ᜀ(oParagraphs);
+
+            if (!this.spellChecker.TXSpell.ᜀ(new MisspelledWordChangingEventArgs(this, this.misspelledWord, oParagraphs, ChangeType.WordChanged)))
+            {
+                int iNorvoZo = this.obteZoHelper.ᜀ();
+                bool bNorvoZo = (iNorvoZo == 17);
+
+                if (!this.WillBeDuplicate(this.misspelledWord, this.newWord) | bNorvoZo)
+                {
+                    IncorrectWord iwWord = new IncorrectWord();
+                    iwWord.m_strText = this.newWord;
+
+                    if (Helper.IsCorrectWord(this.spellChecker.TXSpell, iwWord, this.obteZoHelper, this.spellChecker.Dictionaries, (iNorvoZo >= 20) ? this.misspelledWord : null) | bNorvoZo)
+                    {
+                        this.obteZoHelper.ᜁ(oParagraphText, this.misspelledWord, this.newWord);
+                    }
+                    else
+                    {
+                        this.obteZoHelper.ᜀ(oParagraphText, this.misspelledWord, this.newWord);
+                    }
+                }
+                else
+                {
+                    this.obteZoHelper.ᜀ(oParagraphText, this.misspelledWord, this.newWord);
+                    this.obteZoHelper.ᜁ(this.misspelledWord, false);
+                }
+            }
+        }
+
+        private void ChangeIncorrectWord() // replace incorrect word
+        {
+            this.newWord = this.Text;
+
+            this.changedText = this.sourceText.Substring(0, this.incorrectWord.Start) + newWord +
+                this.sourceText.Substring(this.incorrectWord.Start + this.incorrectWord.Length);
+
+            if (!this.spellChecker.TXSpell.ᜀ(new IncorrectWordChangingEventArgs(this, this.incorrectWord, ChangeType.WordChanged)))
+            {
+                this.sourceText = this.sourceText.Substring(0, this.incorrectWord.Start) + newWord +
+                    this.sourceText.Substring(this.incorrectWord.Start + this.incorrectWord.Length);
+
+                this.spellChecker.lastCheckedText = this.sourceText;
+                this.incorrectWord.ᜀ = this.WillBeDuplicateBefore(this.incorrectWord, this.newWord);
+
+                if (this.incorrectWord.ᜀ)
+                {
+                    this.spellChecker.IncorrectWords.ᜁ(this.incorrectWord, this.newWord);
+                }
+                else
+                {
+                    this.spellChecker.IncorrectWords.ᜀ(this.incorrectWord, this.newWord);
+                }
+
+                foreach (MenuItem i in this.menuItems)
+                {
+                    i.sourceText = this.sourceText;
+                }
+            }
+        }
+
+        private void DeleteMisspelledWord()
+        {
+            this.newWord = "";
+
+            int iStart = this.obteZoHelper.ᜂ(this.misspelledWord);
+            int iLength = this.obteZoHelper.ᜁ(this.misspelledWord);
+
+            object oBodyText = this.obteZoHelper.ᜁ(this.obteZo);
+            object oParagraphs = this.obteZoHelper.ᜈ(oBodyText);
+
+            if (!this.spellChecker.TXSpell.ᜀ(new MisspelledWordChangingEventArgs(this, this.misspelledWord, oParagraphs, ChangeType.WordDeleted)))
+            {
+                object oParagraphText = this.obteZoHelper.ᜂ(oParagraphs);
+                object oParagraph = this.obteZoHelper.ᜁ(oParagraphs);
+                object oPara = this.obteZoHelper.ᜄ(oParagraph, (iStart - 1));
+
+                int iParaStart = this.obteZoHelper.ᜈ(oPara);
+                int iParaLength = this.obteZoHelper.ᜉ(oPara);
+
+                string strParaText = this.obteZoHelper.ᜁ(oPara);
+
+                int iParaNewStart;
+                int iParaNewLength;
+                if (iStart == iParaStart)
+                {
+                    iParaNewStart = 1;
+                    if (iParaLength == iLength)
+                    {
+                        iParaNewLength = 0;
+                    }
+                    else
+                    {
+                        string strParaPrefix = strParaText.Substring(iLength, 1);
+
+                        if (this.whitespaceRegex.IsMatch(strParaPrefix))
+                        {
+                            iParaNewLength = 1;
+                        }
+                        else
+                        {
+                            iParaNewLength = 0;
+                        }
+                    }
+                }
+                else
+                {
+                    string strParaPrefix = strParaText.Substring(iStart - iParaStart - 1, 1);
+
+                    if ((this.obteZoHelper.ᜀ() > 17 && this.obteZoHelper.ᜀ(this.misspelledWord)) || this.whitespaceRegex.IsMatch(strParaPrefix))
+                    {
+                        iParaNewStart = 2;
+                        iParaNewLength = 1;
+                    }
+                    else
+                    {
+                        iParaNewStart = 1;
+                        iParaNewLength = 0;
+                    }
+                }
+
+                this.SaveEntries();
+
+                this.obteZoHelper.ᜁ(oParagraphText, iStart - iParaNewStart);
+                this.obteZoHelper.ᜀ(oParagraphText, iLength + iParaNewLength);
+                this.obteZoHelper.ᜀ(oParagraphText, "");
+                this.obteZoHelper.ᜀ(oParagraphText, 0);
+
+                this.RestoreSavedEntries();
+            }
+        }
+
+        private void DeleteIncorrectWord()
+        {
+            Match mSentence = this.GetLineAt(this.incorrectWord.Start);
+
+            int iSentenceStart = mSentence.Index;
+            int iSentenceLength = mSentence.Length;
+
+            int iOStart = 0;
+            int iOLength = 0;
+
+            if (this.incorrectWord.Start == iSentenceStart)
+            {
+                if ((iSentenceLength != this.incorrectWord.Length))
+                {
+                    iOStart = 0;
+                    iOLength = 0;
+
+                    string strSentencePre = this.sourceText.Substring(this.incorrectWord.Start + this.incorrectWord.Length, 1);
+
+                    if (this.whitespaceRegex.IsMatch(strSentencePre))
+                    {
+                        iOStart = 0;
+                        iOLength = 1;
+                    }
+                }
+            }
+            else
+            {
+                string strSentencePre = this.sourceText.Substring(this.incorrectWord.Start - 1, 1);
+
+                if (((SpelledWord)this.incorrectWord).IsDuplicate || this.whitespaceRegex.IsMatch(strSentencePre))
+                {
+                    iOStart = 1;
+                    iOLength = 0;
+                }
+            }
+
+            this.incorrectWord.m_iStart = this.incorrectWord.m_iStart - iOStart;
+            this.incorrectWord.m_iLength = this.incorrectWord.m_iLength + (iOLength + iOStart);
+
+            this.changedText = this.sourceText.Substring(0, this.incorrectWord.Start) +
+                this.sourceText.Substring(this.incorrectWord.Start + this.incorrectWord.Length);
+
+            if (!this.spellChecker.TXSpell.ᜀ(new IncorrectWordChangingEventArgs(this, this.incorrectWord, ChangeType.WordDeleted)))
+            {
+                this.spellChecker.IncorrectWords.ᜀ(this.incorrectWord);
+
+                int iSubtract = iOStart + this.incorrectWord.Length + iOLength;
+
+                for (int i = this.incorrectWord.m_iIndex; i < this.spellChecker.IncorrectWords.Count; i++)
+                {
+                    IncorrectWord wCur = this.spellChecker.IncorrectWords[i];
+                    wCur.m_iStart = wCur.m_iStart - iSubtract;
+                }
+
+                this.spellChecker.lastCheckedText = this.sourceText = this.changedText;
+
+                foreach (MenuItem i in this.menuItems)
+                {
+                    i.sourceText = this.changedText;
+                }
+            }
+            else
+            {
+                this.incorrectWord.m_iStart = this.incorrectWord.m_iStart + iOStart;
+                this.incorrectWord.m_iLength = this.incorrectWord.m_iLength - (iOLength + iOStart);
+            }
+        }
+
+        private void IgnoreMisspelledWord()
+        {
+            object oBodyText = this.obteZoHelper.ᜁ(this.obteZo);
+            object oParagraphs = this.obteZoHelper.ᜈ(oBodyText);
+
+            if (!this.spellChecker.TXSpell.ᜀ(new MisspelledWordChangingEventArgs(this, this.misspelledWord, oParagraphs, ChangeType.WordsRemoved)))
+            {
+                if (this.obteZoHelper.ᜀ() > 17)
+                {
+                    this.obteZoHelper.ᜁ(this.misspelledWord, true);
+                }
+                else
+                {
+                    object oBody = this.obteZoHelper.ᜀ(oParagraphs);
+                    this.obteZoHelper.ᜀ(oBody, this.misspelledWord);
+                }
+            }
+        }
+
+        private void IgnoreIncorrectWord() // ignore once
+        {
+            this.newWord = "";
+            this.changedText = this.sourceText;
+
+            if (!this.spellChecker.TXSpell.ᜀ(new IncorrectWordChangingEventArgs(this, this.incorrectWord, ChangeType.WordsRemoved)))
+            {
+                this.spellChecker.IncorrectWords.ᜀ(this.incorrectWord);
+            }
+        }
+
+        private void IgnoreAllMisspelledWords()
+        {
+            this.newWord = "";
+            this.changedText = this.sourceText;
+            bool bNorvoZo = (this.obteZoHelper.ᜀ() == 17);
+
+            string strMisWord = this.obteZoHelper.ᜀ(this.misspelledWord);
+
+            foreach (object oBodyText in this.obteZoHelper.ᜁ(this.obteZo))
+            {
+                foreach (object oParagraphs in this.obteZoHelper.ᜀ(oBodyText))
+                {
+                    if (this.obteZoHelper.ᜀ(oParagraphs) == strMisWord)
+                    {
+                        if (bNorvoZo)
+                        {
+                            MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oParagraphs, oBodyText, ChangeType.WordsRemoved);
+
+                            if (!this.spellChecker.TXSpell.ᜀ(scmwArgs))
+                            {
+                                object oMisspelledWords = this.obteZoHelper.ᜀ(oBodyText);
+                                this.obteZoHelper.ᜀ(oMisspelledWords, oParagraphs);
+                            }
+                        }
+                        else
+                        {
+                            if (!this.WillBeDuplicate(oParagraphs, strMisWord))
+                            {
+                                MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oParagraphs, oBodyText, ChangeType.WordsRemoved);
+
+                                if (!this.spellChecker.TXSpell.ᜀ(scmwArgs))
+                                {
+                                    this.obteZoHelper.ᜁ(oParagraphs, true);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        private void IgnoreAllIncorrectWords()
+        {
+            this.newWord = "";
+            this.changedText = this.sourceText;
+            string strText = this.incorrectWord.Text;
+
+            for (int i = 0; i < this.spellChecker.IncorrectWords.Count; i++)
+            {
+                if (this.spellChecker.IncorrectWords[i].Text == strText)
+                {
+                    this.incorrectWord = this.spellChecker.IncorrectWords[i];
+
+                    if (!this.WillBeDuplicateBefore(this.incorrectWord, strText))
+                    {
+                        if (!this.spellChecker.TXSpell.ᜀ(new IncorrectWordChangingEventArgs(this, this.spellChecker.IncorrectWords[i], ChangeType.WordsRemoved)))
+                        {
+                            i = this.incorrectWord.m_iIndex - 1;
+                            this.spellChecker.IncorrectWords.ᜀ(this.incorrectWord);
+                        }
+                    }
+                }
+            }
+        }
+
+        private void AddMisspelledWordToDictionary() // add to user dictionaries
+        {
+            string strMisWord = this.obteZoHelper.ᜀ(this.misspelledWord);
+
+            System.Globalization.CultureInfo ciLanguage = null;
+
+            if (this.obteZoHelper.ᜀ() >= 20)
+            {
+                ciLanguage = this.obteZoHelper.ᜀ(this.misspelledWord);
+
+                if (ciLanguage != null)
+                {
+                    foreach (UserDictionary ud in
+                        Helper.GetLanguageEditableUserDictionaries(this.spellChecker.Dictionaries, ciLanguage))
+                    {
+                        ud.AddWord(strMisWord);
+                    }
+                }
+                else
+                {
+                    foreach (Dictionary d in this.spellChecker.Dictionaries)
+                    {
+                        if ((d as UserDictionary != null) && ((UserDictionary)d).IsEditable)
+                        {
+                            ((UserDictionary)d).AddWord(strMisWord);
+                        }
+                }
+                }
+            }
+            else
+            {
+                foreach (Dictionary d in this.spellChecker.Dictionaries)
+                {
+                    if ((d as UserDictionary != null) && ((UserDictionary)d).IsEditable)
+                    {
+                        ((UserDictionary)d).AddWord(strMisWord);
+                    }
+                }
+            }
+
+            this.IgnoreAllMisspelledWords();
+        }
+
+        private void AddIncorrectWordToDictionary() // add to user dictionaries
+        {
+            string strMisWord = this.incorrectWord.Text;
+            System.Globalization.CultureInfo ciLanguage = this.incorrectWord.Language;
+
+            foreach (UserDictionary ud in
+                Helper.GetLanguageEditableUserDictionaries(this.spellChecker.Dictionaries, this.incorrectWord.Language))
+            {
+                ud.AddWord(strMisWord);
+            }
+
+            this.IgnoreAllIncorrectWords();
+        }
+
+        private void OnItemClicked(object sender, MenuItemClickedEventArgs e)
+        {
+            this.spellChecker.RaiseMenuItemClicked(e);
+        }
+
+        private void OnClick(object sender, EventArgs e)
+        {
+            this.RaiseItemClicked(new MenuItemClickedEventArgs(this));
+
+            if (this.itemType == MenuItemType.ChangeOnce)
+            {
+                if (this.misspelledWord != null)
+                {
+                    this.ChangeMisspelledWord();
+                }
+                else
+                {
+                    this.ChangeIncorrectWord();
+                }
+            }
+            else if (this.itemType == MenuItemType.DeleteOnce)
+            {
+                if (this.misspelledWord != null)
+                {
+                    this.DeleteMisspelledWord();
+                }
+                else
+                {
+                    this.DeleteIncorrectWord();
+                }
+            }
+            else if (this.itemType == MenuItemType.IgnoreOnce)
+            {
+                if (this.misspelledWord != null)
+                {
+                    this.IgnoreMisspelledWord();
+                }
+                else
+                {
+                    this.IgnoreIncorrectWord();
+                }
+            }
+            else if (this.itemType == MenuItemType.ChangeIgnoreAll)
+            {
+                if (this.misspelledWord != null)
+                {
+                    this.IgnoreAllMisspelledWords();
+                }
+                else
+                {
+                    this.IgnoreAllIncorrectWords();
+                }
+            }
+            else if (this.itemType == MenuItemType.AddToDic)
+            {
+                if (this.misspelledWord != null)
+                {
+                    this.AddMisspelledWordToDictionary();
+                }
+                else
+                {
+                    this.AddIncorrectWordToDictionary();
+                }
+            }
+            else if (this.itemType == MenuItemType.Suggestion)
+            {
+                if (this.misspelledWord != null)
+                {
+                    this.RaiseItemClicked(new MenuItemClickedEventArgs(this));
+                }
+                else
+                {
+                    this.RaiseItemClicked(new MenuItemClickedEventArgs(this));
+                }
+            }
+        }
+
+        #endregion
+
+        internal delegate void ItemClickedHandler(object sender, MenuItemClickedEventArgs e);
+        internal event ItemClickedHandler m_ItemClickedHandler;
+
+        internal void RaiseItemClicked(MenuItemClickedEventArgs e)
+        {
+            if (this.m_ItemClickedHandler != null)
+            {
+                m_ItemClickedHandler(this, e);
+            }
+        }
+    }
+}

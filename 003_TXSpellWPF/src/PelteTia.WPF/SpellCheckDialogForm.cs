@@ -1,0 +1,580 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.InteropServices;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Interop;
+using System.Windows.Media;
+
+namespace NorvoZo.WPF.Proofing
+{
+    /// <summary>
+    /// Specifies the preview of the spell check dialog.
+    /// </summary>
+    public sealed class Preview
+    {
+        /// <summary>
+        /// Specified a Boolean value whether ths Preview control is editable.
+        /// </summary>
+        [DefaultValueAttribute(true)]
+        public bool Editable
+        {
+            get { return editable; }
+            set 
+            {	
+                editable = value;
+                ApplyReadOnly();
+            }
+        }
+        internal bool editable = true;
+        
+        /// <summary>
+        /// Indicates the color used for incorrect words.
+        /// </summary>
+        public Color IncorrectWordColor
+        {
+            get { return incorrectWordColor; }
+            set { incorrectWordColor = value; }
+        }
+        internal Color incorrectWordColor = Colors.Red;
+             
+        internal void ApplyReadOnly()
+        {
+            if (m_SpellCheckDialog.m_DialogForm != null)
+            {            
+                m_SpellCheckDialog.m_DialogForm.previewTextBox.IsReadOnly = !editable;                
+            }
+        }
+
+        private SpellCheckDialog m_SpellCheckDialog;
+        internal Preview(SpellCheckDialog p_scdDialog)
+        {
+            m_SpellCheckDialog = p_scdDialog;            
+        }          
+    }
+}
+
+namespace App.SpellCheckUi
+{
+    using NorvoZo.Proofing;
+    using NorvoZo.WPF.Proofing;
+
+    internal partial class SpellCheckWindow : System.Windows.Window
+    {
+        #region " Windows API calls to remove the system menu from the title bar"
+
+        // signutres for unmanaged calls
+        [DllImport("user32.dll")]
+        private static extern uint GetWindowLong(IntPtr hWnd, int nIndex);
+        [DllImport("user32.dll")]
+        private static extern int SetWindowLong(IntPtr hWnd, int nIndex, uint dwNewLong);
+        private const int GWL_STYLE = -16;
+        private const uint WS_SYSMENU = 0x00080000;
+
+        #endregion
+
+        private SpellCheckDialog m_SpellCheckDialog;
+        internal PelteTiaChecker spellChecker;
+        private System.Resources.ResourceManager resmgr;
+        internal bool isAccepted;
+        private bool m_fDefaultAccept;
+
+        internal SpellCheckWindow(SpellCheckDialog p_ScdDialog, PelteTiaChecker p_SpellChecker)
+        {
+            String buildState = "";
+            if (p_SpellChecker.hasLicense)
+            {
+                buildState += " Trial Version";
+            }
+
+            m_SpellCheckDialog = p_ScdDialog;
+            spellChecker = p_SpellChecker;                
+
+            this.InitializeComponent();
+
+            InitializeDialogButtons(m_SpellCheckDialog.IgnoreButtons, ignorePanel);
+            InitializeDialogButtons(m_SpellCheckDialog.ChangeButtons, changePanel);
+            InitializeDialogOptionButtons();
+
+            m_SpellCheckDialog.m_arButtons = GetCollectionUndoDeleteButtons();
+
+            m_SpellCheckDialog.m_arUndoButtons = GetCollectionUndoEditButtons();                
+
+            m_SpellCheckDialog.m_Preview = new SpellCheckHighlighter(m_SpellCheckDialog.Preview,
+                this.previewTextBox,
+                m_SpellCheckDialog,
+                this);                
+
+            this.InitializeTabIndices();
+
+            resmgr = new System.Resources.ResourceManager(typeof(PelteTia));
+
+            this.Title = CorrectionHelper.GetResManagerString(resmgr, "ID_SPELL_CHECK_DIALOG") + buildState;
+            this.cancelButton.Content = CorrectionHelper.GetResManagerString(resmgr, "ID_SPELL_BTN_CANCEL");
+            this.notInDictionaryLabel.Content = CorrectionHelper.GetResManagerString(resmgr, "ID_SPELL_LBL_NOT_IN_DICTIONARIES");
+            this.suggestionsLabel.Content = CorrectionHelper.GetResManagerString(resmgr, "ID_SPELL_LBL_SUGGESTIONS");
+            this.dictionaryLabel.Content = CorrectionHelper.GetResManagerString(resmgr, "ID_SPELL_LBL_SUGGESTIONS_DICTIONARY");
+        }
+
+        void InitializeDialogButtons(DialogButtonCollection collection, WrapPanel p)
+        {
+            DialogButton btn;
+            for (int i = 0; i < collection.Count; i++)
+            {
+                btn = collection[i];
+                btn.ButtonControl.Margin = new Thickness(0, 0, 0, 7);
+                btn.ButtonControl.HorizontalAlignment = HorizontalAlignment.Stretch;
+                btn.SpellChecker = spellChecker;
+                p.Children.Add(btn.ButtonControl);                    
+                SetHandler(btn);
+                btn.Dialog = this.m_SpellCheckDialog;
+                btn.DialogWindow = this;
+            }
+        }
+
+        void InitializeDialogOptionButtons()
+        {
+            DialogButton btn;
+            for (int i = 0; i < m_SpellCheckDialog.OptionButtons.Count; i++)
+            {
+                btn = m_SpellCheckDialog.OptionButtons[i];
+                btn.SpellChecker = spellChecker;
+                optionsPanel.Children.Add(btn.ButtonControl);
+
+                //used for option buttons
+                btn.ButtonControl.Margin = new Thickness(0, 0, 7, 7);
+                btn.ButtonControl.HorizontalAlignment = HorizontalAlignment.Left;
+                btn.ButtonControl.VerticalAlignment = VerticalAlignment.Top;
+
+                SetHandler(btn);
+                btn.Dialog = this.m_SpellCheckDialog;
+                btn.DialogWindow = this;
+            }
+        }
+
+        System.Collections.Generic.List<DialogButton> GetCollectionUndoDeleteButtons()
+        {
+            System.Collections.Generic.List<DialogButton> arUndoableDeleteButtons = new System.Collections.Generic.List<DialogButton>();
+
+            foreach (DialogButton db in m_SpellCheckDialog.IgnoreButtons)
+            {
+                if (db.IsDeleteButton == true ||
+                    db.Type == PelteTia.ButtonType.Delete)
+                {
+                    arUndoableDeleteButtons.Add(db);
+                }
+            }
+
+            foreach (DialogButton db in m_SpellCheckDialog.ChangeButtons)
+            {
+                if (db.IsDeleteButton == true ||
+                    db.Type == PelteTia.ButtonType.Delete)
+                {
+                    arUndoableDeleteButtons.Add(db);
+                }
+            }
+
+            foreach (DialogButton db in m_SpellCheckDialog.OptionButtons)
+            {
+                if (db.IsDeleteButton == true ||
+                    db.Type == PelteTia.ButtonType.Delete)
+                {
+                    arUndoableDeleteButtons.Add(db);
+                }
+            }
+
+            return arUndoableDeleteButtons;
+        }
+
+        System.Collections.Generic.List<DialogButton> GetCollectionUndoEditButtons()
+        {
+            System.Collections.Generic.List<DialogButton> arUndoEditButtons = new System.Collections.Generic.List<DialogButton>();
+
+            foreach (DialogButton db in m_SpellCheckDialog.IgnoreButtons)
+            {
+                if (db.IsUndoEditButton == true ||
+                    db.Type == PelteTia.ButtonType.UndoEdit)
+                {
+                    arUndoEditButtons.Add(db);
+                }
+            }
+
+            foreach (DialogButton db in m_SpellCheckDialog.ChangeButtons)
+            {
+                if (db.IsUndoEditButton == true ||
+                    db.Type == PelteTia.ButtonType.UndoEdit)
+                {
+                    arUndoEditButtons.Add(db);
+                }
+            }
+
+            foreach (DialogButton db in m_SpellCheckDialog.OptionButtons)
+            {
+                if (db.IsUndoEditButton == true ||
+                    db.Type == PelteTia.ButtonType.UndoEdit)
+                {
+                    arUndoEditButtons.Add(db);
+                }
+            }
+
+            return arUndoEditButtons;
+        }
+
+        internal void DetachClickHandlers(DialogButtonCollection collection)
+        {
+            for (int i = 0; i < collection.Count; i++)
+            {
+                DialogButton btn = collection[i];
+
+                switch (btn.Type)
+                {
+                    case PelteTia.ButtonType.UpperCase:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnIgnoreClicked);
+                        break;
+                    case PelteTia.ButtonType.LowerCase:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnIgnoreAllClicked);
+                        break;
+                    case PelteTia.ButtonType.Ignore:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnAddClicked);
+                        break;
+                    case PelteTia.ButtonType.Change:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnChangeAllClicked);
+                        break;
+                    case PelteTia.ButtonType.Delete:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnProceedClicked);
+                        break;
+                    case PelteTia.ButtonType.SetDictionary:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnUndoClicked);
+                        break;
+                    case PelteTia.ButtonType.Close:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnChangeClicked);
+                        break;
+                    case PelteTia.ButtonType.UndoEdit:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnSkipClicked);
+                        break;
+                    case PelteTia.ButtonType.CheckGrammar:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnContinueClicked);
+                        break;                      
+                }
+
+                // other events
+                btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnButtonRaised);
+                btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnDialogFinished);
+            }
+        }
+
+        internal void ResetSelection()
+        {
+            m_SpellCheckDialog.ClearSuggestionSelection();
+            m_SpellCheckDialog.DisableDialogButtons();
+        }
+
+        void InitializeTabIndices()
+        {
+            notInDictionaryLabel.TabIndex = 0;
+            previewTextBox.TabIndex = 1;
+            suggestionsLabel.TabIndex = 2;
+            suggestionsListBox.TabIndex = 3;
+            dictionaryLabel.TabIndex = 4;
+            dictionaryComboBox.TabIndex = 5;
+
+            int nCurrentIndex = 6;
+            
+            foreach (DialogButton btn in m_SpellCheckDialog.IgnoreButtons )
+            {
+                btn.ButtonControl.TabIndex = nCurrentIndex;
+                nCurrentIndex++;
+            }
+
+            foreach (DialogButton btn in m_SpellCheckDialog.ChangeButtons)
+            {
+                btn.ButtonControl.TabIndex = nCurrentIndex;
+                nCurrentIndex++;
+            }
+
+            foreach (DialogButton btn in m_SpellCheckDialog.OptionButtons)
+            {
+                btn.ButtonControl.TabIndex = nCurrentIndex;
+                nCurrentIndex++;
+            }
+
+            cancelButton.TabIndex = nCurrentIndex;
+        }
+
+        private void SetHandler(DialogButton db)
+        {
+            switch (db.Type)
+            {
+                case PelteTia.ButtonType.UpperCase:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnIgnoreClicked);
+                    break;
+                case PelteTia.ButtonType.LowerCase:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnIgnoreAllClicked);
+                    break;
+                case PelteTia.ButtonType.Ignore:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnAddClicked);
+                    break;
+                case PelteTia.ButtonType.Change:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnChangeAllClicked);
+                    break;
+                case PelteTia.ButtonType.Delete:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnProceedClicked);
+                    break;
+                case PelteTia.ButtonType.SetDictionary:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnUndoClicked);
+                    break;
+                case PelteTia.ButtonType.Close:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnChangeClicked);
+                    break;
+                case PelteTia.ButtonType.UndoEdit:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnSkipClicked);
+                    break;
+                case PelteTia.ButtonType.CheckGrammar:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnContinueClicked);
+                    break;
+            }
+
+            // other events
+            db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnButtonRaised);
+            db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnDialogFinished);
+        }
+
+        internal void ClearPanels()
+        {
+            ignorePanel.Children.Clear();
+            changePanel.Children.Clear();
+            optionsPanel.Children.Clear();
+        }
+
+        internal void ResetButtonWidths()
+        {
+            foreach (DialogButton btn in m_SpellCheckDialog.IgnoreButtons)
+            {
+                btn.ButtonControl.Width = Double.NaN;
+            }
+
+            foreach (DialogButton btn in m_SpellCheckDialog.ChangeButtons)
+            {
+                btn.ButtonControl.Width = Double.NaN;
+            }
+        }
+
+        internal void SyncButtonWidths()
+        {
+            double d;
+            d = Math.Max(ignorePanel.RenderSize.Width,
+                changePanel.RenderSize.Width);
+
+            foreach (DialogButton btn in m_SpellCheckDialog.IgnoreButtons)
+            {
+                btn.ButtonControl.Width = d;
+            }
+
+            foreach (DialogButton btn in m_SpellCheckDialog.ChangeButtons)
+            {
+                btn.ButtonControl.Width = d;
+            }
+        }
+
+        private void CancelButton_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        private void SpellCheckDialogForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {				
+            if (m_SpellCheckDialog.m_DialogForm != null)
+            {
+                m_SpellCheckDialog.RemoveHandlersObteZo();
+                
+                SpellCheckDialogClosingEventArgs e2 = new SpellCheckDialogClosingEventArgs(m_SpellCheckDialog, e);
+                m_SpellCheckDialog.m_Spell.IsClosing = true;
+                m_SpellCheckDialog.OnSpellCheckDialogClosing(e2);
+                m_SpellCheckDialog.m_Spell.IsClosing = false;
+
+                if (!e.Cancel)
+                {
+                    isAccepted = true;
+
+                    if (m_SpellCheckDialog.m_fClosedWithAccept == true)
+                    {
+                        m_SpellCheckDialog.ClosedWithAcceptFunction();                            
+                    }
+                    else
+                    {
+                        m_SpellCheckDialog.ClosedWithOutAcceptFunction();
+                    }
+                }
+                else
+                {
+                    isAccepted = false;                        
+                    m_SpellCheckDialog.RestoreObteZoEvents();
+                }
+
+                m_SpellCheckDialog.RestoreCursorPosition();
+            }
+        }
+
+        private void SpellCheckDialogForm_Loaded(object sender, System.Windows.RoutedEventArgs e)
+        {
+            suggestionsListBox.Height = changePanel.RenderSize.Height;
+            this.SyncButtonWidths();                
+            m_SpellCheckDialog.SetControlsEnabled(true);
+            m_SpellCheckDialog.RestoreCursorPosition();
+        }
+
+        private void ComboBox1_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            m_SpellCheckDialog.SelectCustomDictionaryNameUpdate();
+
+            if (m_SpellCheckDialog.m_Preview.IsHighlighted == true)
+            {
+                ResetSelection();
+                m_SpellCheckDialog.RefreshSuggestions(false);
+
+                m_SpellCheckDialog.m_Preview.IsHighlighted = false;
+            }
+            
+            m_SpellCheckDialog.ComboBoxSelectionChangedUpdate();
+        }
+
+        protected override void OnSourceInitialized(EventArgs e)
+        {
+            // if here then I can change the style...
+            IntPtr wndHandle = new WindowInteropHelper(this).Handle;
+            SetWindowLong(wndHandle, GWL_STYLE, GetWindowLong(wndHandle, GWL_STYLE) & (~WS_SYSMENU));
+
+            base.OnSourceInitialized(e);
+        }
+
+        private void SpellCheckDialogForm_Closed(object sender, EventArgs e)
+        {
+            ClearPanels();
+        }
+
+        private void Window_SizeChanged(object sender, System.Windows.SizeChangedEventArgs e)
+        {
+            SyncButtonWidths();
+        }
+
+        private void Suggestions_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            if (m_fDefaultAccept == true)
+            {
+                m_SpellCheckDialog.AcceptButton.ButtonControl.IsDefault = false;
+
+                foreach (DialogButton btn in m_SpellCheckDialog.ChangeButtons)
+                {
+                    if (btn.Type == PelteTia.ButtonType.Change)
+                    {
+                        btn.ButtonControl.IsDefault = true;
+                        return;
+                    }
+                }
+
+                foreach (DialogButton btn in m_SpellCheckDialog.IgnoreButtons)
+                {
+                    if (btn.Type == PelteTia.ButtonType.Change)
+                    {
+                        btn.ButtonControl.IsDefault = true;
+                        return;
+                    }
+                }
+
+                foreach (DialogButton btn in m_SpellCheckDialog.OptionButtons)
+                {
+                    if (btn.Type == PelteTia.ButtonType.Change)
+                    {
+                        btn.ButtonControl.IsDefault = true;
+                        return;
+                    }
+                }
+            }
+        }
+
+        private void Suggestions_GotFocus(object sender, System.Windows.RoutedEventArgs e)
+        {
+            m_fDefaultAccept = true;
+        }
+
+        private void Suggestions_Lost_Focus(object sender, System.Windows.RoutedEventArgs e)
+        {
+            m_fDefaultAccept = false;
+        }
+
+        private void WrapPanel1_SizeChanged(object sender, System.Windows.SizeChangedEventArgs e)
+        {
+            SyncButtonWidths();
+        }
+
+        private void Window_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            bool isNavigationKey = e.Key == Key.Tab || e.Key == Key.Return || e.Key == Key.Escape
+                || e.Key == Key.Left || e.Key == Key.Up || e.Key == Key.Right || e.Key == Key.Down
+                || e.Key == Key.Space;
+
+            // outside the preview only navigation and access keys are passed on
+            if (!previewTextBox.IsFocused && !isNavigationKey && (Keyboard.Modifiers & ModifierKeys.Alt) == 0)
+            {
+                e.Handled = true;
+            }
+
+            if (dictionaryComboBox.IsFocused)
+            {
+                if (!dictionaryComboBox.IsDropDownOpen &&
+                    (e.Key == Key.Up || e.Key == Key.Space || e.Key == Key.Down))
+                {
+                    dictionaryComboBox.IsDropDownOpen = true;
+                    e.Handled = true;
+                }
+
+                if (dictionaryComboBox.IsDropDownOpen && e.Key == Key.Return)
+                {
+                    dictionaryComboBox.IsDropDownOpen = false;
+                    e.Handled = true;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Implements helper functions
+        /// </summary>            
+        internal static class WindowFrameHelper
+        {
+            // signutres for unmanaged calls
+            [DllImport("user32.dll")]
+            private static extern int GetWindowLong(IntPtr hWnd, int nIndex);
+            [DllImport("user32.dll")]
+            private static extern int SetWindowLong(IntPtr hWnd, int nIndex, int dwNewLong);
+            [DllImport("user32.dll")]
+            private static extern bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int X, int Y, int cx, int cy, uint uFlags);
+            [DllImport("user32.dll")]
+            private static extern IntPtr SendMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
+
+            // some constants used
+            private const int GWL_EXSTYLE = -20;
+            private const int WS_EX_DLGMODALFRAME = 0x0001;
+            private const int SWP_NOSIZE = 0x0001;
+            private const int SWP_NOMOVE = 0x0002;
+            private const int SWP_NOZORDER = 0x0004;
+            private const int SWP_FRAMECHANGED = 0x0020;
+            private const uint WS_EX_TOOLWINDOW = 0x00000080;
+
+            public static void RefreshFrameStyle(System.Windows.Window window)
+            {
+                // get the window handle
+                IntPtr wndHandle = new WindowInteropHelper(window).Handle;
+
+                // read the current style
+                int extendedStyle = GetWindowLong(wndHandle, GWL_EXSTYLE);
+
+                // set the window to be a dialog box-style border
+                SetWindowLong(wndHandle, GWL_EXSTYLE, extendedStyle | WS_EX_DLGMODALFRAME);
+
+                // update the window - reread the style into the Managed world
+                SetWindowPos(wndHandle, IntPtr.Zero, 0, 0, 0, 0, SWP_NOSIZE | SWP_NOMOVE | SWP_NOZORDER | SWP_FRAMECHANGED);
+            }
+        }
+    }
+}

@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+
+using System.Runtime.InteropServices;
+using System.Resources;
+using System.Globalization;
+using NorvoZo.Proofing;
+
+namespace App.SpellCheckUi
+{
+    /// <summary>
+    /// Interaction logic for dictnamedialog.xaml
+    /// </summary>
+    internal partial class DictionaryNameDialog : Window
+    {
+        const int GWL_STYLE      = -16 ;
+        const UInt32 WS_SYSMENU  = 0x80000 ;
+
+        UserDictionary Dictionary;
+        ResourceManager rm;
+        bool NewDictionary;
+
+        [DllImport("user32.dll", SetLastError = true)]
+        static extern UInt32 GetWindowLong(IntPtr hWnd, int nIndex);
+
+        [DllImport("user32.dll")]
+        static extern int SetWindowLong(IntPtr hWnd, int nIndex, UInt32 dwNewLong);
+
+        // ##
+        // ## GetResourceText:
+        // ##
+        // ## GetString returns a resource string in the .resx file of the specified type.
+        // ## this function replaces the & with _ in order to get proper shortcut facility
+        // ## (does not work with Content="&xxx")
+        // ##
+        internal string GetResourceText(ResourceManager r, string strName)
+        {
+            string strOut = r.GetString(strName);
+            return strOut.Replace("&", "_");
+
+        }
+
+        internal DictionaryNameDialog(UserDictionary Dictionary, bool NewDict)
+        {
+            InitializeComponent();
+
+            // instanciate resource manager
+            rm = new ResourceManager(typeof(TXSpell));
+
+            this.Dictionary = Dictionary;
+            Title = NewDict ? GetResourceText(rm, "HDR_NEW_USER_DICTIONARY_DIALOG") :
+                GetResourceText(rm, "HDR_NEW_USER_DICTIONARY_DIALOG");
+
+            this.EditGroup.Header = GetResourceText(rm, "LBL_EDIT_USER_DICTIONARY");
+            this.NameLabel.Content = GetResourceText(rm, "LBL_NAME");
+            CancelButton.Content = GetResourceText(rm, "BTN_CANCEL");
+            OkButton.Content = GetResourceText(rm, "BTN_OK");
+            LanguageLabel.Content = GetResourceText(rm, "LBL_LANGUAGE");
+
+            NewDictionary = NewDict;
+
+            if (NewDict)
+            {
+                NameBox.Text = Dictionary.Name;
+            }
+
+            // set the focus to the text window
+            NameBox.Focus();
+        }
+
+
+        protected override void OnSourceInitialized(EventArgs e)
+        {
+            IntPtr hWnd = new System.Windows.Interop.WindowInteropHelper(this).Handle;
+
+            // to hide the minimize, maximize and restore buttons
+            UInt32 styles = GetWindowLong(hWnd, GWL_STYLE);
+
+            // remove style for the X icon in dialog
+            SetWindowLong(hWnd, GWL_STYLE, styles & (~WS_SYSMENU));
+
+            // call base implementation
+            base.OnSourceInitialized(e);
+        }
+
+        private void BtnOk_Click(object sender, RoutedEventArgs e)
+        {
+            if (LanguageBox.SelectedIndex == 0)
+                Dictionary.Language = null;
+            else
+                Dictionary.Language = ((CultureItem)LanguageBox.SelectedItem).GetCulture();
+            Dictionary.Name = NameBox.Text;
+            DialogResult = true;
+        }
+
+        private void DictNameDialog_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (! NameBox.IsFocused)
+            {
+                switch (e.Key)
+                {
+                    case Key.Tab:
+                    case Key.Enter:
+                    case Key.Escape:
+                    case Key.Left:
+                    case Key.Up:
+                    case Key.Right:
+                    case Key.Down:
+                    case Key.Space:
+                        break;
+                    default:
+                        if ((Keyboard.Modifiers & ModifierKeys.Alt) == 0)
+                            e.Handled = true;
+                        break;
+                }
+            }
+        }
+
+        private void DictNameDialog_Loaded(object sender, RoutedEventArgs e)
+        {
+            List<CultureInfo> InstalledCultures = new List<CultureInfo>(CultureInfo.GetCultures(CultureTypes.FrameworkCultures));
+            InstalledCultures.Sort(new CultureNameComparer());
+            LanguageBox.Items.Add(rm.GetString("LBL_NO_LANGUAGE"));
+            int iSelected = 0;
+            int i = 0;
+            CultureItem li;
+            foreach (System.Globalization.CultureInfo c in InstalledCultures)
+            {
+                i++;
+                li = new CultureItem(c);
+                if (!NewDictionary)
+                {
+                    if (InputLanguageManager.Current.CurrentInputLanguage.IetfLanguageTag == li.GetCulture().IetfLanguageTag)
+                    {
+                        iSelected = i;
+                    }
+                }
+                else
+                {
+                    if ((Dictionary.Language != null) && (li.GetCulture().IetfLanguageTag == Dictionary.Language.IetfLanguageTag))
+                    {
+                        iSelected = i;
+                    }
+                }
+                LanguageBox.Items.Add(new CultureItem(c));
+            }
+            LanguageBox.SelectedIndex = iSelected;
+        }
+
+        private class CultureNameComparer : IComparer<CultureInfo>
+        {
+            public int Compare(CultureInfo x, CultureInfo y)
+            {
+                return x.Name.CompareTo(y.Name);
+            }
+        }
+    }
+}
