@@ -24,7 +24,7 @@ namespace NorvoZo.Proofing
 	/// Represents the NorvoZo spell-check component that checks the spelling of a text string.
 	/// </summary>
 	
-	[LicenseProvider(typeof(TrialLicenseProvider))]
+	[LicenseProvider(typeof(LicenseKeyProvider))]
 	[ToolboxBitmap(typeof(TXSpellChecker))]
 	public sealed class TXSpellChecker : System.ComponentModel.Component, ILicenseInfo
 	{
@@ -42,7 +42,7 @@ namespace NorvoZo.Proofing
 		public TXSpellChecker()
 		{
 			this.m_TXSpell = new TXSpell(false, this);
-			this.nagEnabled = m_TXSpell.m_bInitialize;
+			this.nagEnabled = m_TXSpell.isTrialMode;
 
             m_ResourceManager = new ResourceManager(typeof(TXSpell));
 			m_oSpellCheckDialog = new SpellCheckDialog(this);
@@ -55,7 +55,7 @@ namespace NorvoZo.Proofing
 		public TXSpellChecker(string language)
 		{
 			this.m_TXSpell = new TXSpell(language, false, this);
-			this.nagEnabled = m_TXSpell.m_bInitialize;
+			this.nagEnabled = m_TXSpell.isTrialMode;
 
             m_ResourceManager = new ResourceManager(typeof(TXSpell));
             m_oSpellCheckDialog = new SpellCheckDialog(this);
@@ -76,11 +76,11 @@ namespace NorvoZo.Proofing
         {
             get
             {
-                return this.m_TXSpell._RuleEngineHyphenation;
+                return this.m_TXSpell.ActiveHyphenationList;
             }
             set
             {
-                this.m_TXSpell._RuleEngineHyphenation = value;
+                this.m_TXSpell.ActiveHyphenationList = value;
             }
         }
 
@@ -121,7 +121,7 @@ namespace NorvoZo.Proofing
 		/// Gets or sets a value that indicates how the TXSpellChecker object handles case while the Check, SpellCheckDialog and CreateSuggestions methods run.
 		/// </summary>
 		[Browsable(false)]
-		[DefaultValue(TXSpell.IgnoreCaseSettings.IgnoreIfAllCharsAreCapitalLetter)]
+		[DefaultValue(TXSpell.IgnoreCaseSettings.AllUpper | TXSpell.IgnoreCaseSettings.WordBeginUpper)]
 		public TXSpell.IgnoreCaseSettings IgnoreCase
 		{
 			get
@@ -141,7 +141,7 @@ namespace NorvoZo.Proofing
 		/// Gets or sets a value that indicates what words are suppressed in spell checking of the TXSpellChecker object.
 		/// </summary>
 		[Browsable(false)]
-		[DefaultValue(TXSpell.IgnoreWordSettings.IgnoreWordsContainingNumbers | TXSpell.IgnoreWordSettings.IgnoreUnderlined | TXSpell.IgnoreWordSettings.IgnoreEmail | TXSpell.IgnoreWordSettings.IgnoreEmoji | TXSpell.IgnoreWordSettings.IgnoreAllCaps)]
+		[DefaultValue(TXSpell.IgnoreWordSettings.InUpperCase | TXSpell.IgnoreWordSettings.WithNumbers | TXSpell.IgnoreWordSettings.IsEmail | TXSpell.IgnoreWordSettings.IsURL)]
 		public TXSpell.IgnoreWordSettings IgnoreWord
 		{
 			get
@@ -673,7 +673,7 @@ namespace NorvoZo.Proofing
                 this.CreateSuggestions(incorrectWord.Text, maxSuggestions);
             }
 
-            MenuItem oMenuItem = new MenuItem(TXSpell.MenuItemType.ContextMenuDeleteRepeatedWord, incorrectWord, sourceText, this, oList);
+            MenuItem oMenuItem = new MenuItem(TXSpell.MenuItemType.Delete, incorrectWord, sourceText, this, oList);
             oMenuItem.Text = m_ResourceManager.GetString("MENU_SPELLDELETE");
 			oList.Add(oMenuItem);
 
@@ -682,27 +682,27 @@ namespace NorvoZo.Proofing
                 // suggestions
                 for (int i = 0; i < this.Suggestions.Count && i < maxSuggestions; i++)
                 {
-                    oMenuItem = new MenuItem(TXSpell.MenuItemType.ContextMenuSuggestion, incorrectWord, sourceText, this, oList);
+                    oMenuItem = new MenuItem(TXSpell.MenuItemType.Suggestion, incorrectWord, sourceText, this, oList);
                     oMenuItem.Text = this.Suggestions[i].Text;
                     oList.Add(oMenuItem);
                 }
             }
             else
             {
-                oMenuItem = new MenuItem(TXSpell.MenuItemType.ContextMenuNoSuggestion, incorrectWord, sourceText, this, oList);
+                oMenuItem = new MenuItem(TXSpell.MenuItemType.NoSuggestions, incorrectWord, sourceText, this, oList);
                 oMenuItem.Text = m_ResourceManager.GetString("MENU_NOSUGGESTIONS");
                 oList.Add(oMenuItem);
 			}
 
-            oMenuItem = new MenuItem(TXSpell.MenuItemType.ContextMenuIgnore, incorrectWord, sourceText, this, oList);
+            oMenuItem = new MenuItem(TXSpell.MenuItemType.IgnoreOnce, incorrectWord, sourceText, this, oList);
 			oMenuItem.Text = m_ResourceManager.GetString("MENU_SPELLIGNORE");
 			oList.Add(oMenuItem);
 
-            oMenuItem = new MenuItem(TXSpell.MenuItemType.ContextMenuIgnoreAll, incorrectWord, sourceText, this, oList);
+            oMenuItem = new MenuItem(TXSpell.MenuItemType.IgnoreAll, incorrectWord, sourceText, this, oList);
 			oMenuItem.Text = m_ResourceManager.GetString("MENU_SPELLIGNOREALL");
 			oList.Add(oMenuItem);
 
-            oMenuItem = new MenuItem(TXSpell.MenuItemType.ContextMenuAddWordToDictionary, incorrectWord, sourceText, this, oList);
+            oMenuItem = new MenuItem(TXSpell.MenuItemType.AddToDictionary, incorrectWord, sourceText, this, oList);
 			oMenuItem.Text = m_ResourceManager.GetString("MENU_SPELLADDTODICTIONARY");
 			oMenuItem.Enabled = this.m_TXSpell.Dictionaries.IsLoaded(incorrectWord.m_oCulture);
 			oList.Add(oMenuItem);
@@ -731,10 +731,10 @@ namespace NorvoZo.Proofing
 			List<MenuItem> oList = new List<MenuItem>();
 			
             // get obtezo helper
-            ObteZoHelper oObteZoHelper = new ObteZoHelper(obteZo);
+            LanguageDetection.ObteZoAccessor oObteZoHelper = new LanguageDetection.ObteZoAccessor(obteZo);
 
-            ICollection oCollection = oObteZoHelper.GetHyphenationCollection(obteZo);
-            object oTextRange = oObteZoHelper.GetFirstTextRange(oCollection);
+            ICollection oCollection = oObteZoHelper.GetTextParts(obteZo);
+            object oTextRange = oObteZoHelper.GetTextPartItem(oCollection);
 
 			try
 			{
@@ -747,27 +747,27 @@ namespace NorvoZo.Proofing
 
             CultureInfo oIncorrectWordCulture = null;
 
-            if (oObteZoHelper.GetInstanceType() >= 20)
+            if (oObteZoHelper.GetVersion() >= 20)
             {
-                oIncorrectWordCulture = oObteZoHelper.GetCurrentCulture(misspelledWord);
+                oIncorrectWordCulture = oObteZoHelper.GetCulture(misspelledWord);
 				
 				// create suggestions
                 if (oIncorrectWordCulture != null)
                 {
-                    this.CreateSuggestions(oObteZoHelper.GetText(misspelledWord), maxSuggestions, oIncorrectWordCulture);
+                    this.CreateSuggestions(oObteZoHelper.GetMisspelledText(misspelledWord), maxSuggestions, oIncorrectWordCulture);
                 }
                 else
                 {
-                    this.CreateSuggestions(oObteZoHelper.GetText(misspelledWord), maxSuggestions);
+                    this.CreateSuggestions(oObteZoHelper.GetMisspelledText(misspelledWord), maxSuggestions);
                 }
             }
             else
             {
-                this.CreateSuggestions(oObteZoHelper.GetText(misspelledWord), maxSuggestions);
+                this.CreateSuggestions(oObteZoHelper.GetMisspelledText(misspelledWord), maxSuggestions);
             }
 
             MenuItem oMenuItem = new MenuItem(
-                TXSpell.MenuItemType.ContextMenuDeleteRepeatedWord,
+                TXSpell.MenuItemType.Delete,
                 misspelledWord, obteZo, this, oObteZoHelper);
             oMenuItem.Text = m_ResourceManager.GetString("MENU_SPELLDELETE");
 			oList.Add(oMenuItem);
@@ -778,7 +778,7 @@ namespace NorvoZo.Proofing
                 for (int i = 0; i < this.Suggestions.Count && i < maxSuggestions; i++)
                 {
                     oMenuItem = new MenuItem(
-                        TXSpell.MenuItemType.ContextMenuSuggestion,
+                        TXSpell.MenuItemType.Suggestion,
                         misspelledWord, obteZo, this, oObteZoHelper);
                     oMenuItem.Text = this.Suggestions[i].Text;
                     oList.Add(oMenuItem);
@@ -787,26 +787,26 @@ namespace NorvoZo.Proofing
             else
             {
                 oMenuItem = new MenuItem(
-                    TXSpell.MenuItemType.ContextMenuNoSuggestion,
+                    TXSpell.MenuItemType.NoSuggestions,
                     misspelledWord, obteZo, this, oObteZoHelper);
                 oMenuItem.Text = m_ResourceManager.GetString("MENU_NOSUGGESTIONS");
                 oList.Add(oMenuItem);
 			}
 
             oMenuItem = new MenuItem(
-                TXSpell.MenuItemType.ContextMenuIgnore,
+                TXSpell.MenuItemType.IgnoreOnce,
                 misspelledWord, obteZo, this, oObteZoHelper);
 			oMenuItem.Text = m_ResourceManager.GetString("MENU_SPELLIGNORE");
 			oList.Add(oMenuItem);
 
             oMenuItem = new MenuItem(
-                TXSpell.MenuItemType.ContextMenuIgnoreAll,
+                TXSpell.MenuItemType.IgnoreAll,
                 misspelledWord, obteZo, this, oObteZoHelper);
 			oMenuItem.Text = m_ResourceManager.GetString("MENU_SPELLIGNOREALL");
 			oList.Add(oMenuItem);
 
             oMenuItem = new MenuItem(
-                TXSpell.MenuItemType.ContextMenuAddWordToDictionary,
+                TXSpell.MenuItemType.AddToDictionary,
                 misspelledWord, obteZo, this, oObteZoHelper);
 			oMenuItem.Text = m_ResourceManager.GetString("MENU_SPELLADDTODICTIONARY");
 			oMenuItem.Enabled = this.m_TXSpell.Dictionaries.IsLoaded(oIncorrectWordCulture);
@@ -973,11 +973,11 @@ namespace NorvoZo.Proofing
         {
             add
             {
-                m_TXSpell.AddDictionaryAdded(value);
+                m_TXSpell.m_hdlDictionaryAddedHandler += value;
             }
             remove
             {
-                m_TXSpell.RemoveDictionaryAdded(value);
+                m_TXSpell.m_hdlDictionaryAddedHandler -= value;
             }
         }
 
@@ -988,11 +988,11 @@ namespace NorvoZo.Proofing
         {
             add
             {
-                m_TXSpell.AddDictionaryRemoved(value);
+                m_TXSpell.m_hdlDictionaryRemovedHandler += value;
             }
             remove
             {
-                m_TXSpell.RemoveDictionaryRemoved(value);
+                m_TXSpell.m_hdlDictionaryRemovedHandler -= value;
             }
         }
 
@@ -1003,11 +1003,11 @@ namespace NorvoZo.Proofing
         {
             add
             {
-                m_TXSpell.AddIncorrectWordChanging(value);
+                m_TXSpell.m_hdlIncorrectWordChanging += value;
             }
             remove
             {
-                m_TXSpell.RemoveIncorrectWordChanging(value);
+                m_TXSpell.m_hdlIncorrectWordChanging -= value;
             }
         }
 
@@ -1049,11 +1049,11 @@ namespace NorvoZo.Proofing
         {
             add
             {
-                m_TXSpell.AddMisspelledWordChanging(value);
+                m_TXSpell.m_hdlMisspelledWordChanging += value;
             }
             remove
             {
-                m_TXSpell.RemoveMisspelledWordChanging(value);
+                m_TXSpell.m_hdlMisspelledWordChanging -= value;
             }
         }
 
@@ -1157,11 +1157,11 @@ namespace NorvoZo.Proofing
         {
             add
             {
-                m_TXSpell.AddUserDictionaryWordAdded(value);
+                m_TXSpell.m_hdlUserDictionaryWordAdded += value;
             }
             remove
             {
-                m_TXSpell.RemoveUserDictionaryWordAdded(value);
+                m_TXSpell.m_hdlUserDictionaryWordAdded -= value;
             }
         }
 
@@ -1172,11 +1172,11 @@ namespace NorvoZo.Proofing
         {
             add
             {
-                m_TXSpell.AddUserDictionaryWordRemoved(value);
+                m_TXSpell.m_hdlUserDictionaryWordRemoved += value;
             }
             remove
             {
-                m_TXSpell.RemoveUserDictionaryWordRemoved(value);
+                m_TXSpell.m_hdlUserDictionaryWordRemoved -= value;
             }
         }
 

@@ -19,7 +19,7 @@ namespace NorvoZo.WPF.Proofing
 	/// <summary>
 	/// TXSpellChecker creates spelling suggestions and detects incorrectly spelled words.
 	/// </summary>
-	[LicenseProvider(typeof(TxLicenseProvider))]
+	[LicenseProvider(typeof(LicenseKeyProvider))]
 	public sealed class TXSpellChecker : ILicenseInfo
 	{
 		#region Members

@@ -1,4 +1,4 @@
-namespace LanguageDetection
+namespace NorvoZo.Proofing
 {
     internal enum LicenseLevel
     {
@@ -7,6 +7,12 @@ namespace LanguageDetection
         Tier3 = 0x00100000,     // 1048576
         Tier4 = 0x01000000,     // 16777216
         Tier5 = 0x10000000,     // 268435456
-        Tier6 = 0x00001000      // 4096
+        Tier6 = 0x00001000,     // 4096
+        None = 0,
+        Unlicensed = None,
+        Trial = 1,
+        Licensed = 2,
+        Full = Licensed,
+        Redist = Licensed
     }
 }
