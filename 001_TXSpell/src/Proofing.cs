@@ -93,7 +93,7 @@ namespace NorvoZo.Proofing
                         (predecessor.Language != null && scope.Language != null && 
                             predecessor.Language.LCID == scope.Language.LCID))
                     {
-                        predecessor.InternalLength += scope.InternalLength;
+                        predecessor.Length += scope.Length;
                         this.InnerList.RemoveAt(i);
                         scope = predecessor;
 
@@ -199,12 +199,12 @@ namespace NorvoZo.Proofing
             LanguageScope candidate = null;
             foreach (LanguageScope s in this.List)
             {
-                if (candidate == null && s.Language.Name == language.Name)
+                if (candidate == null && s.Language != null && s.Language.Name == language.Name)
                 {
                     candidate = s;
                 }
 
-                if (s.Language.Name == language.Name)
+                if (s.Language != null && s.Language.Name == language.Name)
                 {
                     if (s.Start >= textPosition || (s.Start <= textPosition && textPosition < s.Start + s.Length))
                         return s;
@@ -293,15 +293,15 @@ namespace NorvoZo.Proofing
         private CultureInfo InternalAddPredefined(CultureInfo prevCulture, ElementKind prevTokenInfo, LanguageScope scope)
         {
             LanguageType lastType = this.InnerList.Count > 0
-                ? ((LanguageScope)this.InnerList[this.InnerList.Count - 1]).MostUsedTokenInfo
+                ? ((LanguageScope)this.InnerList[this.InnerList.Count - 1]).ScriptType
                 : LanguageType.Undefined;
 
             bool bAdjacent = this.InnerList.Count > 0 &&
-                (lastType == scope.MostUsedTokenInfo || scope.MostUsedTokenInfo == LanguageType.Undefined);
+                (lastType == scope.ScriptType || scope.ScriptType == LanguageType.Undefined);
 
             if (CompareCultureInfo(prevCulture, scope.Language) && bAdjacent)
             {
-                ((LanguageScope)this.InnerList[this.InnerList.Count - 1]).InternalLength += scope.InternalLength;
+                ((LanguageScope)this.InnerList[this.InnerList.Count - 1]).Length += scope.Length;
             }
             else
             {
@@ -321,10 +321,10 @@ namespace NorvoZo.Proofing
         {
             if (coll[index].Language == null)
             {
-                int type = (int)coll[index].MostUsedTokenInfo;
+                int type = (int)coll[index].ScriptType;
                 LanguageEntry def = m_adefDefaultLanguages[type];
                 if (def == null)
-                    def = Helper.GetLastLanguageByType(coll[index].MostUsedTokenInfo, coll, index, coll[index].WordCharCount);
+                    def = Helper.GetLastLanguageByType(coll[index].ScriptType, coll, index, coll[index].WordCharCount);
 
                 if (def != null)
                 {

@@ -341,7 +341,7 @@ namespace NorvoZo.Proofing
 					object word = this.m_SManaging.TextAdapterRef.GetWordAt(words, i);
 					string text = this.m_SManaging.TextAdapterRef.GetMisspelledText(word);
 					if (oldWord == text && !this.m_SCPSpellingCorrectionProvider.Spell.RaiseMisspelledWordChanging(
-						new MisspelledWordChangingEventArgs(this, this.m_SManaging.CurrentPosition.WordObject, element, TXSpell.ChangeType.Replace)))
+						new MisspelledWordChangingEventArgs(this, word, element, TXSpell.ChangeType.Replace)))
 					{
 						i--;
 						count--;
@@ -362,13 +362,13 @@ namespace NorvoZo.Proofing
 					string text = this.m_SManaging.TextAdapterRef.GetMisspelledText(word);
 					if (oldWord == text && !this.m_SManaging.TextAdapterRef.GetIsIgnored(word) &&
 						!this.m_SCPSpellingCorrectionProvider.Spell.RaiseMisspelledWordChanging(
-						new MisspelledWordChangingEventArgs(this, this.m_SManaging.CurrentPosition.WordObject, element, TXSpell.ChangeType.Replace)))
+						new MisspelledWordChangingEventArgs(this, word, element, TXSpell.ChangeType.Replace)))
 					{
 						IncorrectWord incWord = new IncorrectWord();
 						incWord.m_strText = this.newWord;
 						isMisspelled = !Helper.IsCorrectWord(this.m_SCPSpellingCorrectionProvider.Spell, incWord, this.m_SManaging.TextAdapterRef,
 							this.m_SCPSpellingCorrectionProvider.Spell.Dictionaries,
-							this.m_SManaging.TextKind >= 20 ? this.m_SManaging.CurrentPosition.WordObject : null);
+							this.m_SManaging.TextKind >= 20 ? word : null);
 						if (!WillBeDuplicate(word, this.newWord))
 						{
 							if (!isMisspelled)
@@ -740,7 +740,7 @@ namespace NorvoZo.Proofing
 					if (!this.m_SManaging.CurrentPosition.IsDuplicate)
 					{
 						IncorrectWord followingDuplicate = this.FindFollowingDuplicate((IncorrectWord)this.m_SManaging.CurrentPosition.WordObject, this.newWord);
-						int delta = this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.ReplaceWord((IncorrectWord)this.m_SManaging.CurrentPosition.WordObject, this.newWord);
+						int delta = this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.ReplaceWordText((IncorrectWord)this.m_SManaging.CurrentPosition.WordObject, this.newWord);
 						this.ShiftIgnoredStarts(this.m_SManaging.CurrentPosition.Start, delta);
 						string messageText;
 						if (!this.ValidateCorrectedWord(this.newWord, out messageText))
@@ -751,7 +751,7 @@ namespace NorvoZo.Proofing
 						this.UpdateFollowingWord(followingDuplicate, nextWord);
 						return;
 					}
-					int duplicateDelta = this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.ReplaceDuplicateWord((IncorrectWord)this.m_SManaging.CurrentPosition.WordObject, this.newWord);
+					int duplicateDelta = this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.ReplaceTextIfPresent((IncorrectWord)this.m_SManaging.CurrentPosition.WordObject, this.newWord);
 					this.ShiftIgnoredStarts(this.m_SManaging.CurrentPosition.Start, duplicateDelta);
 				}
 			}
@@ -781,7 +781,7 @@ namespace NorvoZo.Proofing
 							if (!word.m_bIsDuplicate)
 							{
 								IncorrectWord followingDuplicate = this.FindFollowingDuplicate(word, this.newWord);
-								int delta = this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.ReplaceWord(word, this.newWord);
+								int delta = this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.ReplaceWordText(word, this.newWord);
 								this.ShiftIgnoredStarts(word.m_iStart, delta);
 								string messageText;
 								if (!this.ValidateCorrectedWord(this.newWord, out messageText))
@@ -794,7 +794,7 @@ namespace NorvoZo.Proofing
 							}
 							else
 							{
-								int duplicateDelta = this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.ReplaceDuplicateWord(word, this.newWord);
+								int duplicateDelta = this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.ReplaceTextIfPresent(word, this.newWord);
 								this.ShiftIgnoredStarts(word.m_iStart, duplicateDelta);
 							}
 						}
@@ -888,7 +888,7 @@ namespace NorvoZo.Proofing
 					{
 						word = this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords[i];
 						if (!this.m_SCPSpellingCorrectionProvider.Spell.RaiseIncorrectWordChanging(
-							new IncorrectWordChangingEventArgs(this, (IncorrectWord)this.m_SManaging.CurrentPosition.WordObject, TXSpell.ChangeType.Ignore)))
+							new IncorrectWordChangingEventArgs(this, word, TXSpell.ChangeType.Ignore)))
 						{
 							this.iList_CorrectGrowls.Add(word.m_iStart);
 							i = word.m_iIndex - 1;
@@ -955,7 +955,7 @@ namespace NorvoZo.Proofing
 						string currentWordSeperation = text.Substring(charCountSeparation, nextWordMatch.Index - charCountSeparation);
 						if (!this.m_SCPSpellingCorrectionProvider.NonWhitespacePattern.IsMatch(currentWordSeperation))
 						{
-							IncorrectWord duplicate = new IncorrectWord() { m_iStart = thisWordEnum[i + 1].Index + lineStart, m_strText = thisWordEnum[i + 1].Value };
+							IncorrectWord duplicate = new IncorrectWord() { m_iStart = thisWordEnum[i + 1].Index + lineStart, m_strText = thisWordEnum[i + 1].Value, m_bIsDuplicate = true };
 							duplicate.m_iLength = duplicate.m_strText.Length;
 							return duplicate;
 						}
@@ -1004,10 +1004,10 @@ namespace NorvoZo.Proofing
 							nextWord.m_bIsDuplicate = true;
 							return;
 						}
-						this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.InsertWord(0, followingDuplicate);
+						this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.InsertAt(0, followingDuplicate);
 						return;
 					}
-					this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.InsertWord(0, followingDuplicate);
+					this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.InsertAt(0, followingDuplicate);
 					return;
 				}
 				if (nextWord != null)
@@ -1895,6 +1895,7 @@ namespace NorvoZo.Proofing
 				}
 
 				SelectedDictionaries = SuggestionDictionaryArray = dictList.ToArray();
+				this.DictionaryCandidates = dictList;
 				this.UsingDefaultDictionaries = false;
 				this.m_SCPSpellingProvider.SuggestionsHandling.NeedsRefresh = true;
 

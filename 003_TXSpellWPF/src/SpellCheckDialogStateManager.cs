@@ -30,7 +30,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			get 
 			{
-				if (!m_scdDialog.m_bSpellCheckFormatted)
+				if (!m_scdDialog.SuggestionsMode)
 					return m_scdDialog.m_incwNext;
 				else
 					throw new ArgumentException (m_rmManager.GetString ("ERR_PROPERTY_NOT_WITH_OBTEZO"));
@@ -45,7 +45,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			get 
 			{
-				if (m_scdDialog.m_bSpellCheckFormatted)
+				if (m_scdDialog.SuggestionsMode)
 					return m_scdDialog.m_otIFormattedText;
 				else
 					throw new ArgumentException (m_rmManager.GetString ("ERR_PROPERTY_ONLY_WITH_OBTEZO"));
@@ -60,7 +60,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			get 
 			{
-				if (m_scdDialog.m_bSpellCheckFormatted)
+				if (m_scdDialog.SuggestionsMode)
 					return m_scdDialog.m_otMisspelledWord;
 				else
 					throw new ArgumentException (m_rmManager.GetString ("ERR_PROPERTY_ONLY_WITH_OBTEZO"));
@@ -76,7 +76,7 @@ namespace NorvoZo.WPF.Proofing
 			if (!this.IsClosing) 
 			{
 				if (!this.IsCloseRequested)
-					m_scdDialog.ctlSpellCheckDialog.Close ();
+					m_scdDialog.m_DialogForm.Close ();
 				else
 					m_scdDialog.m_bForceClose = true;
 			}
@@ -86,22 +86,22 @@ namespace NorvoZo.WPF.Proofing
 
 		private bool IsObjectInIFormattedText (object a_otMisspelledWord, object a_otIFormattedText) 
 		{
-			int intCount1 = m_scdDialog.m_utilSPManager.GetCollection(a_otMisspelledWord).Count;
-			int intCount2 = m_scdDialog.m_utilSPManager.GetCollection(a_otIFormattedText).Count;
+			int intCount1 = m_scdDialog.m_utilSPManager.GetMisspelledWords(a_otMisspelledWord).Count;
+			int intCount2 = m_scdDialog.m_utilSPManager.GetMisspelledWords(a_otIFormattedText).Count;
 			if(intCount1 > 0 && intCount2 > 0 && intCount1 == intCount2) 
 			{
-				object otSPNoSPCFormat1 = m_scdDialog.m_utilSPManager.CreateSpecialCharacterFormat ();
-				m_scdDialog.m_utilSPManager.SetIsSpecialCharacter (otSPNoSPCFormat1, 0);
-				object otSPChar1 = m_scdDialog.m_utilSPManager.CreateSpecialCharacterFormat ();
-				m_scdDialog.m_utilSPManager.SetIsSpecialCharacter (otSPChar1, 1);
+				object otSPNoSPCFormat1 = m_scdDialog.m_utilSPManager.GetSelection (a_otMisspelledWord);
+				m_scdDialog.m_utilSPManager.SetSelectionLength (otSPNoSPCFormat1, 0);
+				object otSPChar1 = m_scdDialog.m_utilSPManager.GetSelection (a_otIFormattedText);
+				m_scdDialog.m_utilSPManager.SetSelectionLength (otSPChar1, 1);
 
-				otSPNoSPCFormat1 = m_scdDialog.m_utilSPManager.CreateSpecialCharacterFormat ();
-				if (m_scdDialog.m_utilSPManager.GetLength (otSPNoSPCFormat1) != 0) 
+				otSPNoSPCFormat1 = m_scdDialog.m_utilSPManager.GetSelection (a_otMisspelledWord);
+				if (m_scdDialog.m_utilSPManager.GetSelectionLength (otSPNoSPCFormat1) != 0) 
 				{
-					m_scdDialog.m_utilSPManager.SetIsSpecialCharacter (otSPNoSPCFormat1, 0);
+					m_scdDialog.m_utilSPManager.SetSelectionLength (otSPNoSPCFormat1, 0);
 					return true;
 				}
-				m_scdDialog.m_utilSPManager.SetIsSpecialCharacter (otSPChar1, 0);
+				m_scdDialog.m_utilSPManager.SetSelectionLength (otSPChar1, 0);
 			}
 			return false;
 		}
@@ -120,7 +120,7 @@ namespace NorvoZo.WPF.Proofing
 				m_scdDialog.m_spchecSpellChecker.isDialogMode = true;
 
 				m_scdDialog.GoToNextError (); 
-				m_scdDialog.SetText ( m_scdDialog.m_incwNext.MisspelledWord);
+				m_scdDialog.SetText ( m_scdDialog.m_incwNext.Text);
 				
 				m_scdDialog.UpdateGUI();
 
@@ -136,11 +136,11 @@ namespace NorvoZo.WPF.Proofing
 		/// <param name="incorrectWord">The IncorrectWord object spell checking should continue with.</param>
 		public void SetNext (IncorrectWord incorrectWord) 
 		{
-			if (!m_scdDialog.m_bSpellCheckFormatted) 
+			if (!m_scdDialog.SuggestionsMode) 
 			{
 				if (incorrectWord != null) 
 				{
-					if (m_scdDialog.m_spchecSpellChecker.IncorrectWords.Contains (incorrectWord))
+					if (m_scdDialog.m_spchecSpellChecker.IncorrectWords.ContainsWord (incorrectWord))
 						m_scdDialog.m_incwNext = incorrectWord;
 					else
 						throw new ArgumentException (m_rmManager.GetString ("ERR_INCORRECTWORD_NOT_FOUND"));
@@ -176,15 +176,15 @@ namespace NorvoZo.WPF.Proofing
 		/// <param name="iFormattedText">An <c>IFormattedText</c> object or ObteZo containing the misspelled word.</param>
 		public void SetNext (object misspelledWord, object iFormattedText) 
 		{
-			if (m_scdDialog.m_bSpellCheckFormatted) 
+			if (m_scdDialog.SuggestionsMode) 
 			{
 				if (iFormattedText != null && misspelledWord != null) 
 				{
-					if (misspelledWord.GetType().Equals(m_scdDialog.m_utilSPManager.MisspelledWordType)) 
+					if (misspelledWord.GetType().Equals(m_scdDialog.m_utilSPManager.misspelledWordType)) 
 					{
 						try 
 						{
-							m_scdDialog.m_utilSPManager.GetCollection (iFormattedText);
+							m_scdDialog.m_utilSPManager.GetMisspelledWords (iFormattedText);
 						}
 						catch 
 						{
@@ -200,25 +200,25 @@ namespace NorvoZo.WPF.Proofing
 						object context = null;
 						int sectionIndex = -1;
 						bool isFound = false;
-						if(objType.Equals(m_scdDialog.m_utilSPManager.TextBodyType)) 
+						if(objType.Equals(m_scdDialog.m_utilSPManager.mainTextType)) 
 						{
-							isFound = IsObjectInIFormattedText (m_scdDialog.m_utilSPManager.GetFirstTextBody(m_scdDialog.m_iSourceList), iFormattedText);
+							isFound = IsObjectInIFormattedText (m_scdDialog.m_utilSPManager.GetMainText(m_scdDialog.m_iSourceList), iFormattedText);
 							index = 1;
 						}
 						else
 						{
-							if(objType.Equals(m_scdDialog.m_utilSPManager.DocumentPartType)) 
+							if(objType.Equals(m_scdDialog.m_utilSPManager.textFrameType)) 
 							{
-								intStart = m_scdDialog.m_utilSPManager.GetStart(iFormattedText);
+								intStart = m_scdDialog.m_utilSPManager.GetTextPosition(iFormattedText);
 								if(m_scdDialog.m_bNES)
-									Source = m_scdDialog.m_utilSPManager.GetSource(iFormattedText);
+									Source = m_scdDialog.m_utilSPManager.GetInsertionMode(iFormattedText);
 								P = m_scdDialog.m_utilSPManager.GetLocation(iFormattedText);
 								S = m_scdDialog.m_utilSPManager.GetSize(iFormattedText);
 								isHeaderFooter = true;
 							}
-							else if(objType.Equals(m_scdDialog.m_utilSPManager.SPCharFormatType)) 
+							else if(objType.Equals(m_scdDialog.m_utilSPManager.headerFooterType)) 
 							{
-								context = m_scdDialog.m_utilSPManager.GetContext(iFormattedText);
+								context = m_scdDialog.m_utilSPManager.GetHeaderFooterType(iFormattedText);
 								sectionIndex = m_scdDialog.m_utilSPManager.GetSectionIndex(iFormattedText);
 							}
 							else
@@ -231,8 +231,8 @@ namespace NorvoZo.WPF.Proofing
 								{
 									if(isHeaderFooter) 
 									{
-										Boolean isSourceEqual = !m_scdDialog.m_bNES || m_scdDialog.m_utilSPManager.GetSource(otCurrentObject).ToString() == Source.ToString();
-										if(m_scdDialog.m_utilSPManager.GetStart(otCurrentObject) == intStart && isSourceEqual) 
+										Boolean isSourceEqual = !m_scdDialog.m_bNES || m_scdDialog.m_utilSPManager.GetInsertionMode(otCurrentObject).ToString() == Source.ToString();
+										if(m_scdDialog.m_utilSPManager.GetTextPosition(otCurrentObject) == intStart && isSourceEqual) 
 										{
 											if(m_scdDialog.m_utilSPManager.GetLocation(otCurrentObject).Equals(P)) 
 											{
@@ -247,7 +247,7 @@ namespace NorvoZo.WPF.Proofing
 									}
 									else 
 									{
-										if(m_scdDialog.m_utilSPManager.GetContext(otCurrentObject).ToString() == context.ToString() && m_scdDialog.m_utilSPManager.GetSectionIndex(otCurrentObject) == sectionIndex) 
+										if(m_scdDialog.m_utilSPManager.GetHeaderFooterType(otCurrentObject).ToString() == context.ToString() && m_scdDialog.m_utilSPManager.GetSectionIndex(otCurrentObject) == sectionIndex) 
 										{
 											isFound = IsObjectInIFormattedText(otCurrentObject,iFormattedText);
 											if (isFound)
@@ -265,17 +265,17 @@ namespace NorvoZo.WPF.Proofing
 						m_scdDialog.m_intSPCounter = index;
 						m_scdDialog.m_otMisspelledWord = misspelledWord;
 						m_scdDialog.m_otIFormattedText = iFormattedText;
-						m_scdDialog.m_strTempMisspelledWord = m_scdDialog.m_utilSPManager.GetWord (misspelledWord);
-						m_scdDialog.m_intTempErrorPosition = m_scdDialog.m_utilSPManager.GetErrorPosition (misspelledWord);
-						m_scdDialog.m_intTempErrorLength = m_scdDialog.m_utilSPManager.GetErrorLength (misspelledWord);
+						m_scdDialog.m_strTempMisspelledWord = m_scdDialog.m_utilSPManager.GetMisspelledText (misspelledWord);
+						m_scdDialog.m_intTempErrorPosition = m_scdDialog.m_utilSPManager.GetMisspelledStart (misspelledWord);
+						m_scdDialog.m_intTempErrorLength = m_scdDialog.m_utilSPManager.GetMisspelledLength (misspelledWord);
 					
 						//Check for misspelled word
-						int intIndex = m_scdDialog.m_utilSPManager.GetStart(misspelledWord);
-						ICollection collection = m_scdDialog.m_utilSPManager.GetCollection(iFormattedText);
+						int intIndex = m_scdDialog.m_utilSPManager.GetMisspelledNumber(misspelledWord);
+						ICollection collection = m_scdDialog.m_utilSPManager.GetMisspelledWords(iFormattedText);
 						if(intIndex <= collection.Count) 
 						{
-							object tempObject = m_scdDialog.m_utilSPManager.ElementAt(collection,intIndex);
-							if(m_scdDialog.m_strTempMisspelledWord != m_scdDialog.m_utilSPManager.GetWord(tempObject) || m_scdDialog.m_intTempErrorPosition != m_scdDialog.m_utilSPManager.GetErrorPosition(tempObject))
+							object tempObject = m_scdDialog.m_utilSPManager.GetWordAt(collection,intIndex);
+							if(m_scdDialog.m_strTempMisspelledWord != m_scdDialog.m_utilSPManager.GetMisspelledText(tempObject) || m_scdDialog.m_intTempErrorPosition != m_scdDialog.m_utilSPManager.GetMisspelledStart(tempObject))
 								throw new ArgumentException (m_rmManager.GetString ("ERR_MISSPELLEDWORD_NOT_FOUND"));
 						}
 						else

@@ -36,7 +36,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			get
 			{
-				if (this.m_scdDialog.ctlSpellCheckDialog != null)
+				if (this.m_scdDialog.m_DialogForm != null)
 					this.m_scdDialog.m_bIsAllSelected = this.m_scdDialog.m_bIsAllSelected && this.AllItemEnabledState && this.m_scdDialog.m_dictSuggestionDictionary.Count > 1;
 				return this.m_scdDialog.m_bIsAllSelected;
 			}
@@ -44,7 +44,7 @@ namespace NorvoZo.WPF.Proofing
 			set
 			{
 				this.m_scdDialog.m_bIsAllSelected = value;
-				if (this.m_scdDialog.ctlSpellCheckDialog != null)
+				if (this.m_scdDialog.m_DialogForm != null)
 					this.m_scdDialog.m_bIsAllSelected = value && this.AllItemEnabledState && this.m_scdDialog.m_dictSuggestionDictionary.Count > 1;
 			}
 		}
@@ -62,7 +62,7 @@ namespace NorvoZo.WPF.Proofing
 				{
 					if (this.m_scdDialog.m_dictSuggDictionary == null)
 					{
-						Dictionary sugDictionary = CorrectionHelper.GetFirstSuggestionDictionary(this.m_scdDialog.m_spchecSpellChecker.Dictionaries);
+						Dictionary sugDictionary = Helper.GetDefaultDictionary(this.m_scdDialog.m_spchecSpellChecker.Dictionaries);
 
 						if (sugDictionary != null && m_scdDialog.IsContainItem(sugDictionary) == true)
 							this.m_scdDialog.m_dictSuggDictionary = sugDictionary;

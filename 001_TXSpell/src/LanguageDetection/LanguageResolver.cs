@@ -61,7 +61,7 @@ namespace LanguageDetection
                 }
                 else
                 {
-                    WordGroup group = null;
+                    WordElement group = null;
                     Segment combined = null;
                     if (segment.TotalWeight > 1)
                     {
@@ -110,7 +110,7 @@ namespace LanguageDetection
                 SentenceBlock block = state.Blocks[blockIndex];
                 for (int itemIndex = 0; itemIndex < block.Items.Count; itemIndex++)
                 {
-                    WordGroup group = block.Items[itemIndex];
+                    WordElement group = block.Items[itemIndex];
                     for (int segmentIndex = 0; segmentIndex < group.Segments.Count; segmentIndex++)
                     {
                         Segment segment = group.Segments[segmentIndex];
@@ -288,21 +288,21 @@ namespace LanguageDetection
         private void AppendPendingScopes(TextState current, List<TextState> pendingStates)
         {
             List<int[]> ranges = this.CollectScopeRanges(pendingStates);
-            if (result.Count > 0 && ranges.Count > 0 && result[result.Count - 1].StartPosition + result[result.Count - 1].CharCount == ranges[0][0])
+            if (result.Count > 0 && ranges.Count > 0 && result[result.Count - 1].Start + result[result.Count - 1].Length == ranges[0][0])
             {
-                if ((int)result[result.Count - 1].ScriptType == ranges[0][2] || ranges[0][2] == 6)
+                if ((int)result[result.Count - 1].ScriptType == ranges[0][2] || ranges[0][2] == (int)LanguageType.Neutral)
                 {
-                    result[result.Count - 1].CharCount += ranges[0][1];
+                    result[result.Count - 1].Length += ranges[0][1];
                     ranges.RemoveAt(0);
                 }
             }
             LanguageEntry previous = result.Count > 0 && result[result.Count - 1].Language != null ? new LanguageEntry(result[result.Count - 1].Language.LCID, 0) : null;
             for (int i = 0; i < ranges.Count; i++)
             {
-                LanguageScope scope = new LanguageScope(ranges[i][0], (WordGroup)null, current.Direction);
+                LanguageScope scope = new LanguageScope(ranges[i][0], (WordElement)null, current.Direction);
                 scope.ScriptType = (LanguageType)ranges[i][2];
                 scope.Segment.Language = previous != null && (previous.languageType == scope.ScriptType || scope.ScriptType == LanguageType.Neutral) ? previous : null;
-                scope.CharCount = ranges[i][1];
+                scope.Length = ranges[i][1];
                 result.AppendScope(scope);
             }
             pendingStates.Clear();
@@ -339,16 +339,16 @@ namespace LanguageDetection
                 int lastId = last.Segment.Language != null ? last.Segment.Language.LanguageId : -1;
                 if (first.ScriptType == last.ScriptType || first.ScriptType == LanguageType.Neutral || last.ScriptType == LanguageType.Neutral)
                 {
-                    if (first.StartPosition == last.StartPosition + last.CharCount)
+                    if (first.Start == last.Start + last.Length)
                     {
                         if (firstId == lastId)
                         {
-                            last.CharCount += first.CharCount;
+                            last.Length += first.Length;
                             merged = true;
                         }
                         else if (lastId == -1)
                         {
-                            last.CharCount += first.CharCount;
+                            last.Length += first.Length;
                             merged = true;
                             last.Segment.Language = first.Segment.Language;
                         }
@@ -406,16 +406,16 @@ namespace LanguageDetection
             {
                 LanguageScope scope = state.Scopes[i];
                 int scopeId = scope.Segment.Language != null ? scope.Segment.Language.LanguageId : -1;
-                int length = scope.CharCount;
+                int length = scope.Length;
                 LanguageScope previous = state.Scopes[i - 1];
-                bool adjacent = previous.StartPosition + previous.CharCount == scope.StartPosition;
+                bool adjacent = previous.Start + previous.Length == scope.Start;
                 int previousId = previous.Segment.Language != null ? previous.Segment.Language.LanguageId : -1;
                 if (previousId == -1)
                 {
                     previous.Segment.Language = scope.Segment.Language;
                     if (adjacent)
                     {
-                        previous.CharCount += length;
+                        previous.Length += length;
                         state.Scopes.RemoveAt(i);
                     }
                 }
@@ -423,7 +423,7 @@ namespace LanguageDetection
                 {
                     if ((scopeId == -1 || previousId == scopeId) & adjacent)
                     {
-                        previous.CharCount += length;
+                        previous.Length += length;
                         state.Scopes.RemoveAt(i);
                     }
                     if (previousId != -1)
@@ -449,7 +449,7 @@ namespace LanguageDetection
                 LanguageScope scope = state.Scopes[i];
                 if (scope.Direction == state.Direction)
                 {
-                    ranges.Add(new int[] { scope.StartPosition, scope.CharCount, (int)scope.ScriptType });
+                    ranges.Add(new int[] { scope.Start, scope.Length, (int)scope.ScriptType });
                 }
             }
             return ranges;
@@ -532,13 +532,13 @@ namespace LanguageDetection
                 LanguageScope neighbour = !atEnd ? state.Scopes[0] : state.Scopes[insertAt - 1];
                 int neighbourId = neighbour.Segment.Language != null ? neighbour.Segment.Language.LanguageId : -1;
                 LanguageEntry entry = this.FindLanguage(neighbour.ScriptType, languages[(int)neighbour.ScriptType]);
-                if (entry != null && entry.LanguageId == neighbourId && ranges.Count > 0 && neighbour.StartPosition == ranges[ranges.Count - 1][0] + ranges[ranges.Count - 1][1])
+                if (entry != null && entry.LanguageId == neighbourId && ranges.Count > 0 && neighbour.Start == ranges[ranges.Count - 1][0] + ranges[ranges.Count - 1][1])
                 {
                     if (!atEnd)
                     {
-                        neighbour.StartPosition = ranges[ranges.Count - 1][0];
+                        neighbour.Start = ranges[ranges.Count - 1][0];
                     }
-                    neighbour.CharCount += ranges[ranges.Count - 1][1];
+                    neighbour.Length += ranges[ranges.Count - 1][1];
                     ranges.RemoveAt(ranges.Count - 1);
                 }
                 List<LanguageScope> scopes = this.CreateScopes(ranges, languages, state.Direction);
@@ -571,9 +571,9 @@ namespace LanguageDetection
                 {
                     type = (LanguageType)ranges[i][2];
                 }
-                LanguageScope scope = new LanguageScope(ranges[i][0], (WordGroup)null, direction);
+                LanguageScope scope = new LanguageScope(ranges[i][0], (WordElement)null, direction);
                 scope.ScriptType = type;
-                scope.CharCount = ranges[i][1];
+                scope.Length = ranges[i][1];
                 LanguageEntry entry = this.FindLanguage(scope.ScriptType, languages[(int)type]);
                 scope.Segment.Language = entry != null && entry.languageType == scope.ScriptType ? entry : null;
                 scopes.Add(scope);

@@ -16,7 +16,7 @@ namespace LanguageDetection
 
         internal List<SentenceBlock> Blocks = new List<SentenceBlock>();
         internal List<LanguageScope> Scopes = new List<LanguageScope>();
-        internal StatisticsTable Stats = new StatisticsTable();
+        internal SegmentCollection Stats = new SegmentCollection();
 
         // preset size
         internal double[] Weights = new double[89];
@@ -47,7 +47,7 @@ namespace LanguageDetection
         internal int Index;
         internal TextState State;
 
-        internal List<SentenceItem> Items = new List<SentenceItem>();
+        internal List<WordElement> Items = new List<WordElement>();
 
         internal SentenceBlock(int p_iIndex)
         {

@@ -43,6 +43,7 @@ namespace NorvoZo.Proofing
 		private bool m_bShowInOptionsDialog = true;
 		private bool m_bResumeLater = false;
 		private System.ComponentModel.BackgroundWorker backgroundWorker = null;
+		private System.Threading.ManualResetEvent m_evtWorkerIdle = new System.Threading.ManualResetEvent(true);
 
 		internal bool m_bDictionaryInitialized = false;
 		protected bool m_bIntialized = false;
@@ -203,7 +204,11 @@ namespace NorvoZo.Proofing
 			if (m_bTrieCreated == false)
 			{
 				if (backgroundWorker != null)
+				{
 					backgroundWorker.CancelAsync();
+					// the trie must not change while it is read or learnt into
+					m_evtWorkerIdle.WaitOne();
+				}
 			}
 		}
 
@@ -212,6 +217,11 @@ namespace NorvoZo.Proofing
 			if (m_bTrieCreated == false)
 			{
 				m_bResumeLater = false;
+				if (backgroundWorker == null)
+				{
+					StartTrieCompletion();
+					return;
+				}
 				if (backgroundWorker.IsBusy)
 				{
 					m_bResumeLater = true;
@@ -233,7 +243,15 @@ namespace NorvoZo.Proofing
 
 		private void BackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
-			m_tcTrieCompletion.BuildTrieInBackground(sender as BackgroundWorker, e);
+			m_evtWorkerIdle.Reset();
+			try
+			{
+				m_tcTrieCompletion.BuildTrieInBackground(sender as BackgroundWorker, e);
+			}
+			finally
+			{
+				m_evtWorkerIdle.Set();
+			}
 		}
 
 		private void BackgroundWorker_RunWorkerCompleted(

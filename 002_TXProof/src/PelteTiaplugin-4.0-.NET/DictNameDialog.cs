@@ -40,7 +40,7 @@ namespace NorvoZo.Proofing
 		{
 			this.InitializeComponent();
 
-			m_oResourceManager = new ResourceManager(typeof(PelteTia));
+			m_oResourceManager = new ResourceManager(typeof(TXSpell));
 			Text = p_bEditDictionary ?
 				m_oResourceManager.GetString("HDR_EDIT_USER_DICTIONARY_DIALOG") :
 				m_oResourceManager.GetString("HDR_NEW_USER_DICTIONARY_DIALOG");

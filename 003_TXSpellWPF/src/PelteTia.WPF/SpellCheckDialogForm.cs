@@ -75,12 +75,12 @@ namespace App.SpellCheckUi
         #endregion
 
         private SpellCheckDialog m_SpellCheckDialog;
-        internal PelteTiaChecker spellChecker;
+        internal TXSpellChecker spellChecker;
         private System.Resources.ResourceManager resmgr;
         internal bool isAccepted;
         private bool m_fDefaultAccept;
 
-        internal SpellCheckWindow(SpellCheckDialog p_ScdDialog, PelteTiaChecker p_SpellChecker)
+        internal SpellCheckWindow(SpellCheckDialog p_ScdDialog, TXSpellChecker p_SpellChecker)
         {
             String buildState = "";
             if (p_SpellChecker.hasLicense)
@@ -97,9 +97,9 @@ namespace App.SpellCheckUi
             InitializeDialogButtons(m_SpellCheckDialog.ChangeButtons, changePanel);
             InitializeDialogOptionButtons();
 
-            m_SpellCheckDialog.m_arButtons = GetCollectionUndoDeleteButtons();
+            m_SpellCheckDialog.deleteButtons = GetCollectionUndoDeleteButtons();
 
-            m_SpellCheckDialog.m_arUndoButtons = GetCollectionUndoEditButtons();                
+            m_SpellCheckDialog.undoEditButtons = GetCollectionUndoEditButtons();                
 
             m_SpellCheckDialog.m_Preview = new SpellCheckHighlighter(m_SpellCheckDialog.Preview,
                 this.previewTextBox,
@@ -108,13 +108,13 @@ namespace App.SpellCheckUi
 
             this.InitializeTabIndices();
 
-            resmgr = new System.Resources.ResourceManager(typeof(PelteTia));
+            resmgr = new System.Resources.ResourceManager(typeof(TXSpell));
 
-            this.Title = CorrectionHelper.GetResManagerString(resmgr, "ID_SPELL_CHECK_DIALOG") + buildState;
-            this.cancelButton.Content = CorrectionHelper.GetResManagerString(resmgr, "ID_SPELL_BTN_CANCEL");
-            this.notInDictionaryLabel.Content = CorrectionHelper.GetResManagerString(resmgr, "ID_SPELL_LBL_NOT_IN_DICTIONARIES");
-            this.suggestionsLabel.Content = CorrectionHelper.GetResManagerString(resmgr, "ID_SPELL_LBL_SUGGESTIONS");
-            this.dictionaryLabel.Content = CorrectionHelper.GetResManagerString(resmgr, "ID_SPELL_LBL_SUGGESTIONS_DICTIONARY");
+            this.Title = Helper.GetLocalizedText(resmgr, "ID_SPELL_CHECK_DIALOG") + buildState;
+            this.cancelButton.Content = Helper.GetLocalizedText(resmgr, "ID_SPELL_BTN_CANCEL");
+            this.notInDictionaryLabel.Content = Helper.GetLocalizedText(resmgr, "ID_SPELL_LBL_NOT_IN_DICTIONARIES");
+            this.suggestionsLabel.Content = Helper.GetLocalizedText(resmgr, "ID_SPELL_LBL_SUGGESTIONS");
+            this.dictionaryLabel.Content = Helper.GetLocalizedText(resmgr, "ID_SPELL_LBL_SUGGESTIONS_DICTIONARY");
         }
 
         void InitializeDialogButtons(DialogButtonCollection collection, WrapPanel p)
@@ -160,7 +160,7 @@ namespace App.SpellCheckUi
             foreach (DialogButton db in m_SpellCheckDialog.IgnoreButtons)
             {
                 if (db.IsDeleteButton == true ||
-                    db.Type == PelteTia.ButtonType.Delete)
+                    db.Type == TXSpell.ButtonType.Delete)
                 {
                     arUndoableDeleteButtons.Add(db);
                 }
@@ -169,7 +169,7 @@ namespace App.SpellCheckUi
             foreach (DialogButton db in m_SpellCheckDialog.ChangeButtons)
             {
                 if (db.IsDeleteButton == true ||
-                    db.Type == PelteTia.ButtonType.Delete)
+                    db.Type == TXSpell.ButtonType.Delete)
                 {
                     arUndoableDeleteButtons.Add(db);
                 }
@@ -178,7 +178,7 @@ namespace App.SpellCheckUi
             foreach (DialogButton db in m_SpellCheckDialog.OptionButtons)
             {
                 if (db.IsDeleteButton == true ||
-                    db.Type == PelteTia.ButtonType.Delete)
+                    db.Type == TXSpell.ButtonType.Delete)
                 {
                     arUndoableDeleteButtons.Add(db);
                 }
@@ -194,7 +194,7 @@ namespace App.SpellCheckUi
             foreach (DialogButton db in m_SpellCheckDialog.IgnoreButtons)
             {
                 if (db.IsUndoEditButton == true ||
-                    db.Type == PelteTia.ButtonType.UndoEdit)
+                    db.Type == TXSpell.ButtonType.UndoEdit)
                 {
                     arUndoEditButtons.Add(db);
                 }
@@ -203,7 +203,7 @@ namespace App.SpellCheckUi
             foreach (DialogButton db in m_SpellCheckDialog.ChangeButtons)
             {
                 if (db.IsUndoEditButton == true ||
-                    db.Type == PelteTia.ButtonType.UndoEdit)
+                    db.Type == TXSpell.ButtonType.UndoEdit)
                 {
                     arUndoEditButtons.Add(db);
                 }
@@ -212,7 +212,7 @@ namespace App.SpellCheckUi
             foreach (DialogButton db in m_SpellCheckDialog.OptionButtons)
             {
                 if (db.IsUndoEditButton == true ||
-                    db.Type == PelteTia.ButtonType.UndoEdit)
+                    db.Type == TXSpell.ButtonType.UndoEdit)
                 {
                     arUndoEditButtons.Add(db);
                 }
@@ -229,31 +229,31 @@ namespace App.SpellCheckUi
 
                 switch (btn.Type)
                 {
-                    case PelteTia.ButtonType.UpperCase:
+                    case TXSpell.ButtonType.Options:
                         btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnIgnoreClicked);
                         break;
-                    case PelteTia.ButtonType.LowerCase:
+                    case TXSpell.ButtonType.Ignore:
                         btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnIgnoreAllClicked);
                         break;
-                    case PelteTia.ButtonType.Ignore:
+                    case TXSpell.ButtonType.ChangeAll:
                         btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnAddClicked);
                         break;
-                    case PelteTia.ButtonType.Change:
+                    case TXSpell.ButtonType.Change:
                         btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnChangeAllClicked);
                         break;
-                    case PelteTia.ButtonType.Delete:
+                    case TXSpell.ButtonType.Delete:
                         btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnProceedClicked);
                         break;
-                    case PelteTia.ButtonType.SetDictionary:
+                    case TXSpell.ButtonType.AddToDictionary:
                         btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnUndoClicked);
                         break;
-                    case PelteTia.ButtonType.Close:
+                    case TXSpell.ButtonType.IgnoreAll:
                         btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnChangeClicked);
                         break;
-                    case PelteTia.ButtonType.UndoEdit:
+                    case TXSpell.ButtonType.UndoEdit:
                         btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnSkipClicked);
                         break;
-                    case PelteTia.ButtonType.CheckGrammar:
+                    case TXSpell.ButtonType.User:
                         btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnContinueClicked);
                         break;                      
                 }
@@ -306,31 +306,31 @@ namespace App.SpellCheckUi
         {
             switch (db.Type)
             {
-                case PelteTia.ButtonType.UpperCase:
+                case TXSpell.ButtonType.Options:
                     db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnIgnoreClicked);
                     break;
-                case PelteTia.ButtonType.LowerCase:
+                case TXSpell.ButtonType.Ignore:
                     db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnIgnoreAllClicked);
                     break;
-                case PelteTia.ButtonType.Ignore:
+                case TXSpell.ButtonType.ChangeAll:
                     db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnAddClicked);
                     break;
-                case PelteTia.ButtonType.Change:
+                case TXSpell.ButtonType.Change:
                     db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnChangeAllClicked);
                     break;
-                case PelteTia.ButtonType.Delete:
+                case TXSpell.ButtonType.Delete:
                     db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnProceedClicked);
                     break;
-                case PelteTia.ButtonType.SetDictionary:
+                case TXSpell.ButtonType.AddToDictionary:
                     db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnUndoClicked);
                     break;
-                case PelteTia.ButtonType.Close:
+                case TXSpell.ButtonType.IgnoreAll:
                     db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnChangeClicked);
                     break;
-                case PelteTia.ButtonType.UndoEdit:
+                case TXSpell.ButtonType.UndoEdit:
                     db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnSkipClicked);
                     break;
-                case PelteTia.ButtonType.CheckGrammar:
+                case TXSpell.ButtonType.User:
                     db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnContinueClicked);
                     break;
             }
@@ -388,10 +388,10 @@ namespace App.SpellCheckUi
             {
                 m_SpellCheckDialog.RemoveHandlersObteZo();
                 
-                SpellCheckDialogClosingEventArgs e2 = new SpellCheckDialogClosingEventArgs(m_SpellCheckDialog, e);
-                m_SpellCheckDialog.m_Spell.IsClosing = true;
+                SpellCheckDialogClosingEventArgs e2 = new SpellCheckDialogClosingEventArgs(m_SpellCheckDialog.Handle, e);
+                m_SpellCheckDialog.Handle.IsClosing = true;
                 m_SpellCheckDialog.OnSpellCheckDialogClosing(e2);
-                m_SpellCheckDialog.m_Spell.IsClosing = false;
+                m_SpellCheckDialog.Handle.IsClosing = false;
 
                 if (!e.Cancel)
                 {
@@ -466,7 +466,7 @@ namespace App.SpellCheckUi
 
                 foreach (DialogButton btn in m_SpellCheckDialog.ChangeButtons)
                 {
-                    if (btn.Type == PelteTia.ButtonType.Change)
+                    if (btn.Type == TXSpell.ButtonType.Change)
                     {
                         btn.ButtonControl.IsDefault = true;
                         return;
@@ -475,7 +475,7 @@ namespace App.SpellCheckUi
 
                 foreach (DialogButton btn in m_SpellCheckDialog.IgnoreButtons)
                 {
-                    if (btn.Type == PelteTia.ButtonType.Change)
+                    if (btn.Type == TXSpell.ButtonType.Change)
                     {
                         btn.ButtonControl.IsDefault = true;
                         return;
@@ -484,7 +484,7 @@ namespace App.SpellCheckUi
 
                 foreach (DialogButton btn in m_SpellCheckDialog.OptionButtons)
                 {
-                    if (btn.Type == PelteTia.ButtonType.Change)
+                    if (btn.Type == TXSpell.ButtonType.Change)
                     {
                         btn.ButtonControl.IsDefault = true;
                         return;

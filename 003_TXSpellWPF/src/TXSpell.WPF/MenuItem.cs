@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Globalization;
 using System.Reflection;
 
-using NorvoZo.Proofing.TXSpell;
+using static NorvoZo.Proofing.TXSpell;
 using NorvoZo.Proofing;
 using App.SpellCheckUi;
 
@@ -34,7 +34,7 @@ namespace NorvoZo.WPF.Proofing
         TXSpellChecker m_txsParent = null;
         object m_oMisspelledWord;
         object m_oObteZo;
-        ObteZoAccess m_pnorvoZo;
+        LanguageDetection.ObteZoAccessor m_pnorvoZo;
         private string m_strChangedText;
         internal List<MenuItem> siblingItems;
         #endregion
@@ -62,7 +62,7 @@ namespace NorvoZo.WPF.Proofing
         internal MenuItem(MenuItemType p_mitType, 
             object p_oMisspelledWord,
             object p_oObteZo,
-            TXSpellChecker p_txsParent, ObteZoAccess p_pnorvoZo)
+            TXSpellChecker p_txsParent, LanguageDetection.ObteZoAccessor p_pnorvoZo)
         {
             m_mitType = p_mitType;
             m_oMisspelledWord = p_oMisspelledWord;
@@ -132,9 +132,9 @@ namespace NorvoZo.WPF.Proofing
                 int nParagraphCounter = 0;
                 int nStartingCounter = 0;
 
-                foreach(object currText in this.m_pnorvoZo.GetParagraphs(this.m_oObteZo))
+                foreach(object currText in this.m_pnorvoZo.GetTextParts(this.m_oObteZo))
                 {
-                    ICollection currChars = this.m_pnorvoZo.GetTextAttributes(currText);
+                    ICollection currChars = this.m_pnorvoZo.GetMisspelledWords(currText);
 
                     if(currChars.Count > 0)
                     {
@@ -144,12 +144,12 @@ namespace NorvoZo.WPF.Proofing
 
                             if(curChange.Position == nParagraphCounter)
                             {
-                                object oTextAttributes = this.m_pnorvoZo.FindAttributeAt(currChars, curChange.Sequence);
+                                object oTextAttributes = this.m_pnorvoZo.GetItemAt(currChars, curChange.Sequence);
 
                                 if(oTextAttributes != null &&
-                                    this.m_pnorvoZo.GetPosition(oTextAttributes) == curChange.Sequence &&
-                                    this.m_pnorvoZo.GetText(oTextAttributes) == curChange.Text)
-                                    this.m_pnorvoZo.SetMarked(oTextAttributes, curChange.IsMarked);
+                                    this.m_pnorvoZo.GetMisspelledStart(oTextAttributes) == curChange.Sequence &&
+                                    this.m_pnorvoZo.GetMisspelledText(oTextAttributes) == curChange.Text)
+                                    this.m_pnorvoZo.SetIsIgnored(oTextAttributes, curChange.IsMarked);
                             }
                             else
                             {
@@ -165,30 +165,30 @@ namespace NorvoZo.WPF.Proofing
         }
         private void ParseChangesMergedChars()
         {
-            ICollection colText = this.m_pnorvoZo.GetParagraphs(this.m_oObteZo);
+            ICollection colText = this.m_pnorvoZo.GetTextParts(this.m_oObteZo);
 
             int nParagraphCounter = 0;
             this.m_lstTextChanges.Clear();
 
             foreach(object oText in colText)
             {
-                ICollection colChars = this.m_pnorvoZo.GetTextAttributes(oText);
+                ICollection colChars = this.m_pnorvoZo.GetMisspelledWords(oText);
 
                 int nCollectionCount;
-                if((nCollectionCount = this.m_pnorvoZo.GetAttributeCount(colChars)) > 0)
+                if((nCollectionCount = this.m_pnorvoZo.GetCountOfKindTwo(colChars)) > 0)
                 {
                     int nCurPos = 0;
 
                     for(int i = 0; i < nCollectionCount; i++)
                     {
-                        object oTextAttrbutes = this.m_pnorvoZo.GetAttributeFrom(colChars, nCurPos);
+                        object oTextAttrbutes = this.m_pnorvoZo.GetItemOfKindTwo(colChars, nCurPos);
 
-                        int nPos = this.m_pnorvoZo.GetPosition(oTextAttrbutes);
-                        int nLength = this.m_pnorvoZo.GetLength(oTextAttrbutes);
-                        string strText = this.m_pnorvoZo.GetText(oTextAttrbutes);
+                        int nPos = this.m_pnorvoZo.GetMisspelledStart(oTextAttrbutes);
+                        int nLength = this.m_pnorvoZo.GetMisspelledLength(oTextAttrbutes);
+                        string strText = this.m_pnorvoZo.GetMisspelledText(oTextAttrbutes);
 
                         WordSpan currChanges = new WordSpan(nParagraphCounter, nPos, strText);
-                        currChanges.IsMarked = this.m_pnorvoZo.IsMarked(oTextAttrbutes);
+                        currChanges.IsMarked = this.m_pnorvoZo.GetIsIgnored(oTextAttrbutes);
 
                         this.m_lstTextChanges.Add(currChanges);
 
@@ -209,29 +209,29 @@ namespace NorvoZo.WPF.Proofing
         [Obfuscation(Exclude = true)]
         internal bool WillBeDuplicate(object p_oMisspelledWord, string p_strNewWord)
         {
-            bool bComplex = this.m_pnorvoZo.GetSpellingMode() == ComplexScriptMode;
+            bool bComplex = this.m_pnorvoZo.GetVersion() == ComplexScriptMode;
 
             //Clear error context for the current incorrect word.
             if(!bComplex)
-                this.m_pnorvoZo.SetErrorContext(p_oMisspelledWord, false);
+                this.m_pnorvoZo.SetIsDuplicate(p_oMisspelledWord, false);
 
             //Check if the requested check for duplicates is denied.
-            if((this.m_txsParent.IgnoreWord & IgnoreWord.SkipDuplicateChecksGrammarMenu) == IgnoreWord.SkipDuplicateChecksGrammarMenu)
+            if((this.m_txsParent.IgnoreWord & IgnoreWordSettings.Duplicated) == IgnoreWordSettings.Duplicated)
                 return false;
 
             //Get global data.
-            ICollection colRoot = this.m_pnorvoZo.GetParagraphs(this.m_oObteZo);
-            object oRootText = this.m_pnorvoZo.GetCurrentParagraph(colRoot);
-            object oTextAttrbutes = this.m_pnorvoZo.GetAttributeContainer(oRootText);
-            int nStartPos = this.m_pnorvoZo.GetPosition(p_oMisspelledWord);
+            ICollection colRoot = this.m_pnorvoZo.GetTextParts(this.m_oObteZo);
+            object oRootText = this.m_pnorvoZo.GetTextPartItem(colRoot);
+            object oTextAttrbutes = this.m_pnorvoZo.GetParagraphs(oRootText);
+            int nStartPos = this.m_pnorvoZo.GetMisspelledStart(p_oMisspelledWord);
 
             //Get text attributes only for the paragraph the misspelled word is contained.
-            object oTextAttrbutes2 = this.m_pnorvoZo.GetAttributeAtPosition(oTextAttrbutes, nStartPos - 1);
+            object oTextAttrbutes2 = this.m_pnorvoZo.GetParagraphAt(oTextAttrbutes, nStartPos - 1);
 
-            int nPos = this.m_pnorvoZo.GetAttributeStart(oTextAttrbutes2);
+            int nPos = this.m_pnorvoZo.GetParagraphStart(oTextAttrbutes2);
 
             //Get the text inside the text attributes.
-            string strPosParagraph = this.m_pnorvoZo.GetAttributeText(oTextAttrbutes2);
+            string strPosParagraph = this.m_pnorvoZo.GetParagraphText(oTextAttrbutes2);
 
             MatchCollection wordMatches = this.m_rxSplitWord.Matches(strPosParagraph);
             for(int i = 1; i < wordMatches.Count; i++)
@@ -244,7 +244,7 @@ namespace NorvoZo.WPF.Proofing
                 if(match.Index == nStartPos - nPos && wordMatches[i - 1].Value.ToLower() == p_strNewWord.ToLower())
                 {
                     if(!bComplex)
-                        this.m_pnorvoZo.SetErrorContext(p_oMisspelledWord, true);
+                        this.m_pnorvoZo.SetIsDuplicate(p_oMisspelledWord, true);
 
                     return true;
                 }
@@ -265,7 +265,7 @@ namespace NorvoZo.WPF.Proofing
             p_icwCurIncorrectWord.m_bIsDuplicate = false;
 
             //Check if the requested check for duplicates is denied.
-            if((this.m_txsParent.IgnoreWord & IgnoreWord.SkipDuplicateChecksGrammarMenu) == IgnoreWord.SkipDuplicateChecksGrammarMenu)
+            if((this.m_txsParent.IgnoreWord & IgnoreWordSettings.Duplicated) == IgnoreWordSettings.Duplicated)
                 return false;
 
             //Find the paragraph where the incorrect work is contained.
@@ -297,33 +297,33 @@ namespace NorvoZo.WPF.Proofing
         {
             this.m_strNewTextValue = (string)this.Header;
 
-            ICollection colText = this.m_pnorvoZo.GetParagraphs(this.m_oObteZo);
-            object oText = this.m_pnorvoZo.GetCurrentParagraph(colText);
-            ICollection colTextAttributes = this.m_pnorvoZo.GetTextAttributes(oText);
+            ICollection colText = this.m_pnorvoZo.GetTextParts(this.m_oObteZo);
+            object oText = this.m_pnorvoZo.GetTextPartItem(colText);
+            ICollection colTextAttributes = this.m_pnorvoZo.GetMisspelledWords(oText);
 
-            if(!this.m_txsParent.spellEngine.CorrectionHandler(new MisspelledWordChangingEventArgs(this, this.m_oMisspelledWord, oText, ChangeType.userCorrectWord)))
+            if(!this.m_txsParent.spellEngine.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, this.m_oMisspelledWord, oText, ChangeType.Replace)))
             {
-                int nSpellingEvents = this.m_pnorvoZo.GetSpellingMode();
+                int nSpellingEvents = this.m_pnorvoZo.GetVersion();
                 bool bComplex = nSpellingEvents == ComplexScriptMode;
 
                 if(this.WillBeDuplicate(this.m_oMisspelledWord, this.m_strNewTextValue) && !bComplex)
                 {
-                    this.m_pnorvoZo.ReplaceWord(colTextAttributes, this.m_oMisspelledWord, this.m_strNewTextValue);
-                    this.m_pnorvoZo.SetMarked(this.m_oMisspelledWord, false);
+                    this.m_pnorvoZo.IgnoreWord(colTextAttributes, this.m_oMisspelledWord, this.m_strNewTextValue);
+                    this.m_pnorvoZo.SetIsIgnored(this.m_oMisspelledWord, false);
                 }
                 else
                 {
                     //On complex script don't check the 'WillBeDuplicate' condition since he should change the spelling anyway and
                     //fire the SpellingErrorContextEvent event for the right word.
                     IncorrectWord iw = new IncorrectWord();
-                    iw.m_strNewWord = this.m_strNewTextValue;
+                    iw.m_strText = this.m_strNewTextValue;
 
-                    bool bDoubleWordDialog = CorrectionHelper.CorrectionHandler(this.m_txsParent.spellEngine, iw, this.m_pnorvoZo, this.m_txsParent.Dictionaries, (nSpellingEvents >= MultiLanguageMode ? this.m_oMisspelledWord : null));
+                    bool bDoubleWordDialog = Helper.IsCorrectWord(this.m_txsParent.spellEngine, iw, this.m_pnorvoZo, this.m_txsParent.Dictionaries, (nSpellingEvents >= MultiLanguageMode ? this.m_oMisspelledWord : null));
 
                     if(bDoubleWordDialog || bComplex)
-                        this.m_pnorvoZo.ReplaceWordWithoutCheck(colTextAttributes, this.m_oMisspelledWord, this.m_strNewTextValue);
+                        this.m_pnorvoZo.RemoveWordWithReason(colTextAttributes, this.m_oMisspelledWord, this.m_strNewTextValue);
                     else
-                        this.m_pnorvoZo.ReplaceWord(colTextAttributes, this.m_oMisspelledWord, this.m_strNewTextValue);
+                        this.m_pnorvoZo.IgnoreWord(colTextAttributes, this.m_oMisspelledWord, this.m_strNewTextValue);
                 }
             }
         }
@@ -333,15 +333,15 @@ namespace NorvoZo.WPF.Proofing
 
             this.m_strChangedText = this.originalText.Substring(0, this.m_iwIncorrectWord.Start) + this.m_strNewTextValue + this.originalText.Substring(this.m_iwIncorrectWord.Start + this.m_iwIncorrectWord.Length);
 
-            if(!this.m_txsParent.spellEngine.CorrectionHandler(new IncorrectWordChangingEventArgs(this, this.m_iwIncorrectWord, ChangeType.userCorrectWord)))
+            if(!this.m_txsParent.spellEngine.RaiseIncorrectWordChanging(new IncorrectWordChangingEventArgs(this, this.m_iwIncorrectWord, ChangeType.Replace)))
             {
                 this.m_txsParent.lastCheckedText = this.originalText = this.originalText.Substring(0, this.m_iwIncorrectWord.Start) + this.m_strNewTextValue + this.originalText.Substring(this.m_iwIncorrectWord.Start + this.m_iwIncorrectWord.Length);
                 this.m_iwIncorrectWord.m_bIsDuplicate = WillBeDuplicateBefore(this.m_iwIncorrectWord, this.m_strNewTextValue);
 
                 if(this.m_iwIncorrectWord.m_bIsDuplicate)
-                    this.m_txsParent.IncorrectWords.ExecuteDeleteByRange(this.m_iwIncorrectWord, this.m_strNewTextValue);
+                    this.m_txsParent.IncorrectWords.ReplaceTextIfPresent(this.m_iwIncorrectWord, this.m_strNewTextValue);
                 else
-                    this.m_txsParent.IncorrectWords.ExecuteChangeWord(this.m_iwIncorrectWord, this.m_strNewTextValue);
+                    this.m_txsParent.IncorrectWords.ReplaceWordText(this.m_iwIncorrectWord, this.m_strNewTextValue);
 
                 foreach(MenuItem miCurMenuItem in this.siblingItems)
                     miCurMenuItem.originalText = this.originalText;
@@ -352,22 +352,22 @@ namespace NorvoZo.WPF.Proofing
         {
             this.m_strNewTextValue = "";
 
-            int nPos = this.m_pnorvoZo.GetPosition(this.m_oMisspelledWord);
-            int nMisspelledLength = this.m_pnorvoZo.GetLength(this.m_oMisspelledWord);
+            int nPos = this.m_pnorvoZo.GetMisspelledStart(this.m_oMisspelledWord);
+            int nMisspelledLength = this.m_pnorvoZo.GetMisspelledLength(this.m_oMisspelledWord);
 
-            ICollection colText = this.m_pnorvoZo.GetParagraphs(this.m_oObteZo);
-            object oText = this.m_pnorvoZo.GetCurrentParagraph(colText);
+            ICollection colText = this.m_pnorvoZo.GetTextParts(this.m_oObteZo);
+            object oText = this.m_pnorvoZo.GetTextPartItem(colText);
 
-            if(!this.m_txsParent.spellEngine.CorrectionHandler(new MisspelledWordChangingEventArgs(this, this.m_oMisspelledWord, oText, ChangeType.userOmitParagraph)))
+            if(!this.m_txsParent.spellEngine.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, this.m_oMisspelledWord, oText, ChangeType.Delete)))
             {
-                object oCurrentError = this.m_pnorvoZo.GetCurrentError(oText);
-                object colTextAttributes = this.m_pnorvoZo.GetAttributeContainer(oText);
+                object oCurrentError = this.m_pnorvoZo.GetSelection(oText);
+                object colTextAttributes = this.m_pnorvoZo.GetParagraphs(oText);
 
-                object oTextAttributes = this.m_pnorvoZo.GetAttributeAtPosition(colTextAttributes, nPos - 1);
+                object oTextAttributes = this.m_pnorvoZo.GetParagraphAt(colTextAttributes, nPos - 1);
 
-                int nPosAttribute = this.m_pnorvoZo.GetAttributeStart(oTextAttributes);
-                int nLengthAttr = this.m_pnorvoZo.GetAttributeLength(oTextAttributes);
-                string strTextAttribute = this.m_pnorvoZo.GetAttributeText(oTextAttributes);
+                int nPosAttribute = this.m_pnorvoZo.GetParagraphStart(oTextAttributes);
+                int nLengthAttr = this.m_pnorvoZo.GetParagraphLength(oTextAttributes);
+                string strTextAttribute = this.m_pnorvoZo.GetParagraphText(oTextAttributes);
 
                 int nPosDiff, nLengthDiff;
 
@@ -391,7 +391,7 @@ namespace NorvoZo.WPF.Proofing
                 {
                     string strChar = strTextAttribute.Substring(nPos - nPosAttribute - 1, 1);
 
-                    if(this.m_pnorvoZo.GetSpellingMode() > ComplexScriptMode && this.m_pnorvoZo.IsSkipped(this.m_oMisspelledWord) ||
+                    if(this.m_pnorvoZo.GetVersion() > ComplexScriptMode && this.m_pnorvoZo.GetIsDuplicate(this.m_oMisspelledWord) ||
                         this.m_rxWord.IsMatch(strChar))
                     {
                         nPosDiff = 2;
@@ -406,12 +406,12 @@ namespace NorvoZo.WPF.Proofing
 
                 this.ParseChangesMergedChars();
 
-                this.m_pnorvoZo.SetPosition(oCurrentError, nPos - nPosDiff);
-                this.m_pnorvoZo.SetLength(oCurrentError, nMisspelledLength + nLengthDiff);
+                this.m_pnorvoZo.SetSelectionStart(oCurrentError, nPos - nPosDiff);
+                this.m_pnorvoZo.SetSelectionLength(oCurrentError, nMisspelledLength + nLengthDiff);
 
-                this.m_pnorvoZo.SetText(oCurrentError, "");
+                this.m_pnorvoZo.SetSelectionText(oCurrentError, "");
 
-                this.m_pnorvoZo.SetErrorCount(oCurrentError, 0);
+                this.m_pnorvoZo.SetSelectionLength(oCurrentError, 0);
 
                 this.ChangeMergedChars();
             }
@@ -426,7 +426,7 @@ namespace NorvoZo.WPF.Proofing
 
             if(this.m_iwIncorrectWord.Start == nMatchStart)
             {
-                if(nMatchLength != this.m_iwIncorrectWord.Start)
+                if(nMatchLength != this.m_iwIncorrectWord.Length)
                 {
                     nPosDiff = 0;
                     nLengthDiff = 0;
@@ -449,17 +449,17 @@ namespace NorvoZo.WPF.Proofing
                 }
             }
 
-            this.m_iwIncorrectWord.m_nPos -= nPosDiff;
-            this.m_iwIncorrectWord.m_nLength += (nLengthDiff + nPosDiff);
+            this.m_iwIncorrectWord.m_iStart -= nPosDiff;
+            this.m_iwIncorrectWord.m_iLength += (nLengthDiff + nPosDiff);
 
             this.m_strChangedText = this.originalText.Substring(0, this.m_iwIncorrectWord.Start) + this.originalText.Substring(this.m_iwIncorrectWord.Start + this.m_iwIncorrectWord.Length);
 
-            if(!this.m_txsParent.spellEngine.CorrectionHandler(new IncorrectWordChangingEventArgs(this, this.m_iwIncorrectWord, ChangeType.userOmitParagraph)))
+            if(!this.m_txsParent.spellEngine.RaiseIncorrectWordChanging(new IncorrectWordChangingEventArgs(this, this.m_iwIncorrectWord, ChangeType.Delete)))
             {
-                this.m_txsParent.IncorrectWords.ExecuteDelete(this.m_iwIncorrectWord);
-                int nMinus = nPosDiff + this.m_iwIncorrectWord.Length + nLengthDiff;
-                for(int i = this.m_iwIncorrectWord.m_nIndex; i < this.m_txsParent.IncorrectWords.Count; i++)
-                    this.m_txsParent.IncorrectWords[i].m_nPos = this.m_txsParent.IncorrectWords[i].m_nPos - nMinus;
+                this.m_txsParent.IncorrectWords.RemoveWord(this.m_iwIncorrectWord);
+                int nMinus = this.m_iwIncorrectWord.Length;
+                for(int i = this.m_iwIncorrectWord.m_iIndex; i < this.m_txsParent.IncorrectWords.Count; i++)
+                    this.m_txsParent.IncorrectWords[i].m_iStart = this.m_txsParent.IncorrectWords[i].m_iStart - nMinus;
 
                 this.m_txsParent.lastCheckedText = this.originalText = this.m_strChangedText;
                 foreach(MenuItem miCurItem in this.siblingItems)
@@ -467,25 +467,25 @@ namespace NorvoZo.WPF.Proofing
             }
             else
             {
-                this.m_iwIncorrectWord.m_nPos = this.m_iwIncorrectWord.m_nPos + nPosDiff;
-                this.m_iwIncorrectWord.m_nLength -= (nPosDiff + nLengthDiff);
+                this.m_iwIncorrectWord.m_iStart = this.m_iwIncorrectWord.m_iStart + nPosDiff;
+                this.m_iwIncorrectWord.m_iLength -= (nPosDiff + nLengthDiff);
             }
         }
 
         private void OmitWordOnceClickHandler()
         {
-            ICollection colText = this.m_pnorvoZo.GetParagraphs(this.m_oObteZo);
-            object oText = this.m_pnorvoZo.GetCurrentParagraph(colText);
+            ICollection colText = this.m_pnorvoZo.GetTextParts(this.m_oObteZo);
+            object oText = this.m_pnorvoZo.GetTextPartItem(colText);
 
-            if(!this.m_txsParent.spellEngine.CorrectionHandler(new MisspelledWordChangingEventArgs(this, this.m_oMisspelledWord, oText, ChangeType.autoOmitWord)))
+            if(!this.m_txsParent.spellEngine.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, this.m_oMisspelledWord, oText, ChangeType.Ignore)))
             {
-                if(this.m_pnorvoZo.GetSpellingMode() > ComplexScriptMode)
-                    this.m_pnorvoZo.SetMarked(this.m_oMisspelledWord, true);
+                if(this.m_pnorvoZo.GetVersion() > ComplexScriptMode)
+                    this.m_pnorvoZo.SetIsIgnored(this.m_oMisspelledWord, true);
                 else
                 {
-                    ICollection colTextAttributes = this.m_pnorvoZo.GetTextAttributes(oText);
+                    ICollection colTextAttributes = this.m_pnorvoZo.GetMisspelledWords(oText);
 
-                    this.m_pnorvoZo.AddToSkippedWords(colTextAttributes, this.m_oMisspelledWord);
+                    this.m_pnorvoZo.RemoveWord(colTextAttributes, this.m_oMisspelledWord);
                 }
             }
         }
@@ -494,8 +494,8 @@ namespace NorvoZo.WPF.Proofing
             this.m_strNewTextValue = "";
             this.m_strChangedText = this.originalText;
 
-            if(!this.m_txsParent.spellEngine.CorrectionHandler(new IncorrectWordChangingEventArgs(this, this.m_iwIncorrectWord, ChangeType.autoOmitWord)))
-                this.m_txsParent.IncorrectWords.ExecuteDelete(this.m_iwIncorrectWord);
+            if(!this.m_txsParent.spellEngine.RaiseIncorrectWordChanging(new IncorrectWordChangingEventArgs(this, this.m_iwIncorrectWord, ChangeType.Ignore)))
+                this.m_txsParent.IncorrectWords.RemoveWord(this.m_iwIncorrectWord);
         }
 
         private void AlwaysOmitClickHandler()
@@ -503,31 +503,31 @@ namespace NorvoZo.WPF.Proofing
             this.m_strNewTextValue = "";
             this.m_strChangedText = this.originalText;
 
-            bool bComplex = this.m_pnorvoZo.GetSpellingMode() == ComplexScriptMode;
-            string strRoot = this.m_pnorvoZo.GetText(this.m_oMisspelledWord);
+            bool bComplex = this.m_pnorvoZo.GetVersion() == ComplexScriptMode;
+            string strRoot = this.m_pnorvoZo.GetMisspelledText(this.m_oMisspelledWord);
 
-            foreach(object oText in this.m_pnorvoZo.GetParagraphs(this.m_oObteZo))
+            foreach(object oText in this.m_pnorvoZo.GetTextParts(this.m_oObteZo))
             {
-                foreach(object oWord in this.m_pnorvoZo.GetTextAttributes(oText))
+                foreach(object oWord in this.m_pnorvoZo.GetMisspelledWords(oText))
                 {
-                    string strMisspelledWord = this.m_pnorvoZo.GetText(oWord);
+                    string strMisspelledWord = this.m_pnorvoZo.GetMisspelledText(oWord);
 
                     if(strMisspelledWord == strRoot)
                     {
                         if(bComplex)
                         {
-                            if(!this.m_txsParent.spellEngine.CorrectionHandler(new MisspelledWordChangingEventArgs(this, oWord, oText, ChangeType.autoOmitWord)))
+                            if(!this.m_txsParent.spellEngine.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, oWord, oText, ChangeType.Ignore)))
                             {
-                                ICollection colTextAttributes = this.m_pnorvoZo.GetTextAttributes(oText);
-                                this.m_pnorvoZo.AddToSkippedWords(colTextAttributes, oWord);
+                                ICollection colTextAttributes = this.m_pnorvoZo.GetMisspelledWords(oText);
+                                this.m_pnorvoZo.RemoveWord(colTextAttributes, oWord);
                             }
                         }
                         else
                         {
                             if(!this.WillBeDuplicate(oWord, strRoot))
                             {
-                                if(!this.m_txsParent.spellEngine.CorrectionHandler(new MisspelledWordChangingEventArgs(this, oWord, oText, ChangeType.autoOmitWord)))
-                                    this.m_pnorvoZo.SetMarked(oWord, true);
+                                if(!this.m_txsParent.spellEngine.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, oWord, oText, ChangeType.Ignore)))
+                                    this.m_pnorvoZo.SetIsIgnored(oWord, true);
                             }
                         }
                     }
@@ -548,10 +548,10 @@ namespace NorvoZo.WPF.Proofing
 
                     if(!this.WillBeDuplicateBefore(this.m_iwIncorrectWord, strTextRoot))
                     {
-                        if(!this.m_txsParent.spellEngine.CorrectionHandler(new IncorrectWordChangingEventArgs(this, this.m_txsParent.IncorrectWords[i], ChangeType.autoOmitWord)))
+                        if(!this.m_txsParent.spellEngine.RaiseIncorrectWordChanging(new IncorrectWordChangingEventArgs(this, this.m_txsParent.IncorrectWords[i], ChangeType.Ignore)))
                         {
-                            i = this.m_iwIncorrectWord.m_nIndex - 1;
-                            this.m_txsParent.IncorrectWords.ExecuteDelete(this.m_iwIncorrectWord);
+                            i = this.m_iwIncorrectWord.m_iIndex - 1;
+                            this.m_txsParent.IncorrectWords.RemoveWord(this.m_iwIncorrectWord);
                         }
                     }
                 }
@@ -560,13 +560,13 @@ namespace NorvoZo.WPF.Proofing
 
         private void AddToUserDictionaryClickHandler()
         {
-            string strWord = this.m_pnorvoZo.GetText(this.m_oMisspelledWord);
+            string strWord = this.m_pnorvoZo.GetMisspelledText(this.m_oMisspelledWord);
 
             CultureInfo ci = null;
-            if(this.m_pnorvoZo.GetSpellingMode() >= MultiLanguageMode &&
-                (ci = this.m_pnorvoZo.GetLanguage(this.m_oMisspelledWord)) != null)
+            if(this.m_pnorvoZo.GetVersion() >= MultiLanguageMode &&
+                (ci = this.m_pnorvoZo.GetCulture(this.m_oMisspelledWord)) != null)
             {
-                foreach(UserDictionary curUD in CorrectionHelper.GetActiveDictionaries(this.m_txsParent.Dictionaries, ci))
+                foreach(UserDictionary curUD in Helper.GetLanguageEditableUserDictionaries(this.m_txsParent.Dictionaries, ci))
                     curUD.AddWord(strWord);
             }
             else
@@ -583,9 +583,8 @@ namespace NorvoZo.WPF.Proofing
         {
             string strWord = this.m_iwIncorrectWord.Text;
 
-            foreach(Dictionary objDict in this.m_txsParent.Dictionaries)
-                if(objDict is UserDictionary && ((UserDictionary)objDict).IsEditable)
-                    ((UserDictionary)objDict).AddWord(strWord);
+            foreach(UserDictionary curUD in Helper.GetLanguageEditableUserDictionaries(this.m_txsParent.Dictionaries, this.m_iwIncorrectWord.Language))
+                curUD.AddWord(strWord);
 
             this.AlwaysOmitIncorrectClickHandler();
         }
@@ -600,42 +599,42 @@ namespace NorvoZo.WPF.Proofing
         {
             RaiseItemClicked(new MenuItemClickedEventArgs(this));
 
-            if(this.m_mitType == MenuItemType.ChangeWord)
+            if(this.m_mitType == MenuItemType.Suggestion)
             {
                 if(this.m_oMisspelledWord != null)
                     this.ChangeMisspelledWordClickHandler();
                 else
                     this.ChangeIncorrectWordClickHandler();
             }
-            else if(this.m_mitType == MenuItemType.OmitSpaceEndingParagraph)
+            else if(this.m_mitType == MenuItemType.Delete)
             {
                 if(this.m_oMisspelledWord != null)
                     this.OmitSpaceEndingParagraphClickHandlder();
                 else
                     this.OmitSpaceEndingParagraphIncorrectClickHandlder();
             }
-            else if(this.m_mitType == MenuItemType.OmitWordOnce)
+            else if(this.m_mitType == MenuItemType.IgnoreOnce)
             {
                 if(this.m_oMisspelledWord != null)
                     this.OmitWordOnceClickHandler();
                 else
                     this.OmitWordOnceIncorrectClickHandler();
             }
-            else if(this.m_mitType == MenuItemType.OmitWordAlways)
+            else if(this.m_mitType == MenuItemType.IgnoreAll)
             {
                 if(this.m_oMisspelledWord != null)
                     this.AlwaysOmitClickHandler();
                 else
                     this.AlwaysOmitIncorrectClickHandler();
             }
-            else if(this.m_mitType == MenuItemType.AddToUserDictionary)
+            else if(this.m_mitType == MenuItemType.AddToDictionary)
             {
                 if(this.m_oMisspelledWord != null)
                     this.AddToUserDictionaryClickHandler();
                 else
                     this.AddToUserDictionaryIncorrectClickHandler();
             }
-            else if(this.m_mitType == MenuItemType.Ignore)
+            else if(this.m_mitType == MenuItemType.NoSuggestions)
             {
                 if(this.m_oMisspelledWord != null)
                     this.RaiseItemClicked(new MenuItemClickedEventArgs(this));

@@ -23,11 +23,24 @@ namespace App.SpellCheckUi
             VersionLabel.Content = assemblyName.Version.Major.ToString()
                 + "."
                 + assemblyName.Version.Minor.ToString();
+
+            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(NorvoZo.Proofing.TXSpell));
+
+            Title = resources.GetString("HDR_TRIAL_DIALOG");
+            HeaderLabel.Content = resources.GetString("LBL_TRIAL_PRODUCT");
+            MessageLabel.Content = resources.GetString("LBL_TRIAL_VERSION");
+            CaptionLabel.Content = resources.GetString("LBL_TRIAL_COPYRIGHT");
+            TitleText.Text = resources.GetString("TXT_TRIAL_INFO");
+            BodyText.Text = resources.GetString("TXT_TRIAL_QUESTIONS");
+            NoteText.Text = resources.GetString("TXT_TRIAL_FORUM");
+            ContactText.Text = resources.GetString("TXT_TRIAL_STORE");
         }
 
         protected override void OnSourceInitialized(EventArgs e)
         {
             WindowFrameHelper.ApplyDialogFrameStyle(this);
+
+            base.OnSourceInitialized(e);
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)
@@ -37,7 +50,7 @@ namespace App.SpellCheckUi
 
         private void NorvoZoTrialBoxImage_MouseDown(object sender, MouseButtonEventArgs e)
         {
-
+            System.Diagnostics.Process.Start("http://www.vendor.example/contact/info/");
         }
 
 

@@ -5,7 +5,7 @@ using System.Windows.Media;
 using System.Resources;
 
 using App.SpellCheckUi;
-using ButtonType = NorvoZo.Proofing.PelteTia.ButtonType;
+using ButtonType = NorvoZo.Proofing.TXSpell.ButtonType;
 
 namespace NorvoZo.WPF.Proofing
 {
@@ -17,7 +17,7 @@ namespace NorvoZo.WPF.Proofing
 		internal ButtonType ButtonKind;
 		private bool isUndoEditButton = false;
 		private bool _isDeleteButton = false;
-		internal PelteTiaChecker SpellChecker;
+		internal TXSpellChecker SpellChecker;
 		internal SpellCheckDialog Dialog;
 		internal bool IsLocked = false;
 		internal ButtonType OriginalButtonKind;
@@ -42,7 +42,7 @@ namespace NorvoZo.WPF.Proofing
 			this.ButtonControl.MinWidth = 75;
 			this.ButtonControl.MinHeight = 23;
 			this.ButtonControl.Width = double.NaN;
-			rm = new ResourceManager(typeof(NorvoZo.Proofing.PelteTia));
+			rm = new ResourceManager(typeof(NorvoZo.Proofing.TXSpell));
 			ButtonControl.SizeChanged += new SizeChangedEventHandler(controlButton_SizeChanged);
 		}
 
@@ -81,8 +81,8 @@ namespace NorvoZo.WPF.Proofing
 			set
 			{
 				FontChanged = true;
-				if (Dialog != null && Dialog.scaleButtons != null)
-					Dialog.scaleButtons.SaveSizes();
+				if (Dialog != null && Dialog.m_DialogForm != null)
+					Dialog.m_DialogForm.ResetButtonWidths();
 				this.ButtonControl.FontFamily = value;
 			}
 		}
@@ -100,8 +100,8 @@ namespace NorvoZo.WPF.Proofing
 			set
 			{
 				FontChanged = true;
-				if (Dialog != null && Dialog.scaleButtons != null)
-					Dialog.scaleButtons.SaveSizes();
+				if (Dialog != null && Dialog.m_DialogForm != null)
+					Dialog.m_DialogForm.ResetButtonWidths();
 				this.ButtonControl.FontSize = value;
 			}
 		}
@@ -119,8 +119,8 @@ namespace NorvoZo.WPF.Proofing
 			set
 			{
 				FontChanged = true;
-				if (Dialog != null && Dialog.scaleButtons != null)
-					Dialog.scaleButtons.SaveSizes();
+				if (Dialog != null && Dialog.m_DialogForm != null)
+					Dialog.m_DialogForm.ResetButtonWidths();
 				this.ButtonControl.FontStyle = value;
 			}
 		}
@@ -138,8 +138,8 @@ namespace NorvoZo.WPF.Proofing
 			set
 			{
 				FontChanged = true;
-				if (Dialog != null && Dialog.scaleButtons != null)
-					Dialog.scaleButtons.SaveSizes();
+				if (Dialog != null && Dialog.m_DialogForm != null)
+					Dialog.m_DialogForm.ResetButtonWidths();
 				this.ButtonControl.FontWeight = value;
 			}
 		}
@@ -226,8 +226,8 @@ namespace NorvoZo.WPF.Proofing
 			set
 			{
 				this.ButtonControl.Content = this.buttonText = (string)value;
-				if (this.Dialog != null && Dialog.scaleButtons != null)
-					Dialog.scaleButtons.SaveSizes();
+				if (this.Dialog != null && Dialog.m_DialogForm != null)
+					Dialog.m_DialogForm.ResetButtonWidths();
 			}
 		}
 
@@ -341,7 +341,7 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnDialogFinished(object sender, EventArgs e)
 		{
-			if (this.Type != ButtonType.Suggest)
+			if (this.Type != ButtonType.Options)
 			{
 				this.Dialog.FinishCheck();
 				this.Dialog.AfterFinishCheck();
@@ -363,13 +363,13 @@ namespace NorvoZo.WPF.Proofing
 				this.Dialog.Suggestions_btnDelete_Click();
 				return;
 			}
-			if (this.ButtonKind != ButtonType.List)
+			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.Suggestions_btnIgnore_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.suggestionsDialog.inAdd = false;
+			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
 		private void SuggestionsIgnoreAll()
@@ -379,13 +379,13 @@ namespace NorvoZo.WPF.Proofing
 				this.Dialog.Suggestions_btnDelete_Click();
 				return;
 			}
-			if (this.ButtonKind != ButtonType.List)
+			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.Suggestions_btnIgnoreAll_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.suggestionsDialog.inAdd = false;
+			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
 		private void SuggestionsChange()
@@ -395,15 +395,15 @@ namespace NorvoZo.WPF.Proofing
 				this.Dialog.Suggestions_btnDelete_Click();
 				return;
 			}
-			if (this.ButtonKind != ButtonType.List)
+			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.Suggestions_btnChange_Click();
 				this.DialogWindow.ResetSelection();
-				this.Dialog.suggestionsDialog.inAdd = false;
+				this.Dialog.m_Preview.IsHighlighted = false;
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.suggestionsDialog.inAdd = false;
+			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
 		private void SuggestionsChangeAll()
@@ -413,13 +413,13 @@ namespace NorvoZo.WPF.Proofing
 				this.Dialog.Suggestions_btnDelete_Click();
 				return;
 			}
-			if (this.ButtonKind != ButtonType.List)
+			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.suggestionsDialog.inAdd)
+				if (this.Dialog.m_Preview.IsHighlighted)
 				{
-					this.Dialog.Suggestions_btnChangeAll_Click(this.Dialog.ccbListword);
+					this.Dialog.Suggestions_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.DialogWindow.ResetSelection();
-					this.Dialog.suggestionsDialog.inAdd = false;
+					this.Dialog.m_Preview.IsHighlighted = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
@@ -430,7 +430,7 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.suggestionsDialog.inAdd = false;
+			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
 		private void SuggestionsAdd()
@@ -440,14 +440,14 @@ namespace NorvoZo.WPF.Proofing
 				this.Dialog.Suggestions_btnDelete_Click();
 				return;
 			}
-			if (this.ButtonKind != ButtonType.List)
+			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.suggestionsDialog.inAdd)
+				if (this.Dialog.m_Preview.IsHighlighted)
 				{
-					this.Dialog.Suggestions_btnAdd_Click(this.Dialog.ccbListword);
+					this.Dialog.Suggestions_btnAdd_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.Dialog.RefreshAfterAdd();
 					this.Dialog.CompleteAdd();
-					this.Dialog.suggestionsDialog.inAdd = false;
+					this.Dialog.m_Preview.IsHighlighted = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
@@ -458,7 +458,7 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.suggestionsDialog.inAdd = false;
+			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
 		private void SuggestionsUndo()
@@ -468,10 +468,10 @@ namespace NorvoZo.WPF.Proofing
 				this.Dialog.Suggestions_btnDelete_Click();
 				return;
 			}
-			if (this.ButtonKind != ButtonType.List)
+			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.Suggestions_btnUndo_Click();
-				this.Dialog.suggestionsDialog.inAdd = false;
+				this.Dialog.m_Preview.IsHighlighted = false;
 			}
 		}
 
@@ -483,18 +483,18 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.suggestionsDialog.inAdd = false;
+			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
 		private void SuggestionsProceed()
 		{
-			if (this.ButtonKind != ButtonType.List)
+			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.Suggestions_btnDelete_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.suggestionsDialog.inAdd = false;
+			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
 		private void SuggestionsContinue()
@@ -512,13 +512,13 @@ namespace NorvoZo.WPF.Proofing
 				this.Dialog.Button_btnDelete_Click();
 				return;
 			}
-			if (this.ButtonKind != ButtonType.List)
+			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.Button_btnIgnore_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.suggestionsDialog.inAdd = false;
+			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
 		private void DialogIgnoreAll()
@@ -528,13 +528,13 @@ namespace NorvoZo.WPF.Proofing
 				this.Dialog.Button_btnDelete_Click();
 				return;
 			}
-			if (this.ButtonKind != ButtonType.List)
+			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.Button_btnIgnoreAll_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.suggestionsDialog.inAdd = false;
+			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
 		private void DialogChange()
@@ -544,15 +544,15 @@ namespace NorvoZo.WPF.Proofing
 				this.Dialog.Button_btnDelete_Click();
 				return;
 			}
-			if (this.ButtonKind != ButtonType.List)
+			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.Button_btnChange_Click();
 				this.DialogWindow.ResetSelection();
-				this.Dialog.suggestionsDialog.inAdd = false;
+				this.Dialog.m_Preview.IsHighlighted = false;
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.suggestionsDialog.inAdd = false;
+			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
 		private void DialogChangeAll()
@@ -562,13 +562,13 @@ namespace NorvoZo.WPF.Proofing
 				this.Dialog.Button_btnDelete_Click();
 				return;
 			}
-			if (this.ButtonKind != ButtonType.List)
+			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.suggestionsDialog.inAdd)
+				if (this.Dialog.m_Preview.IsHighlighted)
 				{
-					this.Dialog.Button_btnChangeAll_Click(this.Dialog.ccbListword);
+					this.Dialog.Button_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.DialogWindow.ResetSelection();
-					this.Dialog.suggestionsDialog.inAdd = false;
+					this.Dialog.m_Preview.IsHighlighted = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
@@ -579,7 +579,7 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.suggestionsDialog.inAdd = false;
+			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
 		private void DialogAdd()
@@ -589,14 +589,14 @@ namespace NorvoZo.WPF.Proofing
 				this.Dialog.Button_btnDelete_Click();
 				return;
 			}
-			if (this.ButtonKind != ButtonType.List)
+			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.suggestionsDialog.inAdd)
+				if (this.Dialog.m_Preview.IsHighlighted)
 				{
-					this.Dialog.Button_btnAdd_Click(this.Dialog.ccbListword);
+					this.Dialog.Button_btnAdd_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.Dialog.RefreshAfterAdd();
 					this.Dialog.CompleteAdd();
-					this.Dialog.suggestionsDialog.inAdd = false;
+					this.Dialog.m_Preview.IsHighlighted = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
@@ -607,7 +607,7 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.suggestionsDialog.inAdd = false;
+			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
 		private void DialogUndo()
@@ -617,10 +617,10 @@ namespace NorvoZo.WPF.Proofing
 				this.Dialog.Button_btnDelete_Click();
 				return;
 			}
-			if (this.ButtonKind != ButtonType.List)
+			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.Button_btnUndo_Click();
-				this.Dialog.suggestionsDialog.inAdd = false;
+				this.Dialog.m_Preview.IsHighlighted = false;
 			}
 		}
 
@@ -632,18 +632,18 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.suggestionsDialog.inAdd = false;
+			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
 		private void DialogProceed()
 		{
-			if (this.ButtonKind != ButtonType.List)
+			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.Button_btnDelete_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.suggestionsDialog.inAdd = false;
+			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
 		private void DialogContinue()

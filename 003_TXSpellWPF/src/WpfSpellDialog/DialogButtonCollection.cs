@@ -15,7 +15,7 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal DialogButtonCollection()
 		{
-			rm = new ResourceManager(typeof(NorvoZo.Proofing.PelteTia));
+			rm = new ResourceManager(typeof(NorvoZo.Proofing.TXSpell));
 		}
 
 		/// <summary>

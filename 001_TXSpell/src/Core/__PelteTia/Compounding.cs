@@ -56,5 +56,7 @@ namespace LanguageDetection
         internal bool isComplete;
 
         internal bool isSorted;
+
+        internal bool IsUniversal;
     }
 }

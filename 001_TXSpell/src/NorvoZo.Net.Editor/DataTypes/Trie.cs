@@ -34,7 +34,7 @@ namespace LanguageDetection
 
     internal class TrieChildrenNode : TrieBranch
     {
-		internal TrieChild[] Children = new TrieChild[0];
+		internal AffixGroup[] Children = new AffixGroup[0];
     }
 
     internal class TrieRoot : NorvoZo.Proofing.Node

@@ -352,9 +352,9 @@ namespace NorvoZo.Proofing
             }
             var conditionsPair = new ProofingState
                                      {
-                                         m_strConditions = p_strConditions,
+                                         Text = p_strConditions,
                                          Flags = p_rbMatchedCases,
-                                         m_rbConditions = ConditionsToBooleans(p_oodDictionary, p_strConditions)
+                                         Options = ConditionsToBooleans(p_oodDictionary, p_strConditions)
                                      };
             copNewConditionsPair[(copNewConditionsPair.Length - 1)] = conditionsPair;
             ((TrieValueNode)p_wcnNode).Edges = copNewConditionsPair;
@@ -523,26 +523,26 @@ namespace NorvoZo.Proofing
         {
             var anpNewAffixNodePair = new AffixNodePair
                 {
-                    m_eFlag = p_afxCurrentAffix.m_eFlag
+                    Key = p_afxCurrentAffix.m_eFlag
                 };
             if (p_rstrRest[1].Length > 0)
             {
                 int iSlashIndex = p_rstrRest[1].IndexOf('/') + 1;
-                anpNewAffixNodePair.m_strConditions = p_rstrRest[1].Substring(iSlashIndex);
-                anpNewAffixNodePair.m_rbConditions = ExtraConditionsToBooleans(p_oodDictionary,
-                    anpNewAffixNodePair.m_strConditions);
+                anpNewAffixNodePair.AllowedKeys = p_rstrRest[1].Substring(iSlashIndex);
+                anpNewAffixNodePair.Options = ExtraConditionsToBooleans(p_oodDictionary,
+                    anpNewAffixNodePair.AllowedKeys);
                 p_strAffix = p_strAffix.Substring(0, p_strAffix.IndexOf('/'));
             }
             p_strAffix = p_strAffix != "0" ? p_strAffix : "";
             p_rstrRest[1] = p_strAffix;
-            anpNewAffixNodePair.m_rstrAffix = p_rstrRest;
+            anpNewAffixNodePair.Parts = p_rstrRest;
             afnChildNodeToHandle.m_iLength = p_strWord != "\0" ? p_strWord.Length : 0;
             var rbMatchedCases = new bool[p_strWord.Length];
             for (int i = 0; i < rbMatchedCases.Length; i++)
             {
                 rbMatchedCases[i] = char.IsUpper(p_strWord[i]);
             }
-            anpNewAffixNodePair.m_rbMatchedCases = rbMatchedCases;
+            anpNewAffixNodePair.CaseMask = rbMatchedCases;
             AddToRemovedCharacters(afnChildNodeToHandle, anpNewAffixNodePair);
         }
 
@@ -554,12 +554,12 @@ namespace NorvoZo.Proofing
         /// <param name="p_anpNewAffixNodePair">The node pair to add</param>
         private static void AddToRemovedCharacters(TrieChildrenNode p_anAffixNode, AffixNodePair p_anpNewAffixNodePair)
         {
-            string strCharToRemove = p_anpNewAffixNodePair.m_rstrAffix[0];
+            string strCharToRemove = p_anpNewAffixNodePair.Parts[0];
             foreach (var cpRemovedCharacters in p_anAffixNode.Children)
             {
-                if (cpRemovedCharacters.m_strRemovedCharacters == strCharToRemove)
+                if (cpRemovedCharacters.Strip == strCharToRemove)
                 {
-                    cpRemovedCharacters.m_rnpNodePairs = AddAffixNodePair(cpRemovedCharacters.m_rnpNodePairs, p_anpNewAffixNodePair);
+                    cpRemovedCharacters.Rules = AddAffixNodePair(cpRemovedCharacters.Rules, p_anpNewAffixNodePair);
                     return;
                 }
             }
@@ -570,10 +570,10 @@ namespace NorvoZo.Proofing
             }
             var rChar = new AffixGroup
                 {
-                    m_strRemovedCharacters = strCharToRemove,
-                    m_strAffixCharacters = p_anpNewAffixNodePair.m_rstrAffix[1]
+                    Strip = strCharToRemove,
+                    Append = p_anpNewAffixNodePair.Parts[1]
                 };
-            rChar.m_rnpNodePairs = AddAffixNodePair(rChar.m_rnpNodePairs, p_anpNewAffixNodePair);
+            rChar.Rules = AddAffixNodePair(rChar.Rules, p_anpNewAffixNodePair);
             newremovedcharacters[(p_anAffixNode.Children.Length)] = rChar;
             p_anAffixNode.Children = newremovedcharacters;
         }

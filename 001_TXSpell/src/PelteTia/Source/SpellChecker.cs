@@ -116,7 +116,7 @@ namespace LanguageDetection
 				if (IsMarkedZWord(m)) {
 					continue;
 				} else {
-					if (SkipEmail(m)) {
+					if (SkipEmail(m, i)) {
 						continue;
 					}
 				}
@@ -307,12 +307,17 @@ namespace LanguageDetection
 		/// <summary>
 		/// Prüft, ob eine E-Mail-Adresse im Text enthalten und überspringbar ist.
 		/// </summary>
-		private bool SkipEmail(Match m) {
-			if (atRegex.IsMatch(m.Value)) {
-				String eMail = m.Value;
+		private bool SkipEmail(Match m, int i) {
+			//Das Wortmuster enthält kein '@': geprüft wird das Stück bis zum nächsten Leerraum, ohne Satzzeichen am Ende
+			Match wp = wordCoreRegex.Match(nonSpaceRegex.Match(checkedText, m.Index).Value);
+			if (atRegex.IsMatch(wp.Value)) {
+				String eMail = wp.Value;
 				if (emailRegex.IsMatch(eMail)) {
+					for (int j = i + 1; j < matches.Count && matches[j].Index < m.Index + wp.Index + eMail.Length; j++) {
+						skipCount += 1;
+					}
 					if (!IgnoreEmails) {
-						AddMatch(m);
+						AddIncorrectWord(eMail, m.Index + wp.Index, eMail.Length);
 					}
 					lastWasError = false;
 					return true;
@@ -511,6 +516,17 @@ namespace LanguageDetection
 				}
 			}
 			return this.Search(currentWord, Result, dic);
+		}
+
+		/// <summary>
+		/// Prüft ein Wort für die Silbentrennung. m_hyphen erhält das Analyse-Resultat (null, wenn das Wort nicht erkannt wurde).
+		/// </summary>
+		/// <param name="word">Zu trennendes Wort</param>
+		/// <param name="dic">Zu verwendendes Wörterbuch</param>
+		internal void Hyphenate(string word, Dictionary dic)
+		{
+			SetDictionary(dic);
+			m_hyphen = CheckWord(word, dic) ? Result : null;
 		}
 
 		/// <summary>
@@ -743,6 +759,10 @@ namespace LanguageDetection
 		private string AppendDot(string word)
 		{
 			string help = "";
+			// Ohne geprüften Text (IsCorrect, Silbentrennung) folgt dem Wort kein Punkt
+			if (matches == null) {
+				return help;
+			}
 			Match m = matches[matchIndex + skipCount];
 			int pos = m.Index + m.Length;
 			int tmpPos = pos;
@@ -772,7 +792,7 @@ namespace LanguageDetection
 					ProofingState[] capInfoHelp = new ProofingState[cap.Length];
 					int l = 0;
 					for (int i = 0; i < cap.Length; i++) {
-						bool[] opt = cap[i].CaseOptions;
+						bool[] opt = cap[i].Options;
 						if (opt[0] || opt[1] || opt[2] || opt[3] || opt[4] || opt[6])
 						{
 							capInfoHelp[l] = cap[i];
@@ -985,8 +1005,8 @@ namespace LanguageDetection
 		{
 			bool found = false;
 			for (int l = 0; !found && l < node.Edges.Length; l++) {
-				for (int k = 0; k < node.Edges[l].AffixKeys.Length; k += key.Length) {
-					found |= (node.Edges[l].AffixKeys.Substring(k, key.Length) == key);
+				for (int k = 0; k < node.Edges[l].Text.Length; k += key.Length) {
+					found |= (node.Edges[l].Text.Substring(k, key.Length) == key);
 				}
 			}
 			if (!found && prefixGroup != null) {
@@ -1178,10 +1198,10 @@ namespace LanguageDetection
 			bool cpre = false;
 			bool csuf = false;
 			if (pre) {
-				cpre = cap.AffixKeys.Contains(pc);
+				cpre = cap.Text.Contains(pc);
 			}
 			if (suf) {
-				csuf = cap.AffixKeys.Contains(sc);
+				csuf = cap.Text.Contains(sc);
 			}
 			if (pre && !cpre) {
 				if (!this.SuffixAllows(part, csuf, pc)) {
@@ -1226,7 +1246,7 @@ namespace LanguageDetection
 		/// </summary>
 		private bool ForceAffixSatisfied(ProofingState cap, bool pre, bool suf)
 		{
-			if (cap.CaseOptions[5]) {
+			if (cap.Options[5]) {
 				if (!(pre | suf)) {
 					return false;
 				}
@@ -1236,7 +1256,7 @@ namespace LanguageDetection
 
 		private bool CheckWhole(WordPart part, ProofingState cap, bool pre, bool suf)
 		{
-			if (cap.CaseOptions[6] || ((pre && part.PrefixRule.Options[9]) || (suf && part.SuffixRule.Options[9]))) {
+			if (cap.Options[6] || ((pre && part.PrefixRule.Options[9]) || (suf && part.SuffixRule.Options[9]))) {
 				return false;
 			}
 			return true;
@@ -1244,7 +1264,7 @@ namespace LanguageDetection
 
 		private bool CheckFirstOfCompound(WordPart part, ProofingState cap, bool pre, bool suf)
 		{
-			if (cap.CaseOptions[0] || cap.CaseOptions[2]) {
+			if (cap.Options[0] || cap.Options[2]) {
 				if (suf && !part.SuffixRule.Options[7]) {
 					return false;
 				}
@@ -1271,7 +1291,7 @@ namespace LanguageDetection
 
 		private bool CheckMiddleOfCompound(WordPart part, ProofingState cap, bool pre, bool suf)
 		{
-			if (cap.CaseOptions[2] || cap.CaseOptions[4]) {
+			if (cap.Options[2] || cap.Options[4]) {
 				if ((suf | pre) && (!suf || !part.SuffixRule.Options[7]) && (!pre || !part.PrefixRule.Options[7])) {
 					return false;
 				}
@@ -1298,7 +1318,7 @@ namespace LanguageDetection
 
 		private bool CheckLastOfCompound(WordPart part, ProofingState cap, bool pre, bool suf)
 		{
-			if (cap.CaseOptions[1] || cap.CaseOptions[2] || cap.CaseOptions[3]) {
+			if (cap.Options[1] || cap.Options[2] || cap.Options[3]) {
 				if (pre) {
 					if (!part.PrefixRule.Options[7]) {
 						return false;
@@ -1535,6 +1555,8 @@ namespace LanguageDetection
 		internal bool MarkZWords;
 
 		internal CompoundWord Result = new CompoundWord();
+		internal CompoundWord m_hyphen;
+		internal bool isCalledFromHyphenationList;
 		private string currentWord = "";
 		private string checkedText = "";
 		private int matchIndex = -1;

@@ -99,7 +99,7 @@ namespace NorvoZo.Proofing
 		{
 			this.license = (ProofingLicense)LicenseManager.Validate(typeof(TXSpell), this);
 			this.resources = new ResourceManager(typeof(TXSpell));
-			this.spellChecker.isTrialMode = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
+			this.spellChecker.MarkZWords = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
 			this.spellEngine = new SpellEngine();
 			this.suggestionEngine = new SpellChecker2(this);
 			this.suggestionEngine.letterTable = new InputLanguageResolver();
@@ -116,7 +116,7 @@ namespace NorvoZo.Proofing
 		{
 			this.license = (ProofingLicense)LicenseManager.Validate(typeof(TXSpell), this);
 			this.resources = new ResourceManager(typeof(TXSpell));
-			this.spellChecker.isTrialMode = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
+			this.spellChecker.MarkZWords = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
 			this.spellEngine = new SpellEngine();
 			this.suggestionEngine = new SpellChecker2(this);
 			this.suggestionEngine.letterTable = new InputLanguageResolver();
@@ -136,7 +136,7 @@ namespace NorvoZo.Proofing
 			Helper.m_bIsWPF = new bool?(p_bIsWPF);
 			this.component = p_oTxSpellComponent;
 			this.resources = new ResourceManager(typeof(TXSpell));
-			this.spellChecker.isTrialMode = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
+			this.spellChecker.MarkZWords = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
 			this.spellEngine = new SpellEngine();
 			this.suggestionEngine = new SpellChecker2(this);
 			this.suggestionEngine.letterTable = new InputLanguageResolver();
@@ -156,7 +156,7 @@ namespace NorvoZo.Proofing
 			Helper.m_bIsWPF = new bool?(p_bIsWPF);
 			this.component = p_oTxSpellComponent;
 			this.resources = new ResourceManager(typeof(TXSpell));
-			this.spellChecker.isTrialMode = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
+			this.spellChecker.MarkZWords = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
 			this.spellEngine = new SpellEngine();
 			this.suggestionEngine = new SpellChecker2(this);
 			this.suggestionEngine.letterTable = new InputLanguageResolver();
@@ -263,7 +263,7 @@ namespace NorvoZo.Proofing
 					dictionary.StartTrieCompletion();
 					dictionary.SuspendTrieCompletion();
 					this.spellChecker.Check(text, dictionary);
-					array[j] = this.spellChecker.incorrectWords.Count;
+					array[j] = this.spellChecker.IncorrectWords.Count;
 				}
 				else
 				{
@@ -450,7 +450,7 @@ namespace NorvoZo.Proofing
 			int num = this.dictionaries.GetEnabledCount();
 			if (num == 0)
 			{
-				this.spellChecker.incorrectWords = new IncorrectWordCollection();
+				this.spellChecker.IncorrectWords = new IncorrectWordCollection();
 			}
 			else
 			{
@@ -489,7 +489,7 @@ namespace NorvoZo.Proofing
 							}
 							else
 							{
-								this.spellChecker.Check(this.spellChecker.incorrectWords, dictionary2, propertyConditions);
+								this.spellChecker.Check(this.spellChecker.IncorrectWords, dictionary2, propertyConditions);
 							}
 						}
 						if (!dictionary2.m_bTrieCreated)
@@ -499,7 +499,7 @@ namespace NorvoZo.Proofing
 					}
 				}
 				this.dictionaries.EndCheck();
-				this.spellChecker.incorrectWords.SetCulture(null);
+				this.spellChecker.IncorrectWords.SetCulture(null);
 			}
 		}
 
@@ -537,7 +537,7 @@ namespace NorvoZo.Proofing
 				int count = dictionaryCollection.Count;
 				if (count == 0)
 				{
-					this.spellChecker.incorrectWords = new IncorrectWordCollection();
+					this.spellChecker.IncorrectWords = new IncorrectWordCollection();
 				}
 				else
 				{
@@ -572,14 +572,14 @@ namespace NorvoZo.Proofing
 								}
 								else
 								{
-									this.spellChecker.Check(this.spellChecker.incorrectWords, dictionary3, propertyConditions);
+									this.spellChecker.Check(this.spellChecker.IncorrectWords, dictionary3, propertyConditions);
 								}
 								dictionary3.ResumeTrieCompletion();
 							}
 						}
 					}
 					this.dictionaries.EndCheck();
-					this.spellChecker.incorrectWords.SetCulture(language);
+					this.spellChecker.IncorrectWords.SetCulture(language);
 				}
 			}
 		}
@@ -654,7 +654,7 @@ namespace NorvoZo.Proofing
 						{
 							if (!dictionary.m_bTrieCreated)
 							{
-								dictionary.m_tcTrieCompletion.Build(dictionary is UserDictionary);
+								dictionary.m_tcTrieCompletion.BuildTrie(dictionary is UserDictionary);
 							}
 							dictionaryCollection.AddInternal(dictionary);
 						}
@@ -748,7 +748,7 @@ namespace NorvoZo.Proofing
 						{
 							if (!dictionary.m_bTrieCreated)
 							{
-								dictionary.m_tcTrieCompletion.Build(dictionary is UserDictionary);
+								dictionary.m_tcTrieCompletion.BuildTrie(dictionary is UserDictionary);
 							}
 							dictionaryCollection.AddInternal(dictionary);
 						}
@@ -1195,6 +1195,7 @@ namespace NorvoZo.Proofing
 				if (this.defaultHyphenationList != null)
 				{
 					this.defaultHyphenationList.isSelectedAsDefault = false;
+					this.defaultHyphenationList = null;
 				}
 				if (fileName == "(none)")
 				{
@@ -1380,12 +1381,11 @@ namespace NorvoZo.Proofing
 				}
 				else
 				{
-					this.spellChecker.ignoreCaseAllLower = allLower;
-					this.spellChecker.ignoreCaseAllUpper = allUpper;
-					this.spellChecker.ignoreCaseAlways = ((value & TXSpell.IgnoreCaseSettings.Always) == TXSpell.IgnoreCaseSettings.Always);
-					this.spellChecker.ignoreCaseNever = ((value & TXSpell.IgnoreCaseSettings.Never) == TXSpell.IgnoreCaseSettings.Never);
-					this.spellChecker.ignoreCaseWordBegin = ((value & TXSpell.IgnoreCaseSettings.WordBegin) == TXSpell.IgnoreCaseSettings.WordBegin);
-					this.spellChecker.ignoreCaseWordBeginUpper = ((value & TXSpell.IgnoreCaseSettings.WordBeginUpper) == TXSpell.IgnoreCaseSettings.WordBeginUpper);
+					this.spellChecker.IgnoreCaseIfAllLower = allLower;
+					this.spellChecker.IgnoreCaseIfAllUpper = allUpper;
+					this.spellChecker.IgnoreCase = ((value & TXSpell.IgnoreCaseSettings.Always) == TXSpell.IgnoreCaseSettings.Always);
+					this.spellChecker.SentenceStart = ((value & TXSpell.IgnoreCaseSettings.WordBegin) == TXSpell.IgnoreCaseSettings.WordBegin);
+					this.spellChecker.AllowCapitalizedWords = ((value & TXSpell.IgnoreCaseSettings.WordBeginUpper) == TXSpell.IgnoreCaseSettings.WordBeginUpper);
 					this.ignoreCase = value;
 					return;
 				}
@@ -1418,12 +1418,12 @@ namespace NorvoZo.Proofing
 				{
 					throw new ArgumentException(this.resources.GetString("ERR_IGNORE_WORD"));
 				}
-				this.spellChecker.ignoreWordInUpperCase = inUpperCase;
-				this.spellChecker.ignoreWordNever = never;
-				this.spellChecker.ignoreWordWithNumbers = withNumbers;
-				this.spellChecker.ignoreWordDuplicated = duplicated;
-				this.spellChecker.ignoreWordIsEmail = isEmail;
-				this.spellChecker.ignoreWordIsURL = isUrl;
+				this.spellChecker.IgnoreAllCapsWords = inUpperCase;
+				this.spellChecker.ReservedOption = never;
+				this.spellChecker.IgnoreWordsWithNumbers = withNumbers;
+				this.spellChecker.IgnoreRepeatedWords = duplicated;
+				this.spellChecker.IgnoreEmails = isEmail;
+				this.spellChecker.IgnoreUrls = isUrl;
 				this.ignoreWord = value;
 			}
 		}
@@ -1432,7 +1432,7 @@ namespace NorvoZo.Proofing
 		{
 			get
 			{
-				return this.spellChecker.incorrectWords;
+				return this.spellChecker.IncorrectWords;
 			}
 		}
 
@@ -1854,6 +1854,14 @@ namespace NorvoZo.Proofing
 			Manual,
 			CenterScreen = 1,
 			CenterOwner = 4
+		}
+
+		public enum OptionsDialogTabs
+		{
+			Dictionary,
+			Options,
+			Hyphenation,
+			Synonym
 		}
 
 		public enum IgnoreCaseSettings

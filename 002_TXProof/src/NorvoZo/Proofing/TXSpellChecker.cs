@@ -31,7 +31,7 @@ namespace NorvoZo.Proofing
 		private TXSpell m_TXSpell;
 		internal bool nagEnabled;
 		private bool m_bCheckRights;
-		private System.Timers.Timer m_oTmpTimer;
+		private System.Windows.Forms.Timer m_oTmpTimer;
 		private ResourceManager m_ResourceManager;
 		private SpellCheckDialog m_oSpellCheckDialog;
 		internal bool isDialogActive;
@@ -286,6 +286,165 @@ namespace NorvoZo.Proofing
 			get
 			{
 				return this.m_TXSpell.SynonymLists;
+			}
+		}
+
+		#endregion
+
+		#region Language
+		/// <summary>
+		/// Gets or sets the dictionary file of the default language, "(Auto)" or "(none)".
+		/// </summary>
+		[DefaultValue("(Auto)")]
+		[TypeConverter(typeof(DictionaryListConverter))]
+		public string Language
+		{
+			get
+			{
+				return this.m_TXSpell.Language;
+			}
+			set
+			{
+				this.m_TXSpell.Language = value;
+			}
+		}
+
+		#endregion
+
+		#region HyphenationLanguage
+		/// <summary>
+		/// Gets or sets the hyphenation list file of the default language, "(Auto)" or "(none)".
+		/// </summary>
+		[DefaultValue("(Auto)")]
+		[TypeConverter(typeof(HyphenationListConverter))]
+		public string HyphenationLanguage
+		{
+			get
+			{
+				return this.m_TXSpell.HyphenationLanguage;
+			}
+			set
+			{
+				this.m_TXSpell.HyphenationLanguage = value;
+			}
+		}
+
+		#endregion
+
+		#region SynonymLanguage
+		/// <summary>
+		/// Gets or sets the synonym list file of the default language, "(Auto)" or "(none)".
+		/// </summary>
+		[DefaultValue("(Auto)")]
+		[TypeConverter(typeof(SynonymListConverter))]
+		public string SynonymLanguage
+		{
+			get
+			{
+				return this.m_TXSpell.SynonymLanguage;
+			}
+			set
+			{
+				this.m_TXSpell.SynonymLanguage = value;
+			}
+		}
+
+		#endregion
+
+		#region DictionariesDirectoryPath
+		/// <summary>
+		/// Gets or sets the directory the dictionaries are loaded from, or "(Auto)".
+		/// </summary>
+		[DefaultValue("(Auto)")]
+		[TypeConverter(typeof(AutoValueConverter))]
+		public string DictionariesDirectoryPath
+		{
+			get
+			{
+				return this.m_TXSpell.DictionariesDirectoryPath;
+			}
+			set
+			{
+				this.m_TXSpell.DictionariesDirectoryPath = value;
+			}
+		}
+
+		#endregion
+
+		#region HyphenationListsDirectoryPath
+		/// <summary>
+		/// Gets or sets the directory the hyphenation lists are loaded from, or "(Auto)".
+		/// </summary>
+		[DefaultValue("(Auto)")]
+		[TypeConverter(typeof(AutoValueConverter))]
+		public string HyphenationListsDirectoryPath
+		{
+			get
+			{
+				return this.m_TXSpell.HyphenationListsDirectoryPath;
+			}
+			set
+			{
+				this.m_TXSpell.HyphenationListsDirectoryPath = value;
+			}
+		}
+
+		#endregion
+
+		#region SynonymListsDirectoryPath
+		/// <summary>
+		/// Gets or sets the directory the synonym lists are loaded from, or "(Auto)".
+		/// </summary>
+		[DefaultValue("(Auto)")]
+		[TypeConverter(typeof(AutoValueConverter))]
+		public string SynonymListsDirectoryPath
+		{
+			get
+			{
+				return this.m_TXSpell.SynonymListsDirectoryPath;
+			}
+			set
+			{
+				this.m_TXSpell.SynonymListsDirectoryPath = value;
+			}
+		}
+
+		#endregion
+
+		#region LanguageRecognitionDirectoryPath
+		/// <summary>
+		/// Gets or sets the directory the language recognition data is loaded from, or "(Auto)".
+		/// </summary>
+		[DefaultValue("(Auto)")]
+		[TypeConverter(typeof(AutoValueConverter))]
+		public string LanguageRecognitionDirectoryPath
+		{
+			get
+			{
+				return this.m_TXSpell.LanguageRecognitionDirectoryPath;
+			}
+			set
+			{
+				this.m_TXSpell.LanguageRecognitionDirectoryPath = value;
+			}
+		}
+
+		#endregion
+
+		#region DetectableLanguageScopes
+		/// <summary>
+		/// Gets or sets the languages the DetectLanguageScopes method can detect.
+		/// </summary>
+		[Editor(typeof(MyCollectionEditor), typeof(UITypeEditor))]
+		public CultureInfo[] DetectableLanguageScopes
+		{
+			get
+			{
+				return this.m_TXSpell.DetectableLanguageScopes;
+			}
+			set
+			{
+				this.m_TXSpell.DetectableLanguageScopes = value;
 			}
 		}
 
@@ -571,7 +730,7 @@ namespace NorvoZo.Proofing
                 }
             );
 
-            if (!oOptionsDialog._bInit)
+            if (!oOptionsDialog.m_cancelDialogOpen)
             {
                 ShowDialogSettings oShowDialogSettings = new ShowDialogSettings();
                 oOptionsDialog.StartPosition = oShowDialogSettings.StartPosition;
@@ -588,7 +747,7 @@ namespace NorvoZo.Proofing
         {
             OptionsDialog oOptionsDialog = new OptionsDialog(this, activeTabs);
 
-            if (!oOptionsDialog._bInit)
+            if (!oOptionsDialog.m_cancelDialogOpen)
             {
                 ShowDialogSettings oShowDialogSettings = new ShowDialogSettings();
                 oOptionsDialog.StartPosition = oShowDialogSettings.StartPosition;
@@ -612,7 +771,7 @@ namespace NorvoZo.Proofing
                 }
             );
 
-            if (!oOptionsDialog._bInit)
+            if (!oOptionsDialog.m_cancelDialogOpen)
             {
                 oOptionsDialog.StartPosition = showDialogSettings.StartPosition;
                 if (showDialogSettings.StartPosition == FormStartPosition.Manual)
@@ -631,7 +790,7 @@ namespace NorvoZo.Proofing
         public void OptionsDialog(ShowDialogSettings showDialogSettings, int[] activeTabs)
         {
             OptionsDialog oOptionsDialog = new OptionsDialog(this, activeTabs);
-            if (!oOptionsDialog._bInit)
+            if (!oOptionsDialog.m_cancelDialogOpen)
             {
                 oOptionsDialog.StartPosition = showDialogSettings.StartPosition;
                 if (showDialogSettings.StartPosition == FormStartPosition.Manual)
@@ -664,9 +823,9 @@ namespace NorvoZo.Proofing
 
             List<MenuItem> oList = new List<MenuItem>();
 
-            if (incorrectWord.m_oCulture != null)
+            if (incorrectWord.m_ciLanguage != null)
             {
-                this.CreateSuggestions(incorrectWord.Text, maxSuggestions, incorrectWord.m_oCulture);
+                this.CreateSuggestions(incorrectWord.Text, maxSuggestions, incorrectWord.m_ciLanguage);
             }
             else
             {
@@ -675,7 +834,10 @@ namespace NorvoZo.Proofing
 
             MenuItem oMenuItem = new MenuItem(TXSpell.MenuItemType.Delete, incorrectWord, sourceText, this, oList);
             oMenuItem.Text = m_ResourceManager.GetString("MENU_SPELLDELETE");
-			oList.Add(oMenuItem);
+			if (incorrectWord.IsDuplicate)
+			{
+				oList.Add(oMenuItem);
+			}
 
             if (this.Suggestions.Count > 0)
             {
@@ -704,7 +866,7 @@ namespace NorvoZo.Proofing
 
             oMenuItem = new MenuItem(TXSpell.MenuItemType.AddToDictionary, incorrectWord, sourceText, this, oList);
 			oMenuItem.Text = m_ResourceManager.GetString("MENU_SPELLADDTODICTIONARY");
-			oMenuItem.Enabled = this.m_TXSpell.Dictionaries.IsLoaded(incorrectWord.m_oCulture);
+			oMenuItem.Enabled = this.m_TXSpell.Dictionaries.HasUserDictionaries(incorrectWord.m_ciLanguage);
 			oList.Add(oMenuItem);
 
 			return oList.ToArray();
@@ -738,7 +900,7 @@ namespace NorvoZo.Proofing
 
 			try
 			{
-                oObteZoHelper.Select(oTextRange);
+                oObteZoHelper.ActivateTextPart(oCollection, oTextRange);
 			}
 			catch
 			{
@@ -770,7 +932,10 @@ namespace NorvoZo.Proofing
                 TXSpell.MenuItemType.Delete,
                 misspelledWord, obteZo, this, oObteZoHelper);
             oMenuItem.Text = m_ResourceManager.GetString("MENU_SPELLDELETE");
-			oList.Add(oMenuItem);
+			if (oObteZoHelper.GetIsDuplicate(misspelledWord))
+			{
+				oList.Add(oMenuItem);
+			}
 
             if (this.Suggestions.Count > 0)
             {
@@ -809,7 +974,7 @@ namespace NorvoZo.Proofing
                 TXSpell.MenuItemType.AddToDictionary,
                 misspelledWord, obteZo, this, oObteZoHelper);
 			oMenuItem.Text = m_ResourceManager.GetString("MENU_SPELLADDTODICTIONARY");
-			oMenuItem.Enabled = this.m_TXSpell.Dictionaries.IsLoaded(oIncorrectWordCulture);
+			oMenuItem.Enabled = this.m_TXSpell.Dictionaries.HasUserDictionaries(oIncorrectWordCulture);
 			oList.Add(oMenuItem);
 
 			return oList.ToArray();
@@ -902,8 +1067,9 @@ namespace NorvoZo.Proofing
         private void CreateTimer()
         {
             this.m_bCheckRights = true;
-            m_oTmpTimer = new System.Timers.Timer(900000);
-            m_oTmpTimer.Elapsed += new System.Timers.ElapsedEventHandler(this.TempTimerTick);
+            m_oTmpTimer = new System.Windows.Forms.Timer();
+            m_oTmpTimer.Interval = 900000;
+            m_oTmpTimer.Tick += new EventHandler(this.TempTimerTick);
             m_oTmpTimer.Enabled = true;
         }
 
@@ -927,7 +1093,7 @@ namespace NorvoZo.Proofing
             return oList;
         }
 
-        private void TempTimerTick(object myObject, System.Timers.ElapsedEventArgs myEventArgs)
+        private void TempTimerTick(object myObject, EventArgs myEventArgs)
         {
             new TrialDialog().ShowDialog();
         }
@@ -1386,7 +1552,7 @@ namespace NorvoZo.Proofing
 
                 if (sPath.Length > 0)
                 {
-                    List<string> oHyphenationListFiles = TXSpellChecker.GetHyphenationLists(sPath);
+                    List<string> oHyphenationListFiles = Helper.GetHyphernationListNames(sPath);
                     if (oHyphenationListFiles.Count > 0)
                     {
                         oList.Add("(Auto)");

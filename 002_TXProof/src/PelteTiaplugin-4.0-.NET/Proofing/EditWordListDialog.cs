@@ -35,7 +35,7 @@ namespace ProofingGrids
 		private Label m_lblAddWord;
 		private Label m_lblAddWord_Separator;
 		private Regex m_rStringChecker = new Regex("\\s");
-		private ResourceManager m_oResourceManager = new ResourceManager(typeof(PelteTia));
+		private ResourceManager m_oResourceManager = new ResourceManager(typeof(TXSpell));
 		private List<string> m_aWordsToAdd = new List<string>();
 		private List<string> m_aWordsToDelete = new List<string>();
 		private string[] m_aDictionaryWords = new string[0];

@@ -191,8 +191,8 @@ namespace ProofingGrids
 			if (text != null)
 			{
 				m_textbox.Enabled = true;
-				m_iStart = ((SpelledWord)text).Start - iCounter;
-				m_iLength = ((SpelledWord)text).Length;
+				m_iStart = ((IncorrectWord)text).Start - iCounter;
+				m_iLength = ((IncorrectWord)text).Length;
 				
 				m_textbox.Select(m_iStart, m_iLength);
 			}

@@ -16,7 +16,7 @@ namespace NorvoZo.Proofing
 		{
 			_scDialog = spellCheckDialog;
 
-			_ResourceMgr = new ResourceManager(typeof(PelteTia));
+			_ResourceMgr = new ResourceManager(typeof(TXSpell));
 		}
 
 		#endregion // Constructors and Destructors
@@ -154,13 +154,13 @@ namespace NorvoZo.Proofing
 			if (text != null)
 			{
 				// stop events
-				_scDialog.m_spellChecker._readText = false;
+				_scDialog.m_spellChecker.isDialogActive = false;
 				
 				// fill incorrect words
 				_scDialog.m_spellChecker.Check(text);
 				
 				// re-allow events
-				_scDialog.m_spellChecker._readText = true;
+				_scDialog.m_spellChecker.isDialogActive = true;
 				
 				// prepare the dialog box
 				_scDialog.FillData();
@@ -186,7 +186,7 @@ namespace NorvoZo.Proofing
 			{
 				if (incorrectWord != null)
 				{
-					if (_scDialog.m_spellChecker.IncorrectWords.Contains(incorrectWord))
+					if (_scDialog.m_spellChecker.IncorrectWords.ContainsWord(incorrectWord))
 					{
 						_scDialog._incorrectWord = incorrectWord;
 					}

@@ -244,12 +244,12 @@ namespace App.SpellCheckUi
                 m_SpellingView.IsEnabled = true;                
 
                 this.m_nIgnoreStart = 
-                    m_SpellCheckDlg.m_dictIncorrectWordIgnoreList.
-                        getGlobalIgnoreByRef(objIncorrectWord) - nOffset;
+                    m_SpellCheckDlg.m_utilSPManager.
+                        GetMisspelledStart(objIncorrectWord) - nOffset;
 
                 this.m_nIgnoreLength =
-                    m_SpellCheckDlg.m_dictIncorrectWordIgnoreList.
-                        getIgnoreLengthByRef(objIncorrectWord);
+                    m_SpellCheckDlg.m_utilSPManager.
+                        GetMisspelledLength(objIncorrectWord);
 
                 TextPointer tpStart = m_SpellingView.Document.ContentStart;
 

@@ -10,6 +10,7 @@ using System.Runtime.InteropServices;
 using System.Resources;
 using System.Globalization;
 using NorvoZo.Proofing;
+using LanguageDetection;
 
 namespace App.SpellCheckUi
 {
@@ -53,7 +54,7 @@ namespace App.SpellCheckUi
             rm = new ResourceManager(typeof(TXSpell));
 
             this.Dictionary = Dictionary;
-            Title = NewDict ? GetResourceText(rm, "HDR_NEW_USER_DICTIONARY_DIALOG") :
+            Title = NewDict ? GetResourceText(rm, "HDR_EDIT_USER_DICTIONARY_DIALOG") :
                 GetResourceText(rm, "HDR_NEW_USER_DICTIONARY_DIALOG");
 
             this.EditGroup.Header = GetResourceText(rm, "LBL_EDIT_USER_DICTIONARY");
@@ -93,7 +94,7 @@ namespace App.SpellCheckUi
             if (LanguageBox.SelectedIndex == 0)
                 Dictionary.Language = null;
             else
-                Dictionary.Language = ((CultureItem)LanguageBox.SelectedItem).GetCulture();
+                Dictionary.Language = ((LocaleItem)LanguageBox.SelectedItem).Culture;
             Dictionary.Name = NameBox.Text;
             DialogResult = true;
         }
@@ -128,26 +129,26 @@ namespace App.SpellCheckUi
             LanguageBox.Items.Add(rm.GetString("LBL_NO_LANGUAGE"));
             int iSelected = 0;
             int i = 0;
-            CultureItem li;
+            LocaleItem li;
             foreach (System.Globalization.CultureInfo c in InstalledCultures)
             {
                 i++;
-                li = new CultureItem(c);
+                li = new LocaleItem(c);
                 if (!NewDictionary)
                 {
-                    if (InputLanguageManager.Current.CurrentInputLanguage.IetfLanguageTag == li.GetCulture().IetfLanguageTag)
+                    if (InputLanguageManager.Current.CurrentInputLanguage.IetfLanguageTag == li.Culture.IetfLanguageTag)
                     {
                         iSelected = i;
                     }
                 }
                 else
                 {
-                    if ((Dictionary.Language != null) && (li.GetCulture().IetfLanguageTag == Dictionary.Language.IetfLanguageTag))
+                    if ((Dictionary.Language != null) && (li.Culture.IetfLanguageTag == Dictionary.Language.IetfLanguageTag))
                     {
                         iSelected = i;
                     }
                 }
-                LanguageBox.Items.Add(new CultureItem(c));
+                LanguageBox.Items.Add(new LocaleItem(c));
             }
             LanguageBox.SelectedIndex = iSelected;
         }

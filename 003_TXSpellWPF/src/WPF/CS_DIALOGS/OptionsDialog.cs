@@ -508,7 +508,7 @@ namespace App.SpellCheckUi
 			SyllablesBeforeCompoundBox.Text = spellChecker.ActiveHyphenationList.MinSyllablesBeforeCompoundHyphenationPoint.ToString();
 			SyllablesAfterCompoundBox.Text = spellChecker.ActiveHyphenationList.MinSyllablesAfterCompoundHyphenationPoint.ToString();
 			SyllablesAfterCompoundLabel.IsEnabled = (SyllablesBeforeCompoundLabel.IsEnabled = (SyllablesAfterCompoundBox.IsEnabled = (SyllablesBeforeCompoundBox.IsEnabled = !spellChecker.ActiveHyphenationList.UseOnlyCompoundHyphenationPoints)));
-			CompoundWordsGroup.IsEnabled = global::CorrectionHelper.SupportsCompoundWords(spellChecker.ActiveHyphenationList.Language, spellChecker.Dictionaries);
+			CompoundWordsGroup.IsEnabled = NorvoZo.Proofing.Helper.SupportsCompoundWords(spellChecker.ActiveHyphenationList.Language, spellChecker.Dictionaries);
 		}
 
 		private void HyphenationListCombo_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
@@ -799,7 +799,7 @@ namespace App.SpellCheckUi
 				get
 				{
 					double availableWidth = optionsDialog.LanguageColumnWidth2;
-					string text = ((dictionary.Language != null) ? new DictionaryNameDialog.CultureItem(dictionary.Language).ToString() : optionsDialog.GetLocalizedText(optionsDialog.resources, "LBL_NO_LANGUAGE"));
+					string text = ((dictionary.Language != null) ? new LanguageDetection.LocaleItem(dictionary.Language).ToString() : optionsDialog.GetLocalizedText(optionsDialog.resources, "LBL_NO_LANGUAGE"));
 					System.Windows.Media.FormattedText formattedText = new System.Windows.Media.FormattedText(text, System.Globalization.CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, typeface, optionsDialog.FontSize, System.Windows.Media.Brushes.Black);
 					double width = formattedText.Width;
 					if (width > optionsDialog.LanguageColumnWidth2 - 10.0)
@@ -972,7 +972,7 @@ namespace App.SpellCheckUi
 				Hyphenation = hyphenationList;
 				if (hyphenationList.Language != null)
 				{
-					cultureItem = new DictionaryNameDialog.CultureItem(hyphenationList.Language);
+					cultureItem = new LanguageDetection.LocaleItem(hyphenationList.Language);
 				}
 			}
 

@@ -45,6 +45,11 @@ namespace NorvoZo.WPF.Proofing
 		private System.Timers.Timer pTimer;
 
 		/// <summary>
+		/// The dispatcher of the thread that started the trial reminder timer.
+		/// </summary>
+		private System.Windows.Threading.Dispatcher pDispatcher;
+
+		/// <summary>
 		/// Needed for localization
 		/// </summary>
 		private ResourceManager pRM;
@@ -76,7 +81,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			lastCheckedText = "";
 			spellEngine = new NorvoZo.Proofing.TXSpell(true, this);
-			hasLicense = spellEngine.pIsTrial;
+			hasLicense = spellEngine.isTrialMode;
 
 			pRM = new ResourceManager(typeof(NorvoZo.Proofing.TXSpell));
 
@@ -99,7 +104,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			lastCheckedText = "";
 			spellEngine = new NorvoZo.Proofing.TXSpell(language, true, this);
-			hasLicense = spellEngine.pIsTrial;
+			hasLicense = spellEngine.isTrialMode;
 
 			pRM = new ResourceManager(typeof(NorvoZo.Proofing.TXSpell));
 
@@ -131,8 +136,8 @@ namespace NorvoZo.WPF.Proofing
 
 		internal HyphenationList ActiveHyphenationList
 		{
-			get { return spellEngine.HyphenationList; }
-			set { spellEngine.HyphenationList = value; }
+			get { return spellEngine.ActiveHyphenationList; }
+			set { spellEngine.ActiveHyphenationList = value; }
 		}
 		
 		/// <summary>
@@ -220,7 +225,7 @@ namespace NorvoZo.WPF.Proofing
 		/// TXSpellChecker1.IgnoreCase = TXSpell.IgnoreCaseSettings.Full;
 		/// </code>
 		/// </example></summary>
-		[Browsable(false), DefaultValue(NorvoZo.Proofing.TXSpell.IgnoreCaseSettings.FullUppercase)]
+		[Browsable(false), DefaultValue(NorvoZo.Proofing.TXSpell.IgnoreCaseSettings.AllUpper | NorvoZo.Proofing.TXSpell.IgnoreCaseSettings.WordBeginUpper)]
 		public NorvoZo.Proofing.TXSpell.IgnoreCaseSettings IgnoreCase
 		{
 			get { return spellEngine.IgnoreCase; }
@@ -237,7 +242,7 @@ namespace NorvoZo.WPF.Proofing
 		/// TXSpellChecker1.IgnoreWord = TXSpell.IgnoreWordSettings.None;
 		/// </code>
 		/// </example></summary>
-		[Browsable(false), DefaultValue(NorvoZo.Proofing.TXSpell.IgnoreWordSettings.WordsWithNumbers)]
+		[Browsable(false), DefaultValue(NorvoZo.Proofing.TXSpell.IgnoreWordSettings.InUpperCase | NorvoZo.Proofing.TXSpell.IgnoreWordSettings.WithNumbers | NorvoZo.Proofing.TXSpell.IgnoreWordSettings.IsEmail | NorvoZo.Proofing.TXSpell.IgnoreWordSettings.IsURL)]
 		public NorvoZo.Proofing.TXSpell.IgnoreWordSettings IgnoreWord
 		{
 			get { return spellEngine.IgnoreWord; }
@@ -555,20 +560,20 @@ namespace NorvoZo.WPF.Proofing
 
 			List<MenuItem> menuItems = new List<MenuItem>();
 
-			if (incorrectWord.pCultureInfo != null)
-				this.CreateSuggestions(incorrectWord.Text, maxSuggestions, incorrectWord.pCultureInfo);
+			if (incorrectWord.Language != null)
+				this.CreateSuggestions(incorrectWord.Text, maxSuggestions, incorrectWord.Language);
 			else
 				this.CreateSuggestions(incorrectWord.Text, maxSuggestions);
 
-			MenuItem menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.DeleteWord, incorrectWord, sourceText, this, menuItems);
-			menuItem.Header = CorrectionHelper.GetLocalizedText(pRM, "MENU_SPELLDELETE");
+			MenuItem menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.Delete, incorrectWord, sourceText, this, menuItems);
+			menuItem.Header = Helper.GetLocalizedText(pRM, "MENU_SPELLDELETE");
 			menuItems.Add(menuItem);
 
 			if (this.Suggestions.Count > 0)
 			{
 				for (int i = 0; i < this.Suggestions.Count && i < maxSuggestions; i++)
 				{
-					menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.SpellingSuggestion, incorrectWord, sourceText, this, menuItems);
+					menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.Suggestion, incorrectWord, sourceText, this, menuItems);
 					menuItem.Header = Suggestions[i].Text;
 					menuItems.Add(menuItem);
 				}
@@ -576,21 +581,21 @@ namespace NorvoZo.WPF.Proofing
 			else
 			{
 				menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.NoSuggestions, incorrectWord, sourceText, this, menuItems);
-				menuItem.Header = CorrectionHelper.GetLocalizedText(pRM, "MENU_NOSUGGESTIONS");
+				menuItem.Header = Helper.GetLocalizedText(pRM, "MENU_NOSUGGESTIONS");
 				menuItems.Add(menuItem);
 			}
 
-			menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.IgnoreWord, incorrectWord, sourceText, this, menuItems);
-			menuItem.Header = CorrectionHelper.GetLocalizedText(pRM, "MENU_SPELLIGNORE");
+			menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.IgnoreOnce, incorrectWord, sourceText, this, menuItems);
+			menuItem.Header = Helper.GetLocalizedText(pRM, "MENU_SPELLIGNORE");
 			menuItems.Add(menuItem);
 
 			menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.IgnoreAll, incorrectWord, sourceText, this, menuItems);
-			menuItem.Header = CorrectionHelper.GetLocalizedText(pRM, "MENU_SPELLIGNOREALL");
+			menuItem.Header = Helper.GetLocalizedText(pRM, "MENU_SPELLIGNOREALL");
 			menuItems.Add(menuItem);
 
 			menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.AddToDictionary, incorrectWord, sourceText, this, menuItems);
-			menuItem.Header = CorrectionHelper.GetLocalizedText(pRM, "MENU_SPELLADDTODICTIONARY");
-			menuItem.IsEnabled = this.Dictionaries.IsEditableUserDictionaryAvailable(incorrectWord.pCultureInfo);
+			menuItem.Header = Helper.GetLocalizedText(pRM, "MENU_SPELLADDTODICTIONARY");
+			menuItem.IsEnabled = this.Dictionaries.HasUserDictionaries(incorrectWord.Language);
 			menuItems.Add(menuItem);
 			
 			return menuItems.ToArray();
@@ -621,15 +626,15 @@ namespace NorvoZo.WPF.Proofing
 
 			List<MenuItem> menuItems = new List<MenuItem>();
 
-			ObteZoAccess txwrapper = new ObteZoAccess(obteZo);
+			LanguageDetection.ObteZoAccessor txwrapper = new LanguageDetection.ObteZoAccessor(obteZo);
 
-			ICollection txwrapperListCopy = txwrapper.GetWordListCopy(obteZo);
+			ICollection txwrapperListCopy = txwrapper.GetTextParts(obteZo);
 
-			object txwrapperWordListEntry = txwrapper.GetMisspelledWordListEntry(txwrapperListCopy);
+			object txwrapperWordListEntry = txwrapper.GetTextPartItem(txwrapperListCopy);
 
 			try
 			{
-				txwrapper.Focus(txwrapperWordListEntry);
+				txwrapper.ActivateTextPart(txwrapperListCopy, txwrapperWordListEntry);
 			}
 			catch
 			{
@@ -643,22 +648,22 @@ namespace NorvoZo.WPF.Proofing
 			{
 				culture = txwrapper.GetCulture(misspelledWord);
 				if (culture != null)
-					this.CreateSuggestions(txwrapper.GetWord(misspelledWord), maxSuggestions, culture);
+					this.CreateSuggestions(txwrapper.GetMisspelledText(misspelledWord), maxSuggestions, culture);
 				else
-					this.CreateSuggestions(txwrapper.GetWord(misspelledWord), maxSuggestions);
+					this.CreateSuggestions(txwrapper.GetMisspelledText(misspelledWord), maxSuggestions);
 			}
 			else
-				this.CreateSuggestions(txwrapper.GetWord(misspelledWord), maxSuggestions);
+				this.CreateSuggestions(txwrapper.GetMisspelledText(misspelledWord), maxSuggestions);
 
-			MenuItem menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.DeleteWord, misspelledWord, obteZo, this, txwrapper);
-			menuItem.Header = CorrectionHelper.GetLocalizedText(pRM, "MENU_SPELLDELETE");
+			MenuItem menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.Delete, misspelledWord, obteZo, this, txwrapper);
+			menuItem.Header = Helper.GetLocalizedText(pRM, "MENU_SPELLDELETE");
 			menuItems.Add(menuItem);
 
 			if (this.Suggestions.Count > 0)
 			{
 				for (int i = 0; i < this.Suggestions.Count && i < maxSuggestions; i++)
 				{
-					menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.SpellingSuggestion, misspelledWord, obteZo, this, txwrapper);
+					menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.Suggestion, misspelledWord, obteZo, this, txwrapper);
 					menuItem.Header = Suggestions[i].Text;
 					menuItems.Add(menuItem);
 				}
@@ -666,23 +671,23 @@ namespace NorvoZo.WPF.Proofing
 			else
 			{
 				menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.NoSuggestions, misspelledWord, obteZo, this, txwrapper);
-				menuItem.Header = CorrectionHelper.GetLocalizedText(pRM, "MENU_NOSUGGESTIONS");
+				menuItem.Header = Helper.GetLocalizedText(pRM, "MENU_NOSUGGESTIONS");
 				menuItems.Add(menuItem);
 			}
 
-			menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.IgnoreWord, misspelledWord, obteZo, this, txwrapper);
-			menuItem.Header = CorrectionHelper.GetLocalizedText(pRM, "MENU_SPELLIGNORE");
+			menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.IgnoreOnce, misspelledWord, obteZo, this, txwrapper);
+			menuItem.Header = Helper.GetLocalizedText(pRM, "MENU_SPELLIGNORE");
 			menuItems.Add(menuItem);
 
 			menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.IgnoreAll, misspelledWord, obteZo, this, txwrapper);
-			menuItem.Header = CorrectionHelper.GetLocalizedText(pRM, "MENU_SPELLIGNOREALL");
+			menuItem.Header = Helper.GetLocalizedText(pRM, "MENU_SPELLIGNOREALL");
 			menuItems.Add(menuItem);
 
 			menuItem = new MenuItem(NorvoZo.Proofing.TXSpell.MenuItemType.AddToDictionary, misspelledWord, obteZo, this, txwrapper);
-			menuItem.Header = CorrectionHelper.GetLocalizedText(pRM, "MENU_SPELLADDTODICTIONARY");
+			menuItem.Header = Helper.GetLocalizedText(pRM, "MENU_SPELLADDTODICTIONARY");
 
 			if (txwrapper.GetVersion() >= 20)
-				menuItem.IsEnabled = this.Dictionaries.IsEditableUserDictionaryAvailable(culture);
+				menuItem.IsEnabled = this.Dictionaries.HasUserDictionaries(culture);
 			else
 				menuItem.IsEnabled = this.Dictionaries.HasEditableUserDictionaries;
 			
@@ -776,6 +781,7 @@ namespace NorvoZo.WPF.Proofing
 		private void StartTimer()
 		{
 			this.pAbout = true;
+			pDispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
 			pTimer = new System.Timers.Timer(15 * 60 * 1000);
 			pTimer.Elapsed += new ElapsedEventHandler(TimerElapsedEventHandler);
 			pTimer.Enabled = true;
@@ -792,7 +798,7 @@ namespace NorvoZo.WPF.Proofing
 		/// </param>
 		private void TimerElapsedEventHandler(object sender, System.Timers.ElapsedEventArgs e)
 		{
-			new global::App.SpellCheckUi.TrialBoxWindow().ShowDialog();
+			pDispatcher.BeginInvoke(new Action(() => new global::App.SpellCheckUi.TrialBoxWindow().ShowDialog()));
 		}
 
 		#endregion
@@ -838,8 +844,8 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		public event DictionaryAddedHandler DictionaryAdded
 		{
-			add { spellEngine.DictionaryAdded += value; }
-			remove { spellEngine.DictionaryAdded -= value; }
+			add { spellEngine.m_hdlDictionaryAddedHandler += value; }
+			remove { spellEngine.m_hdlDictionaryAddedHandler -= value; }
 		}
 		#endregion
 
@@ -849,8 +855,8 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		public event DictionaryRemovedHandler DictionaryRemoved
 		{
-			add { spellEngine.DictionaryRemoved += value; }
-			remove { spellEngine.DictionaryRemoved -= value; }
+			add { spellEngine.m_hdlDictionaryRemovedHandler += value; }
+			remove { spellEngine.m_hdlDictionaryRemovedHandler -= value; }
 		}
 		#endregion
 
@@ -860,8 +866,8 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		public event IncorrectWordChangingHandler IncorrectWordChanging
 		{
-			add { spellEngine.IncorrectWordChanging += value; }
-			remove { spellEngine.IncorrectWordChanging -= value; }
+			add { spellEngine.m_hdlIncorrectWordChanging += value; }
+			remove { spellEngine.m_hdlIncorrectWordChanging -= value; }
 		}
 		#endregion
 
@@ -904,8 +910,8 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		public event MisspelledWordChangingHandler MisspelledWordChanging
 		{
-			add { spellEngine.MisspelledWordChanging += value; }
-			remove { spellEngine.MisspelledWordChanging -= value; }
+			add { spellEngine.m_hdlMisspelledWordChanging += value; }
+			remove { spellEngine.m_hdlMisspelledWordChanging -= value; }
 		}
 		#endregion
 
@@ -1014,8 +1020,8 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		public event UserDictionaryWordAddedHandler UserDictionaryWordAdded
 		{
-			add { spellEngine.UserDictionaryWordAdded += value; }
-			remove { spellEngine.UserDictionaryWordAdded -= value; }
+			add { spellEngine.m_hdlUserDictionaryWordAdded += value; }
+			remove { spellEngine.m_hdlUserDictionaryWordAdded -= value; }
 		}
 		#endregion
 
@@ -1025,8 +1031,8 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		public event UserDictionaryWordRemovedHandler UserDictionaryWordRemoved
 		{
-			add { spellEngine.UserDictionaryWordRemoved += value; }
-			remove { spellEngine.UserDictionaryWordRemoved -= value; }
+			add { spellEngine.m_hdlUserDictionaryWordRemoved += value; }
+			remove { spellEngine.m_hdlUserDictionaryWordRemoved -= value; }
 		}
 		#endregion
 

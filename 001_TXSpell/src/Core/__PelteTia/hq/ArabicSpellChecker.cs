@@ -18,6 +18,7 @@ namespace LanguageDetection
 
         internal BidiChar ResolveText(string text)
         {
+            this.embeddingDirection = Supporters.GetEmbeddingDirection(text, this.owner.Data.Directions);
             this.Reset();
 
             BidiRun CurrentTextRun = this.currentRun;
@@ -25,7 +26,7 @@ namespace LanguageDetection
 
             ElementKind RValue;
 
-            this.embeddingDirection = RValue = Supporters.GetEmbeddingDirection(text, this.owner.Data.BidiTypes);
+            RValue = this.embeddingDirection;
             this.lastStrongType = RValue;
 
             LastTextRun.EndDirection = RValue;
@@ -36,7 +37,7 @@ namespace LanguageDetection
 
             for (int i = 0; i < text.Length; i++)
             {
-                BidiChar Char = new BidiChar(i, text[i], this.owner.Data.BidiTypes[(int)text[i]]);
+                BidiChar Char = new BidiChar(i, text[i], this.owner.Data.Directions[(int)text[i]]);
 
                 current.sequenceNext = Char;
                 // back-reference for linked list
@@ -499,7 +500,7 @@ namespace LanguageDetection
                         curChar = curChar.previous;
                     }
 
-                    this.OpenNeutralRun(curChar);
+                    this.OpenNeutralRun(curChar ?? this.pendingTerminator);
                     this.pendingTerminator = null;
                 }
                 else

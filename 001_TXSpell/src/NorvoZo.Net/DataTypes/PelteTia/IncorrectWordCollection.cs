@@ -8,7 +8,7 @@ namespace NorvoZo.Proofing
     public sealed class IncorrectWordCollection : CollectionBase, IEnumerable, IEnumerator
     {
         private Int32 m_iPosition = -1;
-        private ResourceManager m_rmResources = new ResourceManager(typeof(PelteTia));
+        private ResourceManager m_rmResources = new ResourceManager(typeof(TXSpell));
 
         #region IEnumerator
         public object Current
@@ -161,7 +161,7 @@ namespace NorvoZo.Proofing
             foreach (IncorrectWord It in List)
             {
                 It.m_iIndex = i;
-                It.ᜂ = c;
+                It.m_ciLanguage = c;
 
                 i++;
             }

@@ -57,22 +57,22 @@ namespace LanguageDetection
         {
             // split the result word into its parts by the given part lengths
 
-            HyphenationRightAdjusted[] objWords = new HyphenationRightAdjusted[m_objSpell.secondaryChecker.m_hyphen.m_nResultInfo.Length + 1];
+            WordPart[] objWords = new WordPart[m_objSpell.secondaryChecker.m_hyphen.Indices.Length + 1];
             int nOffset = 0;
             string strWord = m_objSpell.secondaryChecker.m_hyphen.m_strText;
             for (int i = 0; i < objWords.Length - 1; i++)
             {
-                objWords[i] = new HyphenationRightAdjusted();
-                int nLen = m_objSpell.secondaryChecker.m_hyphen.m_nResultInfo[i];
-                objWords[i].m_strChars = strWord.Substring(nOffset, nLen);
+                objWords[i] = new WordPart();
+                int nLen = m_objSpell.secondaryChecker.m_hyphen.Indices[i];
+                objWords[i].Text = strWord.Substring(nOffset, nLen);
 
                 nOffset += nLen;
             }
 
-            objWords[objWords.Length - 1] = new HyphenationRightAdjusted();
-            objWords[objWords.Length - 1].m_strChars = strWord.Substring(nOffset);
+            objWords[objWords.Length - 1] = new WordPart();
+            objWords[objWords.Length - 1].Text = strWord.Substring(nOffset);
 
-            m_objSpell.secondaryChecker.m_hyphen.m_objResult = objWords;
+            m_objSpell.secondaryChecker.m_hyphen.Parts = objWords;
 
             return m_objSpell.secondaryChecker.m_hyphen;
         }
@@ -216,22 +216,22 @@ namespace LanguageDetection
 
                     if (m_objSpell.secondaryChecker.m_hyphen == null) continue;
 
-                    if (m_objSpell.secondaryChecker.m_hyphen.m_nError.Length > 1)
+                    if (m_objSpell.secondaryChecker.m_hyphen.Parts.Length > 1)
                     {
                         if (objResult != null)
                         {
-                            if (m_objSpell.secondaryChecker.m_hyphen.m_nError.Length > objResult.m_nError.Length)
+                            if (m_objSpell.secondaryChecker.m_hyphen.Parts.Length > objResult.Parts.Length)
                                 objResult = m_objSpell.secondaryChecker.m_hyphen;
                         }
                         else
                             objResult = m_objSpell.secondaryChecker.m_hyphen;
                     }
 
-                    else if (m_objSpell.secondaryChecker.m_hyphen.m_nError.Length == 1 && m_objSpell.secondaryChecker.m_hyphen.m_nResultInfo != null)
+                    else if (m_objSpell.secondaryChecker.m_hyphen.Parts.Length == 1 && m_objSpell.secondaryChecker.m_hyphen.Indices != null)
                     {
                         if (objResult != null)
                         {
-                            if (m_objSpell.secondaryChecker.m_hyphen.m_nResultInfo.Length + 1 > objResult.m_nError.Length)
+                            if (m_objSpell.secondaryChecker.m_hyphen.Indices.Length + 1 > objResult.Parts.Length)
                                 objResult = asConvertToHyphenationListResult();
                         }
                         else
@@ -242,14 +242,14 @@ namespace LanguageDetection
 
             if (objResult != null)
             {
-                if (objResult.m_nError.Length > 1)
+                if (objResult.Parts.Length > 1)
                 {
                     int nOffset = 0;
-                    for (int i = 0; i < objResult.m_nError.Length; i++)
+                    for (int i = 0; i < objResult.Parts.Length; i++)
                     {
-                        nOffset += objResult.m_nError[i].m_strChars.Length;
+                        nOffset += objResult.Parts[i].Text.Length;
                         aHyphenationPointList.Add(nOffset);
-                        aWordList.Add(objResult.m_nError[i].m_strChars);
+                        aWordList.Add(objResult.Parts[i].Text);
                     }
                 }
             }
@@ -659,7 +659,7 @@ namespace LanguageDetection
 
                 pm = this.findHyphenation(
                     text.Substring(i),
-                    this.m_objSpell.ActiveHyphenationList.m_objRootNode,
+                    this.m_objSpell.ActiveHyphenationList.patternTree,
                     pm,
                     i == 0);
 

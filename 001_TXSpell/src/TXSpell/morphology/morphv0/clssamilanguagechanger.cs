@@ -70,7 +70,7 @@ namespace LanguageDetection
             if (c == null)
             {
                 LanguageScopeCollection empty = new LanguageScopeCollection();
-                empty.AppendScope(new LanguageScope(0, 0, new ScopeSegment(null), ElementKind.Code163));
+                empty.AppendScope(new LanguageScope(0, 0, new Segment(null), ElementKind.Code163));
                 return empty;
             }
 

@@ -9,7 +9,7 @@ namespace LanguageDetection
     /// </summary>
     internal class ScopeBuilder2
     {
-        private static readonly int[] TableLimits =
+        internal static readonly int[] TableLimits =
         {
             122, 246, 249, 250, 252, 253, 255, 301, 347, 380, 382, 432, 539,
             974, 1103, 1105, 1118, 1119, 1169, 1417, 1514, 1705, 1740, 1746, 7929
@@ -89,17 +89,17 @@ namespace LanguageDetection
 
             if (c.isLowLevel || c.isInvertedPunctuation)
             {
-                if (!c.isInvertedPunctuation)
-                {
-                    _maxCharCode = _maxCharCode < c.character ? c.character : _maxCharCode;
-                    _IndexFromEndOfLang = _IndexFromEndOfLang > c.character ? c.character : _IndexFromEndOfLang;
-                }
                 if (_hasDot)
                 {
                     offset = c.index - CurrentState.CurrentScope.Start;
                     CloseScope(CurrentState.CurrentScope, offset);
                     AddLanguageScope(c, _mode, true);
                     _hasDot = false;
+                }
+                if (!c.isInvertedPunctuation)
+                {
+                    _maxCharCode = _maxCharCode < c.character ? c.character : _maxCharCode;
+                    _IndexFromEndOfLang = _IndexFromEndOfLang > c.character ? c.character : _IndexFromEndOfLang;
                 }
                 if (!_hasDot || c.isInvertedPunctuation)
                 {
@@ -197,24 +197,24 @@ namespace LanguageDetection
         private void CloseScope(LanguageScope scope, int length)
         {
             LanguageType language = GetScript(_IndexFromEndOfLang);
-            scope.Language = language;
+            scope.ScriptType = language;
             _IndexFromEndOfLang = int.MaxValue;
             scope.Length = length;
             LanguageScope closed;
             if (scope.StartsSentence)
             {
-                ScopeSegment segment = new ScopeSegment(scope.Element.Root);
+                Segment segment = new Segment(scope.Element);
                 segment.AddScope(scope);
-                scope.Element.Root.Segments.Append(segment);
+                scope.Element.Segments.Add(segment);
                 CurrentState.Stats.Add(segment);
             }
             else
             {
-                int last = scope.Element.Root.Segments.Count - 1;
-                scope.Element.Root.Segments[last].AddScope(scope);
+                int last = scope.Element.Segments.Count - 1;
+                scope.Element.Segments[last].AddScope(scope);
             }
-            closed = new LanguageScope(scope.Start, scope.Length, scope.Element, scope.Kind);
-            closed.Language = language;
+            closed = new LanguageScope(scope.Start, scope.Length, scope.Segment, scope.Direction);
+            closed.ScriptType = language;
             CurrentState.Scopes.Add(closed);
         }
 
@@ -261,7 +261,7 @@ namespace LanguageDetection
                 block.State.Blocks.Add(block);
             }
             element = new WordElement(c.index, state.Blocks[_currentSentence], state.Blocks[0].Items[0]);
-            element.Segments[0].IsSentenceStart = true;
+            element.Segments[0].IsStandalone = true;
             AppendElement(state, element, _currentSentence);
         }
 
@@ -286,7 +286,7 @@ namespace LanguageDetection
             int length = last.index - first.index + 1;
             bool isShortCapital = length <= 4 && length > 1 && char.IsUpper(last.character);
             WordSpan span = new WordSpan(first, last, state.CurrentScope, length);
-            LanguageEntry[] frequentMatches = isShortCapital ? new LanguageEntry[0] : Supporters.GetMostOftenWordsLanguage(span, Host.Data.FrequentWords);
+            LanguageEntry[] frequentMatches = isShortCapital ? new LanguageEntry[0] : Supporters.GetMostOftenWordsLanguage(span, Host.Data.Recognizer);
             List<Category[][]> tables;
             LanguageEntry[] matches;
             LanguageType language;
@@ -323,7 +323,7 @@ namespace LanguageDetection
                 language = matches.Length != 0 ? matches[0].languageType : frequentMatches[0].languageType;
                 state.Totals[(int)language]++;
                 state.Totals[8]++;
-                state.CurrentScope.SetLanguages(frequentMatches, matches, Host.Data.Languages);
+                state.CurrentScope.SetLanguages(frequentMatches, matches, Host.Data.LcidEnabled);
             }
             if (length <= 12)
             {
@@ -356,26 +356,26 @@ namespace LanguageDetection
 
         private Category[][] GetTable(int table, int lcid, out bool isUniversal, out Category[][] fallback)
         {
-            var dictionary = Host.Data.Dictionaries[table];
-            if (isUniversal = dictionary.LoadState.Tables[0].IsUniversal)
+            var dictionary = Host.Data.Slots[table];
+            if (isUniversal = dictionary.Status.Tables[0].IsUniversal)
             {
-                fallback = dictionary.LoadState.Tables[0].Categories;
-                return dictionary.LoadState.Tables[0].Categories;
+                fallback = dictionary.Status.Tables[0].profiles;
+                return dictionary.Status.Tables[0].profiles;
             }
-            if (!dictionary.LoadState.IsStarted)
+            if (!dictionary.Status.IsSorted)
             {
                 dictionary.StartLoading();
             }
             do
             {
-            } while (!dictionary.LoadState.IsLoaded);
-            if (isUniversal = dictionary.LoadState.Tables[0].IsUniversal)
+            } while (!dictionary.Status.IsComplete);
+            if (isUniversal = dictionary.Status.Tables[0].IsUniversal)
             {
-                fallback = dictionary.LoadState.Tables[0].Categories;
-                return dictionary.LoadState.Tables[0].Categories;
+                fallback = dictionary.Status.Tables[0].profiles;
+                return dictionary.Status.Tables[0].profiles;
             }
-            fallback = dictionary.LoadState.Tables[0].Categories;
-            return dictionary.LoadState.Tables[lcid].Categories;
+            fallback = dictionary.Status.Tables[0].profiles;
+            return dictionary.Status.Tables[lcid].profiles;
         }
 
         private LanguageType GetScript(int charCode)

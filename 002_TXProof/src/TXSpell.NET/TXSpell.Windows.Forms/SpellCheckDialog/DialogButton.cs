@@ -4,7 +4,7 @@ namespace NorvoZo.Proofing
     using System.Windows.Forms;
     using System.Drawing;
     using System.Resources;
-    using TXSpell;
+    using static NorvoZo.Proofing.TXSpell;
 
 	/// <summary>
 	/// Represents a dialog button
@@ -308,7 +308,7 @@ namespace NorvoZo.Proofing
 
         internal void OnFinishedClick(object sender, EventArgs e)
         {
-            if (this.Type != ButtonType.Close)
+            if (this.Type != ButtonType.Options)
             {
                 this.spellCheckDialog.ᜊ();
 
@@ -329,83 +329,83 @@ namespace NorvoZo.Proofing
 
         private void PrimaryInControlMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ᜐ();
             }
             else
             {
-                if (this.buttonType != ButtonType.DeleteButton)
+                if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.ᜑ();
                 }
                 else
                 {
                     this.dialogForm.hi();
-                    this.spellCheckDialog.ck.fa = false;
+                    this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
             }
         }
 
         private void SkipInControlMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ᜐ();
             }
             else
             {
-                if (this.buttonType != ButtonType.DeleteButton)
+                if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.dt();
                 }
                 else
                 {
                     this.dialogForm.hi();
-                    this.spellCheckDialog.ck.fa = false;
+                    this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
             }
         }
 
         private void SkipAllInControlMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ᜐ();
             }
             else
             {
-                if (this.buttonType != ButtonType.DeleteButton)
+                if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.ᜏ();
                     this.dialogForm.hi();
 
-                    this.spellCheckDialog.ck.fa = false;
+                    this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
                 else
                 {
                     this.dialogForm.hi();
-                    this.spellCheckDialog.ck.fa = false;
+                    this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
             }
         }
 
         private void ChangeInControlMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ᜐ();
             }
             else
             {
-                if (this.buttonType != ButtonType.DeleteButton)
+                if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    if (this.spellCheckDialog.ck.fa)
+                    if (this.spellCheckDialog.ck.HasStartedEditing)
                     {
                         this.spellCheckDialog.hf(this.spellCheckDialog.ᝀ);
                         this.dialogForm.hi();
 
-                        this.spellCheckDialog.ck.fa = false;
+                        this.spellCheckDialog.ck.HasStartedEditing = false;
                     }
                     else
                     {
@@ -422,26 +422,26 @@ namespace NorvoZo.Proofing
                 else
                 {
                     this.dialogForm.hi();
-                    this.spellCheckDialog.ck.fa = false;
+                    this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
             }
         }
 
         private void ChangeAllInControlMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ᜐ();
                 return;
             }
-            if (this.buttonType != ButtonType.DeleteButton)
+            if (this.buttonType != ButtonType.UndoEdit)
             {
-                if (this.spellCheckDialog.ck.fa)
+                if (this.spellCheckDialog.ck.HasStartedEditing)
                 {
                     this.spellCheckDialog.ᜁ(this.spellCheckDialog.ᝀ);
                     this.spellCheckDialog.ᜇ();
                     this.spellCheckDialog.ᜌ();
-                    this.spellCheckDialog.ck.fa = false;
+                    this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
                 else
                 {
@@ -458,55 +458,55 @@ namespace NorvoZo.Proofing
             else
             {
                 this.dialogForm.hi();
-                this.spellCheckDialog.ck.fa = false;
+                this.spellCheckDialog.ck.HasStartedEditing = false;
             }
         }
 
         private void AddInControlMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ᜐ();
             }
             else
             {
-                if (this.buttonType != ButtonType.DeleteButton)
+                if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.du();
-                    this.spellCheckDialog.ck.fa = false;
+                    this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
             }
         }
 
         private void IgnoreInControlMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ᜐ();
             }
             else
             {
                 this.dialogForm.hi();
-                this.spellCheckDialog.ck.fa = false;
+                this.spellCheckDialog.ck.HasStartedEditing = false;
             }
         }
 
         private void CloseInControlMode()
         {
-            if (this.buttonType != ButtonType.DeleteButton)
+            if (this.buttonType != ButtonType.UndoEdit)
             {
                 this.spellCheckDialog.ᜐ();
             }
             else
             {
                 this.dialogForm.hi();
-                this.spellCheckDialog.ck.fa = false;
+                this.spellCheckDialog.ck.HasStartedEditing = false;
             }
         }
 
         private void UndoInControlMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ᜐ();
             }
@@ -514,83 +514,83 @@ namespace NorvoZo.Proofing
 
         private void PrimaryInTextMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ed();
             }
             else
             {
-                if (this.buttonType != ButtonType.DeleteButton)
+                if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.ee();
                 }
                 else
                 {
                     this.dialogForm.hi();
-                    this.spellCheckDialog.ck.fa = false;
+                    this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
             }
         }
 
         private void SkipInTextMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ed();
             }
             else
             {
-                if (this.buttonType != ButtonType.DeleteButton)
+                if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.ef();
                 }
                 else
                 {
                     this.dialogForm.hi();
-                    this.spellCheckDialog.ck.fa = false;
+                    this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
             }
         }
 
         private void SkipAllInTextMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ed();
             }
             else
             {
-                if (this.buttonType != ButtonType.DeleteButton)
+                if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.ec();
                     this.dialogForm.hi();
 
-                    this.spellCheckDialog.ck.fa = false;
+                    this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
                 else
                 {
                     this.dialogForm.hi();
-                    this.spellCheckDialog.ck.fa = false;
+                    this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
             }
         }
 
         private void ChangeInTextMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ed();
             }
             else
             {
-                if (this.buttonType != ButtonType.DeleteButton)
+                if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    if (this.spellCheckDialog.ck.fa)
+                    if (this.spellCheckDialog.ck.HasStartedEditing)
                     {
                         this.spellCheckDialog.ᜂ(this.spellCheckDialog.ᝀ);
                         this.dialogForm.hi();
 
-                        this.spellCheckDialog.ck.fa = false;
+                        this.spellCheckDialog.ck.HasStartedEditing = false;
                     }
                     else
                     {
@@ -607,27 +607,27 @@ namespace NorvoZo.Proofing
                 else
                 {
                     this.dialogForm.hi();
-                    this.spellCheckDialog.ck.fa = false;
+                    this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
             }
         }
 
         private void ChangeAllInTextMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ed();
             }
             else
             {
-                if (this.buttonType != ButtonType.DeleteButton)
+                if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    if (this.spellCheckDialog.ck.fa)
+                    if (this.spellCheckDialog.ck.HasStartedEditing)
                     {
                         this.spellCheckDialog.ᜃ(this.spellCheckDialog.ᝀ);
                         this.spellCheckDialog.ᜇ();
                         this.spellCheckDialog.ᜌ();
-                        this.spellCheckDialog.ck.fa = false;
+                        this.spellCheckDialog.ck.HasStartedEditing = false;
                     }
                     else
                     {
@@ -644,56 +644,56 @@ namespace NorvoZo.Proofing
                 else
                 {
                     this.dialogForm.hi();
-                    this.spellCheckDialog.ck.fa = false;
+                    this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
             }
         }
 
         private void AddInTextMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ed();
             }
             else
             {
-                if (this.buttonType != ButtonType.DeleteButton)
+                if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.ᜟ();
-                    this.spellCheckDialog.ck.fa = false;
+                    this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
             }
         }
 
         private void IgnoreInTextMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ed();
             }
             else
             {
                 this.dialogForm.hi();
-                this.spellCheckDialog.ck.fa = false;
+                this.spellCheckDialog.ck.HasStartedEditing = false;
             }
         }
 
         private void CloseInTextMode()
         {
-            if (this.buttonType != ButtonType.DeleteButton)
+            if (this.buttonType != ButtonType.UndoEdit)
             {
                 this.spellCheckDialog.ed();
             }
             else
             {
                 this.dialogForm.hi();
-                this.spellCheckDialog.ck.fa = false;
+                this.spellCheckDialog.ck.HasStartedEditing = false;
             }
         }
 
         private void UndoInTextMode()
         {
-            if (this.buttonType == ButtonType.HelpButton)
+            if (this.buttonType == ButtonType.Delete)
             {
                 this.spellCheckDialog.ed();
             }

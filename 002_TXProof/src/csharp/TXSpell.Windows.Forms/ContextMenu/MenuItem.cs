@@ -5,7 +5,7 @@ namespace NorvoZo.Proofing
     using System.Reflection;
     using System.Text.RegularExpressions;
     using System.Windows.Forms;
-    using TXSpell;
+    using static NorvoZo.Proofing.TXSpell;
 
     /// <summary>
     /// Represents a context menu item
@@ -21,7 +21,7 @@ namespace NorvoZo.Proofing
         private TXSpellChecker spellChecker = null;
         private object misspelledWord = null;
         private object obteZo = null;
-        private ProofingGrids.ObteZoHelper obteZoHelper = null;
+        private LanguageDetection.ObteZoAccessor obteZoHelper = null;
         internal List<MenuItem> menuItems = null;
         private string newWord;
         private Regex lineRegex =
@@ -32,8 +32,8 @@ namespace NorvoZo.Proofing
             new Regex(@"\w+");
         private Regex nonWhitespaceRegex =
             new Regex(@"\S");
-        private List<ProofingGrids.ᝃ> savedEntries =
-            new List<ProofingGrids.ᝃ>();
+        private List<LanguageDetection.SortKey> savedEntries =
+            new List<LanguageDetection.SortKey>();
 
         #endregion
 
@@ -52,7 +52,7 @@ namespace NorvoZo.Proofing
         }
 
         internal MenuItem(MenuItemType p_mitType, object p_oMisspelledWord,
-            object p_oObteZo, TXSpellChecker p_txsParent, ProofingGrids.ObteZoHelper p_pnorvoZo)
+            object p_oObteZo, TXSpellChecker p_txsParent, LanguageDetection.ObteZoAccessor p_pnorvoZo)
         {
             this.itemType = p_mitType;
             this.misspelledWord = p_oMisspelledWord;
@@ -128,26 +128,26 @@ namespace NorvoZo.Proofing
                 int iBodyIndex = 0;
                 int iFirstEntry = 0;
 
-                foreach (object oBodyText in this.obteZoHelper.ᜁ(this.obteZo))
+                foreach (object oBodyText in this.obteZoHelper.GetTextParts(this.obteZo))
                 {
-                    System.Collections.ICollection oParagraphs = this.obteZoHelper.ᜀ(oBodyText);
+                    System.Collections.ICollection oParagraphs = this.obteZoHelper.GetMisspelledWords(oBodyText);
 
                     if (oParagraphs.Count > 0)
                     {
                         for (int i = iFirstEntry; i < this.savedEntries.Count; i++)
                         {
-                            ProofingGrids.ᝃ w = this.savedEntries[i];
+                            LanguageDetection.SortKey w = this.savedEntries[i];
                             
-                            if (w.ᜀ == iBodyIndex)
+                            if (w.Primary == iBodyIndex)
                             {
-                                object oParagraph = this.obteZoHelper.ᜀ((object)oParagraphs, w.ᜁ);
+                                object oParagraph = this.obteZoHelper.GetItemAt((object)oParagraphs, w.Secondary);
                                 if (oParagraph != null)
                                 {
-                                    if (this.obteZoHelper.ᜂ(oParagraph) == w.ᜁ)
+                                    if (this.obteZoHelper.GetMisspelledStart(oParagraph) == w.Secondary)
                                     {
-                                        if (this.obteZoHelper.ᜀ(oParagraph) == w.ᜃ)
+                                        if (this.obteZoHelper.GetMisspelledText(oParagraph) == w.Text)
                                         {
-                                            this.obteZoHelper.ᜁ(oParagraph, w.ᜂ);
+                                            this.obteZoHelper.SetIsIgnored(oParagraph, w.IsTerminal);
                                         }
                                     }
                                 }
@@ -166,27 +166,27 @@ namespace NorvoZo.Proofing
 
         private void SaveEntries()
         {
-            System.Collections.ICollection oBodyText = this.obteZoHelper.ᜁ(this.obteZo);
+            System.Collections.ICollection oBodyText = this.obteZoHelper.GetTextParts(this.obteZo);
             int iParagraphCount = 0;
             this.savedEntries.Clear();
             foreach (object oParagraphs in oBodyText)
             {
                 int iParagraphCount2;
-                object oParagraph = this.obteZoHelper.ᜀ(oParagraphs);
-                if ((iParagraphCount2 = this.obteZoHelper.ᜅ(oParagraph)) > 0)
+                object oParagraph = this.obteZoHelper.GetMisspelledWords(oParagraphs);
+                if ((iParagraphCount2 = this.obteZoHelper.GetCountOfKindTwo(oParagraph)) > 0)
                 {
                     int iParagraph = 0;
                     for (int i = 0; i < iParagraphCount2; i++)
                     {
-                        object oSplittedParagraph = this.obteZoHelper.ᜁ(oParagraph, iParagraph);
+                        object oSplittedParagraph = this.obteZoHelper.GetItemOfKindTwo(oParagraph, iParagraph);
 
-                        int iStart = this.obteZoHelper.ᜂ(oSplittedParagraph);
-                        int iLength = this.obteZoHelper.ᜁ(oSplittedParagraph);
+                        int iStart = this.obteZoHelper.GetMisspelledStart(oSplittedParagraph);
+                        int iLength = this.obteZoHelper.GetMisspelledLength(oSplittedParagraph);
 
-                        string strText = this.obteZoHelper.ᜀ(oSplittedParagraph);
+                        string strText = this.obteZoHelper.GetMisspelledText(oSplittedParagraph);
 
-                        ProofingGrids.ᝃ word = new ProofingGrids.ᝃ(iParagraphCount, iStart, strText);
-                        word.ᜂ = this.obteZoHelper.ᜁ(oSplittedParagraph);
+                        LanguageDetection.SortKey word = new LanguageDetection.SortKey(iParagraphCount, iStart, strText);
+                        word.IsTerminal = this.obteZoHelper.GetIsIgnored(oSplittedParagraph);
                         this.savedEntries.Add(word);
 
                         iParagraph = iStart + iLength;
@@ -205,28 +205,28 @@ namespace NorvoZo.Proofing
         [Obfuscation(Exclude = true)]
         internal bool WillBeDuplicate(object p_oMisspelledWord, string p_strNewWord)
         {
-            bool bNorvoZo = (this.obteZoHelper.ᜀ() == 17);
+            bool bNorvoZo = (this.obteZoHelper.GetVersion() == 17);
             if (!bNorvoZo)
             {
-                this.obteZoHelper.ᜀ(p_oMisspelledWord, false);
+                this.obteZoHelper.SetIsDuplicate(p_oMisspelledWord, false);
             }
 
-            if ((this.spellChecker.IgnoreWord & IgnoreOptions.IgnoreDuplicate) == IgnoreOptions.IgnoreDuplicate)
+            if ((this.spellChecker.IgnoreWord & IgnoreWordSettings.Duplicated) == IgnoreWordSettings.Duplicated)
             {
                 return false;
             }
 
-            object oBodyText = this.obteZoHelper.ᜁ(this.obteZo);
-            object oParagraphs = this.obteZoHelper.ᜈ(oBodyText);
-            object oParagraph = this.obteZoHelper.ᜁ(oParagraphs);
+            object oBodyText = this.obteZoHelper.GetTextParts(this.obteZo);
+            object oParagraphs = this.obteZoHelper.GetTextPartItem(oBodyText);
+            object oParagraph = this.obteZoHelper.GetParagraphs(oParagraphs);
 
-            int iStart = this.obteZoHelper.ᜂ(p_oMisspelledWord);
-            object oWord = this.obteZoHelper.ᜀ(p_oMisspelledWord);
+            int iStart = this.obteZoHelper.GetMisspelledStart(p_oMisspelledWord);
+            object oWord = this.obteZoHelper.GetMisspelledText(p_oMisspelledWord);
 
-            object oNewParagraph = this.obteZoHelper.ᜄ(oParagraph, (iStart - 1));
+            object oNewParagraph = this.obteZoHelper.GetParagraphAt(oParagraph, (iStart - 1));
 
-            int iParaStart = this.obteZoHelper.ᜈ(oNewParagraph);
-            string strParaText = this.obteZoHelper.ᜁ(oNewParagraph);
+            int iParaStart = this.obteZoHelper.GetParagraphStart(oNewParagraph);
+            string strParaText = this.obteZoHelper.GetParagraphText(oNewParagraph);
 
             MatchCollection mWords = this.wordRegex.Matches(strParaText);
 
@@ -246,7 +246,7 @@ namespace NorvoZo.Proofing
                         {
                             if (!bNorvoZo)
                             {
-                                this.obteZoHelper.ᜀ(p_oMisspelledWord, true);
+                                this.obteZoHelper.SetIsDuplicate(p_oMisspelledWord, true);
                             }
                             return true;
                         }
@@ -266,9 +266,9 @@ namespace NorvoZo.Proofing
         [Obfuscation(Exclude = true)]
         internal bool WillBeDuplicateBefore(IncorrectWord p_icwCurIncorrectWord, string p_strNewWord)
         {
-            p_icwCurIncorrectWord.ᜀ = false;
+            p_icwCurIncorrectWord.m_bIsDuplicate = false;
 
-            if ((this.spellChecker.IgnoreWord & IgnoreOptions.IgnoreDuplicate) == IgnoreOptions.IgnoreDuplicate)
+            if ((this.spellChecker.IgnoreWord & IgnoreWordSettings.Duplicated) == IgnoreWordSettings.Duplicated)
             {
                 return false;
             }
@@ -293,7 +293,7 @@ namespace NorvoZo.Proofing
 
                         if (!this.nonWhitespaceRegex.IsMatch(strBetween))
                         {
-                            p_icwCurIncorrectWord.ᜀ = true;
+                            p_icwCurIncorrectWord.m_bIsDuplicate = true;
                             return true;
                         }
                     }
@@ -307,13 +307,13 @@ namespace NorvoZo.Proofing
         {
             this.newWord = this.Text;
 
-            object oBodyText = this.obteZoHelper.ᜁ(this.obteZo);
-            object oParagraphs = this.obteZoHelper.ᜈ(oBodyText);
-            object oParagraphText = this.obteZoHelper.ᜀ(oParagraphs);
+            object oBodyText = this.obteZoHelper.GetTextParts(this.obteZo);
+            object oParagraphs = this.obteZoHelper.GetTextPartItem(oBodyText);
+            object oParagraphText = this.obteZoHelper.GetMisspelledWords(oParagraphs);
 
-            if (!this.spellChecker.TXSpell.ᜀ(new MisspelledWordChangingEventArgs(this, this.misspelledWord, oParagraphs, ChangeType.WordChanged)))
+            if (!this.spellChecker.TXSpell.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, this.misspelledWord, oParagraphs, ChangeType.Replace)))
             {
-                int iNorvoZo = this.obteZoHelper.ᜀ();
+                int iNorvoZo = this.obteZoHelper.GetVersion();
                 bool bNorvoZo = (iNorvoZo == 17);
 
                 if (!this.WillBeDuplicate(this.misspelledWord, this.newWord) | bNorvoZo)
@@ -323,17 +323,17 @@ namespace NorvoZo.Proofing
 
                     if (Helper.IsCorrectWord(this.spellChecker.TXSpell, iwWord, this.obteZoHelper, this.spellChecker.Dictionaries, (iNorvoZo >= 20) ? this.misspelledWord : null) | bNorvoZo)
                     {
-                        this.obteZoHelper.ᜁ(oParagraphText, this.misspelledWord, this.newWord);
+                        this.obteZoHelper.RemoveWordWithReason(oParagraphText, this.misspelledWord, this.newWord);
                     }
                     else
                     {
-                        this.obteZoHelper.ᜀ(oParagraphText, this.misspelledWord, this.newWord);
+                        this.obteZoHelper.IgnoreWord(oParagraphText, this.misspelledWord, this.newWord);
                     }
                 }
                 else
                 {
-                    this.obteZoHelper.ᜀ(oParagraphText, this.misspelledWord, this.newWord);
-                    this.obteZoHelper.ᜁ(this.misspelledWord, false);
+                    this.obteZoHelper.IgnoreWord(oParagraphText, this.misspelledWord, this.newWord);
+                    this.obteZoHelper.SetIsIgnored(this.misspelledWord, false);
                 }
             }
         }
@@ -345,21 +345,21 @@ namespace NorvoZo.Proofing
             this.changedText = this.sourceText.Substring(0, this.incorrectWord.Start) + newWord +
                 this.sourceText.Substring(this.incorrectWord.Start + this.incorrectWord.Length);
 
-            if (!this.spellChecker.TXSpell.ᜀ(new IncorrectWordChangingEventArgs(this, this.incorrectWord, ChangeType.WordChanged)))
+            if (!this.spellChecker.TXSpell.RaiseIncorrectWordChanging(new IncorrectWordChangingEventArgs(this, this.incorrectWord, ChangeType.Replace)))
             {
                 this.sourceText = this.sourceText.Substring(0, this.incorrectWord.Start) + newWord +
                     this.sourceText.Substring(this.incorrectWord.Start + this.incorrectWord.Length);
 
                 this.spellChecker.lastCheckedText = this.sourceText;
-                this.incorrectWord.ᜀ = this.WillBeDuplicateBefore(this.incorrectWord, this.newWord);
+                this.incorrectWord.m_bIsDuplicate = this.WillBeDuplicateBefore(this.incorrectWord, this.newWord);
 
-                if (this.incorrectWord.ᜀ)
+                if (this.incorrectWord.m_bIsDuplicate)
                 {
-                    this.spellChecker.IncorrectWords.ᜁ(this.incorrectWord, this.newWord);
+                    this.spellChecker.IncorrectWords.ReplaceTextIfPresent(this.incorrectWord, this.newWord);
                 }
                 else
                 {
-                    this.spellChecker.IncorrectWords.ᜀ(this.incorrectWord, this.newWord);
+                    this.spellChecker.IncorrectWords.ReplaceWordText(this.incorrectWord, this.newWord);
                 }
 
                 foreach (MenuItem i in this.menuItems)
@@ -373,22 +373,22 @@ namespace NorvoZo.Proofing
         {
             this.newWord = "";
 
-            int iStart = this.obteZoHelper.ᜂ(this.misspelledWord);
-            int iLength = this.obteZoHelper.ᜁ(this.misspelledWord);
+            int iStart = this.obteZoHelper.GetMisspelledStart(this.misspelledWord);
+            int iLength = this.obteZoHelper.GetMisspelledLength(this.misspelledWord);
 
-            object oBodyText = this.obteZoHelper.ᜁ(this.obteZo);
-            object oParagraphs = this.obteZoHelper.ᜈ(oBodyText);
+            object oBodyText = this.obteZoHelper.GetTextParts(this.obteZo);
+            object oParagraphs = this.obteZoHelper.GetTextPartItem(oBodyText);
 
-            if (!this.spellChecker.TXSpell.ᜀ(new MisspelledWordChangingEventArgs(this, this.misspelledWord, oParagraphs, ChangeType.WordDeleted)))
+            if (!this.spellChecker.TXSpell.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, this.misspelledWord, oParagraphs, ChangeType.Delete)))
             {
-                object oParagraphText = this.obteZoHelper.ᜂ(oParagraphs);
-                object oParagraph = this.obteZoHelper.ᜁ(oParagraphs);
-                object oPara = this.obteZoHelper.ᜄ(oParagraph, (iStart - 1));
+                object oParagraphText = this.obteZoHelper.GetSelection(oParagraphs);
+                object oParagraph = this.obteZoHelper.GetParagraphs(oParagraphs);
+                object oPara = this.obteZoHelper.GetParagraphAt(oParagraph, (iStart - 1));
 
-                int iParaStart = this.obteZoHelper.ᜈ(oPara);
-                int iParaLength = this.obteZoHelper.ᜉ(oPara);
+                int iParaStart = this.obteZoHelper.GetParagraphStart(oPara);
+                int iParaLength = this.obteZoHelper.GetParagraphLength(oPara);
 
-                string strParaText = this.obteZoHelper.ᜁ(oPara);
+                string strParaText = this.obteZoHelper.GetParagraphText(oPara);
 
                 int iParaNewStart;
                 int iParaNewLength;
@@ -417,7 +417,7 @@ namespace NorvoZo.Proofing
                 {
                     string strParaPrefix = strParaText.Substring(iStart - iParaStart - 1, 1);
 
-                    if ((this.obteZoHelper.ᜀ() > 17 && this.obteZoHelper.ᜀ(this.misspelledWord)) || this.whitespaceRegex.IsMatch(strParaPrefix))
+                    if ((this.obteZoHelper.GetVersion() > 17 && this.obteZoHelper.GetIsDuplicate(this.misspelledWord)) || this.whitespaceRegex.IsMatch(strParaPrefix))
                     {
                         iParaNewStart = 2;
                         iParaNewLength = 1;
@@ -431,10 +431,10 @@ namespace NorvoZo.Proofing
 
                 this.SaveEntries();
 
-                this.obteZoHelper.ᜁ(oParagraphText, iStart - iParaNewStart);
-                this.obteZoHelper.ᜀ(oParagraphText, iLength + iParaNewLength);
-                this.obteZoHelper.ᜀ(oParagraphText, "");
-                this.obteZoHelper.ᜀ(oParagraphText, 0);
+                this.obteZoHelper.SetSelectionStart(oParagraphText, iStart - iParaNewStart);
+                this.obteZoHelper.SetSelectionLength(oParagraphText, iLength + iParaNewLength);
+                this.obteZoHelper.SetSelectionText(oParagraphText, "");
+                this.obteZoHelper.SetSelectionLength(oParagraphText, 0);
 
                 this.RestoreSavedEntries();
             }
@@ -470,7 +470,7 @@ namespace NorvoZo.Proofing
             {
                 string strSentencePre = this.sourceText.Substring(this.incorrectWord.Start - 1, 1);
 
-                if (((SpelledWord)this.incorrectWord).IsDuplicate || this.whitespaceRegex.IsMatch(strSentencePre))
+                if (((IncorrectWord)this.incorrectWord).IsDuplicate || this.whitespaceRegex.IsMatch(strSentencePre))
                 {
                     iOStart = 1;
                     iOLength = 0;
@@ -483,11 +483,11 @@ namespace NorvoZo.Proofing
             this.changedText = this.sourceText.Substring(0, this.incorrectWord.Start) +
                 this.sourceText.Substring(this.incorrectWord.Start + this.incorrectWord.Length);
 
-            if (!this.spellChecker.TXSpell.ᜀ(new IncorrectWordChangingEventArgs(this, this.incorrectWord, ChangeType.WordDeleted)))
+            if (!this.spellChecker.TXSpell.RaiseIncorrectWordChanging(new IncorrectWordChangingEventArgs(this, this.incorrectWord, ChangeType.Delete)))
             {
-                this.spellChecker.IncorrectWords.ᜀ(this.incorrectWord);
+                this.spellChecker.IncorrectWords.RemoveWord(this.incorrectWord);
 
-                int iSubtract = iOStart + this.incorrectWord.Length + iOLength;
+                int iSubtract = this.incorrectWord.Length;
 
                 for (int i = this.incorrectWord.m_iIndex; i < this.spellChecker.IncorrectWords.Count; i++)
                 {
@@ -511,19 +511,19 @@ namespace NorvoZo.Proofing
 
         private void IgnoreMisspelledWord()
         {
-            object oBodyText = this.obteZoHelper.ᜁ(this.obteZo);
-            object oParagraphs = this.obteZoHelper.ᜈ(oBodyText);
+            object oBodyText = this.obteZoHelper.GetTextParts(this.obteZo);
+            object oParagraphs = this.obteZoHelper.GetTextPartItem(oBodyText);
 
-            if (!this.spellChecker.TXSpell.ᜀ(new MisspelledWordChangingEventArgs(this, this.misspelledWord, oParagraphs, ChangeType.WordsRemoved)))
+            if (!this.spellChecker.TXSpell.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, this.misspelledWord, oParagraphs, ChangeType.Ignore)))
             {
-                if (this.obteZoHelper.ᜀ() > 17)
+                if (this.obteZoHelper.GetVersion() > 17)
                 {
-                    this.obteZoHelper.ᜁ(this.misspelledWord, true);
+                    this.obteZoHelper.SetIsIgnored(this.misspelledWord, true);
                 }
                 else
                 {
-                    object oBody = this.obteZoHelper.ᜀ(oParagraphs);
-                    this.obteZoHelper.ᜀ(oBody, this.misspelledWord);
+                    object oBody = this.obteZoHelper.GetMisspelledWords(oParagraphs);
+                    this.obteZoHelper.RemoveWord(oBody, this.misspelledWord);
                 }
             }
         }
@@ -533,9 +533,9 @@ namespace NorvoZo.Proofing
             this.newWord = "";
             this.changedText = this.sourceText;
 
-            if (!this.spellChecker.TXSpell.ᜀ(new IncorrectWordChangingEventArgs(this, this.incorrectWord, ChangeType.WordsRemoved)))
+            if (!this.spellChecker.TXSpell.RaiseIncorrectWordChanging(new IncorrectWordChangingEventArgs(this, this.incorrectWord, ChangeType.Ignore)))
             {
-                this.spellChecker.IncorrectWords.ᜀ(this.incorrectWord);
+                this.spellChecker.IncorrectWords.RemoveWord(this.incorrectWord);
             }
         }
 
@@ -543,35 +543,35 @@ namespace NorvoZo.Proofing
         {
             this.newWord = "";
             this.changedText = this.sourceText;
-            bool bNorvoZo = (this.obteZoHelper.ᜀ() == 17);
+            bool bNorvoZo = (this.obteZoHelper.GetVersion() == 17);
 
-            string strMisWord = this.obteZoHelper.ᜀ(this.misspelledWord);
+            string strMisWord = this.obteZoHelper.GetMisspelledText(this.misspelledWord);
 
-            foreach (object oBodyText in this.obteZoHelper.ᜁ(this.obteZo))
+            foreach (object oBodyText in this.obteZoHelper.GetTextParts(this.obteZo))
             {
-                foreach (object oParagraphs in this.obteZoHelper.ᜀ(oBodyText))
+                foreach (object oParagraphs in this.obteZoHelper.GetMisspelledWords(oBodyText))
                 {
-                    if (this.obteZoHelper.ᜀ(oParagraphs) == strMisWord)
+                    if (this.obteZoHelper.GetMisspelledText(oParagraphs) == strMisWord)
                     {
                         if (bNorvoZo)
                         {
-                            MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oParagraphs, oBodyText, ChangeType.WordsRemoved);
+                            MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oParagraphs, oBodyText, ChangeType.Ignore);
 
-                            if (!this.spellChecker.TXSpell.ᜀ(scmwArgs))
+                            if (!this.spellChecker.TXSpell.RaiseMisspelledWordChanging(scmwArgs))
                             {
-                                object oMisspelledWords = this.obteZoHelper.ᜀ(oBodyText);
-                                this.obteZoHelper.ᜀ(oMisspelledWords, oParagraphs);
+                                object oMisspelledWords = this.obteZoHelper.GetMisspelledWords(oBodyText);
+                                this.obteZoHelper.RemoveWord(oMisspelledWords, oParagraphs);
                             }
                         }
                         else
                         {
                             if (!this.WillBeDuplicate(oParagraphs, strMisWord))
                             {
-                                MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oParagraphs, oBodyText, ChangeType.WordsRemoved);
+                                MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oParagraphs, oBodyText, ChangeType.Ignore);
 
-                                if (!this.spellChecker.TXSpell.ᜀ(scmwArgs))
+                                if (!this.spellChecker.TXSpell.RaiseMisspelledWordChanging(scmwArgs))
                                 {
-                                    this.obteZoHelper.ᜁ(oParagraphs, true);
+                                    this.obteZoHelper.SetIsIgnored(oParagraphs, true);
                                 }
                             }
                         }
@@ -594,10 +594,10 @@ namespace NorvoZo.Proofing
 
                     if (!this.WillBeDuplicateBefore(this.incorrectWord, strText))
                     {
-                        if (!this.spellChecker.TXSpell.ᜀ(new IncorrectWordChangingEventArgs(this, this.spellChecker.IncorrectWords[i], ChangeType.WordsRemoved)))
+                        if (!this.spellChecker.TXSpell.RaiseIncorrectWordChanging(new IncorrectWordChangingEventArgs(this, this.spellChecker.IncorrectWords[i], ChangeType.Ignore)))
                         {
                             i = this.incorrectWord.m_iIndex - 1;
-                            this.spellChecker.IncorrectWords.ᜀ(this.incorrectWord);
+                            this.spellChecker.IncorrectWords.RemoveWord(this.incorrectWord);
                         }
                     }
                 }
@@ -606,13 +606,13 @@ namespace NorvoZo.Proofing
 
         private void AddMisspelledWordToDictionary() // add to user dictionaries
         {
-            string strMisWord = this.obteZoHelper.ᜀ(this.misspelledWord);
+            string strMisWord = this.obteZoHelper.GetMisspelledText(this.misspelledWord);
 
             System.Globalization.CultureInfo ciLanguage = null;
 
-            if (this.obteZoHelper.ᜀ() >= 20)
+            if (this.obteZoHelper.GetVersion() >= 20)
             {
-                ciLanguage = this.obteZoHelper.ᜀ(this.misspelledWord);
+                ciLanguage = this.obteZoHelper.GetCulture(this.misspelledWord);
 
                 if (ciLanguage != null)
                 {
@@ -670,7 +670,7 @@ namespace NorvoZo.Proofing
         {
             this.RaiseItemClicked(new MenuItemClickedEventArgs(this));
 
-            if (this.itemType == MenuItemType.ChangeOnce)
+            if (this.itemType == MenuItemType.Suggestion)
             {
                 if (this.misspelledWord != null)
                 {
@@ -681,7 +681,7 @@ namespace NorvoZo.Proofing
                     this.ChangeIncorrectWord();
                 }
             }
-            else if (this.itemType == MenuItemType.DeleteOnce)
+            else if (this.itemType == MenuItemType.Delete)
             {
                 if (this.misspelledWord != null)
                 {
@@ -703,7 +703,7 @@ namespace NorvoZo.Proofing
                     this.IgnoreIncorrectWord();
                 }
             }
-            else if (this.itemType == MenuItemType.ChangeIgnoreAll)
+            else if (this.itemType == MenuItemType.IgnoreAll)
             {
                 if (this.misspelledWord != null)
                 {
@@ -714,7 +714,7 @@ namespace NorvoZo.Proofing
                     this.IgnoreAllIncorrectWords();
                 }
             }
-            else if (this.itemType == MenuItemType.AddToDic)
+            else if (this.itemType == MenuItemType.AddToDictionary)
             {
                 if (this.misspelledWord != null)
                 {
@@ -723,17 +723,6 @@ namespace NorvoZo.Proofing
                 else
                 {
                     this.AddIncorrectWordToDictionary();
-                }
-            }
-            else if (this.itemType == MenuItemType.Suggestion)
-            {
-                if (this.misspelledWord != null)
-                {
-                    this.RaiseItemClicked(new MenuItemClickedEventArgs(this));
-                }
-                else
-                {
-                    this.RaiseItemClicked(new MenuItemClickedEventArgs(this));
                 }
             }
         }

@@ -32,7 +32,7 @@ namespace App.SpellCheckUi
 
         #region Private Members
 
-        private PelteTiaChecker _obteZoProofingTools;
+        private TXSpellChecker _obteZoProofingTools;
         private ResourceManager _resourceManager;
         private int _iModifyIndex;
 
@@ -54,13 +54,13 @@ namespace App.SpellCheckUi
 
         #region Constructors
 
-        internal UserDictionaryDialog(PelteTiaChecker controlTP)
+        internal UserDictionaryDialog(TXSpellChecker controlTP)
         {
             _obteZoProofingTools = controlTP;
 
             this.InitializeComponent();
 
-            _resourceManager = new ResourceManager(typeof(PelteTia));
+            _resourceManager = new ResourceManager(typeof(TXSpell));
 
             this.Title = GetLocalizedString(_resourceManager, "HDR_USER_DICTIONARY_DIALOG");
 

@@ -1,0 +1,74 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Resources;
+using Xunit;
+
+namespace NorvoZo.Proofing.Tests
+{
+    public class SynonymTests
+    {
+        private static TXSpell CreateEnglish()
+        {
+            TXSpell spell = new TXSpell();
+            spell.DictionariesDirectoryPath = "/usr/share/hunspell";
+            spell.HyphenationListsDirectoryPath = "/usr/share/hyphen";
+            spell.SynonymListsDirectoryPath = "/usr/share/mythes";
+            spell.Language = "en_US.dic";
+            spell.Create();
+            return spell;
+        }
+
+        private static string[] Words(SynonymGroup[] groups)
+        {
+            return groups.SelectMany(g => g.Synonyms).ToArray();
+        }
+
+        [Fact]
+        public void CreatesTheSynonymGroupsOfAWordFromTheDefaultList()
+        {
+            TXSpell spell = CreateEnglish();
+
+            SynonymGroup[] happy = spell.CreateSynonyms("happy");
+            Assert.Contains("glad", Words(happy));
+            Assert.Contains("felicitous", Words(happy));
+            Assert.Equal(Words(happy), Words(spell.CreateSynonyms("Happy")));
+            Assert.Empty(spell.CreateSynonyms("qwzxy"));
+            Assert.Equal(new[] { "th_en_US_v2.dat" }, spell.AvailableSynonymLists);
+
+            // the list of the culture is the one already held: it is not added twice
+            Assert.Equal(Words(happy), Words(spell.CreateSynonyms("happy", new CultureInfo("en-US"))));
+            Assert.Equal(1, spell.SynonymLists.Count);
+        }
+
+        [Fact]
+        public void GivesNothingForADisabledListOrAZWordInTrialModeAndRejectsNullText()
+        {
+            TXSpell spell = CreateEnglish();
+            SynonymList list = spell.SynonymLists[0];
+
+            Assert.Empty(spell.CreateSynonyms("zebra"));
+            ArgumentNullException nullText = Assert.Throws<ArgumentNullException>(() => spell.CreateSynonyms(null, list));
+            Assert.Equal(new ResourceManager(typeof(TXSpell)).GetString("ERR_PARAMETER_IS_NULL"), nullText.ParamName);
+
+            list.IsCreateSynonymsEnabled = false;
+            Assert.Empty(spell.CreateSynonyms("happy"));
+            Assert.Empty(spell.CreateSynonyms("happy", list));
+        }
+
+        [Fact]
+        public void ReadsAListInTheEncodingItNamesAndPrefersTheWordAsWritten()
+        {
+            TXSpell spell = CreateEnglish();
+            SynonymList german = new SynonymList(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "synonyms", "th_de_DE.dat"));
+
+            Assert.Equal(new CultureInfo("de-DE"), german.Language);
+            SynonymGroup gross = Assert.Single(spell.CreateSynonyms("Groß", german));
+            Assert.Equal("(Adjektiv)", gross.Meaning);
+            Assert.Equal(new[] { "riesig", "übergroß" }, gross.Synonyms);
+            Assert.Equal(new[] { "Pfad", "Straße" }, Words(spell.CreateSynonyms("Weg", german)));
+            Assert.Equal(new[] { "fort" }, Words(spell.CreateSynonyms("WEG", german)));
+        }
+    }
+}
