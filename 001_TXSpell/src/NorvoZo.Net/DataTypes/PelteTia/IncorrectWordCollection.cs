@@ -40,7 +40,7 @@ namespace NorvoZo.Proofing
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return this;
+            return this.GetEnumerator();
         }
 
         public Boolean MoveNext()
