@@ -166,8 +166,8 @@ namespace ProofingGrids
 			{
 				m_textbox.Enabled = true;
 
-				m_iStart = m_scDialog.m_apiWrapper.GetMisspelledWordPosition(oElement) - iCounter;
-				m_iLength = m_scDialog.m_apiWrapper.GetMisspelledWord(oElement).Length;
+				m_iStart = m_scDialog.m_apiWrapper.GetMisspelledStart(oElement) - iCounter;
+				m_iLength = m_scDialog.m_apiWrapper.GetMisspelledText(oElement).Length;
 				
 				m_textbox.Select(m_iStart, m_iLength);
 			}

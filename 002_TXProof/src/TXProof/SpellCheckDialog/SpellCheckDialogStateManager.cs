@@ -122,24 +122,24 @@ namespace NorvoZo.Proofing
 
 		private bool IsSameList(object o1, object o2)
 		{
-			int oneStart = _scDialog.m_apiWrapper.GetItems(o1).Count;
-			int twoStart = _scDialog.m_apiWrapper.GetItems(o2).Count;
+			int oneStart = _scDialog.m_apiWrapper.GetMisspelledWords(o1).Count;
+			int twoStart = _scDialog.m_apiWrapper.GetMisspelledWords(o2).Count;
 
 			if (oneStart > 0 && twoStart > 0 && oneStart == twoStart)
 			{
-				object froTemp = _scDialog.m_apiWrapper.GetItem(o1);
-				_scDialog.m_apiWrapper.SetInt(froTemp, 0);
+				object froTemp = _scDialog.m_apiWrapper.GetSelection(o1);
+				_scDialog.m_apiWrapper.SetSelectionLength(froTemp, 0);
 
-				object twoTemp = _scDialog.m_apiWrapper.GetItem(o2);
-				_scDialog.m_apiWrapper.SetInt(twoTemp, 1);
+				object twoTemp = _scDialog.m_apiWrapper.GetSelection(o2);
+				_scDialog.m_apiWrapper.SetSelectionLength(twoTemp, 1);
 
-				froTemp = _scDialog.m_apiWrapper.GetItem(o1);
-				if (0 != _scDialog.m_apiWrapper.GetInt(froTemp))
+				froTemp = _scDialog.m_apiWrapper.GetSelection(o1);
+				if (0 != _scDialog.m_apiWrapper.GetSelectionLength(froTemp))
 				{
-					_scDialog.m_apiWrapper.SetInt(froTemp, 0);
+					_scDialog.m_apiWrapper.SetSelectionLength(froTemp, 0);
 					return true;
 				}
-				_scDialog.m_apiWrapper.SetInt(twoTemp, 0);
+				_scDialog.m_apiWrapper.SetSelectionLength(twoTemp, 0);
 			}
 
 			return false;
@@ -244,12 +244,12 @@ namespace NorvoZo.Proofing
 			{
 				if (iFormattedText != null && misspelledWord != null)
 				{
-					if (misspelledWord.GetType().Equals(_scDialog.m_apiWrapper.MisspelledWordType)) // check the type
+					if (misspelledWord.GetType().Equals(_scDialog.m_apiWrapper.misspelledWordType)) // check the type
 					{
 						try
 						{
 							// check type of iFormattedText
-							_scDialog.m_apiWrapper.GetMisspelledWord(iFormattedText); 
+							_scDialog.m_apiWrapper.GetMisspelledWords(iFormattedText); 
 						}
 						catch
 						{
@@ -271,31 +271,31 @@ namespace NorvoZo.Proofing
 						int temp; 
 						System.Collections.ICollection tempIFCollection;
 
-						if (formattedTextType.Equals(_scDialog.m_apiWrapper.LineType))
+						if (formattedTextType.Equals(_scDialog.m_apiWrapper.mainTextType))
 						{
-							exact = IsSameList(_scDialog.m_apiWrapper.GetFirstItem(_scDialog._nextMisspelledCollection), iFormattedText);
+							exact = IsSameList(_scDialog.m_apiWrapper.GetMainText(_scDialog._nextMisspelledCollection), iFormattedText);
 							index = 1;
 						}
 						else
 						{
-							if (formattedTextType.Equals(_scDialog.m_apiWrapper.CharacterType))
+							if (formattedTextType.Equals(_scDialog.m_apiWrapper.textFrameType))
 							{
-								begin = _scDialog.m_apiWrapper.GetStart(iFormattedText);
+								begin = _scDialog.m_apiWrapper.GetTextPosition(iFormattedText);
 								
 								if (_scDialog.m_fRangeOrLinesPerPage)
 								{
-									range = _scDialog.m_apiWrapper.GetDocLinePosition(iFormattedText);
+									range = _scDialog.m_apiWrapper.GetInsertionMode(iFormattedText);
 								}
 								
-								docPos = _scDialog.m_apiWrapper.GetDocLinePos(iFormattedText);
-								docSize = _scDialog.m_apiWrapper.GetDocLineSize(iFormattedText);
+								docPos = _scDialog.m_apiWrapper.GetLocation(iFormattedText);
+								docSize = _scDialog.m_apiWrapper.GetSize(iFormattedText);
 
 								found = true;
 							}
-							else if (formattedTextType.Equals(_scDialog.m_apiWrapper.TextRangeType))
+							else if (formattedTextType.Equals(_scDialog.m_apiWrapper.headerFooterType))
 							{
-								object_range = _scDialog.m_apiWrapper.GetRange(iFormattedText);
-								object_length = _scDialog.m_apiWrapper.GetObjectCount(iFormattedText);
+								object_range = _scDialog.m_apiWrapper.GetHeaderFooterType(iFormattedText);
+								object_length = _scDialog.m_apiWrapper.GetSectionIndex(iFormattedText);
 							}
 							else
 							{
@@ -313,11 +313,11 @@ namespace NorvoZo.Proofing
 									if (found) // found (x/y)
 									{
 										bool sameRange = !_scDialog.m_fRangeOrLinesPerPage ||
-											_scDialog.m_apiWrapper.GetDocLinePosition(obj).ToString() == range.ToString();
+											_scDialog.m_apiWrapper.GetInsertionMode(obj).ToString() == range.ToString();
 
-										if (_scDialog.m_apiWrapper.GetStart(obj) == begin && sameRange
-											&& _scDialog.m_apiWrapper.GetDocLinePos(obj).Equals(docPos)
-											&& _scDialog.m_apiWrapper.GetDocLineSize(obj).Equals(docSize))
+										if (_scDialog.m_apiWrapper.GetTextPosition(obj) == begin && sameRange
+											&& _scDialog.m_apiWrapper.GetLocation(obj).Equals(docPos)
+											&& _scDialog.m_apiWrapper.GetSize(obj).Equals(docSize))
 										{
 											exact = IsSameList(obj, iFormattedText);
 											
@@ -329,8 +329,8 @@ namespace NorvoZo.Proofing
 									}
 									else
 									{
-										if (_scDialog.m_apiWrapper.GetRange(obj).ToString() == object_range.ToString() && 
-											_scDialog.m_apiWrapper.GetObjectCount(obj) == object_length)
+										if (_scDialog.m_apiWrapper.GetHeaderFooterType(obj).ToString() == object_range.ToString() && 
+											_scDialog.m_apiWrapper.GetSectionIndex(obj) == object_length)
 										{
 											exact = IsSameList(obj, iFormattedText);
 
@@ -359,20 +359,20 @@ namespace NorvoZo.Proofing
 				
 						// find misspelled word
 
-						_scDialog.m_iMisspelledWordCount = _scDialog.m_apiWrapper.GetMisspelledWordCount(misspelledWord);
-						_scDialog.m_iMisspelledWordPosition = _scDialog.m_apiWrapper.GetMisspelledWordPosition(misspelledWord);
-						_scDialog.m_iMisspelledWordLength = _scDialog.m_apiWrapper.GetMisspelledWordLength(misspelledWord);
+						_scDialog.m_iMisspelledWordCount = _scDialog.m_apiWrapper.GetMisspelledText(misspelledWord);
+						_scDialog.m_iMisspelledWordPosition = _scDialog.m_apiWrapper.GetMisspelledStart(misspelledWord);
+						_scDialog.m_iMisspelledWordLength = _scDialog.m_apiWrapper.GetMisspelledLength(misspelledWord);
 
-						temp = _scDialog.m_apiWrapper.GetMisspelledWordNumber(misspelledWord);
+						temp = _scDialog.m_apiWrapper.GetMisspelledNumber(misspelledWord);
 
-						tempIFCollection = _scDialog.m_apiWrapper.GetItems(iFormattedText);				
+						tempIFCollection = _scDialog.m_apiWrapper.GetMisspelledWords(iFormattedText);				
 
 						if (temp <= tempIFCollection.Count)
 						{
-							object tempIFCollectionObj = _scDialog.m_apiWrapper.GetItem(tempIFCollection, temp);
+							object tempIFCollectionObj = _scDialog.m_apiWrapper.GetWordAt(tempIFCollection, temp);
 
-							if (_scDialog.m_iMisspelledWordCount != _scDialog.m_apiWrapper.GetMisspelledWordCount(tempIFCollectionObj) ||
-								_scDialog.m_iMisspelledWordPosition != _scDialog.m_apiWrapper.GetMisspelledWordPosition(tempIFCollectionObj))
+							if (_scDialog.m_iMisspelledWordCount != _scDialog.m_apiWrapper.GetMisspelledText(tempIFCollectionObj) ||
+								_scDialog.m_iMisspelledWordPosition != _scDialog.m_apiWrapper.GetMisspelledStart(tempIFCollectionObj))
 							{
 								throw new ArgumentException(
 									_ResourceMgr.GetString("ERR_MISSPELLEDWORD_NOT_FOUND"));

@@ -195,7 +195,7 @@ namespace NorvoZo.Proofing
 
 		internal void OnPrimaryClick(object sender, EventArgs e)
 		{
-			if (this.spellCheckDialog.cw)
+			if (this.spellCheckDialog._isObteZo)
 			{
                 this.PrimaryInControlMode();
 			}
@@ -207,7 +207,7 @@ namespace NorvoZo.Proofing
 
 		internal void OnSkipClick(object sender, EventArgs e)
 		{
-			if (this.spellCheckDialog.cw)
+			if (this.spellCheckDialog._isObteZo)
 			{
                 this.SkipInControlMode();
 			}
@@ -219,7 +219,7 @@ namespace NorvoZo.Proofing
 
 		internal void OnSkipAllClick(object sender, EventArgs e)
 		{
-			if (this.spellCheckDialog.cw)
+			if (this.spellCheckDialog._isObteZo)
 			{
                 this.SkipAllInControlMode();
 			}
@@ -231,7 +231,7 @@ namespace NorvoZo.Proofing
 
 		internal void OnChangeClick(object sender, EventArgs e)
 		{
-			if (this.spellCheckDialog.cw)
+			if (this.spellCheckDialog._isObteZo)
 			{
                 this.ChangeInControlMode();
 			}
@@ -243,7 +243,7 @@ namespace NorvoZo.Proofing
 
 		internal void OnChangeAllClick(object sender, EventArgs e)
 		{
-			if (this.spellCheckDialog.cw)
+			if (this.spellCheckDialog._isObteZo)
 			{
                 this.ChangeAllInControlMode();
 			}
@@ -255,7 +255,7 @@ namespace NorvoZo.Proofing
 
 		internal void OnAddClick(object sender, EventArgs e)
 		{
-            if (this.spellCheckDialog.cw)
+            if (this.spellCheckDialog._isObteZo)
 			{
                 this.AddInControlMode();
 			}
@@ -267,7 +267,7 @@ namespace NorvoZo.Proofing
 
 		internal void OnIgnoreClick(object sender, EventArgs e)
 		{
-			if (this.spellCheckDialog.cw)
+			if (this.spellCheckDialog._isObteZo)
 			{
                 this.IgnoreInControlMode();
 			}
@@ -279,7 +279,7 @@ namespace NorvoZo.Proofing
 
 		internal void OnCloseClick(object sender, EventArgs e)
 		{
-			if (this.spellCheckDialog.cw)
+			if (this.spellCheckDialog._isObteZo)
 			{
                 this.CloseInControlMode();
 			}
@@ -291,7 +291,7 @@ namespace NorvoZo.Proofing
 
 		internal void OnUndoClick(object sender, EventArgs e)
 		{
-			if (this.spellCheckDialog.cw)
+			if (this.spellCheckDialog._isObteZo)
 			{
                 this.UndoInControlMode();
 			}
@@ -310,11 +310,11 @@ namespace NorvoZo.Proofing
         {
             if (this.Type != ButtonType.Options)
             {
-                this.spellCheckDialog.ᜊ();
+                this.spellCheckDialog.FinishCheck();
 
                 if (!this.dialogForm.ej)
                 {
-                    if ((this.spellCheckDialog.ᜰ == null) && (this.spellCheckDialog.ds == null))
+                    if ((this.spellCheckDialog._incorrectWord == null) && (this.spellCheckDialog._nextMisspelledWord == null))
                     {
                         if (this.spellCheckDialog.CloseOnFinished)
                         {
@@ -331,13 +331,13 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ᜐ();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    this.spellCheckDialog.ᜑ();
+                    this.spellCheckDialog.ShowOptions();
                 }
                 else
                 {
@@ -351,13 +351,13 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ᜐ();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    this.spellCheckDialog.dt();
+                    this.spellCheckDialog.IgnoreWord();
                 }
                 else
                 {
@@ -371,13 +371,13 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ᜐ();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    this.spellCheckDialog.ᜏ();
+                    this.spellCheckDialog.IgnoreAllWords();
                     this.dialogForm.hi();
 
                     this.spellCheckDialog.ck.HasStartedEditing = false;
@@ -394,7 +394,7 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ᜐ();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
@@ -402,16 +402,16 @@ namespace NorvoZo.Proofing
                 {
                     if (this.spellCheckDialog.ck.HasStartedEditing)
                     {
-                        this.spellCheckDialog.hf(this.spellCheckDialog.ᝀ);
+                        this.spellCheckDialog.ChangeWord(this.spellCheckDialog._suggText);
                         this.dialogForm.hi();
 
                         this.spellCheckDialog.ck.HasStartedEditing = false;
                     }
                     else
                     {
-                        if (this.dialogForm.ᜎ.SelectedItem != null)
+                        if (this.dialogForm.m_suggestionList.SelectedItem != null)
                         {
-                            this.spellCheckDialog.hf(this.dialogForm.ᜎ.SelectedItem.ToString());
+                            this.spellCheckDialog.ChangeWord(this.dialogForm.m_suggestionList.SelectedItem.ToString());
                         }
                         else
                         {
@@ -431,23 +431,23 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ᜐ();
+                this.spellCheckDialog.DeleteWord();
                 return;
             }
             if (this.buttonType != ButtonType.UndoEdit)
             {
                 if (this.spellCheckDialog.ck.HasStartedEditing)
                 {
-                    this.spellCheckDialog.ᜁ(this.spellCheckDialog.ᝀ);
-                    this.spellCheckDialog.ᜇ();
-                    this.spellCheckDialog.ᜌ();
+                    this.spellCheckDialog.ChangeAllWords(this.spellCheckDialog._suggText);
+                    this.spellCheckDialog.TakeCurrentPosition();
+                    this.spellCheckDialog.EndEditing();
                     this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
                 else
                 {
-                    if (this.dialogForm.ᜎ.SelectedItem != null)
+                    if (this.dialogForm.m_suggestionList.SelectedItem != null)
                     {
-                        this.spellCheckDialog.ᜁ(this.dialogForm.ᜎ.SelectedItem.ToString());
+                        this.spellCheckDialog.ChangeAllWords(this.dialogForm.m_suggestionList.SelectedItem.ToString());
                     }
                     else
                     {
@@ -466,13 +466,13 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ᜐ();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    this.spellCheckDialog.du();
+                    this.spellCheckDialog.AddWordToDictionary();
                     this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
             }
@@ -482,7 +482,7 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ᜐ();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
@@ -495,7 +495,7 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType != ButtonType.UndoEdit)
             {
-                this.spellCheckDialog.ᜐ();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
@@ -508,7 +508,7 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ᜐ();
+                this.spellCheckDialog.DeleteWord();
             }
         }
 
@@ -516,13 +516,13 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ed();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    this.spellCheckDialog.ee();
+                    this.spellCheckDialog.ShowOptions();
                 }
                 else
                 {
@@ -536,13 +536,13 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ed();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    this.spellCheckDialog.ef();
+                    this.spellCheckDialog.IgnoreWord();
                 }
                 else
                 {
@@ -556,13 +556,13 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ed();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    this.spellCheckDialog.ec();
+                    this.spellCheckDialog.IgnoreAllWords();
                     this.dialogForm.hi();
 
                     this.spellCheckDialog.ck.HasStartedEditing = false;
@@ -579,7 +579,7 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ed();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
@@ -587,16 +587,16 @@ namespace NorvoZo.Proofing
                 {
                     if (this.spellCheckDialog.ck.HasStartedEditing)
                     {
-                        this.spellCheckDialog.ᜂ(this.spellCheckDialog.ᝀ);
+                        this.spellCheckDialog.ChangeWord(this.spellCheckDialog._suggText);
                         this.dialogForm.hi();
 
                         this.spellCheckDialog.ck.HasStartedEditing = false;
                     }
                     else
                     {
-                        if (this.dialogForm.ᜎ.SelectedItem != null)
+                        if (this.dialogForm.m_suggestionList.SelectedItem != null)
                         {
-                            this.spellCheckDialog.ᜂ(this.dialogForm.ᜎ.SelectedItem.ToString());
+                            this.spellCheckDialog.ChangeWord(this.dialogForm.m_suggestionList.SelectedItem.ToString());
                         }
                         else
                         {
@@ -616,7 +616,7 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ed();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
@@ -624,16 +624,16 @@ namespace NorvoZo.Proofing
                 {
                     if (this.spellCheckDialog.ck.HasStartedEditing)
                     {
-                        this.spellCheckDialog.ᜃ(this.spellCheckDialog.ᝀ);
-                        this.spellCheckDialog.ᜇ();
-                        this.spellCheckDialog.ᜌ();
+                        this.spellCheckDialog.ChangeAllWords(this.spellCheckDialog._suggText);
+                        this.spellCheckDialog.TakeCurrentPosition();
+                        this.spellCheckDialog.EndEditing();
                         this.spellCheckDialog.ck.HasStartedEditing = false;
                     }
                     else
                     {
-                        if (this.dialogForm.ᜎ.SelectedItem != null)
+                        if (this.dialogForm.m_suggestionList.SelectedItem != null)
                         {
-                            this.spellCheckDialog.ᜃ(this.dialogForm.ᜎ.SelectedItem.ToString());
+                            this.spellCheckDialog.ChangeAllWords(this.dialogForm.m_suggestionList.SelectedItem.ToString());
                         }
                         else
                         {
@@ -653,13 +653,13 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ed();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    this.spellCheckDialog.ᜟ();
+                    this.spellCheckDialog.AddWordToDictionary();
                     this.spellCheckDialog.ck.HasStartedEditing = false;
                 }
             }
@@ -669,7 +669,7 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ed();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
@@ -682,7 +682,7 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType != ButtonType.UndoEdit)
             {
-                this.spellCheckDialog.ed();
+                this.spellCheckDialog.DeleteWord();
             }
             else
             {
@@ -695,7 +695,7 @@ namespace NorvoZo.Proofing
         {
             if (this.buttonType == ButtonType.Delete)
             {
-                this.spellCheckDialog.ed();
+                this.spellCheckDialog.DeleteWord();
             }
         }
         #endregion

@@ -1,0 +1,274 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Resources;
+using System.Windows.Forms;
+using static NorvoZo.Proofing.TXSpell;
+
+namespace NorvoZo.Proofing
+{
+	/// <summary>
+	/// The form of the spell-check dialog: the preview of the sentence with the word to correct, the suggestions,
+	/// the suggestion dictionaries and the dialog buttons of the <see cref="SpellCheckDialog"/>.
+	/// </summary>
+	internal class SpellCheckDialogForm : Form
+	{
+		#region Fields
+
+		private const int FormMargin = 8;
+		private const int ContentWidth = 320;
+		private const int ButtonSpacing = 6;
+
+		internal RichTextBox m_previewTextBox = new RichTextBox();
+		internal ListBox m_suggestionList = new ListBox();
+		internal ComboBox m_dictionaryComboBox = new ComboBox();
+		internal bool ej;		// the closing is accepted: no further close after a button
+
+		private Label m_notInDictionaryLabel = new Label();
+		private Label m_suggestionsLabel = new Label();
+		private Label m_dictionaryLabel = new Label();
+		private Button m_cancelButton = new Button();
+		private SpellCheckDialog m_scDialog;
+		private TXSpellChecker m_spellChecker;
+		private List<ButtonBinding> m_buttonBindings = new List<ButtonBinding>();
+
+		private class ButtonBinding
+		{
+			internal DialogButton DialogButton;
+			internal EventHandler Handler;
+			internal Size MinimumSize;
+		}
+
+		#endregion // Fields
+		#region Constructors and Destructors
+
+		internal SpellCheckDialogForm(SpellCheckDialog p_scDialog, TXSpellChecker p_spellChecker)
+		{
+			m_scDialog = p_scDialog;
+			m_spellChecker = p_spellChecker;
+			ResourceManager resources = p_scDialog._ResourceMgr;
+
+			SuspendLayout();
+
+			Text = resources.GetString("ID_SPELL_CHECK_DIALOG") + (p_spellChecker.nagEnabled ? " Trial Version" : "");
+			FormBorderStyle = FormBorderStyle.FixedDialog;
+			MaximizeBox = false;
+			MinimizeBox = false;
+			ShowIcon = false;
+			ShowInTaskbar = false;
+			StartPosition = FormStartPosition.CenterParent;
+
+			m_notInDictionaryLabel.Text = resources.GetString("ID_SPELL_LBL_NOT_IN_DICTIONARIES");
+			m_notInDictionaryLabel.SetBounds(FormMargin, FormMargin, ContentWidth, 16);
+			m_previewTextBox.SetBounds(FormMargin, 26, ContentWidth, 90);
+			m_previewTextBox.ScrollBars = RichTextBoxScrollBars.Vertical;
+			m_suggestionsLabel.Text = resources.GetString("ID_SPELL_LBL_SUGGESTIONS");
+			m_suggestionsLabel.SetBounds(FormMargin, 124, ContentWidth, 16);
+			m_suggestionList.IntegralHeight = false;
+			m_suggestionList.SetBounds(FormMargin, 142, ContentWidth, 100);
+			m_dictionaryLabel.Text = resources.GetString("ID_SPELL_LBL_SUGGESTIONS_DICTIONARY");
+			m_dictionaryLabel.SetBounds(FormMargin, 250, ContentWidth, 16);
+			m_dictionaryComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+			m_dictionaryComboBox.SetBounds(FormMargin, 268, ContentWidth, 21);
+			m_dictionaryComboBox.SelectedIndexChanged += new EventHandler(DictionaryComboBox_SelectedIndexChanged);
+
+			Controls.AddRange(new Control[] { m_notInDictionaryLabel, m_previewTextBox, m_suggestionsLabel,
+				m_suggestionList, m_dictionaryLabel, m_dictionaryComboBox });
+
+			// the ignore and change buttons in one column of equal width, the option buttons and Cancel below
+			int columnLeft = FormMargin + ContentWidth + FormMargin;
+			int columnWidth = Math.Max(GetButtonWidth(p_scDialog.IgnoreButtons), GetButtonWidth(p_scDialog.ChangeButtons));
+
+			int top = AddColumnButtons(p_scDialog.IgnoreButtons, columnLeft, 26, columnWidth);
+			top = AddColumnButtons(p_scDialog.ChangeButtons, columnLeft, top + 2 * ButtonSpacing, columnWidth);
+
+			int bottom = Math.Max(top, m_dictionaryComboBox.Bottom + FormMargin);
+			int left = FormMargin;
+
+			foreach (DialogButton db in p_scDialog.OptionButtons)
+			{
+				Size size = AddDialogButton(db);
+				db.button.Location = new Point(left, bottom);
+				left += size.Width + ButtonSpacing;
+			}
+
+			m_cancelButton.Text = resources.GetString("ID_SPELL_BTN_CANCEL");
+			m_cancelButton.SetBounds(columnLeft, bottom, columnWidth, 23);
+			m_cancelButton.Click += new EventHandler(CancelButton_Click);
+			Controls.Add(m_cancelButton);
+			CancelButton = m_cancelButton;
+			m_cancelButton.DialogResult = DialogResult.None;
+
+			ClientSize = new Size(Math.Max(columnLeft + columnWidth, left) + FormMargin, bottom + 23 + FormMargin);
+			Load += new EventHandler(SpellCheckDialogForm_Load);
+			FormClosing += new FormClosingEventHandler(SpellCheckDialogForm_FormClosing);
+
+			ResumeLayout(false);
+		}
+
+		#endregion // Constructors and Destructors
+		#region Dialog buttons
+
+		private static int GetButtonWidth(DialogButtonCollection p_dbcButtons)
+		{
+			int width = 120;
+
+			foreach (DialogButton db in p_dbcButtons)
+			{
+				width = Math.Max(width, db.button.GetPreferredSize(Size.Empty).Width);
+			}
+
+			return width;
+		}
+
+		private int AddColumnButtons(DialogButtonCollection p_dbcButtons, int p_iLeft, int p_iTop, int p_iWidth)
+		{
+			foreach (DialogButton db in p_dbcButtons)
+			{
+				Size size = AddDialogButton(db);
+				db.button.MinimumSize = new Size(p_iWidth, size.Height);
+				db.button.Location = new Point(p_iLeft, p_iTop);
+				p_iTop += size.Height + ButtonSpacing;
+			}
+
+			return p_iTop;
+		}
+
+		/// <summary>
+		/// Puts a dialog button on the form and connects it with the dialog.
+		/// </summary>
+		/// <returns>The size of the button.</returns>
+		private Size AddDialogButton(DialogButton p_dbButton)
+		{
+			p_dbButton.spellChecker = m_spellChecker;
+			p_dbButton.spellCheckDialog = m_scDialog;
+			p_dbButton.dialogForm = this;
+
+			if (p_dbButton.IsDeleteButton && !m_scDialog.bx.Contains(p_dbButton))
+			{
+				m_scDialog.bx.Add(p_dbButton);
+			}
+
+			if (p_dbButton.IsUndoEditButton && !m_scDialog.bz.Contains(p_dbButton))
+			{
+				m_scDialog.bz.Add(p_dbButton);
+			}
+
+			ButtonBinding binding = new ButtonBinding();
+			binding.DialogButton = p_dbButton;
+			binding.Handler = GetClickHandler(p_dbButton);
+			binding.MinimumSize = p_dbButton.button.MinimumSize;
+			m_buttonBindings.Add(binding);
+
+			// the action of the button, then the DialogButtonClicked event, then the check whether a word is left
+			p_dbButton.button.Click += binding.Handler;
+			p_dbButton.button.Click += new EventHandler(p_dbButton.OnCustomClick);
+			p_dbButton.button.Click += new EventHandler(p_dbButton.OnFinishedClick);
+			Controls.Add(p_dbButton.button);
+
+			Size size = p_dbButton.button.GetPreferredSize(Size.Empty);
+			return new Size(Math.Max(size.Width, binding.MinimumSize.Width), Math.Max(size.Height, binding.MinimumSize.Height));
+		}
+
+		/// <summary>
+		/// Gets the handler which runs the action of a button type. The handlers of DialogButton are named
+		/// otherwise: each is chosen by what it does.
+		/// </summary>
+		private static EventHandler GetClickHandler(DialogButton p_dbButton)
+		{
+			switch (p_dbButton.Type)
+			{
+				case ButtonType.Options:
+					return new EventHandler(p_dbButton.OnPrimaryClick);
+				case ButtonType.Ignore:
+					return new EventHandler(p_dbButton.OnSkipClick);
+				case ButtonType.IgnoreAll:
+					return new EventHandler(p_dbButton.OnSkipAllClick);
+				case ButtonType.Change:
+					return new EventHandler(p_dbButton.OnChangeClick);
+				case ButtonType.ChangeAll:
+					return new EventHandler(p_dbButton.OnChangeAllClick);
+				case ButtonType.AddToDictionary:
+					return new EventHandler(p_dbButton.OnAddClick);
+				case ButtonType.UndoEdit:
+					return new EventHandler(p_dbButton.OnIgnoreClick);
+				case ButtonType.Delete:
+					return new EventHandler(p_dbButton.OnCloseClick);
+				default:
+					return new EventHandler(p_dbButton.OnUndoClick);
+			}
+		}
+
+		/// <summary>
+		/// Takes the dialog buttons off the form, which is disposed afterwards; the next form shows them again.
+		/// </summary>
+		internal void ReleaseDialogButtons()
+		{
+			foreach (ButtonBinding binding in m_buttonBindings)
+			{
+				DialogButton db = binding.DialogButton;
+
+				db.button.Click -= binding.Handler;
+				db.button.Click -= new EventHandler(db.OnCustomClick);
+				db.button.Click -= new EventHandler(db.OnFinishedClick);
+				db.button.MinimumSize = binding.MinimumSize;
+				Controls.Remove(db.button);
+			}
+
+			m_buttonBindings.Clear();
+		}
+
+		/// <summary>
+		/// Resets the word to correct: the editing ends, the preview shows the word again and the first suggestion
+		/// is selected.
+		/// </summary>
+		internal void hi()
+		{
+			m_scDialog.EndEditing();
+			m_scDialog.ShowDialogForm();
+		}
+
+		#endregion // Dialog buttons
+		#region Event handlers
+
+		private void SpellCheckDialogForm_Load(object sender, EventArgs e)
+		{
+			// the preview is formatted once its window exists
+			m_scDialog.ShowDialogForm();
+		}
+
+		private void DictionaryComboBox_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			m_scDialog.SuggestionDictionaryChanged();
+		}
+
+		private void CancelButton_Click(object sender, EventArgs e)
+		{
+			Close();
+		}
+
+		private void SpellCheckDialogForm_FormClosing(object sender, FormClosingEventArgs e)
+		{
+			if (m_scDialog._dialogForm == this)
+			{
+				m_scDialog.cj.IsClosingEventRaised = true;
+				try
+				{
+					m_spellChecker.RaiseSpellCheckDialogClosing(new SpellCheckDialogClosingEventArgs(m_scDialog.cj, e));
+				}
+				finally
+				{
+					m_scDialog.cj.IsClosingEventRaised = false;
+				}
+
+				if (!e.Cancel)
+				{
+					ej = true;
+					m_scDialog.EndDialog();
+				}
+			}
+		}
+
+		#endregion // Event handlers
+	}
+}
