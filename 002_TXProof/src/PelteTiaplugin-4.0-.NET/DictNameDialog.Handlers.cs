@@ -17,7 +17,7 @@ namespace NorvoZo.Proofing
 		/// <param name="p_eArgs">Event arguments.</param>
 		private void DictNameDialog_Load(object p_oSender, System.EventArgs p_eArgs)
 		{
-			List<CultureInfo> lstCultures = new List<CultureInfo>(CultureInfo.GetCultures(CultureTypes.FrameworkCultures));
+			List<CultureInfo> lstCultures = new List<CultureInfo>(CultureInfo.GetCultures(CultureTypes.AllCultures));
 			lstCultures.Sort(new CultureNameComparer());
 
 			m_cmbxLanguage.Items.Add(m_oResourceManager.GetString("LBL_NO_LANGUAGE"));

@@ -279,7 +279,7 @@ namespace NorvoZo.Proofing
 			this.m_chkHyphenateCapitalized.AutoSize = true;
 			this.m_chkHyphenateCapitalized.Margin = new Padding(3, 8, 3, 3);
 			this.m_chkHyphenateCapitalized.CheckedChanged += new EventHandler(this.HyphenationSetting_Changed);
-			this.m_gbxCompoundWords.Anchor = AnchorStyles.Left | AnchorStyles.Right;
+			this.m_gbxCompoundWords.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			this.m_gbxCompoundWords.Height = 110;
 			this.m_gbxCompoundWords.Controls.Add(this.m_tlpCompoundWords);
 			this.m_tlpCompoundWords.Dock = DockStyle.Fill;
@@ -299,6 +299,7 @@ namespace NorvoZo.Proofing
 				nudSetting.Minimum = 1;
 				nudSetting.Maximum = 99;
 				nudSetting.Width = 50;
+				nudSetting.Anchor = AnchorStyles.Left;
 				nudSetting.ValueChanged += new EventHandler(this.HyphenationSetting_Changed);
 			}
 			foreach (Label lblSetting in new Label[] { this.m_lblMinCharsAtWordEnd, this.m_lblMinCharsAtWordBegin, this.m_lblSyllablesBeforeCompound, this.m_lblSyllablesAfterCompound })
@@ -324,18 +325,18 @@ namespace NorvoZo.Proofing
 			// 
 			this.m_pnlButtons.Dock = DockStyle.Bottom;
 			this.m_pnlButtons.Height = 40;
+			this.m_pnlButtons.Padding = new Padding(0, 8, 0, 8);
 			this.m_pnlButtons.Controls.Add(this.m_btnOK);
-			this.m_btnOK.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			this.m_btnOK.DialogResult = DialogResult.OK;
-			this.m_btnOK.Location = new Point(469, 10);
-			this.m_btnOK.Size = new Size(75, 25);
+			this.m_btnOK.Dock = DockStyle.Right;
+			this.m_btnOK.Width = 75;
 			this.m_btnOK.UseVisualStyleBackColor = true;
 			// 
 			// OptionsDialog
 			// 
 			this.AcceptButton = this.m_btnOK;
 			this.CancelButton = this.m_btnOK;
-			this.ClientSize = new Size(560, 380);
+			this.ClientSize = new Size(640, 380);
 			this.Controls.Add(this.m_tcTabs);
 			this.Controls.Add(this.m_pnlButtons);
 			this.FormBorderStyle = FormBorderStyle.FixedDialog;

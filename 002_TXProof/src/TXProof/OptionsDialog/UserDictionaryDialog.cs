@@ -129,11 +129,11 @@ namespace NorvoZo.Proofing
 			// 
 			this.m_pnlOK.Dock = DockStyle.Bottom;
 			this.m_pnlOK.Height = 40;
+			this.m_pnlOK.Padding = new Padding(0, 8, 0, 8);
 			this.m_pnlOK.Controls.Add(this.m_btnOK);
-			this.m_btnOK.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			this.m_btnOK.DialogResult = DialogResult.OK;
-			this.m_btnOK.Location = new Point(399, 10);
-			this.m_btnOK.Size = new Size(75, 25);
+			this.m_btnOK.Dock = DockStyle.Right;
+			this.m_btnOK.Width = 75;
 			this.m_btnOK.UseVisualStyleBackColor = true;
 			// 
 			// UserDictionaryDialog

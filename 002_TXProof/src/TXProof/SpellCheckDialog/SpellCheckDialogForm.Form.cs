@@ -32,11 +32,32 @@ namespace NorvoZo.Proofing
 		private TXSpellChecker m_spellChecker;
 		private List<ButtonBinding> m_buttonBindings = new List<ButtonBinding>();
 
+		/// <summary>
+		/// A dialog button on the form: its action, chosen by its type, then the DialogButtonClicked event, then
+		/// the check whether a word is left. A button which cannot act tells the user why.
+		/// </summary>
 		private class ButtonBinding
 		{
+			internal SpellCheckDialogForm Form;
 			internal DialogButton DialogButton;
-			internal EventHandler Handler;
+			internal EventHandler Action;
 			internal Size MinimumSize;
+
+			internal void OnClick(object sender, EventArgs e)
+			{
+				try
+				{
+					Action(sender, e);
+				}
+				catch (ArgumentException exception)
+				{
+					MessageBox.Show(Form, exception.Message, Form.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					return;
+				}
+
+				DialogButton.OnCustomClick(sender, e);
+				DialogButton.OnFinishedClick(sender, e);
+			}
 		}
 
 		#endregion // Fields
@@ -155,15 +176,13 @@ namespace NorvoZo.Proofing
 			}
 
 			ButtonBinding binding = new ButtonBinding();
+			binding.Form = this;
 			binding.DialogButton = p_dbButton;
-			binding.Handler = GetClickHandler(p_dbButton);
+			binding.Action = GetClickHandler(p_dbButton);
 			binding.MinimumSize = p_dbButton.button.MinimumSize;
 			m_buttonBindings.Add(binding);
 
-			// the action of the button, then the DialogButtonClicked event, then the check whether a word is left
-			p_dbButton.button.Click += binding.Handler;
-			p_dbButton.button.Click += new EventHandler(p_dbButton.OnCustomClick);
-			p_dbButton.button.Click += new EventHandler(p_dbButton.OnFinishedClick);
+			p_dbButton.button.Click += new EventHandler(binding.OnClick);
 			Controls.Add(p_dbButton.button);
 
 			Size size = p_dbButton.button.GetPreferredSize(Size.Empty);
@@ -208,9 +227,7 @@ namespace NorvoZo.Proofing
 			{
 				DialogButton db = binding.DialogButton;
 
-				db.button.Click -= binding.Handler;
-				db.button.Click -= new EventHandler(db.OnCustomClick);
-				db.button.Click -= new EventHandler(db.OnFinishedClick);
+				db.button.Click -= new EventHandler(binding.OnClick);
 				db.button.MinimumSize = binding.MinimumSize;
 				Controls.Remove(db.button);
 			}

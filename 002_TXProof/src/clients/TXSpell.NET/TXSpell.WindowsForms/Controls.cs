@@ -19,8 +19,10 @@ namespace ProofingGrids
 		public OptionsGrid()
 		{
 			// size for the whole control gets calculated
-			// according to contents
-			this.AutoSize = true;
+			// according to contents (GetPreferredSize); the grid is
+			// docked, and under Mono an AutoSize grid resizes itself
+			// to its columns on each paint, which the docking undoes
+			this.AutoSize = false;
 
 			// size of the columns gets calculated according
 			// to the text width of the column headers
@@ -178,9 +180,11 @@ namespace ProofingGrids
 				{
 					col.Width = col.MinimumWidth;
 
-					// calculate needed width
+					// calculate needed width (header and cells: Mono
+					// does not leave the width of a ColumnHeader column
+					// out of the width it gives the Fill column)
 					col.AutoSizeMode =
-						DataGridViewAutoSizeColumnMode.ColumnHeader;
+						DataGridViewAutoSizeColumnMode.AllCells;
 				}
 				// if remaining width for specified column
 				else
