@@ -1,6 +1,7 @@
 // Stand-in for the vendor's ObteZo rich-text control: only the members TXSpell reaches by reflection.
 using System;
 using System.Collections;
+using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 
@@ -105,6 +106,13 @@ namespace NorvoZo
 				}
 			}
 			m_mtMainText.MisspelledWords.SetWords(words);
+			Invalidate();
+		}
+
+		/// <summary>Draws the text.</summary>
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			TextRenderer.DrawText(e.Graphics, base.Text, Font, ClientRectangle, ForeColor, TextFormatFlags.WordBreak);
 		}
 	}
 }
