@@ -67,27 +67,31 @@ namespace NorvoZo.Proofing.Tests
                         return;
                     }
 
+                    // the step runs outside the tick: the timer goes on ticking while a step shows a message box
                     busy = true;
-                    try
+                    dialog.BeginInvoke((Action)(() =>
                     {
-                        if (step < steps.Length && failure == null && watch.Elapsed.TotalSeconds < 60)
+                        try
                         {
-                            steps[step++](dialog);
+                            if (step < steps.Length && failure == null && watch.Elapsed.TotalSeconds < 60)
+                            {
+                                steps[step++](dialog);
+                            }
+                            else
+                            {
+                                dialog.Close();
+                            }
                         }
-                        else
+                        catch (Exception ex)
                         {
+                            failure = ex;
                             dialog.Close();
                         }
-                    }
-                    catch (Exception ex)
-                    {
-                        failure = ex;
-                        dialog.Close();
-                    }
-                    finally
-                    {
-                        busy = false;
-                    }
+                        finally
+                        {
+                            busy = false;
+                        }
+                    }));
                 };
                 timer.Start();
                 open();
@@ -227,7 +231,7 @@ namespace NorvoZo.Proofing.Tests
                     form => Assert.False(Button(checker.SpellCheckDialog, ButtonType.Ignore).Enabled));
 
                 checker.Check("Another tset.");
-                Assert.Equal(0, checker.IncorrectWords.Count);
+                Assert.Empty(checker.IncorrectWords);
             }
         }
 
@@ -237,12 +241,16 @@ namespace NorvoZo.Proofing.Tests
             using (TXSpellChecker checker = CreateChecker())
             {
                 NorvoZo.ObteZo obteZo = new NorvoZo.ObteZo();
-                obteZo.SpellChecker = checker.TXSpell;
-                obteZo.Text = Text;
                 List<string> changes = new List<string>();
                 checker.MisspelledWordChanging += (s, e) => changes.Add(e.Type + " " + ((NorvoZo.MisspelledWord)e.MisspelledWord).Text);
 
-                Drive(() => checker.SpellCheckDialog.Show(obteZo),
+                // the stand-in checks its text with the component, again after the deletion
+                Drive(() =>
+                    {
+                        obteZo.SpellChecker = checker;
+                        obteZo.Text = Text;
+                        checker.SpellCheckDialog.Show(obteZo);
+                    },
                     form =>
                     {
                         Assert.Equal("Thiss is a tset. ", form.m_previewTextBox.Text);

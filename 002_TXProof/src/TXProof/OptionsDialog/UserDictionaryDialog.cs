@@ -67,7 +67,8 @@ namespace NorvoZo.Proofing
 
 			using (Graphics gDialog = this.CreateGraphics())
 			{
-				m_ogUserDictionaries.SizeColumns(new PointF(gDialog.DpiX / 96F, gDialog.DpiY / 96F), 0);
+				// the editable column is as wide as the status columns of the options dialog
+				m_ogUserDictionaries.SizeColumns(new PointF(gDialog.DpiX / 96F, gDialog.DpiY / 96F), 0, 130, 130);
 			}
 
 			FillList();

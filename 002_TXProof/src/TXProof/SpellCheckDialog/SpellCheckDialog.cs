@@ -724,61 +724,75 @@ namespace NorvoZo.Proofing
 		{
 			SpellingCorrectionUIProvider.StateManager stateManager = Provider.StateManaging;
 
-			stateManager.IsOptionsSettings = true;
-			try
+			Correct(delegate
 			{
-				m_spellChecker.OptionsDialog();
-			}
-			finally
-			{
-				stateManager.IsOptionsSettings = false;
-			}
+				stateManager.IsOptionsSettings = true;
+				try
+				{
+					m_spellChecker.OptionsDialog();
+				}
+				finally
+				{
+					stateManager.IsOptionsSettings = false;
+				}
+			});
 
-			TakeCurrentPosition();
 			ShowDialogForm();
 		}
 
 		internal void IgnoreWord()
 		{
-			Provider.CorrectionHandling.Ignore();
-			TakeCurrentPosition();
+			Correct(delegate { Provider.CorrectionHandling.Ignore(); });
 		}
 
 		internal void IgnoreAllWords()
 		{
-			Provider.CorrectionHandling.IgnoreAll();
-			TakeCurrentPosition();
+			Correct(delegate { Provider.CorrectionHandling.IgnoreAll(); });
 		}
 
 		internal void ChangeWord(string p_strWord)
 		{
 			if (IsWordAccepted(p_strWord))
 			{
-				Provider.CorrectionHandling.Change(p_strWord);
+				Correct(delegate { Provider.CorrectionHandling.Change(p_strWord); });
 			}
-
-			TakeCurrentPosition();
 		}
 
 		internal void ChangeAllWords(string p_strWord)
 		{
 			if (IsWordAccepted(p_strWord))
 			{
-				Provider.CorrectionHandling.ChangeAll(p_strWord);
+				Correct(delegate { Provider.CorrectionHandling.ChangeAll(p_strWord); });
 			}
-
-			TakeCurrentPosition();
 		}
 
 		internal void AddWordToDictionary()
 		{
-			Provider.CorrectionHandling.AddToDictionary();
-			TakeCurrentPosition();
+			Correct(delegate { Provider.CorrectionHandling.AddToDictionary(); });
 		}
 
 		internal void DeleteWord()
 		{
-			Provider.CorrectionHandling.Delete();
+			Correct(delegate { Provider.CorrectionHandling.Delete(); });
+		}
+
+		/// <summary>
+		/// Runs a correction and takes the word it moves to. An ObteZo checks its changed text again with its
+		/// spell checker, which may be this TXSpellChecker: its Check is allowed meanwhile, as in SetNext(string).
+		/// </summary>
+		private void Correct(Action p_action)
+		{
+			m_spellChecker.isDialogActive = !_isObteZo;
+			try
+			{
+				p_action();
+			}
+			finally
+			{
+				// unless the dialog has been closed in an event meanwhile
+				m_spellChecker.isDialogActive = (_dialogForm != null);
+			}
+
 			TakeCurrentPosition();
 		}
 
