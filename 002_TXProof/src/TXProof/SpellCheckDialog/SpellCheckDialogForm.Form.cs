@@ -250,8 +250,10 @@ namespace NorvoZo.Proofing
 
 		private void SpellCheckDialogForm_Load(object sender, EventArgs e)
 		{
-			// the preview is formatted once its window exists
+			// the preview is formatted once its window exists; a key typed into the preview edits the word, so the
+			// dialog starts in the suggestion list
 			m_scDialog.ShowDialogForm();
+			ActiveControl = m_suggestionList;
 		}
 
 		private void DictionaryComboBox_SelectedIndexChanged(object sender, EventArgs e)
