@@ -30,6 +30,7 @@ class Program : Form
 		AddButton("Options", 330, (s, e) => checker.OptionsDialog());
 		Controls.Add(textBox);
 		Controls.Add(obteZo);
+		textBox.ContextMenu = null; // Mono's own text box menu would come first
 		textBox.ContextMenuStrip = menu;
 		obteZo.ContextMenuStrip = menu;
 		menu.Opening += OnMenuOpening;
@@ -42,17 +43,18 @@ class Program : Form
 		Controls.Add(button);
 	}
 
-	// the menu for the misspelled word under the caret in the text box, or the first one of the ObteZo
+	// the menu for the misspelled word under the mouse in the text box, or the first one of the ObteZo
 	void OnMenuOpening(object sender, System.ComponentModel.CancelEventArgs e)
 	{
 		menu.Items.Clear();
 		NorvoZo.Proofing.MenuItem[] items = null;
 		if (menu.SourceControl == textBox)
 		{
+			int position = textBox.GetCharIndexFromPosition(textBox.PointToClient(Cursor.Position));
 			checker.Check(textBox.Text);
 			foreach (IncorrectWord word in checker.IncorrectWords)
 			{
-				if (word.Start <= textBox.SelectionStart && textBox.SelectionStart <= word.Start + word.Length)
+				if (word.Start <= position && position <= word.Start + word.Length)
 				{
 					items = checker.GetMenuItems(word, textBox.Text, 5);
 				}

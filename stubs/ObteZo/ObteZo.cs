@@ -106,6 +106,11 @@ namespace NorvoZo
 				}
 			}
 			m_mtMainText.MisspelledWords.SetWords(words);
+		}
+
+		protected override void OnTextChanged(EventArgs e)
+		{
+			base.OnTextChanged(e);
 			Invalidate();
 		}
 
