@@ -7,17 +7,6 @@ namespace NorvoZo.Proofing.Tests
 {
     public class SuggestionTests
     {
-        private static TXSpell CreateEnglish()
-        {
-            TXSpell spell = new TXSpell();
-            spell.DictionariesDirectoryPath = "/usr/share/hunspell";
-            spell.HyphenationListsDirectoryPath = "/usr/share/hyphen";
-            spell.SynonymListsDirectoryPath = "/usr/share/mythes";
-            spell.Language = "en_US.dic";
-            spell.Create();
-            return spell;
-        }
-
         private static string[] Suggest(TXSpell spell, string word)
         {
             spell.CreateSuggestions(word);
@@ -27,7 +16,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void SuggestsTheClosestDictionaryWordsBestFirst()
         {
-            TXSpell spell = CreateEnglish();
+            TXSpell spell = Debian.CreateEnglish();
 
             Assert.Contains("the", Suggest(spell, "teh").Take(3));
             Assert.Equal("receive", Suggest(spell, "recieve")[0]);
@@ -37,7 +26,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void GivesAtMostMaxSuggestions()
         {
-            TXSpell spell = CreateEnglish();
+            TXSpell spell = Debian.CreateEnglish();
 
             spell.CreateSuggestions("teh", 2);
             Assert.Equal(2, spell.Suggestions.Count);
@@ -48,7 +37,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void SuggestsUserDictionaryWordsAndEachWordOnce()
         {
-            TXSpell spell = CreateEnglish();
+            TXSpell spell = Debian.CreateEnglish();
             UserDictionary user = new UserDictionary();
             spell.Dictionaries.Add(user);
             user.AddWord("Obtezorix");
@@ -61,7 +50,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void ADictionaryWithSuggestionsDisabledAddsNothing()
         {
-            TXSpell spell = CreateEnglish();
+            TXSpell spell = Debian.CreateEnglish();
             spell.Dictionaries[0].IsGetSuggestionsEnabled = false;
 
             Assert.Empty(Suggest(spell, "teh"));
@@ -70,20 +59,20 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void TrialModeGivesNoSuggestionsForZWords()
         {
-            Assert.Empty(Suggest(CreateEnglish(), "zeebra"));
+            Assert.Empty(Suggest(Debian.CreateEnglish(), "zeebra"));
         }
 
         [Fact]
         public void RejectsANullWordWithTheResourceMessage()
         {
-            ArgumentNullException e = Assert.Throws<ArgumentNullException>(() => CreateEnglish().CreateSuggestions(null));
+            ArgumentNullException e = Assert.Throws<ArgumentNullException>(() => Debian.CreateEnglish().CreateSuggestions(null));
             Assert.Contains("The parameter must not be null.", e.Message);
         }
 
         [Fact]
         public void UsesTheRepPairsOfTheAffFile()
         {
-            TXSpell spell = CreateEnglish();
+            TXSpell spell = Debian.CreateEnglish();
 
             Assert.Equal("physics", Suggest(spell, "fysics")[0]);
             Assert.Equal("a lot", Suggest(spell, "alot")[0]);
@@ -92,7 +81,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void KeepsTheCaseOfTheWordAndSplitsRunTogetherWords()
         {
-            TXSpell spell = CreateEnglish();
+            TXSpell spell = Debian.CreateEnglish();
 
             Assert.Equal("The", Suggest(spell, "Teh")[0]);
             Assert.Equal("RECEIVE", Suggest(spell, "RECIEVE")[0]);

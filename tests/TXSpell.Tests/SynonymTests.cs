@@ -9,17 +9,6 @@ namespace NorvoZo.Proofing.Tests
 {
     public class SynonymTests
     {
-        private static TXSpell CreateEnglish()
-        {
-            TXSpell spell = new TXSpell();
-            spell.DictionariesDirectoryPath = "/usr/share/hunspell";
-            spell.HyphenationListsDirectoryPath = "/usr/share/hyphen";
-            spell.SynonymListsDirectoryPath = "/usr/share/mythes";
-            spell.Language = "en_US.dic";
-            spell.Create();
-            return spell;
-        }
-
         private static string[] Words(SynonymGroup[] groups)
         {
             return groups.SelectMany(g => g.Synonyms).ToArray();
@@ -28,7 +17,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void CreatesTheSynonymGroupsOfAWordFromTheDefaultList()
         {
-            TXSpell spell = CreateEnglish();
+            TXSpell spell = Debian.CreateEnglish();
 
             SynonymGroup[] happy = spell.CreateSynonyms("happy");
             Assert.Contains("glad", Words(happy));
@@ -45,7 +34,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void GivesNothingForADisabledListOrAZWordInTrialModeAndRejectsNullText()
         {
-            TXSpell spell = CreateEnglish();
+            TXSpell spell = Debian.CreateEnglish();
             SynonymList list = spell.SynonymLists[0];
 
             Assert.Empty(spell.CreateSynonyms("zebra"));
@@ -60,7 +49,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void ReadsAListInTheEncodingItNamesAndPrefersTheWordAsWritten()
         {
-            TXSpell spell = CreateEnglish();
+            TXSpell spell = Debian.CreateEnglish();
             SynonymList german = new SynonymList(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "synonyms", "th_de_DE.dat"));
 
             Assert.Equal(new CultureInfo("de-DE"), german.Language);
