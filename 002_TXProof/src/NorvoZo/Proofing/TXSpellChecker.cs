@@ -1604,7 +1604,7 @@ namespace NorvoZo.Proofing
 
                 if (sPath.Length > 0)
 				{
-					List<string> oSynonymListFiles = TXSpellChecker.GetSynonymLists(sPath);
+					List<string> oSynonymListFiles = Helper.GetSynonymListNames(sPath);
 					if (oSynonymListFiles.Count > 0)
 					{
 						oList.Add("(Auto)");
