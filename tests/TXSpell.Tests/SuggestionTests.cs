@@ -35,6 +35,18 @@ namespace NorvoZo.Proofing.Tests
         }
 
         [Fact]
+        public void SuggestsWithACultureAfterACheckWhileTheTrieIsCompletedInTheBackground()
+        {
+            for (int i = 0; i < 5; i++)
+            {
+                TXSpell spell = Debian.CreateEnglish();
+                spell.Check("The quick brown fox jumpd over teh lazy dog");
+                spell.CreateSuggestions("teh", new CultureInfo("en-US"));
+                Assert.Contains("the", spell.Suggestions.Cast<Suggestion>().Select(s => s.Text).Take(3));
+            }
+        }
+
+        [Fact]
         public void SuggestsUserDictionaryWordsAndEachWordOnce()
         {
             TXSpell spell = Debian.CreateEnglish();

@@ -205,6 +205,7 @@ namespace NorvoZo.Proofing
 			{
 				if (backgroundWorker != null)
 				{
+					m_bResumeLater = false;
 					backgroundWorker.CancelAsync();
 					// the trie must not change while it is read or learnt into
 					m_evtWorkerIdle.WaitOne();

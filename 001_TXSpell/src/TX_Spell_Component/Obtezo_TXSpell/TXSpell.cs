@@ -634,6 +634,7 @@ namespace NorvoZo.Proofing
 			{
 				throw new ArgumentNullException(this.resources.GetString("ERR_PARAMETER_IS_NULL"));
 			}
+			this.dictionaries.BeginCheck();
 			List<Dictionary> list = new List<Dictionary>();
 			if (language.IetfLanguageTag.Length == 0)
 			{
