@@ -194,7 +194,9 @@ namespace NorvoZo.Proofing.Tests
                 SpellCheckDialog dialog = checker.SpellCheckDialog;
                 DialogButton ignoreButton = dialog.IgnoreButtons[0];
                 string text = "Thiss is a tset.";
+                List<string> clicked = new List<string>();
                 checker.IncorrectWordChanging += (s, e) => text = e.CorrectedText;
+                checker.DialogButtonClicked += (s, e) => clicked.Add(e.DialogButton.Type.ToString());
 
                 Drive(() => dialog.Show(text),
                     form =>
@@ -214,6 +216,8 @@ namespace NorvoZo.Proofing.Tests
                     form => Assert.Equal("This is a tset.", form.m_previewTextBox.Text));
 
                 Assert.Equal("This is a tset.", text);
+                // the event names the button that was clicked, not what it has turned into since
+                Assert.Equal(new[] { "UndoEdit", "Change" }, clicked);
             }
         }
 

@@ -236,13 +236,12 @@ namespace NorvoZo.Proofing
 		}
 
 		/// <summary>
-		/// Resets the word to correct: the editing ends, the preview shows the word again and the first suggestion
-		/// is selected.
+		/// Resets the word to correct: the editing ends. The buttons keep their type until the DialogButtonClicked
+		/// event is raised; OnFinishedClick then shows the word again and selects the first suggestion.
 		/// </summary>
 		internal void hi()
 		{
 			m_scDialog.EndEditing();
-			m_scDialog.ShowDialogForm();
 		}
 
 		#endregion // Dialog buttons
