@@ -125,6 +125,13 @@ namespace NorvoZo.Proofing.Tests
             return checker.IncorrectWords.Cast<IncorrectWord>().Select(w => w.Text).ToArray();
         }
 
+        private static SynonymGroup[] Synonyms(TXSpellChecker checker, string text)
+        {
+            SynonymGroup[] groups = null;
+            Drive(() => groups = checker.CreateSynonyms(text));
+            return groups;
+        }
+
         private static void SetSpellChecking(Form form, string dictionary, bool enabled)
         {
             DataGridView grid = All(form).OfType<OptionsGrid>().Single();
@@ -251,6 +258,7 @@ namespace NorvoZo.Proofing.Tests
         {
             TXSpellChecker checker = CreateChecker();
             Assert.Equal(new[] { 0, 2, 6, 11 }, checker.GetHyphenationPoints("hyphenation"));
+            Assert.NotEmpty(Synonyms(checker, "happy"));
 
             Drive(() => checker.OptionsDialog(new[] { (int)Tabs.Hyphenation, (int)Tabs.Synonym }),
                 On<OptionsDialog>(f =>
@@ -261,7 +269,7 @@ namespace NorvoZo.Proofing.Tests
                 }));
 
             Assert.Equal(new[] { 0, 2, 11 }, checker.GetHyphenationPoints("hyphenation"));
-            Assert.Equal("(none)", checker.SynonymLanguage);
+            Assert.Empty(Synonyms(checker, "happy"));
 
             Drive(() => checker.OptionsDialog(new[] { (int)Tabs.Hyphenation }),
                 On<OptionsDialog>(f =>

@@ -662,7 +662,7 @@ namespace NorvoZo.Proofing
 		}
 
 		/// <summary>
-		/// Makes the chosen synonym list the one of the default language.
+		/// Makes the chosen synonym list the one of the default language and the only one that gives synonyms.
 		/// </summary>
 		/// <param name="p_oSender">Control raising the event.</param>
 		/// <param name="p_eArgs">Event arguments.</param>
@@ -674,6 +674,10 @@ namespace NorvoZo.Proofing
 			}
 
 			m_txsChecker.SynonymLanguage = (string)m_cmbxSynonymList.SelectedItem;
+			foreach (SynonymList slList in m_txsChecker.SynonymLists)
+			{
+				slList.IsCreateSynonymsEnabled = slList.IsSelectedAsDefault;
+			}
 		}
 
 		#endregion Methods (event).
