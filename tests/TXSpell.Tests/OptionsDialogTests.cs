@@ -227,6 +227,8 @@ namespace NorvoZo.Proofing.Tests
                 Click<UserDictionaryDialog>("BTN_NEW_USER_DICTIONARY"),
                 On<DictNameDialog>(f =>
                 {
+                    // the language preselected is one with a name, or "(no language)"
+                    Assert.NotEqual("", All(f).OfType<ComboBox>().Single().Text);
                     All(f).OfType<TextBox>().Single().Text = "Mine";
                     Find<Button>(f, "BTN_OK").PerformClick();
                 }),

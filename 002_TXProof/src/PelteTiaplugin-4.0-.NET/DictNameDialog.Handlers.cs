@@ -18,6 +18,8 @@ namespace NorvoZo.Proofing
 		private void DictNameDialog_Load(object p_oSender, System.EventArgs p_eArgs)
 		{
 			List<CultureInfo> lstCultures = new List<CultureInfo>(CultureInfo.GetCultures(CultureTypes.AllCultures));
+			// the invariant culture is no language: an invariant input language selects "(no language)"
+			lstCultures.RemoveAll(ciCulture => ciCulture.Name.Length == 0);
 			lstCultures.Sort(new CultureNameComparer());
 
 			m_cmbxLanguage.Items.Add(m_oResourceManager.GetString("LBL_NO_LANGUAGE"));
