@@ -83,10 +83,10 @@ namespace NorvoZo.Proofing.Tests
             checker.MenuItemClicked += (s, e) => clicks++;
 
             WinFormsMenuItem[] items = checker.GetMenuItems(Word(checker, "tset"), Text, 5);
-            Assert.Equal("test", items[0].Text);
-            Assert.DoesNotContain(items, i => i.Type == TXSpell.MenuItemType.Delete);
+            Assert.Equal(TXSpell.MenuItemType.Delete, items[0].Type);
+            Assert.Equal("test", items[1].Text);
 
-            items[0].PerformClick();
+            items[1].PerformClick();
 
             Assert.Equal(new[] { "Thiss is a test" }, corrected);
             Assert.Equal(1, clicks);
@@ -124,15 +124,15 @@ namespace NorvoZo.Proofing.Tests
             obteZo.Text = Text;
 
             WinFormsMenuItem[] items = checker.GetMenuItems(obteZo.MisspelledWords.GetItem(Text.IndexOf("tset") + 1), obteZo, 5);
-            Assert.Equal("test", items[0].Text);
-            items[0].PerformClick();
+            Assert.Equal("test", items[1].Text);
+            items[1].PerformClick();
 
             Assert.Equal("Thiss is a test", obteZo.Text);
             Assert.Equal(1, changes);
             Assert.Equal(new[] { "Thiss" }, obteZo.MisspelledWords.Cast<NorvoZo.MisspelledWord>().Select(w => w.Text));
         }
 
-        // the Delete item is there for a repeated word only; deleting shifts the words after it by the deleted length
+        // deleting shifts the words after it by the deleted length
         [Fact]
         public void DeleteItemRemovesARepeatedWord()
         {

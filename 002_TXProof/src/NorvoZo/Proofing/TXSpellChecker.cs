@@ -834,10 +834,7 @@ namespace NorvoZo.Proofing
 
             MenuItem oMenuItem = new MenuItem(TXSpell.MenuItemType.Delete, incorrectWord, sourceText, this, oList);
             oMenuItem.Text = m_ResourceManager.GetString("MENU_SPELLDELETE");
-			if (incorrectWord.IsDuplicate)
-			{
-				oList.Add(oMenuItem);
-			}
+			oList.Add(oMenuItem);
 
             if (this.Suggestions.Count > 0)
             {
@@ -932,10 +929,7 @@ namespace NorvoZo.Proofing
                 TXSpell.MenuItemType.Delete,
                 misspelledWord, obteZo, this, oObteZoHelper);
             oMenuItem.Text = m_ResourceManager.GetString("MENU_SPELLDELETE");
-			if (oObteZoHelper.GetIsDuplicate(misspelledWord))
-			{
-				oList.Add(oMenuItem);
-			}
+			oList.Add(oMenuItem);
 
             if (this.Suggestions.Count > 0)
             {
