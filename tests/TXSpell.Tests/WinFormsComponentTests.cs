@@ -200,6 +200,26 @@ namespace NorvoZo.Proofing.Tests
             Assert.Equal(new[] { "(none)", "(Auto)", "en_US.dic" }, values.Cast<string>());
         }
 
+        // the designer's editor of DetectableLanguageScopes: each language code once
+        [Fact]
+        public void LanguageEditorTakesEachLanguageCodeOnce()
+        {
+            LanguageEditor editor = new LanguageEditor();
+            editor.Open(new CultureInfo("de"));
+
+            editor.New().LanguageCode = "fr";
+            Exception twice = Record.Exception(() => editor.New().LanguageCode = "fr");
+
+            Assert.Equal("Culture info is already added.", twice.Message);
+        }
+
+        private class LanguageEditor : TXSpellChecker.MyCollectionEditor
+        {
+            public LanguageEditor() : base(typeof(CultureInfo[])) { }
+            public void Open(params CultureInfo[] languages) { GetItems(languages); }
+            public MyCultureInfo New() { return (MyCultureInfo)CreateInstance(typeof(object)); }
+        }
+
         private class Context : ITypeDescriptorContext
         {
             public Context(object instance) { Instance = instance; }

@@ -1779,6 +1779,7 @@ namespace NorvoZo.Proofing
                                     bCountryFound = true;
                                     cultureValue = new CultureInfo(value);
                                     m_strName = value;
+                                    m_myEditor.m_oActiveLanguages.Add(value);
                                 }
                             }
 
