@@ -12,6 +12,7 @@ class Program : Form
 	TextBox textBox = new TextBox { Multiline = true, Text = "Thiss is a tset. It it works.", Bounds = new Rectangle(10, 10, 300, 80) };
 	ObteZo obteZo = new ObteZo { Bounds = new Rectangle(320, 10, 300, 80), BackColor = Color.White };
 	ContextMenuStrip menu = new ContextMenuStrip();
+	string checkedText; // the text box text of the last check: what the menu ignores lasts until the text changes
 
 	Program()
 	{
@@ -43,7 +44,7 @@ class Program : Form
 		Controls.Add(button);
 	}
 
-	// the menu for the misspelled word under the mouse in the text box, or the first one of the ObteZo
+	// the menu for the misspelled word under the mouse in the text box, or the first one of the ObteZo not ignored
 	void OnMenuOpening(object sender, System.ComponentModel.CancelEventArgs e)
 	{
 		menu.Items.Clear();
@@ -51,7 +52,10 @@ class Program : Form
 		if (menu.SourceControl == textBox)
 		{
 			int position = textBox.GetCharIndexFromPosition(textBox.PointToClient(Cursor.Position));
-			checker.Check(textBox.Text);
+			if (textBox.Text != checkedText)
+			{
+				checker.Check(checkedText = textBox.Text);
+			}
 			foreach (IncorrectWord word in checker.IncorrectWords)
 			{
 				if (word.Start <= position && position <= word.Start + word.Length)
@@ -60,9 +64,9 @@ class Program : Form
 				}
 			}
 		}
-		else if (obteZo.MisspelledWords.GetItem(1) != null)
+		else if (obteZo.MisspelledWords.GetItem(1, MisspelledWordKind.NotIgnored | MisspelledWordKind.Duplicate) != null)
 		{
-			items = checker.GetMenuItems(obteZo.MisspelledWords.GetItem(1), obteZo, 5);
+			items = checker.GetMenuItems(obteZo.MisspelledWords.GetItem(1, MisspelledWordKind.NotIgnored | MisspelledWordKind.Duplicate), obteZo, 5);
 		}
 		if (items == null)
 		{

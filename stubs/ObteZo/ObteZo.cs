@@ -1,4 +1,5 @@
-// Stand-in for the vendor's ObteZo rich-text control: only the members TXSpell reaches by reflection.
+// Stand-in for the vendor's ObteZo rich-text control: only the members TXSpell reaches by reflection, and
+// OnPaint/OnTextChanged, which draw the text for examples/WinForms.
 using System;
 using System.Collections;
 using System.Drawing;
