@@ -927,8 +927,7 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal void Button_btnIgnoreAll_Click()
 		{
-			Provider.CorrectionHandling.Ignore();
-			TakeCurrentPosition();
+			Correct(delegate { Provider.CorrectionHandling.Ignore(); });
 		}
 
 		/// <summary>
@@ -936,8 +935,7 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal void Button_btnChange_Click()
 		{
-			Provider.CorrectionHandling.IgnoreAll();
-			TakeCurrentPosition();
+			Correct(delegate { Provider.CorrectionHandling.IgnoreAll(); });
 		}
 
 		/// <summary>
@@ -945,9 +943,11 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal void Button_btnChangeAll_Click(string p_strWord)
 		{
-			if (IsWordAccepted(p_strWord))
-				Provider.CorrectionHandling.Change(p_strWord);
-			TakeCurrentPosition();
+			Correct(delegate
+			{
+				if (IsWordAccepted(p_strWord))
+					Provider.CorrectionHandling.Change(p_strWord);
+			});
 		}
 
 		/// <summary>
@@ -955,9 +955,11 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal void Button_btnAdd_Click(string p_strWord)
 		{
-			if (IsWordAccepted(p_strWord))
-				Provider.CorrectionHandling.ChangeAll(p_strWord);
-			TakeCurrentPosition();
+			Correct(delegate
+			{
+				if (IsWordAccepted(p_strWord))
+					Provider.CorrectionHandling.ChangeAll(p_strWord);
+			});
 		}
 
 		/// <summary>
@@ -965,8 +967,7 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal void Button_btnUndo_Click()
 		{
-			Provider.CorrectionHandling.AddToDictionary();
-			TakeCurrentPosition();
+			Correct(delegate { Provider.CorrectionHandling.AddToDictionary(); });
 		}
 
 		/// <summary>
@@ -974,8 +975,7 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal void Button_btnDelete_Click()
 		{
-			Provider.CorrectionHandling.Delete();
-			TakeCurrentPosition();
+			Correct(delegate { Provider.CorrectionHandling.Delete(); });
 		}
 
 		internal void Suggestions_btnIgnore_Click()
@@ -1014,6 +1014,27 @@ namespace NorvoZo.WPF.Proofing
 		}
 
 		/// <summary>
+		/// Runs a correction and takes the word it moves to. An ObteZo checks its changed text again with its
+		/// spell checker, which may be this TXSpellChecker: its Check is allowed meanwhile, as in the Windows Forms
+		/// dialog.
+		/// </summary>
+		private void Correct(Action p_action)
+		{
+			m_spchecSpellChecker.isDialogMode = !SuggestionsMode;
+			try
+			{
+				p_action();
+			}
+			finally
+			{
+				// unless the dialog has been closed in an event meanwhile
+				m_spchecSpellChecker.isDialogMode = (m_DialogForm != null);
+			}
+
+			TakeCurrentPosition();
+		}
+
+		/// <summary>
 		/// An edited word which is not in the dictionaries is only used if the user confirms it.
 		/// </summary>
 		private bool IsWordAccepted(string p_strWord)
@@ -1031,9 +1052,12 @@ namespace NorvoZo.WPF.Proofing
 			SpellingCorrectionUIProvider.StateManager stateManager = Provider.StateManaging;
 
 			SetControlsEnabled(false);
-			stateManager.IsOptionsSettings = true;
-			m_spchecSpellChecker.OptionsDialog();
-			stateManager.IsOptionsSettings = false;
+			Correct(delegate
+			{
+				stateManager.IsOptionsSettings = true;
+				m_spchecSpellChecker.OptionsDialog();
+				stateManager.IsOptionsSettings = false;
+			});
 			SetControlsEnabled(true);
 
 			UpdateGUI();
