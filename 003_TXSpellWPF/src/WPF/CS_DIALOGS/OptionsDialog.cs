@@ -515,6 +515,8 @@ namespace App.SpellCheckUi
 		{
 			if (HyphenationListCombo.SelectedItem != null)
 			{
+				// the list of the default language too: the hyphenation methods go back to it
+				spellChecker.HyphenationLanguage = ((OptionsDialog.HyphenationListItem)HyphenationListCombo.SelectedItem).Hyphenation.Name;
 				spellChecker.ActiveHyphenationList = ((OptionsDialog.HyphenationListItem)HyphenationListCombo.SelectedItem).Hyphenation;
 				if (spellChecker.ActiveHyphenationList != null)
 				{
