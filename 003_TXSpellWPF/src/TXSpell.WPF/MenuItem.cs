@@ -634,15 +634,6 @@ namespace NorvoZo.WPF.Proofing
                 else
                     this.AddToUserDictionaryIncorrectClickHandler();
             }
-            else if(this.m_mitType == MenuItemType.NoSuggestions)
-            {
-                if(this.m_oMisspelledWord != null)
-                    this.RaiseItemClicked(new MenuItemClickedEventArgs(this));
-                else
-                {
-                    this.RaiseItemClicked(new MenuItemClickedEventArgs(this));
-                }
-            }
         }
 
         #region Custom Event Implementation
