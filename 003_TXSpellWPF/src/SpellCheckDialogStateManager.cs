@@ -119,9 +119,8 @@ namespace NorvoZo.WPF.Proofing
 				m_scdDialog.m_spchecSpellChecker.Check (text);
 				m_scdDialog.m_spchecSpellChecker.isDialogMode = true;
 
+				// UpdateGUI takes the word, if one is left; else the button's click ends the dialog
 				m_scdDialog.GoToNextError (); 
-				m_scdDialog.SetText ( m_scdDialog.m_incwNext.Text);
-				
 				m_scdDialog.UpdateGUI();
 
 			}
