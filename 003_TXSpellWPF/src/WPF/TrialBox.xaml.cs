@@ -50,7 +50,7 @@ namespace App.SpellCheckUi
 
         private void NorvoZoTrialBoxImage_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            System.Diagnostics.Process.Start("http://www.vendor.example/contact/info/");
+
         }
 
 
