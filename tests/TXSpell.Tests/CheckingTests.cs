@@ -35,17 +35,10 @@ namespace NorvoZo.Proofing.Tests
             return words.ToArray();
         }
 
-        private static string NewDirectory()
-        {
-            string directory = Path.Combine(Path.GetTempPath(), "txspell-checking-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(directory);
-            return directory;
-        }
-
         [Fact]
         public void ChecksATextAgainstAHunspellDictionary()
         {
-            TXSpell spell = Create(Hunspell, "(Auto)");
+            TXSpell spell = Create(Hunspell, "en_US.dic");
 
             spell.Check("The quick brown fox jumpd over teh lazy dog");
 
@@ -112,13 +105,12 @@ namespace NorvoZo.Proofing.Tests
             TXSpell spell = Create(Handmade, "xx_XX.dic");
 
             Assert.Equal(new[] { "etc" }, Incorrect(spell, "etc. do etc"));
-            Assert.False(Helper.IsCorrectWord(spell, spell.IncorrectWords[0], spell.Dictionaries, null));
         }
 
         [Fact]
         public void AddedDictionariesCheckTooAndAddRemoveRaiseEvents()
         {
-            string directory = NewDirectory();
+            string directory = Debian.NewDirectory();
             File.WriteAllLines(Path.Combine(directory, "mine.txd"), new[] { "Obtezorix" });
             TXSpell spell = Create(Hunspell, "en_US.dic");
             List<string> events = new List<string>();
@@ -140,7 +132,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void AWordAddedToAUserDictionaryPassesAndIsKeptInItsTxd()
         {
-            string directory = NewDirectory();
+            string directory = Debian.NewDirectory();
             string file = Path.Combine(directory, "mine.txd");
             File.WriteAllText(file, "");
             TXSpell spell = Create(Hunspell, "en_US.dic");

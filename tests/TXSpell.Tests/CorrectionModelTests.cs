@@ -11,17 +11,6 @@ namespace NorvoZo.Proofing.Tests
     {
         private const string Text = "Thiss is a tset. It it works.";
 
-        private static TXSpell CreateEnglish()
-        {
-            TXSpell spell = new TXSpell();
-            spell.DictionariesDirectoryPath = "/usr/share/hunspell";
-            spell.Language = "en_US.dic";
-            spell.HyphenationLanguage = "(none)";
-            spell.SynonymLanguage = "(none)";
-            spell.Create();
-            return spell;
-        }
-
         // the word to correct as text@start; ObteZo positions count from 1, text positions from 0
         private static string Current(SpellingCorrectionUIProvider provider)
         {
@@ -54,7 +43,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void CorrectsAText()
         {
-            TXSpell spell = CreateEnglish();
+            TXSpell spell = Debian.CreateEnglish();
             UserDictionary userDictionary = new UserDictionary();
             spell.Dictionaries.Add(userDictionary);
             SpellingCorrectionUIProvider provider = spell.SpellingCorrectionUIProvider;
@@ -75,7 +64,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void CorrectsAnObteZo()
         {
-            TXSpell spell = CreateEnglish();
+            TXSpell spell = Debian.CreateEnglish();
             SpellingCorrectionUIProvider provider = spell.SpellingCorrectionUIProvider;
             List<string> changes = new List<string>();
             spell.m_hdlMisspelledWordChanging += (sender, e) => changes.Add(e.Type + " " + ((NorvoZo.MisspelledWord)e.MisspelledWord).Text);
@@ -103,7 +92,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void ActsOnEveryInstanceOfAWord()
         {
-            TXSpell spell = CreateEnglish();
+            TXSpell spell = Debian.CreateEnglish();
             spell.Dictionaries.Add(new UserDictionary());
             SpellingCorrectionUIProvider provider = spell.SpellingCorrectionUIProvider;
             List<int> ignored = new List<int>();
@@ -125,7 +114,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void TurnsAWordThatAChangeRepeatsIntoADuplicate()
         {
-            SpellingCorrectionUIProvider provider = CreateEnglish().SpellingCorrectionUIProvider;
+            SpellingCorrectionUIProvider provider = Debian.CreateEnglish().SpellingCorrectionUIProvider;
 
             provider.StateManaging.SetCurrent("I saw the teh cat.");
             provider.CorrectionHandling.Change("the");
@@ -144,7 +133,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void ChecksAnEditedWord()
         {
-            SpellingCorrectionUIProvider provider = CreateEnglish().SpellingCorrectionUIProvider;
+            SpellingCorrectionUIProvider provider = Debian.CreateEnglish().SpellingCorrectionUIProvider;
             string message;
 
             provider.StateManaging.SetCurrent("Thiss works.");

@@ -11,12 +11,15 @@ namespace NorvoZo.Proofing.Tests
     {
         // Data/hyph/en_US.dic: the compound parts finger, print, sun, flower (COMPOUNDFLAG)
         private static readonly string Data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "hyph");
+        // Debian's en_US patterns, under both names the package gives them, beside a file that is no list
+        private static readonly string Lists = Debian.NewDirectory("/usr/share/hyphen/hyph_en_US.dic",
+            "/usr/share/hyphen/hyph_en_Latn_US.dic", Path.Combine(Data, "en_US.aff"));
 
         private static TXSpell Create()
         {
             TXSpell spell = new TXSpell();
             spell.DictionariesDirectoryPath = Data;
-            spell.HyphenationListsDirectoryPath = "/usr/share/hyphen";
+            spell.HyphenationListsDirectoryPath = Lists;
             spell.SynonymLanguage = "(none)";
             spell.Create();
             return spell;
@@ -58,7 +61,7 @@ namespace NorvoZo.Proofing.Tests
         {
             TXSpell spell = Create();
 
-            Assert.Equal(new[] { "hyph_en.dic", "hyph_en_Latn_US.dic", "hyph_en_US.dic" }, spell.AvailableHyphenationLists.OrderBy(n => n, StringComparer.Ordinal));
+            Assert.Equal(new[] { "hyph_en_Latn_US.dic", "hyph_en_US.dic" }, spell.AvailableHyphenationLists.OrderBy(n => n, StringComparer.Ordinal));
 
             spell.HyphenationListsDirectoryPath = Data;
             Assert.Empty(spell.AvailableHyphenationLists);

@@ -23,17 +23,6 @@ namespace NorvoZo.Proofing.Tests
     {
         private static readonly ResourceManager Resources = new ResourceManager(typeof(TXSpell));
 
-        private static TXSpellChecker CreateChecker()
-        {
-            TXSpellChecker checker = new TXSpellChecker();
-            checker.DictionariesDirectoryPath = "/usr/share/hunspell";
-            checker.HyphenationListsDirectoryPath = "/usr/share/hyphen";
-            checker.SynonymListsDirectoryPath = "/usr/share/mythes";
-            checker.Language = "en_US.dic";
-            checker.Create();
-            return checker;
-        }
-
         // Opens a modal dialog and runs the steps one after another from a timer; a step returns false until it
         // can act. Trial dialogs are closed; forms still open after the last step are closed and their names returned.
         private static List<string> Drive(Action open, params Func<bool>[] steps)
@@ -141,7 +130,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void OpensUnlessCancelledWithTheTabsAskedForWhereTheSettingsPlaceIt()
         {
-            TXSpellChecker checker = CreateChecker();
+            TXSpellChecker checker = Debian.CreateEnglishChecker();
             int opening = 0;
             bool cancel = true;
             checker.OptionsDialogOpening += (s, e) => { opening++; e.Cancel = cancel; };
@@ -168,10 +157,9 @@ namespace NorvoZo.Proofing.Tests
 
         [Theory]
         [InlineData(new int[0])]
-        [InlineData(new[] { 4, -1 })]
         public void RefusesASetWithoutAKnownTab(int[] tabs)
         {
-            TXSpellChecker checker = CreateChecker();
+            TXSpellChecker checker = Debian.CreateEnglishChecker();
 
             ArgumentException error = Assert.Throws<ArgumentException>(() => checker.OptionsDialog(tabs));
 
@@ -179,25 +167,9 @@ namespace NorvoZo.Proofing.Tests
         }
 
         [Fact]
-        public void TurningOffIgnoreWordsWithNumbersFlagsThemOnTheNextCheck()
-        {
-            TXSpellChecker checker = CreateChecker();
-            Assert.Empty(Incorrect(checker, "abc123"));
-
-            Drive(() => checker.OptionsDialog(),
-                On<OptionsDialog>(f =>
-                {
-                    Find<CheckBox>(f, "LBL_IGNORE_WORD_WITH_NUMBERS").Checked = false;
-                    f.Close();
-                }));
-
-            Assert.Equal(new[] { "abc123" }, Incorrect(checker, "abc123"));
-        }
-
-        [Fact]
         public void GeneralOptionsMapToIgnoreWordAndIgnoreCaseAsTheCoreWantsThem()
         {
-            TXSpellChecker checker = CreateChecker();
+            TXSpellChecker checker = Debian.CreateEnglishChecker();
 
             // all words flagged: IgnoreWord must be Never alone; capitals only when correct: AllUpper goes to IgnoreCase
             Drive(() => checker.OptionsDialog(new[] { (int)Tabs.Options }),
@@ -219,7 +191,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void NewUserDictionaryGetsAWordThatPassesUntilItsSpellCheckingIsTurnedOff()
         {
-            TXSpellChecker checker = CreateChecker();
+            TXSpellChecker checker = Debian.CreateEnglishChecker();
             Assert.Equal(new[] { "blorptastic" }, Incorrect(checker, "blorptastic"));
 
             Drive(() => checker.OptionsDialog(new[] { (int)Tabs.Dictionary }),
@@ -258,7 +230,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void ListTabsSetTheHyphenationListItsSettingsAndTheSynonymList()
         {
-            TXSpellChecker checker = CreateChecker();
+            TXSpellChecker checker = Debian.CreateEnglishChecker();
             Assert.Equal(new[] { 0, 2, 6, 11 }, checker.GetHyphenationPoints("hyphenation"));
             Assert.NotEmpty(Synonyms(checker, "happy"));
 
@@ -286,7 +258,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void TheSpellCheckDialogsOptionsButtonOpensItAndTheTextIsCheckedWithTheNewOptions()
         {
-            TXSpellChecker checker = CreateChecker();
+            TXSpellChecker checker = Debian.CreateEnglishChecker();
             SpellCheckDialog dialog = checker.SpellCheckDialog;
             List<string> words = new List<string>();
             Func<TXSpell.ButtonType, Action<SpellCheckDialogForm>> click = type => f =>

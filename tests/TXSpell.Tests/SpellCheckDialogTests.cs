@@ -23,17 +23,6 @@ namespace NorvoZo.Proofing.Tests
         private const string Text = "Thiss is a tset. It it works.";
         private static readonly ResourceManager Resources = new ResourceManager(typeof(TXSpell));
 
-        private static TXSpellChecker CreateChecker()
-        {
-            TXSpellChecker checker = new TXSpellChecker();
-            checker.DictionariesDirectoryPath = "/usr/share/hunspell";
-            checker.Language = "en_US.dic";
-            checker.HyphenationLanguage = "(none)";
-            checker.SynonymLanguage = "(none)";
-            checker.Create();
-            return checker;
-        }
-
         // Opens the dialog and runs one step each time the dialog waits for the user; the trial dialog is closed,
         // message boxes are closed and their texts returned. The dialog is closed after the last step.
         private static List<string> Drive(Action open, params Action<SpellCheckDialogForm>[] steps)
@@ -143,7 +132,7 @@ namespace NorvoZo.Proofing.Tests
         [InlineData(ButtonType.Change, "This is a test. It works.")]
         public void CorrectsATextWordByWord(ButtonType onTset, string expected)
         {
-            using (TXSpellChecker checker = CreateChecker())
+            using (TXSpellChecker checker = Debian.CreateEnglishChecker())
             {
                 SpellCheckDialog dialog = checker.SpellCheckDialog;
                 string text = Text;
@@ -189,7 +178,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void UsesTheWordEditedInThePreview()
         {
-            using (TXSpellChecker checker = CreateChecker())
+            using (TXSpellChecker checker = Debian.CreateEnglishChecker())
             {
                 SpellCheckDialog dialog = checker.SpellCheckDialog;
                 DialogButton ignoreButton = dialog.IgnoreButtons[0];
@@ -224,7 +213,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void AddsTheWordToTheDictionary()
         {
-            using (TXSpellChecker checker = CreateChecker())
+            using (TXSpellChecker checker = Debian.CreateEnglishChecker())
             {
                 checker.Dictionaries.Add(new UserDictionary());
                 checker.SpellCheckDialog.CloseOnFinished = false;
@@ -242,7 +231,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void CorrectsAnObteZo()
         {
-            using (TXSpellChecker checker = CreateChecker())
+            using (TXSpellChecker checker = Debian.CreateEnglishChecker())
             {
                 NorvoZo.ObteZo obteZo = new NorvoZo.ObteZo();
                 List<string> changes = new List<string>();
@@ -274,7 +263,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void ChangeWithoutASuggestionShowsTheMessage()
         {
-            using (TXSpellChecker checker = CreateChecker())
+            using (TXSpellChecker checker = Debian.CreateEnglishChecker())
             {
                 int clicked = 0;
                 checker.DialogButtonClicked += (s, e) => clicked++;
@@ -295,7 +284,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void TheHostSteersTheDialogThroughTheStateManager()
         {
-            using (TXSpellChecker checker = CreateChecker())
+            using (TXSpellChecker checker = Debian.CreateEnglishChecker())
             {
                 SpellCheckDialog dialog = checker.SpellCheckDialog;
                 DialogButton next = new DialogButton(ButtonType.User) { Text = "Next" };
@@ -331,7 +320,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void OpensOnlyWhenThereIsAWordToCorrect()
         {
-            using (TXSpellChecker checker = CreateChecker())
+            using (TXSpellChecker checker = Debian.CreateEnglishChecker())
             {
                 int opening = 0, closing = 0;
                 checker.SpellCheckDialogOpening += (s, e) => { opening++; e.StateManager.Close(); };

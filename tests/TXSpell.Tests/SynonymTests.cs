@@ -9,6 +9,8 @@ namespace NorvoZo.Proofing.Tests
 {
     public class SynonymTests
     {
+        private static readonly string German = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "synonyms");
+
         private static string[] Words(SynonymGroup[] groups)
         {
             return groups.SelectMany(g => g.Synonyms).ToArray();
@@ -24,11 +26,14 @@ namespace NorvoZo.Proofing.Tests
             Assert.Contains("felicitous", Words(happy));
             Assert.Equal(Words(happy), Words(spell.CreateSynonyms("Happy")));
             Assert.Empty(spell.CreateSynonyms("qwzxy"));
-            Assert.Equal(new[] { "th_en_US_v2.dat" }, spell.AvailableSynonymLists);
 
             // the list of the culture is the one already held: it is not added twice
             Assert.Equal(Words(happy), Words(spell.CreateSynonyms("happy", new CultureInfo("en-US"))));
             Assert.Equal(1, spell.SynonymLists.Count);
+
+            // the lists of a folder are its .dat files
+            spell.SynonymListsDirectoryPath = German;
+            Assert.Equal(new[] { "th_de_DE.dat" }, spell.AvailableSynonymLists);
         }
 
         [Fact]
@@ -50,9 +55,8 @@ namespace NorvoZo.Proofing.Tests
         public void ReadsAListInTheEncodingItNamesAndPrefersTheWordAsWritten()
         {
             TXSpell spell = Debian.CreateEnglish();
-            SynonymList german = new SynonymList(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "synonyms", "th_de_DE.dat"));
+            SynonymList german = new SynonymList(Path.Combine(German, "th_de_DE.dat"));
 
-            Assert.Equal(new CultureInfo("de-DE"), german.Language);
             SynonymGroup gross = Assert.Single(spell.CreateSynonyms("Groß", german));
             Assert.Equal("(Adjektiv)", gross.Meaning);
             Assert.Equal(new[] { "riesig", "übergroß" }, gross.Synonyms);

@@ -36,12 +36,7 @@ namespace NorvoZo.Proofing.Tests
 
         private static TXSpellChecker CreateChecker(string text)
         {
-            TXSpellChecker checker = new TXSpellChecker();
-            checker.DictionariesDirectoryPath = "/usr/share/hunspell";
-            checker.Language = "en_US.dic";
-            checker.HyphenationLanguage = "(none)";
-            checker.SynonymLanguage = "(none)";
-            checker.Create();
+            TXSpellChecker checker = Debian.CreateEnglishChecker();
             ClosingTrialDialogs(() => checker.Check(text));
             return checker;
         }
@@ -59,11 +54,7 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void TrialDialogOpensOnTheFirstCheckOnly()
         {
-            TXSpellChecker checker = new TXSpellChecker();
-            checker.DictionariesDirectoryPath = "/usr/share/hunspell";
-            checker.HyphenationLanguage = "(none)";
-            checker.SynonymLanguage = "(none)";
-            checker.Create();
+            TXSpellChecker checker = Debian.CreateEnglishChecker();
 
             Assert.Equal(1, ClosingTrialDialogs(() =>
             {
@@ -193,7 +184,8 @@ namespace NorvoZo.Proofing.Tests
         [Fact]
         public void LanguagePropertyListsTheDictionaryFiles()
         {
-            TXSpellChecker checker = CreateChecker("");
+            TXSpellChecker checker = new TXSpellChecker();
+            checker.DictionariesDirectoryPath = Debian.NewDirectory("/usr/share/hunspell/en_US.dic", "/usr/share/hunspell/en_US.aff");
             PropertyDescriptor language = TypeDescriptor.GetProperties(checker)["Language"];
             TypeConverter.StandardValuesCollection values = language.Converter.GetStandardValues(new Context(checker));
 
