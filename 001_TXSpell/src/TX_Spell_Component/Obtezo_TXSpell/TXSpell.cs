@@ -623,7 +623,9 @@ namespace NorvoZo.Proofing
 			{
 				this.savedIgnoreCase = this.IgnoreCase;
 				this.IgnoreCase = TXSpell.IgnoreCaseSettings.Never;
+				this.dictionaries.BeginCheck();
 				this.suggestions = this.CollectSuggestions(incorrectWord, null, this.dictionaries);
+				this.dictionaries.EndCheck();
 				this.IgnoreCase = this.savedIgnoreCase;
 			}
 		}
@@ -713,7 +715,9 @@ namespace NorvoZo.Proofing
 			{
 				this.savedIgnoreCase = this.IgnoreCase;
 				this.IgnoreCase = TXSpell.IgnoreCaseSettings.Never;
+				this.dictionaries.BeginCheck();
 				this.suggestions = this.CollectSuggestions(incorrectWord, new int?(max), this.dictionaries);
+				this.dictionaries.EndCheck();
 				this.IgnoreCase = this.savedIgnoreCase;
 			}
 			foreach (Dictionary dictionary in this.Dictionaries)
