@@ -64,9 +64,13 @@ class Program : Form
 				}
 			}
 		}
-		else if (obteZo.MisspelledWords.GetItem(1, MisspelledWordKind.NotIgnored | MisspelledWordKind.Duplicate) != null)
+		else
 		{
-			items = checker.GetMenuItems(obteZo.MisspelledWords.GetItem(1, MisspelledWordKind.NotIgnored | MisspelledWordKind.Duplicate), obteZo, 5);
+			MisspelledWord word = obteZo.MisspelledWords.GetItem(1, MisspelledWordKind.NotIgnored | MisspelledWordKind.Duplicate);
+			if (word != null)
+			{
+				items = checker.GetMenuItems(word, obteZo, 5);
+			}
 		}
 		if (items == null)
 		{
