@@ -155,13 +155,12 @@ namespace NorvoZo.Proofing.Tests
             Assert.Equal(new Point(40, 50), location);
         }
 
-        [Theory]
-        [InlineData(new int[0])]
-        public void RefusesASetWithoutAKnownTab(int[] tabs)
+        [Fact]
+        public void RefusesASetWithoutAKnownTab()
         {
             TXSpellChecker checker = Debian.CreateEnglishChecker();
 
-            ArgumentException error = Assert.Throws<ArgumentException>(() => checker.OptionsDialog(tabs));
+            ArgumentException error = Assert.Throws<ArgumentException>(() => checker.OptionsDialog(new int[0]));
 
             Assert.Equal(Resources.GetString("ERR_PARAMETER_OPTIONSDIALOG"), error.Message);
         }
