@@ -25,6 +25,9 @@ namespace NorvoZo.Proofing.Tests
                 Detect(spell, "This is an English sentence. Das ist ein deutscher Satz, und er ist kurz."));
             Assert.Equal(new[] { "0,73,en" },
                 Detect(spell, "The weather is nice today and we are going to the park with our children."));
+            // a pop directional isolate with no isolate open stays on the paragraph level
+            Assert.Equal(new[] { "0,30,en", "30,44,de" },
+                Detect(spell, "This is an English sentence.\u2069 Das ist ein deutscher Satz, und er ist kurz."));
         }
 
         [Fact]
@@ -36,6 +39,9 @@ namespace NorvoZo.Proofing.Tests
                 Detect(spell, "This is an English sentence. هذا هو النص العربي في هذه الجملة الطويلة"));
             Assert.Equal(new[] { "0,42,ar", "42,27,en" },
                 Detect(spell, "هذا هو النص العربي في هذه الجملة الطويلة. This is an English sentence"));
+            // a right-to-left override takes its brackets into the right-to-left run
+            Assert.Equal(new[] { "0,17,en", "17,34,ar", "51,29,en" },
+                Detect(spell, "This is English \u202E(هذا هو النص العربي في هذه الجملة)\u202C and more English text here."));
         }
 
         [Fact]
@@ -43,6 +49,9 @@ namespace NorvoZo.Proofing.Tests
         {
             Assert.Equal(new[] { "0,17,de", "17,36,en", "53,20,de" },
                 Detect(new TXSpell(), "Das ist ein Test (with an English remark in brackets) und es geht weiter."));
+            // the direction of the inner pair passes to the outer one
+            Assert.Equal(new[] { "0,16,en", "16,32,ar", "48,51,en" },
+                Detect(new TXSpell(), "This is English هذا هو النص العربي في هذه الجملة ((with English words)) and more English text here."));
         }
 
         [Fact]

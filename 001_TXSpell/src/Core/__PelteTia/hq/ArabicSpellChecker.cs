@@ -167,7 +167,7 @@ namespace LanguageDetection
 
         private void PushOverride(BidiChar curChar)
         {
-            int nextLvlGreater = NorvoZo.Proofing.Supporters.GetNextGreaterLevel(this.currentLevel, embeddingDirection);
+            int nextLvlGreater = NorvoZo.Proofing.Supporters.GetNextGreaterLevel(this.currentLevel, curChar.bidiType);
             ElementKind eDirection2 = (ElementKind)(nextLvlGreater % 2);
 
             currentRun.EndDirection = eDirection2;
@@ -190,7 +190,8 @@ namespace LanguageDetection
 
             currentRun.EndDirection = eDirection1;
             AddToLevel(currentLevel, currentRun);
-            this.CloseLevel();
+            if (this.currentLevel > (int)this.embeddingDirection % 2)
+                this.CloseLevel();
             currentRun = new BidiRun();
             currentRun.StartDirection = eDirection1;
             currentRun.EndDirection = embeddingDirection;
@@ -580,7 +581,7 @@ namespace LanguageDetection
                         if (CurrentObj != null)
                         {
                             CurrentObj.next = this.currentPair;
-                            CurrentObj.isMatched = (direction == chr.bidiType);
+                            CurrentObj.isMatched = (direction == CurrentObj.resolvedType);
 
                             if (CurrentObj.isMatched)
                             {
