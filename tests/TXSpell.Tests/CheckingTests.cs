@@ -12,7 +12,8 @@ namespace NorvoZo.Proofing.Tests
     {
         private const string Hunspell = "/usr/share/hunspell";
 
-        // xx_XX.aff/.dic: SET ISO8859-1, PFX U "un", SFX S "s"/"ies", SFX D "ed"/"d", COMPOUNDFLAG X, COMPOUNDMIN 3
+        // xx_XX.aff/.dic: SET ISO8859-1, PFX U "un", SFX S "s"/"ies", SFX D "ed"/"d", SFX A "ic" followed by SFX B "al"
+        // after "sic", COMPOUNDFLAG X, COMPOUNDMIN 3
         private static readonly string Handmade = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "checking");
 
         private static TXSpell Create(string directory, string language)
@@ -92,11 +93,12 @@ namespace NorvoZo.Proofing.Tests
             TXSpell spell = Create(Handmade, "xx_XX.dic");
 
             // accepted: prefix, suffix with and without strip, compound flag on both parts, suffix on the last part,
-            // a word read in the .aff's encoding
-            Assert.Empty(Incorrect(spell, "undo unhappy ladies walked walks baked football footballs ballfoot café cafés"));
-            // rejected: no such flag, condition not met, part without compound flag, part below COMPOUNDMIN, affix twice
-            Assert.Equal(new[] { "unwalk", "ladys", "bakeed", "walkball", "oxfoot", "dodo", "unladies" },
-                Incorrect(spell, "unwalk ladys bakeed walkball oxfoot dodo unladies"));
+            // a word read in the .aff's encoding, a suffix on a suffix
+            Assert.Empty(Incorrect(spell, "undo unhappy ladies walked walks baked football footballs ballfoot café cafés basical"));
+            // rejected: no such flag, condition not met, part without compound flag, part below COMPOUNDMIN, affix twice,
+            // a suffix on a suffix whose condition is not met
+            Assert.Equal(new[] { "unwalk", "ladys", "bakeed", "walkball", "oxfoot", "dodo", "unladies", "heroical" },
+                Incorrect(spell, "unwalk ladys bakeed walkball oxfoot dodo unladies heroic heroical"));
         }
 
         [Fact]

@@ -1026,12 +1026,12 @@ namespace NorvoZo.Proofing
                 if (xx != -1)
                 {
                     s = xx + 1;
+                    if (ys.Length > 0)
+                    {
+                        s += yn ? ys.Length + 2 : ys.Length + 1;
+                    }
                 }
                 else s = xx;
-                if (ys.Length > 0)
-                {
-                    s += ys.Length + 2;
-                }
             }
             else
             {
