@@ -34,6 +34,12 @@ namespace NorvoZo.Proofing.Tests
             Assert.Equal(new[] { 0, 2, 6, 11 }, spell.GetHyphenationPoints("hyphenation"));
             Assert.Equal(new[] { 0, 3, 6, 8 }, spell.GetHyphenationPoints("computer"));
             Assert.Equal(new[] { 0, 5, 10 }, spell.GetHyphenationPoints("well-known"));
+
+            // a pattern character above U+00FF, the apostrophe ’, belongs to the words
+            string apostrophe = Debian.NewDirectory();
+            File.WriteAllLines(Path.Combine(apostrophe, "hyph_en_GB.dic"), new[] { "UTF-8", "1’" });
+            spell.HyphenationListsDirectoryPath = apostrophe;
+            Assert.Equal(new[] { 0, 4, 6, 11 }, spell.GetHyphenationPoints("rock’n’roll"));
         }
 
         [Fact]
@@ -66,6 +72,12 @@ namespace NorvoZo.Proofing.Tests
             spell.HyphenationListsDirectoryPath = Data;
             Assert.Empty(spell.AvailableHyphenationLists);
             Assert.Equal(new[] { 0, 11 }, spell.GetHyphenationPoints("hyphenation"));
+
+            // a folder deleted since it was set holds no lists
+            string deleted = Debian.NewDirectory();
+            spell.HyphenationListsDirectoryPath = deleted;
+            Directory.Delete(deleted);
+            Assert.Empty(spell.AvailableHyphenationLists);
         }
 
         [Fact]

@@ -10,7 +10,7 @@ namespace NorvoZo.Proofing
 		internal static List<string> GetHyphernationListNames(string sPath)
 		{
 			List<string> oList = new List<string>();
-			if (sPath.Length == 0)
+			if (sPath.Length == 0 || !Directory.Exists(sPath))
 				return oList;
 
 			DirectoryInfo oDirectoryInfo = new DirectoryInfo(sPath);

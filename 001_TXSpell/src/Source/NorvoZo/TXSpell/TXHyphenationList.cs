@@ -578,8 +578,8 @@ namespace LanguageDetection
                     {
                         objLastNode = newNodeNode(strPattern[i], objLastNode);
 
-                        var hex = String.Format(@"\x{0:x2}", (ushort)strPattern[i]);
-                        if (regPunctuation.IsMatch(hex) && !m_strKnownHyphenCharCodes.Contains(hex))
+                        var hex = String.Format(@"\u{0:x4}", (ushort)strPattern[i]);
+                        if (regPunctuation.IsMatch(strPattern[i].ToString()) && !m_strKnownHyphenCharCodes.Contains(hex))
                             m_strKnownHyphenCharCodes += hex;
                     }
                 }
