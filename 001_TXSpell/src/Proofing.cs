@@ -231,7 +231,7 @@ namespace NorvoZo.Proofing
                 {
                     return (LanguageScope)this.List[m_iPosition];
                 }
-                catch (IndexOutOfRangeException)
+                catch (ArgumentOutOfRangeException)
                 {
                     throw new InvalidOperationException();
                 }

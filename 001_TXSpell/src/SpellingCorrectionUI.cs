@@ -511,7 +511,7 @@ namespace NorvoZo.Proofing
 			private void IgnoreAllInElement(object element, string oldWord)
 			{
 				System.Collections.ICollection words = this.m_SManaging.TextAdapterRef.GetMisspelledWords(element);
-				foreach (object word in words)
+				foreach (object word in new System.Collections.ArrayList(words))
 				{
 					string text = this.m_SManaging.TextAdapterRef.GetMisspelledText(word);
 					if (oldWord == text)
@@ -521,7 +521,7 @@ namespace NorvoZo.Proofing
 							if (!this.m_SCPSpellingCorrectionProvider.Spell.RaiseMisspelledWordChanging(
 								new MisspelledWordChangingEventArgs(this, word, element, TXSpell.ChangeType.Ignore)))
 							{
-								this.m_SManaging.TextAdapterRef.RemoveWord(words, this.m_SManaging.CurrentPosition.WordObject);
+								this.m_SManaging.TextAdapterRef.RemoveWord(words, word);
 							}
 						}
 						else if (!WillBeDuplicate(word, oldWord) && !this.m_SCPSpellingCorrectionProvider.Spell.RaiseMisspelledWordChanging(

@@ -238,6 +238,8 @@ namespace LanguageDetection
 					accessor.SetIsIgnored(wordObject, value);
 					this.isFlagged = value;
 				}
+				else
+					this.isFlagged = value;
 			}
 		}
 	}

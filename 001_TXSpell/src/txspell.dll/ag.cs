@@ -35,7 +35,7 @@ namespace NorvoZo.Proofing
                 {
                     result = base.List[this.hi];
                 }
-                catch (IndexOutOfRangeException)
+                catch (ArgumentOutOfRangeException)
                 {
                     throw new System.InvalidOperationException();
                 }

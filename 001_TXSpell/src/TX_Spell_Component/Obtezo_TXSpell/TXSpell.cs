@@ -538,6 +538,7 @@ namespace NorvoZo.Proofing
 				if (count == 0)
 				{
 					this.spellChecker.IncorrectWords = new IncorrectWordCollection();
+					this.dictionaries.EndCheck();
 				}
 				else
 				{

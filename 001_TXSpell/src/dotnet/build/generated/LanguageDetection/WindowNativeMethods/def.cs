@@ -162,13 +162,13 @@ namespace LanguageDetection {
             
             SetFont = 48,
             
-            GetIcon = 61,
+            GetIcon = 127,
             
             WindowPosChanging = 70,
             
             WindowPosChanged = 71,
             
-            NcCreate = 81,
+            NcCreate = 129,
             
             ContextMenu = 123,
             
