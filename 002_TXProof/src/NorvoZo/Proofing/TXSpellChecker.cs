@@ -1487,7 +1487,7 @@ namespace NorvoZo.Proofing
 				List<string> oList = new List<string>();
                 oList.Add("(none)");
 
-                TXSpellChecker oSpellChecker = context.Instance as TXSpellChecker;
+                TXSpellChecker oSpellChecker = (context.Instance as TXSpellChecker) ?? (TXSpellChecker)((object[])context.Instance)[0];
 
                 string sPath = oSpellChecker.TXSpell.DictionariesDirectoryFullPath;
 
@@ -1540,7 +1540,7 @@ namespace NorvoZo.Proofing
 				List<string> oList = new List<string>();
                 oList.Add("(none)");
 
-                TXSpellChecker oSpellChecker = context.Instance as TXSpellChecker;
+                TXSpellChecker oSpellChecker = (context.Instance as TXSpellChecker) ?? (TXSpellChecker)((object[])context.Instance)[0];
 
                 string sPath = oSpellChecker.TXSpell.HyphenationListsDirectoryFullPath;
 
@@ -1593,7 +1593,7 @@ namespace NorvoZo.Proofing
 				List<string> oList = new List<string>();
 				oList.Add("(none)");
 
-                TXSpellChecker oSpellChecker = context.Instance as TXSpellChecker;
+                TXSpellChecker oSpellChecker = (context.Instance as TXSpellChecker) ?? (TXSpellChecker)((object[])context.Instance)[0];
                 string sPath = oSpellChecker.TXSpell.SynonymListsDirectoryFullPath;
 
                 if (sPath.Length > 0)
@@ -1778,6 +1778,7 @@ namespace NorvoZo.Proofing
                                 {
                                     bCountryFound = true;
                                     cultureValue = new CultureInfo(value);
+                                    m_myEditor.m_oActiveLanguages.Remove(m_strName);
                                     m_strName = value;
                                     m_myEditor.m_oActiveLanguages.Add(value);
                                 }

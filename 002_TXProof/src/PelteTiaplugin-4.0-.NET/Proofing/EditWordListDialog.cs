@@ -447,12 +447,19 @@ namespace ProofingGrids
 		/// <param name="p_eArgs">Event arguments.</param>
 		private void m_btnAdd_Click(object p_oSender, System.EventArgs p_eArgs)
 		{
-			    // add to listbox
-			    m_lbxWordList.SelectedIndex = m_lbxWordList.Items.Add(m_tbxAddWord.Text);
-
-				if (!m_aWordsToDelete.Remove(m_tbxAddWord.Text))
+			    // add to listbox, a word of the list only once
+				if (m_lbxWordList.Items.Contains(m_tbxAddWord.Text))
 				{
-					m_aWordsToAdd.Add(m_tbxAddWord.Text);
+					m_lbxWordList.SelectedItem = m_tbxAddWord.Text;
+				}
+				else
+				{
+					m_lbxWordList.SelectedIndex = m_lbxWordList.Items.Add(m_tbxAddWord.Text);
+
+					if (!m_aWordsToDelete.Remove(m_tbxAddWord.Text))
+					{
+						m_aWordsToAdd.Add(m_tbxAddWord.Text);
+					}
 				}
 
 				m_tbxAddWord.Focus();

@@ -152,7 +152,7 @@ namespace NorvoZo.Proofing
                                     }
                                 }
                             }
-                            else
+                            else if (w.Primary > iBodyIndex)
                             {
                                 iFirstEntry = i;
                                 break;

@@ -138,7 +138,7 @@ namespace NorvoZo.Proofing
                 {
                     return this.List[this.currentIndex];
                 }
-                catch (IndexOutOfRangeException)
+                catch (ArgumentOutOfRangeException)
                 {
                     throw new InvalidOperationException();
                 }
