@@ -121,7 +121,7 @@ namespace NorvoZo.WPF.Proofing
 				{
 					return List[index];
 				}
-				catch (System.IndexOutOfRangeException)
+				catch (System.ArgumentOutOfRangeException)
 				{
 					throw new System.InvalidOperationException();
 				}

@@ -75,7 +75,7 @@ namespace App.SpellCheckUi
 
             TextPointer start = m_SpellingView.CaretPosition;
             TextPointer ignoreStart =
-                docRange.Start.GetPositionAtOffset(this.m_nIgnoreStart);
+                docRange.Start.GetInsertionPosition(LogicalDirection.Forward).GetPositionAtOffset(this.m_nIgnoreStart);
 
             TextPointer ignoreEnd =
                 docRange.End.GetPositionAtOffset(-(docRange.Text.Length -
@@ -157,7 +157,7 @@ namespace App.SpellCheckUi
 
             TextPointer start = m_SpellingView.CaretPosition;
             TextPointer ignoreStart =
-                docRange.Start.GetPositionAtOffset(this.m_nIgnoreStart);
+                docRange.Start.GetInsertionPosition(LogicalDirection.Forward).GetPositionAtOffset(this.m_nIgnoreStart);
 
             TextPointer ignoreEnd =
                 docRange.End.GetPositionAtOffset(-(docRange.Text.Length -
@@ -194,6 +194,8 @@ namespace App.SpellCheckUi
 
         void txSpellingView_KeyUp(object sender, KeyEventArgs e)
         {
+            if (m_SpellCheckDlg.Preview.editable == false) return;
+
             TextRange docRange =
                 new TextRange(
                     m_SpellingView.Document.ContentStart,
@@ -201,7 +203,7 @@ namespace App.SpellCheckUi
 
             TextPointer start = m_SpellingView.CaretPosition;
             TextPointer ignoreStart =
-                docRange.Start.GetPositionAtOffset(this.m_nIgnoreStart);
+                docRange.Start.GetInsertionPosition(LogicalDirection.Forward).GetPositionAtOffset(this.m_nIgnoreStart);
 
             TextPointer ignoreEnd =
                 docRange.End.GetPositionAtOffset(-(docRange.Text.Length -

@@ -40,7 +40,7 @@ namespace App.SpellCheckUi
 
 		private string[] columnHeaders = new string[6];
 
-		private System.Text.RegularExpressions.Regex numberRegex = new System.Text.RegularExpressions.Regex("(?<=\\s|^)\\d+(?=\\s|$)");
+		private System.Text.RegularExpressions.Regex numberRegex = new System.Text.RegularExpressions.Regex("^[0-9]{1,9}$");
 
 		internal OptionsDialog(NorvoZo.WPF.Proofing.TXSpellChecker checker, int[] visibleTabs)
 		{
