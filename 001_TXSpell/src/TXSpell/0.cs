@@ -43,9 +43,7 @@ namespace LanguageDetection
             {
                 if (m_oLanguageRecognition.Data.Slots[iHashLCID].Status.Tables[0].profiles == null)
                 {
-                    m_oLanguageRecognition.Data.Slots[iHashLCID].Status.Tables[0].profiles = new Category[12][];
-                    for (int i = 0; i < 12; i++)
-                        m_oLanguageRecognition.Data.Slots[iHashLCID].Status.Tables[0].profiles[i] = new Category[0];
+                    m_oLanguageRecognition.Data.Slots[iHashLCID].Status.Tables[0].profiles = LanguageSlot.CreateProfiles();
                 }
 
                 m_oLanguageRecognition.Data.Slots[iHashLCID].Status.Tables[0].isComplete = true;

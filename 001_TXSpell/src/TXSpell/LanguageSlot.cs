@@ -166,7 +166,7 @@ namespace LanguageDetection
             this.engine.Data.ForwardFlags[id][slot] = true;
         }
 
-        private static Category[][] CreateProfiles()
+        internal static Category[][] CreateProfiles()
         {
             Category[][] profiles = new Category[12][];
             for (int i = 0; i < profiles.Length; i++)
