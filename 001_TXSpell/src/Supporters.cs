@@ -49,9 +49,9 @@ namespace NorvoZo.Proofing
         /// <summary>
         /// Returns the languages in whose frequent words the word is found.
         /// </summary>
-        internal static LanguageEntry[] GetMostOftenWordsLanguage(WordSpan span, TrieNode2 frequentWords)
+        internal static LanguageEntry[] GetMostOftenWordsLanguage(WordSpan span, WordTrieNode frequentWords)
         {
-            TrieNode2 node = frequentWords;
+            WordTrieNode node = frequentWords;
             foreach (char c in span.Text)
             {
                 if (node == null)

@@ -13,7 +13,7 @@ namespace NorvoZo.Proofing
 	[LicenseProvider(typeof(LicenseKeyProvider))]
 	public sealed class TXSpell : ILicenseInfo
 	{
-		private SpellChecker2 suggestionEngine;
+		private SuggestionEngine suggestionEngine;
 
 		private ProofingLicense license;
 
@@ -101,7 +101,7 @@ namespace NorvoZo.Proofing
 			this.resources = new ResourceManager(typeof(TXSpell));
 			this.spellChecker.MarkZWords = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
 			this.spellEngine = new SpellEngine();
-			this.suggestionEngine = new SpellChecker2(this);
+			this.suggestionEngine = new SuggestionEngine(this);
 			this.suggestionEngine.letterTable = new InputLanguageResolver();
 			this.hyphenator = new Hyphenator(this);
 			this.IgnoreCase = this.ignoreCase;
@@ -118,7 +118,7 @@ namespace NorvoZo.Proofing
 			this.resources = new ResourceManager(typeof(TXSpell));
 			this.spellChecker.MarkZWords = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
 			this.spellEngine = new SpellEngine();
-			this.suggestionEngine = new SpellChecker2(this);
+			this.suggestionEngine = new SuggestionEngine(this);
 			this.suggestionEngine.letterTable = new InputLanguageResolver();
 			this.hyphenator = new Hyphenator(this);
 			this.IgnoreCase = this.ignoreCase;
@@ -138,7 +138,7 @@ namespace NorvoZo.Proofing
 			this.resources = new ResourceManager(typeof(TXSpell));
 			this.spellChecker.MarkZWords = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
 			this.spellEngine = new SpellEngine();
-			this.suggestionEngine = new SpellChecker2(this);
+			this.suggestionEngine = new SuggestionEngine(this);
 			this.suggestionEngine.letterTable = new InputLanguageResolver();
 			this.hyphenator = new Hyphenator(this);
 			this.IgnoreCase = this.ignoreCase;
@@ -158,7 +158,7 @@ namespace NorvoZo.Proofing
 			this.resources = new ResourceManager(typeof(TXSpell));
 			this.spellChecker.MarkZWords = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
 			this.spellEngine = new SpellEngine();
-			this.suggestionEngine = new SpellChecker2(this);
+			this.suggestionEngine = new SuggestionEngine(this);
 			this.suggestionEngine.letterTable = new InputLanguageResolver();
 			this.hyphenator = new Hyphenator(this);
 			this.IgnoreCase = this.ignoreCase;

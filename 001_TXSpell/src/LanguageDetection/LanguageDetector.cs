@@ -14,9 +14,9 @@ namespace LanguageDetection
         private int textPos;
         private bool hasSwitched;
         internal bool IsIncremental;
-        private ScopeBuilder2 primaryBuilder;
-        private ScopeBuilder2 secondaryBuilder;
-        private ScopeBuilder2 activeBuilder;
+        private DirectionScopeBuilder primaryBuilder;
+        private DirectionScopeBuilder secondaryBuilder;
+        private DirectionScopeBuilder activeBuilder;
         private ScopeBuilder scopeBuilder = new ScopeBuilder();
         private List<TextState> morSentences = new List<TextState>();
         private LanguageScopeCollection scope = new LanguageScopeCollection();
@@ -40,9 +40,9 @@ namespace LanguageDetection
             morSentences.Clear();
             currentKind = ElementKind.Code163;
             supportedLcids = Host.GetSupportedLcids();
-            primaryBuilder = new ScopeBuilder2(this, ElementKind.Code0);
+            primaryBuilder = new DirectionScopeBuilder(this, ElementKind.Code0);
             hasSwitched = false;
-            secondaryBuilder = new ScopeBuilder2(this, ElementKind.Code1);
+            secondaryBuilder = new DirectionScopeBuilder(this, ElementKind.Code1);
             stateCount = 1;
             languageResolver = new LanguageResolver();
             scope = new LanguageScopeCollection();

@@ -7,7 +7,7 @@ namespace LanguageDetection
 {
     /// <summary>
     /// One recognition table of the engine. Slots 0..24 hold the word profiles of the words whose greatest
-    /// character code falls in their range (ScopeBuilder2.TableLimits); slot 25 loads the bidi classes and
+    /// character code falls in their range (DirectionScopeBuilder.TableLimits); slot 25 loads the bidi classes and
     /// slot 26 the frequent words of the LanguageRecognition folder.
     /// </summary>
     internal class LanguageSlot
@@ -60,7 +60,7 @@ namespace LanguageDetection
         /// </summary>
         internal void LoadMerged()
         {
-            TrieNode2 root = new TrieNode2();
+            WordTrieNode root = new WordTrieNode();
 
             foreach (string file in Directory.GetFiles(Path.Combine(this.engine.Data.RecognitionDirectory, "FrequentWords"), "*.txt"))
             {
@@ -104,15 +104,15 @@ namespace LanguageDetection
             new SpellCheckWorker(this.index, this.engine).BeginUpdate();
         }
 
-        private static void AddWord(TrieNode2 root, string word, int id)
+        private static void AddWord(WordTrieNode root, string word, int id)
         {
-            TrieNode2 node = root;
+            WordTrieNode node = root;
             foreach (char c in word)
             {
-                TrieNode2 child = System.Array.Find(node.Children, n => n.Key == c);
+                WordTrieNode child = System.Array.Find(node.Children, n => n.Key == c);
                 if (child == null)
                 {
-                    child = new TrieNode2(c);
+                    child = new WordTrieNode(c);
                     node.Children = Append(node.Children, child);
                 }
                 node = child;
@@ -135,7 +135,7 @@ namespace LanguageDetection
             foreach (char c in form)
                 maxCharCode = c > maxCharCode ? c : maxCharCode;
 
-            int slot = System.Array.FindIndex(ScopeBuilder2.TableLimits, limit => maxCharCode <= limit);
+            int slot = System.Array.FindIndex(DirectionScopeBuilder.TableLimits, limit => maxCharCode <= limit);
             if (slot == -1)
                 return;
 

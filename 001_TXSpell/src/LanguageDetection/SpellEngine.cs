@@ -224,7 +224,7 @@ namespace LanguageDetection
         internal class EngineData
         {
             internal int Stage;
-            internal TrieNode2 Recognizer;
+            internal WordTrieNode Recognizer;
             internal ElementKind[] Directions;
             internal string RecognitionDirectory = "";
 

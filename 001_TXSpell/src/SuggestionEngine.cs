@@ -8,7 +8,7 @@ namespace NorvoZo.Proofing
 	/// the word split in two, the REP pairs of the .aff file), keeps those that the owner's spell checker accepts
 	/// in the dictionary and rates them by how close they are.
 	/// </summary>
-	internal class SpellChecker2
+	internal class SuggestionEngine
 	{
 		// distances, the smaller the closer
 		private const int SWAPPED = 2, REPLACED = 2, DOUBLED = 2, NEIGHBOUR = 3, MISSING = 4, EXTRA = 4, WRONG = 4, SPLIT = 6, FIRST_LETTER = 1;
@@ -19,7 +19,7 @@ namespace NorvoZo.Proofing
 
 		private TXSpell m_txSpell;
 
-		internal SpellChecker2(TXSpell owner)
+		internal SuggestionEngine(TXSpell owner)
 		{
 			m_txSpell = owner;
 		}

@@ -5,22 +5,22 @@ using System;
 namespace LanguageDetection
 {
     [Serializable]
-    internal class TrieNode2
+    internal class WordTrieNode
     {
         private char key;
 
         /// <summary>
-        /// Initializes a new instance of the TrieNode2 class
+        /// Initializes a new instance of the WordTrieNode class
         /// </summary>
-        internal TrieNode2()
+        internal WordTrieNode()
         {
         }
 
         /// <summary>
-        /// Initializes a new instance of the TrieNode2 class
+        /// Initializes a new instance of the WordTrieNode class
         /// </summary>
         /// <param name="letter">Letter of the node</param>
-        internal TrieNode2(char letter)
+        internal WordTrieNode(char letter)
         {
             this.key = letter;
         }
@@ -28,12 +28,12 @@ namespace LanguageDetection
 
         private bool isEnd;
 
-        private TrieNode2[] children = new TrieNode2[0];
+        private WordTrieNode[] children = new WordTrieNode[0];
 
         /// <summary>
         /// Gets and sets the nodes of this node
         /// </summary>
-        public TrieNode2[] Children
+        public WordTrieNode[] Children
         {
             get { return children; }
             set { this.children = value; }

@@ -7,7 +7,7 @@ namespace LanguageDetection
     /// <summary>
     /// Builds the language scopes for one reading direction of a text.
     /// </summary>
-    internal class ScopeBuilder2
+    internal class DirectionScopeBuilder
     {
         internal static readonly int[] TableLimits =
         {
@@ -36,7 +36,7 @@ namespace LanguageDetection
         /// <summary>
         /// Constructor
         /// </summary>
-        internal ScopeBuilder2(LanguageDetector detector, ElementKind mode)
+        internal DirectionScopeBuilder(LanguageDetector detector, ElementKind mode)
         {
             Host = detector.Host;
             _parent = detector;
