@@ -15,7 +15,7 @@ namespace NorvoZo.Proofing
 		internal Affix[] m_rafxPrefixes = new Affix[0];
 		internal Affix[] m_rafxSuffixes = new Affix[0];
 
-		internal SpellCheckMode m_eFlagMode = SpellCheckMode.ModeZero;
+		internal FlagMode m_eFlagMode = FlagMode.Char;
 		internal bool m_bUseFlagAF = false;
 		internal string[] m_rAFFlags = new string[0];
 		internal string[] m_rstrAffFlags = new string[0];

@@ -61,7 +61,7 @@ namespace NorvoZo.Proofing
                             p_dicDictionary.m_cndConditions.m_bIsSlovakian), true, iLineNumber,
                             p_bCreateCompleteWordTree, null);
                     }
-                    else if (p_dicDictionary.m_cndConditions.m_eFlagMode != SpellCheckMode.ModeTwo)
+                    else if (p_dicDictionary.m_cndConditions.m_eFlagMode != FlagMode.Num)
                     {
                         AddWordToRoot(p_dicDictionary, AF2Affix(p_dicDictionary.m_cndConditions,
                             strWordBase), true, iLineNumber, p_bCreateCompleteWordTree, null);
@@ -80,7 +80,7 @@ namespace NorvoZo.Proofing
                             p_dicDictionary.m_cndConditions.m_bIsSlovakian), true, iLineNumber,
                             p_bCreateCompleteWordTree, null);
                     }
-                    else if (p_dicDictionary.m_cndConditions.m_eFlagMode != SpellCheckMode.ModeTwo)
+                    else if (p_dicDictionary.m_cndConditions.m_eFlagMode != FlagMode.Num)
                     {
                         AddWordToRoot(p_dicDictionary, strWordBase, true, iLineNumber, p_bCreateCompleteWordTree, null);
                     }
@@ -1232,10 +1232,10 @@ namespace NorvoZo.Proofing
 
             SearchFlag(p_oodDictionary.m_cndConditions, strLines);
 
-            if (p_oodDictionary.m_cndConditions.m_eFlagMode == SpellCheckMode.ModeTwo)
+            if (p_oodDictionary.m_cndConditions.m_eFlagMode == FlagMode.Num)
             {
                 m_bWasNUM = true;
-                p_oodDictionary.m_cndConditions.m_eFlagMode = SpellCheckMode.ModeOne;
+                p_oodDictionary.m_cndConditions.m_eFlagMode = FlagMode.Long;
             }
             p_oodDictionary.m_cndConditions.m_bForcedUTF8 = (((m_bIsArabian | m_bIsFrench) | m_bIsItalian) | m_bIsSlovakian);
             if ((((m_bIsItalian | m_bIsFrench) | m_bIsCatalan) | m_bIsOccitan))
@@ -1286,7 +1286,7 @@ namespace NorvoZo.Proofing
                                                  };
                                     p_oodDictionary.m_cndConditions.m_rafxSuffixes = Helper.AddNewAffix(p_oodDictionary.m_cndConditions.m_rafxSuffixes, suffix);
                                     m_rbSuffixes0[suffix.m_eFlag[0]] = true;
-                                    if (p_oodDictionary.m_cndConditions.m_eFlagMode != SpellCheckMode.ModeOne)
+                                    if (p_oodDictionary.m_cndConditions.m_eFlagMode != FlagMode.Long)
                                     {
                                         continue;
                                     }
@@ -1323,7 +1323,7 @@ namespace NorvoZo.Proofing
                                                  };
                                     p_oodDictionary.m_cndConditions.m_rafxPrefixes = Helper.AddNewAffix(p_oodDictionary.m_cndConditions.m_rafxPrefixes, prefix);
                                     m_rbPrefixes0[prefix.m_eFlag[0]] = true;
-                                    if (p_oodDictionary.m_cndConditions.m_eFlagMode != SpellCheckMode.ModeOne)
+                                    if (p_oodDictionary.m_cndConditions.m_eFlagMode != FlagMode.Long)
                                     {
                                         continue;
                                     }
@@ -1448,7 +1448,7 @@ namespace NorvoZo.Proofing
 
             if (m_bWasNUM)
             {
-                p_oodDictionary.m_cndConditions.m_eFlagMode = SpellCheckMode.ModeTwo;
+                p_oodDictionary.m_cndConditions.m_eFlagMode = FlagMode.Num;
                 NUMAffixesToLONG(p_oodDictionary.m_cndConditions);
             }
 
@@ -1673,16 +1673,16 @@ namespace NorvoZo.Proofing
                     cndNewConditions.m_rAFFlags = Helper.AddNewString(cndNewConditions.m_rAFFlags, mc[1].Value);
                     cndNewConditions.m_bUseFlagAF = true;
                 }
-                else if (cndNewConditions.m_eFlagMode == SpellCheckMode.ModeZero && s.StartsWith("FLAG"))
+                else if (cndNewConditions.m_eFlagMode == FlagMode.Char && s.StartsWith("FLAG"))
                 {
                     var mc = rgxRegexB.Matches(s);
                     if (mc[1].Value == "long")
                     {
-                        cndNewConditions.m_eFlagMode = SpellCheckMode.ModeOne;
+                        cndNewConditions.m_eFlagMode = FlagMode.Long;
                     }
                     else if (mc[1].Value == "num")
                     {
-                        cndNewConditions.m_eFlagMode = SpellCheckMode.ModeTwo;
+                        cndNewConditions.m_eFlagMode = FlagMode.Num;
                     }
                 }
             }
@@ -1760,7 +1760,7 @@ namespace NorvoZo.Proofing
         {
             if (m_rbSuffixes0[p_strSuffix[0]])
             {
-                if (p_cndConditions.m_eFlagMode == SpellCheckMode.ModeOne)
+                if (p_cndConditions.m_eFlagMode == FlagMode.Long)
                 {
                     if (m_rbSuffixes1[p_strSuffix[1]])
                     {
@@ -1796,7 +1796,7 @@ namespace NorvoZo.Proofing
         {
             if (m_rbPrefixes0[p_strPrefix[0]])
             {
-                if (p_cndConditions.m_eFlagMode == SpellCheckMode.ModeOne)
+                if (p_cndConditions.m_eFlagMode == FlagMode.Long)
                 {
                     if (m_rbPrefixes1[p_strPrefix[1]])
                     {

@@ -184,10 +184,10 @@ namespace LanguageDetection
         ModeTwoAndFour = 6
     }
 
-    internal enum SpellCheckMode
+    internal enum FlagMode
     {
-        ModeZero = 0,
-        ModeOne = 1,
-        ModeTwo = 2
+        Char = 0,
+        Long = 1,
+        Num = 2
     }
 }
