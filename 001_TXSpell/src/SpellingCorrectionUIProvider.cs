@@ -410,7 +410,7 @@ namespace NorvoZo.Proofing
 					}
 					int start = this.m_SManaging.CurrentPosition.Start;
 					this.m_SManaging.TextAdapterRef.IgnoreWord(words, this.m_SManaging.CurrentPosition.WordObject, this.newWord);
-					object replacedWord = this.m_SManaging.TextAdapterRef.GetItemOfKindTwo(words, start);
+					object replacedWord = this.m_SManaging.TextAdapterRef.GetIgnoredItem(words, start);
 					this.m_SManaging.TextAdapterRef.SetIsDuplicate(replacedWord, true);
 					this.m_SManaging.TextAdapterRef.SetIsIgnored(replacedWord, false);
 				}
@@ -600,12 +600,12 @@ namespace NorvoZo.Proofing
 				{
 					int count;
 					object words = this.m_SManaging.TextAdapterRef.GetMisspelledWords(element);
-					if ((count = this.m_SManaging.TextAdapterRef.GetCountOfKindTwo(words)) > 0)
+					if ((count = this.m_SManaging.TextAdapterRef.GetIgnoredCount(words)) > 0)
 					{
 						int position = 0;
 						for (int i = 0; i < count; i++)
 						{
-							object word = this.m_SManaging.TextAdapterRef.GetItemOfKindTwo(words, position);
+							object word = this.m_SManaging.TextAdapterRef.GetIgnoredItem(words, position);
 							int start = this.m_SManaging.TextAdapterRef.GetMisspelledStart(word);
 							int length = this.m_SManaging.TextAdapterRef.GetMisspelledLength(word);
 							string text = this.m_SManaging.TextAdapterRef.GetMisspelledText(word);
@@ -2275,14 +2275,14 @@ namespace NorvoZo.Proofing
 			private WordRecord FindWordInElement(DocumentElementInfo element, bool fromStart)
 			{
 				System.Collections.ICollection words = this.TextAdapterRef.GetMisspelledWords(element.Element);
-				if (words.Count > this.TextAdapterRef.GetCountOfKindTwo(words))
+				if (words.Count > this.TextAdapterRef.GetIgnoredCount(words))
 				{
-					object word = fromStart ? this.TextAdapterRef.GetItemOfKindFive(words, 0) : this.TextAdapterRef.GetItemByKindFive(words);
+					object word = fromStart ? this.TextAdapterRef.GetNotIgnoredItem(words, 0) : this.TextAdapterRef.GetNotIgnoredItemAtInput(words);
 					while (this.TextAdapterRef.GetIsIgnored(word))
 					{
 						int start = this.TextAdapterRef.GetMisspelledStart(word);
 						int length = this.TextAdapterRef.GetMisspelledLength(word);
-						word = this.TextAdapterRef.GetItemOfKindFive(words, start + length);
+						word = this.TextAdapterRef.GetNotIgnoredItem(words, start + length);
 					}
 					WordRecord record = new WordRecord(word, element, this.TextAdapterRef);
 					if (!fromStart && this.IsBeforeCurrent(record))

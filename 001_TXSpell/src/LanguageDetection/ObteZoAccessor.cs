@@ -294,12 +294,12 @@ namespace LanguageDetection
   	}
   	//TX 18
 
-	internal int GetCountOfKindTwo(object MW_array)
+	internal int GetIgnoredCount(object MW_array)
 	{
 		return (int)MisspelledWordCollection_GetCount.Invoke(MW_array, new object[]{2});
 	}
 
-	internal int GetCountOfKindFive(object MW_array)
+	internal int GetNotIgnoredCount(object MW_array)
 	{
 		return (int)MisspelledWordCollection_GetCount.Invoke(MW_array, new object[]{5});
 	}
@@ -324,17 +324,17 @@ namespace LanguageDetection
   		return MisspelledWordCollection_GetItem2.Invoke(iMWC, new object[]{index});
   	}
 
-  	internal object GetItemOfKindTwo(object misspelledWords, int index)
+  	internal object GetIgnoredItem(object misspelledWords, int index)
   	{
   		return MisspelledWordCollection_GetItem_MisspelledWordKind_Int.Invoke(misspelledWords, new object[]{index, 2});
   	}
 
-  	internal object GetItemOfKindFive(object misspelledWords, int index)
+  	internal object GetNotIgnoredItem(object misspelledWords, int index)
   	{
   		return MisspelledWordCollection_GetItem_MisspelledWordKind_Int.Invoke(misspelledWords, new object[]{index, 5});
   	}
 
-  	internal object GetItemByKindFive(object misspelledWords)
+  	internal object GetNotIgnoredItemAtInput(object misspelledWords)
   	{
   		return MisspelledWordCollection_GetItem_MisspelledWordKind.Invoke(misspelledWords, new object[]{5});
   	}

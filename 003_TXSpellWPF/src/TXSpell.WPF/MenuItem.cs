@@ -175,13 +175,13 @@ namespace NorvoZo.WPF.Proofing
                 ICollection colChars = this.m_pnorvoZo.GetMisspelledWords(oText);
 
                 int nCollectionCount;
-                if((nCollectionCount = this.m_pnorvoZo.GetCountOfKindTwo(colChars)) > 0)
+                if((nCollectionCount = this.m_pnorvoZo.GetIgnoredCount(colChars)) > 0)
                 {
                     int nCurPos = 0;
 
                     for(int i = 0; i < nCollectionCount; i++)
                     {
-                        object oTextAttrbutes = this.m_pnorvoZo.GetItemOfKindTwo(colChars, nCurPos);
+                        object oTextAttrbutes = this.m_pnorvoZo.GetIgnoredItem(colChars, nCurPos);
 
                         int nPos = this.m_pnorvoZo.GetMisspelledStart(oTextAttrbutes);
                         int nLength = this.m_pnorvoZo.GetMisspelledLength(oTextAttrbutes);

@@ -173,12 +173,12 @@ namespace NorvoZo.Proofing
             {
                 int iParagraphCount2;
                 object oParagraph = this.obteZoHelper.GetMisspelledWords(oParagraphs);
-                if ((iParagraphCount2 = this.obteZoHelper.GetCountOfKindTwo(oParagraph)) > 0)
+                if ((iParagraphCount2 = this.obteZoHelper.GetIgnoredCount(oParagraph)) > 0)
                 {
                     int iParagraph = 0;
                     for (int i = 0; i < iParagraphCount2; i++)
                     {
-                        object oSplittedParagraph = this.obteZoHelper.GetItemOfKindTwo(oParagraph, iParagraph);
+                        object oSplittedParagraph = this.obteZoHelper.GetIgnoredItem(oParagraph, iParagraph);
 
                         int iStart = this.obteZoHelper.GetMisspelledStart(oSplittedParagraph);
                         int iLength = this.obteZoHelper.GetMisspelledLength(oSplittedParagraph);
