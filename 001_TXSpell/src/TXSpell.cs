@@ -39,7 +39,7 @@ namespace NorvoZo.Proofing
 
 		internal Hyphenator hyphenator;
 
-		private SpellEngine spellEngine;
+		private LanguageRecognizer languageRecognizer;
 
 		internal bool isReady;
 
@@ -100,7 +100,7 @@ namespace NorvoZo.Proofing
 			this.license = (ProofingLicense)LicenseManager.Validate(typeof(TXSpell), this);
 			this.resources = new ResourceManager(typeof(TXSpell));
 			this.spellChecker.MarkZWords = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
-			this.spellEngine = new SpellEngine();
+			this.languageRecognizer = new LanguageRecognizer();
 			this.suggestionEngine = new SuggestionEngine(this);
 			this.suggestionEngine.letterTable = new InputLanguageResolver();
 			this.hyphenator = new Hyphenator(this);
@@ -117,7 +117,7 @@ namespace NorvoZo.Proofing
 			this.license = (ProofingLicense)LicenseManager.Validate(typeof(TXSpell), this);
 			this.resources = new ResourceManager(typeof(TXSpell));
 			this.spellChecker.MarkZWords = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
-			this.spellEngine = new SpellEngine();
+			this.languageRecognizer = new LanguageRecognizer();
 			this.suggestionEngine = new SuggestionEngine(this);
 			this.suggestionEngine.letterTable = new InputLanguageResolver();
 			this.hyphenator = new Hyphenator(this);
@@ -137,7 +137,7 @@ namespace NorvoZo.Proofing
 			this.component = p_oTxSpellComponent;
 			this.resources = new ResourceManager(typeof(TXSpell));
 			this.spellChecker.MarkZWords = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
-			this.spellEngine = new SpellEngine();
+			this.languageRecognizer = new LanguageRecognizer();
 			this.suggestionEngine = new SuggestionEngine(this);
 			this.suggestionEngine.letterTable = new InputLanguageResolver();
 			this.hyphenator = new Hyphenator(this);
@@ -157,7 +157,7 @@ namespace NorvoZo.Proofing
 			this.component = p_oTxSpellComponent;
 			this.resources = new ResourceManager(typeof(TXSpell));
 			this.spellChecker.MarkZWords = (this.isTrialMode = (this.license.Level == LicenseLevel.Trial));
-			this.spellEngine = new SpellEngine();
+			this.languageRecognizer = new LanguageRecognizer();
 			this.suggestionEngine = new SuggestionEngine(this);
 			this.suggestionEngine.letterTable = new InputLanguageResolver();
 			this.hyphenator = new Hyphenator(this);
@@ -433,7 +433,7 @@ namespace NorvoZo.Proofing
 			{
 				throw new ArgumentNullException(this.resources.GetString("ERR_PARAMETER_IS_NULL"));
 			}
-			this.languageScopes = this.spellEngine.GetLanguageScopes(this, text);
+			this.languageScopes = this.languageRecognizer.GetLanguageScopes(this, text);
 		}
 
 		public void Check(string text)
@@ -1622,7 +1622,7 @@ namespace NorvoZo.Proofing
 		{
 			get
 			{
-				return this.spellEngine.GetCultures();
+				return this.languageRecognizer.GetCultures();
 			}
 			set
 			{
@@ -1630,7 +1630,7 @@ namespace NorvoZo.Proofing
 				{
 					throw new ArgumentNullException(this.resources.GetString("ERR_VALUE_IS_NULL"));
 				}
-				this.spellEngine.SetCultures(value);
+				this.languageRecognizer.SetCultures(value);
 			}
 		}
 

@@ -10,7 +10,7 @@ namespace LanguageDetection
 {
     internal class BidiResolver
     {
-        internal BidiResolver(SpellEngine owner)
+        internal BidiResolver(LanguageRecognizer owner)
         {
             containsRtl = false;
             this.owner = owner;
@@ -82,7 +82,7 @@ namespace LanguageDetection
         private const ElementKind RightToLeftOverride = (ElementKind)21;
         private const ElementKind PopDirectionalFormat = (ElementKind)22;
 
-        private SpellEngine owner;
+        private LanguageRecognizer owner;
         private RunList[] levels = new RunList[128];
         private System.Collections.Generic.List<BidiChar> europeanNumbers = new System.Collections.Generic.List<BidiChar>();
         private System.Collections.Generic.List<BracketPair> matchedPairs = new System.Collections.Generic.List<BracketPair>();

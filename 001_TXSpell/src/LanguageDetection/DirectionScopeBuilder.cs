@@ -15,7 +15,7 @@ namespace LanguageDetection
             974, 1103, 1105, 1118, 1119, 1169, 1417, 1514, 1705, 1740, 1746, 7929
         };
 
-        internal SpellEngine Host;
+        internal LanguageRecognizer Host;
 
         private LanguageDetector _parent;
         private int _currentSentence;

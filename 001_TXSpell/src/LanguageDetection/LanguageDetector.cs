@@ -9,7 +9,7 @@ namespace LanguageDetection
     /// </summary>
     internal class LanguageDetector
     {
-        internal SpellEngine Host;
+        internal LanguageRecognizer Host;
 
         private int textPos;
         private bool hasSwitched;
@@ -28,7 +28,7 @@ namespace LanguageDetection
         /// <summary>
         /// Constructor
         /// </summary>
-        internal LanguageDetector(SpellEngine host)
+        internal LanguageDetector(LanguageRecognizer host)
         {
             this.Host = host;
         }

@@ -13,11 +13,11 @@ namespace LanguageDetection
     internal class LanguageSlot
     {
         private int index;
-        private SpellEngine engine;
+        private LanguageRecognizer engine;
 
         internal SlotStatus Status = new SlotStatus();
 
-        internal LanguageSlot(int index, SpellEngine engine)
+        internal LanguageSlot(int index, LanguageRecognizer engine)
         {
             this.index = index;
             this.engine = engine;
@@ -101,7 +101,7 @@ namespace LanguageDetection
             // with the data of one language only, the merged table serves all languages
             this.Status.Tables[0].IsUniversal = languages <= 1;
 
-            new SpellCheckWorker(this.index, this.engine).BeginUpdate();
+            new ProfileMergeWorker(this.index, this.engine).BeginUpdate();
         }
 
         private static void AddWord(WordTrieNode root, string word, int id)

@@ -3,15 +3,15 @@ using System.Collections.Generic;
 
 namespace LanguageDetection
 {
-    internal class SpellCheckWorker
+    internal class ProfileMergeWorker
     {
-        private SpellEngine m_oLanguageRecognition;
+        private LanguageRecognizer m_oLanguageRecognition;
         private int iHashLCID;
         private Thread t;
 
         private List<ProfileTable> m_lstLanguages = new List<ProfileTable>();
 
-        internal SpellCheckWorker(int p_iHashLCID, SpellEngine p_oLanguageRecognition)
+        internal ProfileMergeWorker(int p_iHashLCID, LanguageRecognizer p_oLanguageRecognition)
         {
             this.iHashLCID = p_iHashLCID;
             this.m_oLanguageRecognition = p_oLanguageRecognition;

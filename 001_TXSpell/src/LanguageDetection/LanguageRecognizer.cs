@@ -55,7 +55,7 @@ namespace LanguageDetection
         }
     }
 
-    internal class SpellEngine
+    internal class LanguageRecognizer
     {
         bool bIsInitialized = false;
 
@@ -77,7 +77,7 @@ namespace LanguageDetection
         int[] siteLanguages = new int[] { 1, 2, 3, 5, 6, 7, 8, 9, 10, 12, 13, 16, 19, 20, 21, 22, 24, 25, 26, 27, 29, 
         32, 34, 35, 36, 37, 39, 41, 42, 43, 54, 86, 31770, 1154 };
 
-        internal SpellEngine()
+        internal LanguageRecognizer()
         {
             Data.EnabledLcids.AddRange(new int[] { 1, 7, 9, 10, 12, 22, 25 });
                         
