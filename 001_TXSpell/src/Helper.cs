@@ -185,7 +185,7 @@ namespace NorvoZo.Proofing
 		/// Removes a loaded branch from the index of the words not loaded yet. Branches that become empty are
 		/// removed as well, except the nodes of the first level: their emptied child arrays become null.
 		/// </summary>
-		internal static void RemoveWord2(Node p_ndRoot, string p_strPath)
+		internal static void RemoveLoadedBranch(Node p_ndRoot, string p_strPath)
 		{
 			if (p_ndRoot == null || p_strPath.Length < 2)
 				return;

@@ -7,7 +7,7 @@ namespace NorvoZo.Proofing
     {
         internal TXSpell owner;
 
-        private int hi = -1;
+        private int position = -1;
 
         internal HyphenationListCollection()
         {
@@ -20,13 +20,13 @@ namespace NorvoZo.Proofing
 
         public bool MoveNext()
         {
-            this.hi++;
-            return this.hi < base.List.Count;
+            this.position++;
+            return this.position < base.List.Count;
         }
 
         public void Reset()
         {
-            this.hi = -1;
+            this.position = -1;
         }
 
         public object Current
@@ -36,7 +36,7 @@ namespace NorvoZo.Proofing
                 object result;
                 try
                 {
-                    result = base.List[this.hi];
+                    result = base.List[this.position];
                 }
                 catch (ArgumentOutOfRangeException)
                 {

@@ -141,7 +141,7 @@ namespace NorvoZo.Proofing
 			internal bool UndoEditOn; internal bool UndoEditNotified;
 
 			private System.Collections.Generic.List<SortKey> swcIndexesToSort = new System.Collections.Generic.List<SortKey>();
-			private System.Collections.Generic.List<int> iList_CorrectGrowls = new System.Collections.Generic.List<int>();
+			private System.Collections.Generic.List<int> ignoredStarts = new System.Collections.Generic.List<int>();
 			private string newWord;
 			private string sourceText;
 			private string changedText;
@@ -661,9 +661,9 @@ namespace NorvoZo.Proofing
 			/// </summary>
 			internal void RemoveDuplicateWords()
 			{
-				this.iList_CorrectGrowls.Sort();
+				this.ignoredStarts.Sort();
 				int first = 0;
-				foreach (int start in this.iList_CorrectGrowls)
+				foreach (int start in this.ignoredStarts)
 				{
 					for (int i = first; i < this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.Count; i++)
 					{
@@ -745,7 +745,7 @@ namespace NorvoZo.Proofing
 						string messageText;
 						if (!this.ValidateCorrectedWord(this.newWord, out messageText))
 						{
-							this.iList_CorrectGrowls.Add(this.m_SManaging.CurrentPosition.Start);
+							this.ignoredStarts.Add(this.m_SManaging.CurrentPosition.Start);
 						}
 						IncorrectWord nextWord = this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.Count > 0 ? this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords[0] : null;
 						this.UpdateFollowingWord(followingDuplicate, nextWord);
@@ -786,7 +786,7 @@ namespace NorvoZo.Proofing
 								string messageText;
 								if (!this.ValidateCorrectedWord(this.newWord, out messageText))
 								{
-									this.iList_CorrectGrowls.Add(word.m_iStart);
+									this.ignoredStarts.Add(word.m_iStart);
 								}
 								IncorrectWord nextWord = this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.Count > word.Index ? this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords[word.Index] : null;
 								this.UpdateFollowingWord(followingDuplicate, nextWord);
@@ -869,7 +869,7 @@ namespace NorvoZo.Proofing
 				if (!this.m_SCPSpellingCorrectionProvider.Spell.RaiseIncorrectWordChanging(
 					new IncorrectWordChangingEventArgs(this, (IncorrectWord)this.m_SManaging.CurrentPosition.WordObject, TXSpell.ChangeType.Ignore)))
 				{
-					this.iList_CorrectGrowls.Add(this.m_SCPSpellingCorrectionProvider.StatePart.CurrentPosition.Start);
+					this.ignoredStarts.Add(this.m_SCPSpellingCorrectionProvider.StatePart.CurrentPosition.Start);
 					this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.RemoveWord((IncorrectWord)this.m_SCPSpellingCorrectionProvider.StatePart.CurrentPosition.WordObject);
 				}
 			}
@@ -890,7 +890,7 @@ namespace NorvoZo.Proofing
 						if (!this.m_SCPSpellingCorrectionProvider.Spell.RaiseIncorrectWordChanging(
 							new IncorrectWordChangingEventArgs(this, word, TXSpell.ChangeType.Ignore)))
 						{
-							this.iList_CorrectGrowls.Add(word.m_iStart);
+							this.ignoredStarts.Add(word.m_iStart);
 							i = word.m_iIndex - 1;
 							this.m_SCPSpellingCorrectionProvider.Spell.IncorrectWords.RemoveWord(word);
 						}
@@ -982,11 +982,11 @@ namespace NorvoZo.Proofing
 			/// </summary>
 			private void ShiftIgnoredStarts(int start, int delta)
 			{
-				for (int i = 0; i < this.iList_CorrectGrowls.Count; i++)
+				for (int i = 0; i < this.ignoredStarts.Count; i++)
 				{
-					if (start <= this.iList_CorrectGrowls[i])
+					if (start <= this.ignoredStarts[i])
 					{
-						this.iList_CorrectGrowls[i] -= delta;
+						this.ignoredStarts[i] -= delta;
 					}
 				}
 			}

@@ -13,17 +13,17 @@ namespace NorvoZo.Proofing
             return this.GetEnumerator();
         }
 
-        private int hi = -1;
+        private int position = -1;
 
         public bool MoveNext()
         {
-            this.hi++;
-            return this.hi < base.List.Count;
+            this.position++;
+            return this.position < base.List.Count;
         }
 
         public void Reset()
         {
-            this.hi = -1;
+            this.position = -1;
         }
 
         public object Current
@@ -33,7 +33,7 @@ namespace NorvoZo.Proofing
                 object result;
                 try
                 {
-                    result = base.List[this.hi];
+                    result = base.List[this.position];
                 }
                 catch (ArgumentOutOfRangeException)
                 {

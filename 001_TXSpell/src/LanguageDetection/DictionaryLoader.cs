@@ -166,7 +166,7 @@ namespace LanguageDetection
                     this.GetCombinedWord(chars, m_dictionary);
                 }
                 // remove branch from m_rndRoot
-                Helper.RemoveWord2(m_dictionary.m_rndRoot, word);
+                Helper.RemoveLoadedBranch(m_dictionary.m_rndRoot, word);
             }
         }       
         #endregion "Private" methods

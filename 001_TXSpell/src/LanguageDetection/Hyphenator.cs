@@ -677,7 +677,7 @@ namespace LanguageDetection
 
         private PositionScore[] findHyphenation(string text, TrieNode objNode, PositionScore[] hp, bool isFirst)
         {
-            PositionScore[] hpp = findHyphenation2(objNode, hp, isFirst, text);
+            PositionScore[] hpp = applyNodePatterns(objNode, hp, isFirst, text);
 
             if (text.Length > 0)
             {
@@ -692,7 +692,7 @@ namespace LanguageDetection
             return hpp;
         }
 
-        private PositionScore[] findHyphenation2(TrieNode node, PositionScore[] hp, bool isFirst, string text)
+        private PositionScore[] applyNodePatterns(TrieNode node, PositionScore[] hp, bool isFirst, string text)
         {
             PositionScore[] ret = hp;
             if (node.Patterns.Count > 0)

@@ -18,7 +18,7 @@ namespace LanguageDetection
         private DirectionScopeBuilder secondaryBuilder;
         private DirectionScopeBuilder activeBuilder;
         private ScopeBuilder scopeBuilder = new ScopeBuilder();
-        private List<TextState> morSentences = new List<TextState>();
+        private List<TextState> sentences = new List<TextState>();
         private LanguageScopeCollection scope = new LanguageScopeCollection();
         private int[] supportedLcids = new int[0];
         private LanguageResolver languageResolver = new LanguageResolver();
@@ -37,7 +37,7 @@ namespace LanguageDetection
         {
             scopeBuilder.Reset();
             textPos = 0;
-            morSentences.Clear();
+            sentences.Clear();
             currentKind = ElementKind.Code163;
             supportedLcids = Host.GetSupportedLcids();
             primaryBuilder = new DirectionScopeBuilder(this, ElementKind.Code0);

@@ -6,17 +6,17 @@ namespace LanguageDetection
     internal class LocaleItem
     {
         private CultureInfo m_language;
-        private string m_cb = null;
+        private string m_localeString = null;
 
         internal LocaleItem(CultureInfo lang)
         {
             m_language = lang;
-            m_cb = Helper.GetLocaleString(m_language);
+            m_localeString = Helper.GetLocaleString(m_language);
         }
 
         public override string ToString()
         {
-            return m_cb;
+            return m_localeString;
         }
         
         internal CultureInfo Culture

@@ -7,7 +7,7 @@ namespace LanguageDetection
     {
         private LanguageRecognizer m_oLanguageRecognition;
         private int iHashLCID;
-        private Thread t;
+        private Thread thread;
 
         private List<ProfileTable> m_lstLanguages = new List<ProfileTable>();
 
@@ -19,8 +19,8 @@ namespace LanguageDetection
 
         internal void BeginUpdate()
         {
-            if (t != null)
-                do { } while (t.ThreadState == System.Threading.ThreadState.Running);
+            if (thread != null)
+                do { } while (thread.ThreadState == System.Threading.ThreadState.Running);
 
             m_lstLanguages.Clear();
 
@@ -50,8 +50,8 @@ namespace LanguageDetection
                 return;
             }
 
-            t = new Thread(new ThreadStart(Run));
-            t.Start();
+            thread = new Thread(new ThreadStart(Run));
+            thread.Start();
         }
 
         private void Run()

@@ -569,7 +569,7 @@ namespace LanguageDetection
 				int[][] pos = FindBounds(word, ((OpenOfficeDictionary)dic).PendingRoot);
 				if (pos != null) {
 					LoadWords(pos, dic);
-					Helper.RemoveWord2(((OpenOfficeDictionary)dic).PendingRoot, word.Substring(0, dic.m_iLoadDepth).ToLower());
+					Helper.RemoveLoadedBranch(((OpenOfficeDictionary)dic).PendingRoot, word.Substring(0, dic.m_iLoadDepth).ToLower());
 				}
 			}
 			return SearchStem(word, info, dic) || SearchPrefixed(word, info, dic);
@@ -621,7 +621,7 @@ namespace LanguageDetection
 									int[][] pos = FindBounds(sub, ((OpenOfficeDictionary)dic).PendingRoot);
 									if (pos != null) {
 										LoadWords(pos, dic);
-										Helper.RemoveWord2(((OpenOfficeDictionary)dic).PendingRoot, sub.Substring(0, dic.m_iLoadDepth).ToLower());
+										Helper.RemoveLoadedBranch(((OpenOfficeDictionary)dic).PendingRoot, sub.Substring(0, dic.m_iLoadDepth).ToLower());
 									}
 								}
 								if (this.SearchNode(wordRoot, sub, info, group, dic)) {
@@ -842,7 +842,7 @@ namespace LanguageDetection
 					int[][] pos = FindBounds(sub, ((OpenOfficeDictionary)dic).PendingRoot);
 					if (pos != null) {
 						LoadWords(pos, dic);
-						Helper.RemoveWord2(((OpenOfficeDictionary)dic).PendingRoot, sub.Substring(0, dic.m_iLoadDepth).ToLower());
+						Helper.RemoveLoadedBranch(((OpenOfficeDictionary)dic).PendingRoot, sub.Substring(0, dic.m_iLoadDepth).ToLower());
 					}
 				}
 				TrieValueNode ownNode;
