@@ -2793,7 +2793,7 @@ namespace NorvoZo.Proofing
 				{
 					if (this.CurrentPosition == null || this.LastPosition == null)
 					{
-						if ((object)this.CurrentPosition != (object)this.LastPosition)
+						if (this.CurrentPosition != this.LastPosition)
 						{
 							this.LastPosition = this.CurrentPosition;
 							return true;

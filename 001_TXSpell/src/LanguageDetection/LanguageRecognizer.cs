@@ -18,10 +18,8 @@ namespace LanguageDetection
         internal List<LanguageScope> Scopes = new List<LanguageScope>();
         internal SegmentCollection Stats = new SegmentCollection();
 
-        // preset size
         internal double[] Weights = new double[89];
 
-        // preset size
         internal int[] Counts = new int[9];
         internal double[] Totals = new double[9];
 

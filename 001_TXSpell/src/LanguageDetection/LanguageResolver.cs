@@ -558,7 +558,7 @@ namespace LanguageDetection
             for (int i = 0; i < ranges.Count; i++)
             {
                 LanguageType type = LanguageType.Neutral;
-                if (ranges[i][2] == 7)
+                if (ranges[i][2] == (int)LanguageType.Neutral)
                 {
                     for (int j = i - 1; j >= 0 && type == LanguageType.Neutral; type = (LanguageType)ranges[j][2], j--)
                     {
