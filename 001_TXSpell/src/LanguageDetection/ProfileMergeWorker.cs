@@ -84,14 +84,14 @@ namespace LanguageDetection
         {
             for (int i = 0; i < p_aCurrentSet.Length; i++)
             {
-                foreach (Category itemHash in p_aCurrentSet[i])
+                foreach (Category category in p_aCurrentSet[i])
                 {
-                    foreach (Group hand in itemHash.Groups)
+                    foreach (Group group in category.Groups)
                     {
                         p_aMergedSet[i] = Merge(p_aMergedSet[i],
-                            itemHash.Name,
-                            hand.Name,
-                            hand.Entries[0].LanguageId);
+                            category.Name,
+                            group.Name,
+                            group.Entries[0].LanguageId);
                     }
                 }
             }
@@ -103,74 +103,74 @@ namespace LanguageDetection
         /// Adds the group of the given category with the given language id to the merged array.
         /// </summary>
         /// <param name="p_aMergedArray"></param>
-        /// <param name="p_acuHashes"></param>
-        /// <param name="p_aHandSet"></param>
-        /// <param name="p_classCount"></param>
+        /// <param name="p_strCategoryName"></param>
+        /// <param name="p_strGroupName"></param>
+        /// <param name="p_iLanguageId"></param>
         /// <returns></returns>
         private Category[] Merge(
             Category[] p_aMergedArray,
-            string p_acuHashes,
-            string p_aHandSet,
-            int p_classCount
+            string p_strCategoryName,
+            string p_strGroupName,
+            int p_iLanguageId
             )
         {
-            Category oHashFrequencySet = null;
+            Category oCategory = null;
             int iIndex = 0;
             foreach (Category set in p_aMergedArray)
             {
-                if (set.Name == p_acuHashes)
+                if (set.Name == p_strCategoryName)
                 {
-                    oHashFrequencySet = set;
+                    oCategory = set;
                     break;
                 }
                 iIndex++;
             }
 
 
-            if (oHashFrequencySet != null)
+            if (oCategory != null)
             {
-                Group handSet = null;
-                int iHandIndex = 0;
+                Group matchingGroup = null;
+                int iGroupIndex = 0;
 
-                // find the right hand set
-                foreach (Group set in oHashFrequencySet.Groups)
+                // find the right group
+                foreach (Group set in oCategory.Groups)
                 {
-                    if (set.Name == p_aHandSet)
+                    if (set.Name == p_strGroupName)
                     {
-                        handSet = set;
+                        matchingGroup = set;
                         break;
                     }
 
-                    iHandIndex++;
+                    iGroupIndex++;
                 }
 
-                if (handSet != null)
+                if (matchingGroup != null)
                 {
-                    oHashFrequencySet.Groups[iHandIndex] = AddEntry(handSet, p_classCount);
+                    oCategory.Groups[iGroupIndex] = AddEntry(matchingGroup, p_iLanguageId);
                 }
                 else
                 {
-                    // hand not found
+                    // group not found
 
-                    Group[] handSetsNew = new Group[oHashFrequencySet.Groups.Length + 1];
+                    Group[] groupsNew = new Group[oCategory.Groups.Length + 1];
 
                     // copy existing sets
-                    for (int i = 0; i < oHashFrequencySet.Groups.Length; i++)
+                    for (int i = 0; i < oCategory.Groups.Length; i++)
                     {
-                        handSetsNew[i] = oHashFrequencySet.Groups[i];
+                        groupsNew[i] = oCategory.Groups[i];
                     }
 
-                    Group handSetNew = new Group();
-                    handSetNew.Name = p_aHandSet;
-                    handSetNew.Entries = new LanguageEntry[1] { 
-                        new LanguageEntry(p_classCount, 0d) };
+                    Group newGroup = new Group();
+                    newGroup.Name = p_strGroupName;
+                    newGroup.Entries = new LanguageEntry[1] { 
+                        new LanguageEntry(p_iLanguageId, 0d) };
 
-                    handSetsNew[oHashFrequencySet.Groups.Length] = handSetNew;
+                    groupsNew[oCategory.Groups.Length] = newGroup;
 
-                    oHashFrequencySet.Groups = handSetsNew;
+                    oCategory.Groups = groupsNew;
                 }
 
-                p_aMergedArray[iIndex] = oHashFrequencySet;
+                p_aMergedArray[iIndex] = oCategory;
                 return p_aMergedArray;
             }
             else
@@ -183,44 +183,44 @@ namespace LanguageDetection
                     arrayNew[i] = p_aMergedArray[i];
                 }
 
-                Category handSetNew = new Category();
-                handSetNew.Name = p_acuHashes;
-                Group handHashSet = new Group();
-                handHashSet.Name = p_aHandSet;
-                handHashSet.Entries = new LanguageEntry[1] { 
-                    new LanguageEntry(p_classCount, 0d) };
+                Category newCategory = new Category();
+                newCategory.Name = p_strCategoryName;
+                Group newGroup = new Group();
+                newGroup.Name = p_strGroupName;
+                newGroup.Entries = new LanguageEntry[1] { 
+                    new LanguageEntry(p_iLanguageId, 0d) };
 
-                handSetNew.Groups = new Group[1] { handHashSet };
+                newCategory.Groups = new Group[1] { newGroup };
 
-                arrayNew[p_aMergedArray.Length] = handSetNew;
+                arrayNew[p_aMergedArray.Length] = newCategory;
 
                 return arrayNew;
             }
         }
 
-        private Group AddEntry(Group p_oHandFrequencySet, int p_iClassCount)
+        private Group AddEntry(Group p_oGroup, int p_iLanguageId)
         {
-            foreach (LanguageEntry set in p_oHandFrequencySet.Entries)
+            foreach (LanguageEntry set in p_oGroup.Entries)
             {
-                if (set.LanguageId == p_iClassCount)
+                if (set.LanguageId == p_iLanguageId)
                 {
-                    return p_oHandFrequencySet;
+                    return p_oGroup;
                 }
             }
 
-            LanguageEntry[] setsNew = new LanguageEntry[p_oHandFrequencySet.Entries.Length + 1];
+            LanguageEntry[] setsNew = new LanguageEntry[p_oGroup.Entries.Length + 1];
                 
             // copy existing sets
-            for (int i = 0; i < p_oHandFrequencySet.Entries.Length; i++)
+            for (int i = 0; i < p_oGroup.Entries.Length; i++)
             {
-                setsNew[i] = p_oHandFrequencySet.Entries[i];
+                setsNew[i] = p_oGroup.Entries[i];
             }
 
-            setsNew[p_oHandFrequencySet.Entries.Length] = new LanguageEntry(p_iClassCount, 0d);
+            setsNew[p_oGroup.Entries.Length] = new LanguageEntry(p_iLanguageId, 0d);
 
-            p_oHandFrequencySet.Entries = setsNew;
+            p_oGroup.Entries = setsNew;
 
-            return p_oHandFrequencySet;
+            return p_oGroup;
         }     
     }
 }
