@@ -2417,10 +2417,10 @@ namespace NorvoZo.Proofing
 			/// </summary>
 			private void DoControls(Boolean isModeChanged)
 			{
-				Boolean data_1 = this.CheckIf_ObteZoChanged();
-				Boolean data_2 = !this.CheckIf_IFormattedTextChanged();
-				Boolean data_3 = this.CheckIf_ObteZoTextChanged();
-				Boolean data_4 = this.CheckIf_WordToCorrectChanged(data_2);
+				Boolean obteZoChanged = this.CheckIf_ObteZoChanged();
+				Boolean formattedTextChanged = !this.CheckIf_IFormattedTextChanged();
+				Boolean textChanged = this.CheckIf_ObteZoTextChanged();
+				Boolean wordToCorrectChanged = this.CheckIf_WordToCorrectChanged(formattedTextChanged);
 
 				this.m_CCCorrectionHandler.NotifyChangedFlags();
 				this.m_PHandling.NotifyPreviewChanges();
@@ -2431,19 +2431,19 @@ namespace NorvoZo.Proofing
 				{
 					this.SetPropertyChanged("Mode");
 				}
-				if (data_1)
+				if (obteZoChanged)
 				{
 					this.SetPropertyChanged("CurrentObteZo");
 				}
-				if (data_2)
+				if (formattedTextChanged)
 				{
 					this.SetPropertyChanged("CurrentIFormattedText");
 				}
-				if (data_3)
+				if (textChanged)
 				{
 					this.SetPropertyChanged("CurrentText");
 				}
-				if (data_4)
+				if (wordToCorrectChanged)
 				{
 					this.SetPropertyChanged("CurrentWordToCorrect");
 				}
@@ -2452,11 +2452,11 @@ namespace NorvoZo.Proofing
 			#region Mode changing methods
 			internal void EnterCompletedMode()
 			{
-				TXSpell.SpellingCorrectionMode t_this_mode_prop = TXSpell.SpellingCorrectionMode.CorrectionCompleted;
-				Boolean t_changed_mode = (this.CurrentMode != t_this_mode_prop);
-				if (t_changed_mode)
+				TXSpell.SpellingCorrectionMode newMode = TXSpell.SpellingCorrectionMode.CorrectionCompleted;
+				Boolean modeChanged = (this.CurrentMode != newMode);
+				if (modeChanged)
 				{
-					this.CurrentMode = t_this_mode_prop;
+					this.CurrentMode = newMode;
 				}
 
 				this.m_CCCorrectionHandler.SetAddToDictionaryOn(false);
@@ -2477,15 +2477,15 @@ namespace NorvoZo.Proofing
 				this.m_SUIHandling.SetSuggestionListOn(false);
 				this.m_SUIHandling.ClearSuggestionItems();
 
-				this.DoControls(t_changed_mode);
+				this.DoControls(modeChanged);
 			}
 			internal void EnterInitialMode()
 			{
-				TXSpell.SpellingCorrectionMode t_this_mode_prop = TXSpell.SpellingCorrectionMode.InitialState;
-				Boolean t_changed_mode = (this.CurrentMode != t_this_mode_prop);
-				if (t_changed_mode)
+				TXSpell.SpellingCorrectionMode newMode = TXSpell.SpellingCorrectionMode.InitialState;
+				Boolean modeChanged = (this.CurrentMode != newMode);
+				if (modeChanged)
 				{
-					this.CurrentMode = t_this_mode_prop;
+					this.CurrentMode = newMode;
 				}
 
 				this.m_CCCorrectionHandler.SetAddToDictionaryOn(false);
@@ -2506,15 +2506,15 @@ namespace NorvoZo.Proofing
 				this.m_SUIHandling.SetSuggestionListOn(false);
 				this.m_SUIHandling.ClearSuggestionItems();
 
-				this.DoControls(t_changed_mode);
+				this.DoControls(modeChanged);
 			}
 			internal void EnterWordEditingMode()
 			{
-				TXSpell.SpellingCorrectionMode t_this_mode_prop = TXSpell.SpellingCorrectionMode.WordToCorrectEditing;
-				Boolean t_changed_mode = (this.CurrentMode != t_this_mode_prop);
-				if (t_changed_mode)
+				TXSpell.SpellingCorrectionMode newMode = TXSpell.SpellingCorrectionMode.WordToCorrectEditing;
+				Boolean modeChanged = (this.CurrentMode != newMode);
+				if (modeChanged)
 				{
-					this.CurrentMode = t_this_mode_prop;
+					this.CurrentMode = newMode;
 				}
 
 				this.m_CCCorrectionHandler.SetAddToDictionaryOn(false);
@@ -2532,15 +2532,15 @@ namespace NorvoZo.Proofing
 
 				this.m_SUIHandling.SetSuggestionListOn(false);
 
-				this.DoControls(t_changed_mode);
+				this.DoControls(modeChanged);
 			}
 			internal void EnterDuplicateMode()
 			{
-				TXSpell.SpellingCorrectionMode t_this_mode_prop = TXSpell.SpellingCorrectionMode.WordToCorrectIsDuplicate;
-				Boolean t_changed_mode = (this.CurrentMode != t_this_mode_prop);
-				if (t_changed_mode)
+				TXSpell.SpellingCorrectionMode newMode = TXSpell.SpellingCorrectionMode.WordToCorrectIsDuplicate;
+				Boolean modeChanged = (this.CurrentMode != newMode);
+				if (modeChanged)
 				{
-					this.CurrentMode = t_this_mode_prop;
+					this.CurrentMode = newMode;
 				}
 
 				this.m_CCCorrectionHandler.SetAddToDictionaryOn(false);
@@ -2559,15 +2559,15 @@ namespace NorvoZo.Proofing
 				this.m_SUIHandling.SetSuggestionListOn(false);
 				this.m_SUIHandling.ClearSuggestionItems();
 
-				this.DoControls(t_changed_mode);
+				this.DoControls(modeChanged);
 			}
 			internal void EnterNoWordSelectedMode()
 			{
-				TXSpell.SpellingCorrectionMode t_this_mode_prop = TXSpell.SpellingCorrectionMode.NoWordToCorrectSelected;
-				Boolean t_changed_mode = (this.CurrentMode != t_this_mode_prop);
-				if (t_changed_mode)
+				TXSpell.SpellingCorrectionMode newMode = TXSpell.SpellingCorrectionMode.NoWordToCorrectSelected;
+				Boolean modeChanged = (this.CurrentMode != newMode);
+				if (modeChanged)
 				{
-					this.CurrentMode = t_this_mode_prop;
+					this.CurrentMode = newMode;
 				}
 
 				this.m_CCCorrectionHandler.SetAddToDictionaryOn(false);
@@ -2588,15 +2588,15 @@ namespace NorvoZo.Proofing
 				this.m_SUIHandling.SetSuggestionListOn(false);
 				this.m_SUIHandling.ClearSuggestionItems();
 
-				this.DoControls(t_changed_mode);
+				this.DoControls(modeChanged);
 			}
 			internal void EnterNoWordsFoundMode()
 			{
-				TXSpell.SpellingCorrectionMode t_this_mode_prop = TXSpell.SpellingCorrectionMode.NoWordsToCorrectFound;
-				Boolean t_changed_mode = (this.CurrentMode != t_this_mode_prop);
-				if (t_changed_mode)
+				TXSpell.SpellingCorrectionMode newMode = TXSpell.SpellingCorrectionMode.NoWordsToCorrectFound;
+				Boolean modeChanged = (this.CurrentMode != newMode);
+				if (modeChanged)
 				{
-					this.CurrentMode = t_this_mode_prop;
+					this.CurrentMode = newMode;
 				}
 
 				this.m_CCCorrectionHandler.SetAddToDictionaryOn(false);
@@ -2617,15 +2617,15 @@ namespace NorvoZo.Proofing
 				this.m_SUIHandling.SetSuggestionListOn(false);
 				this.m_SUIHandling.ClearSuggestionItems();
 
-				this.DoControls(t_changed_mode);
+				this.DoControls(modeChanged);
 			}
 			internal void EnterNoSuggestionsMode()
 			{
-				TXSpell.SpellingCorrectionMode t_this_mode_prop = TXSpell.SpellingCorrectionMode.NoSuggestionsCreated;
-				Boolean t_changed_mode = (this.CurrentMode != t_this_mode_prop);
-				if (t_changed_mode)
+				TXSpell.SpellingCorrectionMode newMode = TXSpell.SpellingCorrectionMode.NoSuggestionsCreated;
+				Boolean modeChanged = (this.CurrentMode != newMode);
+				if (modeChanged)
 				{
-					this.CurrentMode = t_this_mode_prop;
+					this.CurrentMode = newMode;
 				}
 
 				this.m_CCCorrectionHandler.SetAddToDictionaryOn(this.HasEditableSuggestionDictionaries());
@@ -2643,15 +2643,15 @@ namespace NorvoZo.Proofing
 
 				this.m_SUIHandling.SetSuggestionListOn(false);
 
-				this.DoControls(t_changed_mode);
+				this.DoControls(modeChanged);
 			}
 			internal void EnterOptionsMode()
 			{
-				TXSpell.SpellingCorrectionMode t_this_mode_prop = TXSpell.SpellingCorrectionMode.OptionsSettings;
-				Boolean t_changed_mode = (this.CurrentMode != t_this_mode_prop);
-				if (t_changed_mode)
+				TXSpell.SpellingCorrectionMode newMode = TXSpell.SpellingCorrectionMode.OptionsSettings;
+				Boolean modeChanged = (this.CurrentMode != newMode);
+				if (modeChanged)
 				{
-					this.CurrentMode = t_this_mode_prop;
+					this.CurrentMode = newMode;
 				}
 
 				this.m_CCCorrectionHandler.SetAddToDictionaryOn(false);
@@ -2672,15 +2672,15 @@ namespace NorvoZo.Proofing
 				this.m_SUIHandling.SetSuggestionListOn(false);
 				this.m_SUIHandling.ClearSuggestionItems();
 
-				this.DoControls(t_changed_mode);
+				this.DoControls(modeChanged);
 			}
 			internal void EnterSuggestionsMode()
 			{
-				TXSpell.SpellingCorrectionMode t_this_mode_prop = TXSpell.SpellingCorrectionMode.SuggestionsCreated;
-				Boolean t_changed_mode = (this.CurrentMode != t_this_mode_prop);
-				if (t_changed_mode)
+				TXSpell.SpellingCorrectionMode newMode = TXSpell.SpellingCorrectionMode.SuggestionsCreated;
+				Boolean modeChanged = (this.CurrentMode != newMode);
+				if (modeChanged)
 				{
-					this.CurrentMode = t_this_mode_prop;
+					this.CurrentMode = newMode;
 				}
 
 				this.m_CCCorrectionHandler.SetAddToDictionaryOn(this.HasEditableSuggestionDictionaries());
@@ -2698,7 +2698,7 @@ namespace NorvoZo.Proofing
 
 				this.m_SUIHandling.SetSuggestionListOn(true);
 
-				this.DoControls(t_changed_mode);
+				this.DoControls(modeChanged);
 			}
 			#endregion
 
@@ -2769,13 +2769,13 @@ namespace NorvoZo.Proofing
 			/// <returns>True when unchanged, otherwise false.</returns>
 			private Boolean CheckIf_IFormattedTextChanged()
 			{
-				DocumentElementInfo t_1 = (this.CurrentPosition != null) ? this.CurrentPosition.ElementInfo : null;
-				object t_0 = (this.LastWordCursor != null) ? this.LastWordCursor.Element : null;
-				if (Helper.IFormattedTextComparison(t_1, t_0, this.TextAdapterRef))
+				DocumentElementInfo currentElement = (this.CurrentPosition != null) ? this.CurrentPosition.ElementInfo : null;
+				object lastElement = (this.LastWordCursor != null) ? this.LastWordCursor.Element : null;
+				if (Helper.IFormattedTextComparison(currentElement, lastElement, this.TextAdapterRef))
 				{
 					return true;
 				}
-				this.LastWordCursor = t_1;
+				this.LastWordCursor = currentElement;
 				return false;
 			}
 			/// <summary>
@@ -3102,8 +3102,8 @@ namespace NorvoZo.Proofing
 						}
 					}
 
-					string words_check_string = this.m_SCSpellingProvider.StateManaging.CurrentPosition.Text;
-					this.m_SCSpellingProvider.Spell.CreateSuggestions(words_check_string, this.MaxSuggestionCount);
+					string wordText = this.m_SCSpellingProvider.StateManaging.CurrentPosition.Text;
+					this.m_SCSpellingProvider.Spell.CreateSuggestions(wordText, this.MaxSuggestionCount);
 
 					this.HasSuggestions = this.m_SCSpellingProvider.Spell.Suggestions.Count > 0;
 

@@ -42,7 +42,7 @@ namespace LanguageDetection
         // regular expressions
 
         Regex regWord = new Regex(@"(\S|[\u00A0\u022f\ufeff\u2007\u180e])+"); // any kind of word
-        Regex regWordNapoleonics = new Regex(@"[^\p{P}\u00A0\u022f\ufeff\u2007\u180e]+");
+        Regex regUnpunctuatedWord = new Regex(@"[^\p{P}\u00A0\u022f\ufeff\u2007\u180e]+");
         Regex regCompound = new Regex(@"[\p{P}-[\u00ad\u002d\u2010\u2011\u2013\u2014]]+[\S-[\p{P}-[\u00ad\u002d\u2010\u2011\u2013\u2014]]]"); // punctuation is always a compound word - if it is followed by a non-punctutation character
         Regex regHyphenChar = new Regex("[" + @"\u00ad\u002d\u2010\u2011\u2013\u2014" + "]");
         Regex regWhiteSpace = new Regex(@"[\p{Z}-[\u00A0\u022f\ufeff\u2007\u180e]]");
@@ -109,7 +109,7 @@ namespace LanguageDetection
                 if (hyphens.Count > 0)
                     strWord = regHyphenChar.Replace(match.Value, "");
 
-                foreach (Match word in regWordNapoleonics.Matches(strWord))
+                foreach (Match word in regUnpunctuatedWord.Matches(strWord))
                 {
                     int nNumberOfHyphensUntilMatch = 0;
                     int nIndex = 0;
@@ -482,7 +482,7 @@ namespace LanguageDetection
 
             if (m_strKnownHyphenCharCodes.Length > 0)
             {
-                regWordNapoleonics = new Regex("(" + m_strNotPunctuation + "|[" + m_strKnownHyphenCharCodes + "])+");
+                regUnpunctuatedWord = new Regex("(" + m_strNotPunctuation + "|[" + m_strKnownHyphenCharCodes + "])+");
 
                 regCompound = new Regex(@"[\p{P}-[\u00ad\u002d\u2010\u2011\u2013\u2014" + m_strKnownHyphenCharCodes + "]]+[\\S-[" + @"\p{P}-[\u00ad\u002d\u2010\u2011\u2013\u2014" + m_strKnownHyphenCharCodes + "]]]"); // punctuation is always a compound word - if it is followed by a non-punctutation character
             }
@@ -515,7 +515,7 @@ namespace LanguageDetection
 
             if (m_strKnownHyphenCharCodes.Length > 0)
             {
-                regWordNapoleonics = new Regex("(" + m_strNotPunctuation + "|[" + m_strKnownHyphenCharCodes + "])+");
+                regUnpunctuatedWord = new Regex("(" + m_strNotPunctuation + "|[" + m_strKnownHyphenCharCodes + "])+");
 
                 regCompound = new Regex(@"[\p{P}-[\u00ad\u002d\u2010\u2011\u2013\u2014" + m_strKnownHyphenCharCodes + "]]+[\\S-[" + @"\p{P}-[\u00ad\u002d\u2010\u2011\u2013\u2014" + m_strKnownHyphenCharCodes + "]]]");
             }
