@@ -1136,24 +1136,21 @@ namespace NorvoZo.Proofing
 				string text = (!string.IsNullOrWhiteSpace(this.dictionariesFullPath) || flag) ? this.DictionariesDirectoryFullPath : "";
 				if (!Helper.IsValidDirectoryPath(value, out this.dictionariesFullPath))
 				{
-					string str = value;
 					char directorySeparatorChar = Path.DirectorySeparatorChar;
 					string arg;
-					if (str.EndsWith(directorySeparatorChar.ToString()))
+					if (value.EndsWith(directorySeparatorChar.ToString()))
 					{
 						arg = value;
 					}
 					else
 					{
-						string str3 = value;
 						directorySeparatorChar = Path.DirectorySeparatorChar;
-						arg = str3 + directorySeparatorChar.ToString();
+						arg = value + directorySeparatorChar.ToString();
 					}
-					string arg2 = arg;
 					string value2;
-					if (this.dictionariesFullPath != arg2)
+					if (this.dictionariesFullPath != arg)
 					{
-						value2 = string.Format(this.resources.GetString("ERR_RELATIVE_DIRECTORY_PATH_DOES_NOT_EXIST"), arg2, this.dictionariesFullPath);
+						value2 = string.Format(this.resources.GetString("ERR_RELATIVE_DIRECTORY_PATH_DOES_NOT_EXIST"), arg, this.dictionariesFullPath);
 					}
 					else
 					{
@@ -1310,24 +1307,21 @@ namespace NorvoZo.Proofing
 				string text = (!string.IsNullOrWhiteSpace(this.hyphenationListsFullPath) || flag) ? this.HyphenationListsDirectoryFullPath : "";
 				if (!Helper.IsValidDirectoryPath(value, out this.hyphenationListsFullPath))
 				{
-					string str = value;
 					char directorySeparatorChar = Path.DirectorySeparatorChar;
 					string arg;
-					if (str.EndsWith(directorySeparatorChar.ToString()))
+					if (value.EndsWith(directorySeparatorChar.ToString()))
 					{
 						arg = value;
 					}
 					else
 					{
-						string str3 = value;
 						directorySeparatorChar = Path.DirectorySeparatorChar;
-						arg = str3 + directorySeparatorChar.ToString();
+						arg = value + directorySeparatorChar.ToString();
 					}
-					string arg2 = arg;
 					string value2;
-					if (this.hyphenationListsFullPath != arg2)
+					if (this.hyphenationListsFullPath != arg)
 					{
-						value2 = string.Format(this.resources.GetString("ERR_RELATIVE_DIRECTORY_PATH_DOES_NOT_EXIST"), arg2, this.hyphenationListsFullPath);
+						value2 = string.Format(this.resources.GetString("ERR_RELATIVE_DIRECTORY_PATH_DOES_NOT_EXIST"), arg, this.hyphenationListsFullPath);
 					}
 					else
 					{
@@ -1555,24 +1549,21 @@ namespace NorvoZo.Proofing
 				}
 				if (!Helper.IsValidDirectoryPath(value, out this.languageRecognitionFullPath))
 				{
-					string str = value;
 					char directorySeparatorChar = Path.DirectorySeparatorChar;
 					string arg;
-					if (str.EndsWith(directorySeparatorChar.ToString()))
+					if (value.EndsWith(directorySeparatorChar.ToString()))
 					{
 						arg = value;
 					}
 					else
 					{
-						string str3 = value;
 						directorySeparatorChar = Path.DirectorySeparatorChar;
-						arg = str3 + directorySeparatorChar.ToString();
+						arg = value + directorySeparatorChar.ToString();
 					}
-					string arg2 = arg;
 					string value2;
-					if (this.languageRecognitionFullPath != arg2)
+					if (this.languageRecognitionFullPath != arg)
 					{
-						value2 = string.Format(this.resources.GetString("ERR_RELATIVE_DIRECTORY_PATH_DOES_NOT_EXIST"), arg2, this.languageRecognitionFullPath);
+						value2 = string.Format(this.resources.GetString("ERR_RELATIVE_DIRECTORY_PATH_DOES_NOT_EXIST"), arg, this.languageRecognitionFullPath);
 					}
 					else
 					{
@@ -1758,24 +1749,21 @@ namespace NorvoZo.Proofing
 				string text = (!string.IsNullOrWhiteSpace(this.synonymListsFullPath) || flag) ? this.SynonymListsDirectoryFullPath : "";
 				if (!Helper.IsValidDirectoryPath(value, out this.synonymListsFullPath))
 				{
-					string str = value;
 					char directorySeparatorChar = Path.DirectorySeparatorChar;
 					string arg;
-					if (str.EndsWith(directorySeparatorChar.ToString()))
+					if (value.EndsWith(directorySeparatorChar.ToString()))
 					{
 						arg = value;
 					}
 					else
 					{
-						string str3 = value;
 						directorySeparatorChar = Path.DirectorySeparatorChar;
-						arg = str3 + directorySeparatorChar.ToString();
+						arg = value + directorySeparatorChar.ToString();
 					}
-					string arg2 = arg;
 					string value2;
-					if (this.synonymListsFullPath != arg2)
+					if (this.synonymListsFullPath != arg)
 					{
-						value2 = string.Format(this.resources.GetString("ERR_RELATIVE_DIRECTORY_PATH_DOES_NOT_EXIST"), arg2, this.synonymListsFullPath);
+						value2 = string.Format(this.resources.GetString("ERR_RELATIVE_DIRECTORY_PATH_DOES_NOT_EXIST"), arg, this.synonymListsFullPath);
 					}
 					else
 					{
