@@ -342,22 +342,22 @@ namespace NorvoZo.Proofing
         private static void AddNewConditionPair(Dictionary p_oodDictionary, TrieValueNode p_wcnNode, string p_strWord,
             string p_strConditions, bool[] p_rbMatchedCases)
         {
-            ProofingState[] copOldConditionsPair = (p_wcnNode).Edges;
+            ConditionsPair[] copOldConditionsPair = (p_wcnNode).Edges;
             var copNewConditionsPair = copOldConditionsPair != null
-                                           ? new ProofingState[(copOldConditionsPair.Length + 1)]
-                                           : new ProofingState[1];
+                                           ? new ConditionsPair[(copOldConditionsPair.Length + 1)]
+                                           : new ConditionsPair[1];
             for (int i = 0; i < copNewConditionsPair.Length - 1; i++)
             {
                 copNewConditionsPair[i] = copOldConditionsPair[i];
             }
-            var conditionsPair = new ProofingState
+            var conditionsPair = new ConditionsPair
                                      {
                                          Text = p_strConditions,
                                          Flags = p_rbMatchedCases,
                                          Options = ConditionsToBooleans(p_oodDictionary, p_strConditions)
                                      };
             copNewConditionsPair[(copNewConditionsPair.Length - 1)] = conditionsPair;
-            ((TrieValueNode)p_wcnNode).Edges = copNewConditionsPair;
+            p_wcnNode.Edges = copNewConditionsPair;
         }
 
         /// <summary>
@@ -1205,7 +1205,7 @@ namespace NorvoZo.Proofing
             bool m_bIsSlovakian = false;
             bool m_bWasNUM = false;
             bool m_bLastBreak = false;
-            var caracterDeConditionnement = 0;
+            var ruleIndex = 0;
             m_iNUMKeyIndex0 = (int)'0';
             m_iNUMKeyIndex1 = (int)'0';
             string[] strLines;
@@ -1278,7 +1278,7 @@ namespace NorvoZo.Proofing
                                 Affix suffix;
                                 if ((suffix = GetSuffix(p_oodDictionary.m_cndConditions, matchCollection2[1].Value)) == null)
                                 {
-                                    caracterDeConditionnement = 0;
+                                    ruleIndex = 0;
                                     suffix = new Affix
                                                  {
                                                      m_eFlag = matchCollection2[1].Value,
@@ -1308,14 +1308,14 @@ namespace NorvoZo.Proofing
                                     strConditionsSuffix = strChangeSuffix.Substring(strChangeSuffix.Length - strChangeSuffix.Length);
                                 }
                                 string[] aChangeArray = { strChangeSuffix, strReplacementSuffix, strConditionsSuffix };
-                                suffix.m_rstrAffix[caracterDeConditionnement] = aChangeArray;
-                                caracterDeConditionnement++;
+                                suffix.m_rstrAffix[ruleIndex] = aChangeArray;
+                                ruleIndex++;
                                 continue;
                             case "PFX":
                                 Affix prefix;
                                 if ((prefix = GetPrefix(p_oodDictionary.m_cndConditions, matchCollection2[1].Value)) == null)
                                 {
-                                    caracterDeConditionnement = 0;
+                                    ruleIndex = 0;
                                     prefix = new Affix
                                                  {
                                                      m_eFlag = matchCollection2[1].Value,
@@ -1345,8 +1345,8 @@ namespace NorvoZo.Proofing
                                     strConditionsPrefix = strChangePrefix.Substring(strChangePrefix.Length - strChangePrefix.Length);
                                 }
                                 string[] aChangeArrayPre = { strChangePrefix, strReplacementPrefix, strConditionsPrefix };
-                                prefix.m_rstrAffix[caracterDeConditionnement] = aChangeArrayPre;
-                                caracterDeConditionnement++;
+                                prefix.m_rstrAffix[ruleIndex] = aChangeArrayPre;
+                                ruleIndex++;
                                 continue;
                             case "BREAK":
                                 if (m_bLastBreak)

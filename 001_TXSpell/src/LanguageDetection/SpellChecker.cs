@@ -707,7 +707,7 @@ namespace LanguageDetection
 		private bool SearchWordEnd(TrieTerminal node, string word, CompoundWord info, AffixGroup prefixGroup, Dictionary dic)
 		{
 			if (node is TrieValueNode) {
-				ProofingState[] cap;
+				ConditionsPair[] cap;
 				if ((cap = GetCapabilities((TrieValueNode)node, word, info, prefixGroup)) != null) {
 					WordPart uwInfo = new WordPart();
 					string help2 = word.Substring(0, node.m_iLength);
@@ -784,12 +784,12 @@ namespace LanguageDetection
 		/// <param name="info">Informationsknoten des zu prüfenden Wortteils.</param>
 		/// <param name="prefixGroup">Gefundene Präfixgruppe.</param>
 		/// <returns>Gibt ein Array der Kapitalisierungsoptionen zurück.</returns>
-		private ProofingState[] GetCapabilities(TrieValueNode node, string word, CompoundWord info, AffixGroup prefixGroup)
+		private ConditionsPair[] GetCapabilities(TrieValueNode node, string word, CompoundWord info, AffixGroup prefixGroup)
 		{
-			ProofingState[] cap;
+			ConditionsPair[] cap;
 			if ((cap = GetCaseCapabilities(prefixGroup, node, null, info)) != null) {
 				if (info.Parts.Length != 0 || word.Length > node.m_iLength) {
-					ProofingState[] capInfoHelp = new ProofingState[cap.Length];
+					ConditionsPair[] capInfoHelp = new ConditionsPair[cap.Length];
 					int l = 0;
 					for (int i = 0; i < cap.Length; i++) {
 						bool[] opt = cap[i].Options;
@@ -802,7 +802,7 @@ namespace LanguageDetection
 					if (l == 0) {
 						return null;
 					}
-					cap = new ProofingState[l];
+					cap = new ConditionsPair[l];
 					for (int i = 0; i < l; i++) {
 						cap[i] = capInfoHelp[i];
 					}
@@ -853,7 +853,7 @@ namespace LanguageDetection
 						foreach (AffixNodePair sufCondition in root3) {
 							if (this.MatchesSuffixCondition(sub2, sufCondition.Parts[2])) {
 								if (this.ContainsAffix(sufCondition.Key, ownNode, prefixGroup)) {
-									ProofingState[] cap;
+									ConditionsPair[] cap;
 									if ((cap = this.GetCaseCapabilities(prefixGroup, ownNode, sufCondition, info)) != null) {
 										WordPart wordInfo = new WordPart();
 										wordInfo.SuffixRule = sufCondition;
@@ -1119,7 +1119,7 @@ namespace LanguageDetection
 		/// <summary>
 		/// Hilfsmethode. Prüft den Wortteil mit den Präfix-Conditions ohne abzutrennende Zeichen.
 		/// </summary>
-		private bool SearchWithEmptyPrefix(TrieTerminal node, ProofingState[] caps, string word, CompoundWord info, WordPart part, Dictionary dic)
+		private bool SearchWithEmptyPrefix(TrieTerminal node, ConditionsPair[] caps, string word, CompoundWord info, WordPart part, Dictionary dic)
 		{
 			if (emptyPrefixRules.Length != 0) {
 				foreach (AffixNodePair condition in emptyPrefixRules) {
@@ -1144,7 +1144,7 @@ namespace LanguageDetection
 		/// <param name="caps">Kapitalisierungsoptionen</param>
 		/// <param name="isFirst">Ob der Teil am Wortanfang steht</param>
 		/// <param name="hasMore">Ob weitere Teile folgen</param>
-		private bool AcceptPart(WordPart part, ProofingState[] caps, bool isFirst, bool hasMore)
+		private bool AcceptPart(WordPart part, ConditionsPair[] caps, bool isFirst, bool hasMore)
 		{
 			bool pre = part.PrefixRule != null;
 			string pc = (pre) ? part.PrefixRule.Key : "";			//pc = precondition
@@ -1154,7 +1154,7 @@ namespace LanguageDetection
 				return false;
 			}
 
-			foreach (ProofingState cap in caps) {
+			foreach (ConditionsPair cap in caps) {
 				if (this.AffixesAllowed(part, cap, pre, suf, pc, sc)) {
 					if (this.ForceAffixSatisfied(cap, pre, suf)) {
 						if (isFirst) {
@@ -1193,7 +1193,7 @@ namespace LanguageDetection
 		/// <summary>
 		/// Hilfsmethode. Prüft, ob Präfix und Suffix des Wortteils miteinander und mit der Kapitalisierungsoption zulässig sind.
 		/// </summary>
-		private bool AffixesAllowed(WordPart part, ProofingState cap, bool pre, bool suf, string pc, string sc)
+		private bool AffixesAllowed(WordPart part, ConditionsPair cap, bool pre, bool suf, string pc, string sc)
 		{
 			bool cpre = false;
 			bool csuf = false;
@@ -1244,7 +1244,7 @@ namespace LanguageDetection
 		/// <summary>
 		/// Hilfsmethode. Verlangt die Kapitalisierungsoption ein Affix, muss ein Präfix oder Suffix vorhanden sein.
 		/// </summary>
-		private bool ForceAffixSatisfied(ProofingState cap, bool pre, bool suf)
+		private bool ForceAffixSatisfied(ConditionsPair cap, bool pre, bool suf)
 		{
 			if (cap.Options[5]) {
 				if (!(pre | suf)) {
@@ -1254,7 +1254,7 @@ namespace LanguageDetection
 			return true;
 		}
 
-		private bool CheckWhole(WordPart part, ProofingState cap, bool pre, bool suf)
+		private bool CheckWhole(WordPart part, ConditionsPair cap, bool pre, bool suf)
 		{
 			if (cap.Options[6] || ((pre && part.PrefixRule.Options[9]) || (suf && part.SuffixRule.Options[9]))) {
 				return false;
@@ -1262,7 +1262,7 @@ namespace LanguageDetection
 			return true;
 		}
 
-		private bool CheckFirstOfCompound(WordPart part, ProofingState cap, bool pre, bool suf)
+		private bool CheckFirstOfCompound(WordPart part, ConditionsPair cap, bool pre, bool suf)
 		{
 			if (cap.Options[0] || cap.Options[2]) {
 				if (suf && !part.SuffixRule.Options[7]) {
@@ -1289,7 +1289,7 @@ namespace LanguageDetection
 			return true;
 		}
 
-		private bool CheckMiddleOfCompound(WordPart part, ProofingState cap, bool pre, bool suf)
+		private bool CheckMiddleOfCompound(WordPart part, ConditionsPair cap, bool pre, bool suf)
 		{
 			if (cap.Options[2] || cap.Options[4]) {
 				if ((suf | pre) && (!suf || !part.SuffixRule.Options[7]) && (!pre || !part.PrefixRule.Options[7])) {
@@ -1316,7 +1316,7 @@ namespace LanguageDetection
 			return true;
 		}
 
-		private bool CheckLastOfCompound(WordPart part, ProofingState cap, bool pre, bool suf)
+		private bool CheckLastOfCompound(WordPart part, ConditionsPair cap, bool pre, bool suf)
 		{
 			if (cap.Options[1] || cap.Options[2] || cap.Options[3]) {
 				if (pre) {
@@ -1420,7 +1420,7 @@ namespace LanguageDetection
 		/// <param name="node"></param>
 		/// <param name="rule"></param>
 		/// <param name="info"></param>
-		private ProofingState[] GetCaseCapabilities(AffixGroup prefixGroup, TrieValueNode node, AffixNodePair rule, CompoundWord info)
+		private ConditionsPair[] GetCaseCapabilities(AffixGroup prefixGroup, TrieValueNode node, AffixNodePair rule, CompoundWord info)
 		{
 			if (ignoreCase) {
 				return node.Edges;
@@ -1454,11 +1454,11 @@ namespace LanguageDetection
 		/// <param name="caps"></param>
 		/// <param name="cases"></param>
 		/// <param name="start"></param>
-		private ProofingState[] FilterCapabilities(ProofingState[] caps, bool[] cases, int start)
+		private ConditionsPair[] FilterCapabilities(ConditionsPair[] caps, bool[] cases, int start)
 		{
-			ProofingState[] tmpCapInfo = new ProofingState[caps.Length];
+			ConditionsPair[] tmpCapInfo = new ConditionsPair[caps.Length];
 			int i_max = 0;
-			foreach (ProofingState cap in caps) {
+			foreach (ConditionsPair cap in caps) {
 				bool eq = true;
 				for (int i = 0; eq && i < cases.Length; i++) {
 					eq &= (cases[i] == cap.Flags[i + start]);
@@ -1472,7 +1472,7 @@ namespace LanguageDetection
 				if (i_max == caps.Length) {
 					return caps;
 				}
-				ProofingState[] retCap = new ProofingState[i_max];
+				ConditionsPair[] retCap = new ConditionsPair[i_max];
 				for (int i = 0; i < i_max; i++) {
 					retCap[i] = tmpCapInfo[i];
 				}

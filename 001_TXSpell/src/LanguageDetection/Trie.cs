@@ -23,7 +23,7 @@ namespace LanguageDetection
 
     internal class TrieValueNode : TrieTerminal
     {
-		internal ProofingState[] Edges;
+		internal ConditionsPair[] Edges;
 		internal Object[] Values;
 		internal Int32[] Indices;
     }

@@ -17,6 +17,6 @@ namespace LanguageDetection
 		internal AffixNodePair SuffixRule = null;
 
 		/// <summary>The dictionary entry options the part has been accepted with.</summary>
-		internal ProofingState Capability = null;
+		internal ConditionsPair Capability = null;
 	}
 }

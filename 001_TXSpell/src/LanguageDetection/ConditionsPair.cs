@@ -2,7 +2,7 @@ using System;
 
 namespace LanguageDetection
 {
-	internal class ProofingState
+	internal class ConditionsPair
 	{
 		internal bool[] Flags;
 
@@ -12,7 +12,7 @@ namespace LanguageDetection
 
 		internal string Text;
 
-		public ProofingState()
+		public ConditionsPair()
 		{
 			this.Text = "";
 		}
