@@ -22,7 +22,7 @@ namespace NorvoZo.Proofing
 		internal bool isSelectedAsDefault = false;
 		internal bool m_bHyphenateUppercase = true;
 		internal bool m_bCompound = false;
-		internal List<ParserState> m_objCommonHyphenationList = new List<ParserState>();
+		internal List<HyphenationPattern> m_objCommonHyphenationList = new List<HyphenationPattern>();
 
 		private string m_strName = "";
 		private CultureInfo m_ciLanguage = null;

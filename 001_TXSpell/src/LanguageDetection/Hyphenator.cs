@@ -10,7 +10,7 @@ namespace LanguageDetection
     internal class TrieNode
     {
         internal Char Letter;
-        internal List<ParserState> Patterns = new List<ParserState>();
+        internal List<HyphenationPattern> Patterns = new List<HyphenationPattern>();
         internal List<TrieNode> Children = new List<TrieNode>();
         internal string Prefix = "";
 
@@ -23,7 +23,7 @@ namespace LanguageDetection
     internal class PositionScore
     {
         internal int Score = 0;
-        internal ParserState Pattern = null;
+        internal HyphenationPattern Pattern = null;
     }
 
     internal class Hyphenator
@@ -466,7 +466,7 @@ namespace LanguageDetection
                         if (bComment)
                             strPattern = strLine.Substring(0, nCommentStart);
 
-                        ParserState objHyphenation = ExtractMethod(strPattern);
+                        HyphenationPattern objHyphenation = ParsePattern(strPattern);
 
                         // add the regular pattern to the tree
                         ConstructPattern(strPattern, objRootNode, objHyphenation);
@@ -504,7 +504,7 @@ namespace LanguageDetection
                     if (bComment)
                         strPattern = strLine.Substring(0, nCommentStart);
 
-                    ParserState objHyphenation = ExtractMethod(strPattern);
+                    HyphenationPattern objHyphenation = ParsePattern(strPattern);
 
                     ConstructPattern(strPattern, objRootNode, objHyphenation);
 
@@ -523,9 +523,9 @@ namespace LanguageDetection
             return objRootNode;
         }
 
-        private ParserState ExtractMethod(string strPattern)
+        private HyphenationPattern ParsePattern(string strPattern)
         {
-            ParserState objHyphenation = new ParserState(strPattern);
+            HyphenationPattern objHyphenation = new HyphenationPattern(strPattern);
             bool bNumber = false;
 
             for (int i = 0; i <= strPattern.Length; i++)
@@ -566,7 +566,7 @@ namespace LanguageDetection
             return objHyphenation;
         }
 
-        private void ConstructPattern(string strPattern, TrieNode objRootNode, ParserState objHyphenation)
+        private void ConstructPattern(string strPattern, TrieNode objRootNode, HyphenationPattern objHyphenation)
         {
             TrieNode objLastNode = objRootNode;
 
@@ -589,7 +589,7 @@ namespace LanguageDetection
             objLastNode.Patterns.Add(objHyphenation);
         }
 
-        private void ConstructPattern(string strText, ParserState objHyphenation, int nHyphen)
+        private void ConstructPattern(string strText, HyphenationPattern objHyphenation, int nHyphen)
         {
             // generate advanced patterns
             objHyphenation.isCompound = true;

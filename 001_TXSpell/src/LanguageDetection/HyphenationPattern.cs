@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace LanguageDetection
 {
-    internal class ParserState
+    internal class HyphenationPattern
     {
         internal bool isCompound;
         internal bool isNoSuggest;
@@ -15,7 +15,7 @@ namespace LanguageDetection
         internal int lastIndex = -1;
         internal int rootIndex = -1;
         
-        internal ParserState(string strElement)
+        internal HyphenationPattern(string strElement)
         {
             word = strElement;
         }
