@@ -30,40 +30,40 @@ namespace LanguageDetection {
         [System.Runtime.InteropServices.DllImportAttribute("user32.dll", EntryPoint="AdjustWindowRectExForDpi")]
         internal static extern bool AdjustWindowRectExForDpi(ref WindowRect rect, uint style, bool hasMenu, uint exStyle, uint dpi);
         
-        internal static ushort LowWord(int c) {
-            return ((ushort)((c & 65535)));
+        internal static ushort LowWord(int value) {
+            return ((ushort)((value & 65535)));
         }
         
-        internal static System.IntPtr GetWindowLongSafe(System.IntPtr c, int e) {
+        internal static System.IntPtr GetWindowLongSafe(System.IntPtr hWnd, int index) {
             if ((4 != System.IntPtr.Size)) {
-                return GetWindowLongPtr(c, e);
+                return GetWindowLongPtr(hWnd, index);
             }
-            return GetWindowLong(c, e);
+            return GetWindowLong(hWnd, index);
         }
         
-        internal static uint GetDpiForWindowSafe(System.IntPtr c) {
+        internal static uint GetDpiForWindowSafe(System.IntPtr hWnd) {
             uint dpi = 0;
             try {
-                dpi = GetDpiForWindow(c);
+                dpi = GetDpiForWindow(hWnd);
             }catch {
             }
             return dpi;
         }
         
-        internal static bool AdjustWindowRectForWindow(System.IntPtr c, ref WindowRect e, bool hasMenu, uint dpi) {
-            uint style = ((uint)(((System.IntPtr)(GetWindowLongSafe(c, -16))).ToInt32()));
-            uint exStyle = ((uint)(((System.IntPtr)(GetWindowLongSafe(c, -20))).ToInt32()));
-            return AdjustWindowRectForDpiSafe(ref e, style, hasMenu, exStyle, dpi);
+        internal static bool AdjustWindowRectForWindow(System.IntPtr hWnd, ref WindowRect rect, bool hasMenu, uint dpi) {
+            uint style = ((uint)(GetWindowLongSafe(hWnd, (int)GetWindowLongIndex.Style).ToInt32()));
+            uint exStyle = ((uint)(GetWindowLongSafe(hWnd, (int)GetWindowLongIndex.ExStyle).ToInt32()));
+            return AdjustWindowRectForDpiSafe(ref rect, style, hasMenu, exStyle, dpi);
         }
         
-        internal static bool AdjustWindowRectForDpiSafe(ref WindowRect c, uint e, bool hasMenu, uint exStyle, uint dpi) {
+        internal static bool AdjustWindowRectForDpiSafe(ref WindowRect rect, uint style, bool hasMenu, uint exStyle, uint dpi) {
             if ((dpi != 0)) {
                 try {
-                    return AdjustWindowRectExForDpi(ref c, e, hasMenu, exStyle, dpi);
+                    return AdjustWindowRectExForDpi(ref rect, style, hasMenu, exStyle, dpi);
                 }catch {
                 }
             }
-            return AdjustWindowRectEx(ref c, e, hasMenu, exStyle);
+            return AdjustWindowRectEx(ref rect, style, hasMenu, exStyle);
         }
         
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
@@ -77,18 +77,18 @@ namespace LanguageDetection {
             
             internal int Bottom;
             
-            internal WindowRect(int m, int n, int o, int p) {
-                this.Left = m;
-                this.Top = n;
-                this.Right = o;
-                this.Bottom = p;
+            internal WindowRect(int left, int top, int right, int bottom) {
+                this.Left = left;
+                this.Top = top;
+                this.Right = right;
+                this.Bottom = bottom;
             }
             
-            internal WindowRect(System.Drawing.Rectangle m) {
-                this.Left = m.Left;
-                this.Top = m.Top;
-                this.Right = m.Right;
-                this.Bottom = m.Bottom;
+            internal WindowRect(System.Drawing.Rectangle rectangle) {
+                this.Left = rectangle.Left;
+                this.Top = rectangle.Top;
+                this.Right = rectangle.Right;
+                this.Bottom = rectangle.Bottom;
             }
             
             internal System.Drawing.Rectangle ToRectangle() {
