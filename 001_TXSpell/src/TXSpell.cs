@@ -171,19 +171,19 @@ namespace NorvoZo.Proofing
 			this.spellingCorrectionUIProvider.Initialize(this);
 		}
 
-		private SuggestionCollection CollectSuggestions(string c, int? e, DictionaryCollection s)
+		private SuggestionCollection CollectSuggestions(string word, int? maxCount, DictionaryCollection dictionaryCollection)
 		{
 			SuggestionCollection suggestionCollection = new SuggestionCollection();
-			int? num = e;
+			int? num = maxCount;
 			int num2 = 0;
 			SuggestionCollection result;
-			if (!(num.GetValueOrDefault() > num2 & num.HasValue) && e.HasValue)
+			if (!(num.GetValueOrDefault() > num2 & num.HasValue) && maxCount.HasValue)
 			{
 				result = suggestionCollection;
 			}
 			else
 			{
-				if (c.Length == 0)
+				if (word.Length == 0)
 				{
 					result = suggestionCollection;
 				}
@@ -191,14 +191,14 @@ namespace NorvoZo.Proofing
 				{
 					SuggestionCollection suggestionCollection2 = new SuggestionCollection();
 					int num3 = 0;
-					for (int i = 0; i < s.Count; i++)
+					for (int i = 0; i < dictionaryCollection.Count; i++)
 					{
-						Dictionary dictionary = s[i];
+						Dictionary dictionary = dictionaryCollection[i];
 						if (dictionary.IsGetSuggestionsEnabled && dictionary.m_bIsInternalGetSuggestionsEnabled)
 						{
 							string langTag = (dictionary.Language != null) ? dictionary.Language.Name : "";
 							this.suggestionEngine.languageIndex = this.suggestionEngine.letterTable.GetLanguageIndex(langTag, this.Language);
-							suggestionCollection2.AddRange(this.suggestionEngine.GetSuggestions(c, dictionary));
+							suggestionCollection2.AddRange(this.suggestionEngine.GetSuggestions(word, dictionary));
 							num3++;
 						}
 					}
@@ -221,9 +221,9 @@ namespace NorvoZo.Proofing
 						}
 					}
 					int num4 = suggestionCollection2.Count;
-					if (e.HasValue)
+					if (maxCount.HasValue)
 					{
-						num4 = e.Value;
+						num4 = maxCount.Value;
 					}
 					for (int k = 0; k < num4; k++)
 					{
@@ -239,27 +239,27 @@ namespace NorvoZo.Proofing
 			return result;
 		}
 
-		private int[] RankDictionaries(string c, DictionaryCollection e, out string s, out string x)
+		private int[] RankDictionaries(string checkedText, DictionaryCollection dictionaryCollection, out string regularExpression, out string propertyConditions)
 		{
-			MatchCollection matchCollection = this.wordPattern.Matches(c);
+			MatchCollection matchCollection = this.wordPattern.Matches(checkedText);
 			string text = "";
 			for (int i = 0; i < matchCollection.Count; i += 50)
 			{
 				text = text + matchCollection[i].ToString() + " ";
 			}
-			int[] array = new int[e.Count];
+			int[] array = new int[dictionaryCollection.Count];
 			int num = 0;
-			s = "";
-			x = "";
-			for (int j = 0; j < e.Count; j++)
+			regularExpression = "";
+			propertyConditions = "";
+			for (int j = 0; j < dictionaryCollection.Count; j++)
 			{
-				Dictionary dictionary = e[j];
+				Dictionary dictionary = dictionaryCollection[j];
 				if (dictionary.IsSpellCheckingEnabled)
 				{
-					s = Helper.CreateLogicalDisjunction(s, dictionary.m_cndConditions.regularExpression);
-					x = Helper.CreateLogicalDisjunction(x, dictionary.m_cndConditions.propertyConditions);
+					regularExpression = Helper.CreateLogicalDisjunction(regularExpression, dictionary.m_cndConditions.regularExpression);
+					propertyConditions = Helper.CreateLogicalDisjunction(propertyConditions, dictionary.m_cndConditions.propertyConditions);
 					num++;
-					e.LoadDictionary(dictionary);
+					dictionaryCollection.LoadDictionary(dictionary);
 					dictionary.StartTrieCompletion();
 					dictionary.SuspendTrieCompletion();
 					this.spellChecker.Check(text, dictionary);
@@ -289,17 +289,17 @@ namespace NorvoZo.Proofing
 			return array2;
 		}
 
-		internal int ScoreLanguageMatch(string c, Dictionary e)
+		internal int ScoreLanguageMatch(string languageName, Dictionary dictionary)
 		{
 			int result;
-			if (e.Language != null)
+			if (dictionary.Language != null)
 			{
-				if (c == e.Language.Name)
+				if (languageName == dictionary.Language.Name)
 				{
 					result = 2;
 					return result;
 				}
-				if (c.Length == 2 && c == e.Language.Name.Substring(0, 2))
+				if (languageName.Length == 2 && languageName == dictionary.Language.Name.Substring(0, 2))
 				{
 					result = 1;
 					return result;
