@@ -69,9 +69,9 @@ namespace NorvoZo.Proofing
             return base.List.Add(c);
         }
 
-        internal bool ContainsList(HyphenationList c)
+        internal bool ContainsList(HyphenationList list)
         {
-            return base.List.Contains(c);
+            return base.List.Contains(list);
         }
 
         internal HyphenationList GetItem(string fileName)

@@ -55,16 +55,16 @@ namespace NorvoZo.Proofing
         }
         #endregion
 
-        internal Int32 Add(IncorrectWord c)
+        internal Int32 Add(IncorrectWord word)
         {
-            return (List.Add(c));
+            return (List.Add(word));
         }
 
-        internal Boolean ContainsWord(IncorrectWord c)
+        internal Boolean ContainsWord(IncorrectWord word)
         {
             try
             {
-                if (c == (List[c.Index] as IncorrectWord))
+                if (word == (List[word.Index] as IncorrectWord))
                     return (true);
                 else
                     return (false);
@@ -75,12 +75,12 @@ namespace NorvoZo.Proofing
             }
         }
 
-        internal void InsertAt(Int32 c, IncorrectWord e)
+        internal void InsertAt(Int32 index, IncorrectWord word)
         {
-            e.m_iIndex = c;
-            List.Insert(c, e);
+            word.m_iIndex = index;
+            List.Insert(index, word);
 
-            for (Int32 i = e.m_iIndex + 1; i < List.Count; i++)
+            for (Int32 i = word.m_iIndex + 1; i < List.Count; i++)
                 ((IncorrectWord)List[i]).m_iIndex = i;
         }
 
@@ -89,59 +89,59 @@ namespace NorvoZo.Proofing
             throw new NotSupportedException();
         }
 
-        internal IncorrectWord RemoveWord(IncorrectWord c)
+        internal IncorrectWord RemoveWord(IncorrectWord word)
         {
             try
             {
-                List.Remove(c);
+                List.Remove(word);
             }
             catch
             {
                 throw new ArgumentException(m_rmResources.GetString("ERR_INCORRECTWORD_NOT_FOUND"));
             }
 
-            for (Int32 i = c.m_iIndex; i < List.Count; i++)
+            for (Int32 i = word.m_iIndex; i < List.Count; i++)
                 ((IncorrectWord)List[i]).m_iIndex = i;
 
-            return (c);
+            return (word);
         }
 
-        internal Int32 ReplaceWordText(IncorrectWord c, String e)
+        internal Int32 ReplaceWordText(IncorrectWord word, String newText)
         {
-            Int32 i = c.m_strText.Length - e.Length;
+            Int32 i = word.m_strText.Length - newText.Length;
 
             try
             {
-                List.Remove(c);
+                List.Remove(word);
             }
             catch
             {
                 throw new ArgumentException(m_rmResources.GetString("ERR_INCORRECTWORD_NOT_FOUND"));
             }
 
-            for (Int32 n = c.m_iIndex; n < List.Count; n++)
+            for (Int32 n = word.m_iIndex; n < List.Count; n++)
             {
                 ((IncorrectWord)List[n]).m_iIndex = n;
                 ((IncorrectWord)List[n]).m_iStart -= i;
             }
 
-            c.m_strText = e;
-            c.m_iLength = e.Length;
+            word.m_strText = newText;
+            word.m_iLength = newText.Length;
 
             return (i);
         }
 
-        internal Int32 ReplaceTextIfPresent(IncorrectWord c, String e)
+        internal Int32 ReplaceTextIfPresent(IncorrectWord word, String newText)
         {
-            if (List.Contains(c))
+            if (List.Contains(word))
             {
-                Int32 i = c.m_strText.Length - e.Length;
+                Int32 i = word.m_strText.Length - newText.Length;
 
-                for (Int32 n = c.m_iIndex + 1; n < List.Count; n++)
+                for (Int32 n = word.m_iIndex + 1; n < List.Count; n++)
                     ((IncorrectWord)List[n]).m_iStart -= i;
 
-                c.m_strText = e;
-                c.m_iLength = e.Length;
+                word.m_strText = newText;
+                word.m_iLength = newText.Length;
 
                 return (i);
             }
@@ -154,14 +154,14 @@ namespace NorvoZo.Proofing
         {
         }
 
-        internal void SetCulture(CultureInfo c)
+        internal void SetCulture(CultureInfo culture)
         {
             Int32 i = 0;
 
             foreach (IncorrectWord It in List)
             {
                 It.m_iIndex = i;
-                It.m_ciLanguage = c;
+                It.m_ciLanguage = culture;
 
                 i++;
             }

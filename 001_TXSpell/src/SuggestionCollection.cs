@@ -51,32 +51,32 @@ namespace NorvoZo.Proofing
             }
         }
 
-        internal int AddUnique(Suggestion c)
+        internal int AddUnique(Suggestion item)
         {
             foreach (object obj in this.InnerList)
             {
                 Suggestion suggestion = (Suggestion)obj;
-                if (suggestion.CompareTo(c) == 0)
+                if (suggestion.CompareTo(item) == 0)
                 {
                     return -1;
                 }
             }
-            return base.List.Add(c);
+            return base.List.Add(item);
         }
 
-        internal void AddRange(SuggestionCollection c)
+        internal void AddRange(SuggestionCollection suggestions)
         {
-            for (int i = 0; i < c.Count; i++)
+            for (int i = 0; i < suggestions.Count; i++)
             {
-                base.List.Add(c[i]);
+                base.List.Add(suggestions[i]);
             }
         }
 
-        internal void Remove(Suggestion c)
+        internal void Remove(Suggestion suggestion)
         {
-            if (base.List.Contains(c))
+            if (base.List.Contains(suggestion))
             {
-                base.List.Remove(c);
+                base.List.Remove(suggestion);
                 return;
             }
             throw new NullReferenceException();

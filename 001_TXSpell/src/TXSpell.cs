@@ -1797,18 +1797,18 @@ namespace NorvoZo.Proofing
 			}
 		}
 
-		private string SelectSynonymList(List<string> c, CultureInfo e)
+		private string SelectSynonymList(List<string> synonymListNames, CultureInfo culture)
 		{
-			string nearestLanguageSynonymList = Helper.GetNearestLanguageSynonymList(c, e);
+			string nearestLanguageSynonymList = Helper.GetNearestLanguageSynonymList(synonymListNames, culture);
 			string result;
 			if (nearestLanguageSynonymList == null)
 			{
-				if (c.Count > 0)
+				if (synonymListNames.Count > 0)
 				{
-					nearestLanguageSynonymList = Helper.GetLanguageSynonymList(c, new CultureInfo("en-US"));
+					nearestLanguageSynonymList = Helper.GetLanguageSynonymList(synonymListNames, new CultureInfo("en-US"));
 					if (nearestLanguageSynonymList == null)
 					{
-						result = c[0];
+						result = synonymListNames[0];
 						return result;
 					}
 					result = nearestLanguageSynonymList;
