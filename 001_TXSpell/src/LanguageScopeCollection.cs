@@ -23,25 +23,25 @@ namespace NorvoZo.Proofing
 
             this.m_adefDefaultLanguages = new LanguageEntry[8];
 
-            int q = 0;
+            int rtlIndex = 0;
             CultureInfo prevCulture = new CultureInfo("en-US"); // default culture
             ElementKind prev = ElementKind.Code163;
 
             // merge the collections based on the text position
             for (int i = 0; i < p_lscLeftToRight.Count; i++)
             {
-                int sp = p_lscLeftToRight[i].Start;
-                int l = p_lscLeftToRight[i].Length;
+                int ltrStart = p_lscLeftToRight[i].Start;
+                int ltrLength = p_lscLeftToRight[i].Length;
                   
-                for (int j = q; j < p_lscRightToLeft.Count; j++)
+                for (int j = rtlIndex; j < p_lscRightToLeft.Count; j++)
                 {
-                    int s = p_lscRightToLeft[j].Start;
-                    int le = p_lscRightToLeft[j].Length;
+                    int rtlStart = p_lscRightToLeft[j].Start;
+                    int rtlLength = p_lscRightToLeft[j].Length;
 
-                    if (s >= sp)
+                    if (rtlStart >= ltrStart)
                         break;
 
-                    if (le > 0)
+                    if (rtlLength > 0)
                     {
                         this.SetMostUsedCulture(p_lscRightToLeft, j);
 
@@ -49,10 +49,10 @@ namespace NorvoZo.Proofing
                         prev = ElementKind.Code1;
                     }
 
-                    q++;
+                    rtlIndex++;
                 }
 
-                if (l > 0 || (l == 0 && i == p_lscLeftToRight.Count - 1 && q == p_lscRightToLeft.Count))
+                if (ltrLength > 0 || (ltrLength == 0 && i == p_lscLeftToRight.Count - 1 && rtlIndex == p_lscRightToLeft.Count))
                 {
                     this.SetMostUsedCulture(p_lscLeftToRight, i);
 
@@ -61,11 +61,11 @@ namespace NorvoZo.Proofing
                 }
             }
 
-            for (int j = q; j < p_lscRightToLeft.Count; j++)
+            for (int j = rtlIndex; j < p_lscRightToLeft.Count; j++)
             {
-                int le = p_lscRightToLeft[j].Length;
+                int rtlLength = p_lscRightToLeft[j].Length;
 
-                if (le > 0 || (le == 0 && j == p_lscRightToLeft.Count - 1))
+                if (rtlLength > 0 || (rtlLength == 0 && j == p_lscRightToLeft.Count - 1))
                 {
                     this.SetMostUsedCulture(p_lscRightToLeft, j);
 

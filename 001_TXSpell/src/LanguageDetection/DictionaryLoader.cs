@@ -12,16 +12,16 @@ namespace LanguageDetection
         private UserDictionary m_dictionaryUser = null;
         private bool m_bIsUserDictUsed = false;
 
-	    internal DictionaryLoader(Dictionary d)
+	    internal DictionaryLoader(Dictionary dictionary)
 	    {
-            if (d is OpenOfficeDictionary)
+            if (dictionary is OpenOfficeDictionary)
             {
-                m_dictionary = d as OpenOfficeDictionary;
+                m_dictionary = dictionary as OpenOfficeDictionary;
             }
-            else if (d is UserDictionary)
+            else if (dictionary is UserDictionary)
             {
                 m_bIsUserDictUsed = true;
-                m_dictionaryUser = d as UserDictionary;
+                m_dictionaryUser = dictionary as UserDictionary;
             }
             else
             {
@@ -36,7 +36,7 @@ namespace LanguageDetection
             else
                 DoCreateDictionary();
         }
-        internal void BuildTrieInBackground(BackgroundWorker worker, DoWorkEventArgs ex)
+        internal void BuildTrieInBackground(BackgroundWorker worker, DoWorkEventArgs e)
         {
             if (!m_bIsUserDictUsed)
             {
@@ -47,7 +47,7 @@ namespace LanguageDetection
                         // abort operation if cancel was pressed
                         if (worker.CancellationPending == true)
                         {
-                            ex.Cancel = true;
+                            e.Cancel = true;
                             return;
                         }
                         DoWorkOO();
@@ -64,7 +64,7 @@ namespace LanguageDetection
                         // abort operation if cancel was pressed
                         if (worker.CancellationPending == true)
                         {
-                            ex.Cancel = true;
+                            e.Cancel = true;
                             return;
                         }
                         DoWorkUser();
