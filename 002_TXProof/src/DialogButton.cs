@@ -101,20 +101,20 @@ namespace NorvoZo.Proofing
 			{
                 if (this.spellCheckDialog != null)
                 {
-                    bool bButtonListContainsThis = this.spellCheckDialog.bx.Contains(this);
+                    bool bButtonListContainsThis = this.spellCheckDialog.m_deleteButtons.Contains(this);
 
                     if (value == true)
                     {
                         if (!bButtonListContainsThis)
                         {
-                            this.spellCheckDialog.bx.Add(this);
+                            this.spellCheckDialog.m_deleteButtons.Add(this);
                         }
                     }
                     else
                     {
                         if (bButtonListContainsThis)
                         {
-                            this.spellCheckDialog.bx.Remove(this);
+                            this.spellCheckDialog.m_deleteButtons.Remove(this);
                             this.button.Text = this.defaultText;
                             this.button.Enabled = true;
                             this.buttonType = this.originalType;
@@ -141,20 +141,20 @@ namespace NorvoZo.Proofing
 			{
                 if (this.spellCheckDialog != null)
                 {
-                    bool bButtonListContainsThis = this.spellCheckDialog.bz.Contains(this);
+                    bool bButtonListContainsThis = this.spellCheckDialog.m_undoEditButtons.Contains(this);
 
                     if (value == true)
                     {
                         if (!bButtonListContainsThis)
                         {
-                            this.spellCheckDialog.bz.Add(this);
+                            this.spellCheckDialog.m_undoEditButtons.Add(this);
                         }
                     }
                     else
                     {
                         if (bButtonListContainsThis)
                         {
-                            this.spellCheckDialog.bz.Remove(this);
+                            this.spellCheckDialog.m_undoEditButtons.Remove(this);
                         }
                     }
                 }
@@ -303,7 +303,7 @@ namespace NorvoZo.Proofing
 
         internal void OnCustomClick(object sender, EventArgs e)
         {
-            this.spellChecker.RaiseDialogButtonClicked(new DialogButtonEventArgs(this, this.spellCheckDialog.cj));
+            this.spellChecker.RaiseDialogButtonClicked(new DialogButtonEventArgs(this, this.spellCheckDialog.m_stateManager));
         }
 
         internal void OnFinishedClick(object sender, EventArgs e)
@@ -312,7 +312,7 @@ namespace NorvoZo.Proofing
             {
                 this.spellCheckDialog.FinishCheck();
 
-                if (!this.dialogForm.ej)
+                if (!this.dialogForm.m_closingAccepted)
                 {
                     if ((this.spellCheckDialog._incorrectWord == null) && (this.spellCheckDialog._nextMisspelledWord == null))
                     {
@@ -323,7 +323,7 @@ namespace NorvoZo.Proofing
                     }
                 }
 
-                this.dialogForm.ej = false;
+                this.dialogForm.m_closingAccepted = false;
             }
         }
 
@@ -341,8 +341,8 @@ namespace NorvoZo.Proofing
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -361,8 +361,8 @@ namespace NorvoZo.Proofing
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -378,14 +378,14 @@ namespace NorvoZo.Proofing
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.IgnoreAllWords();
-                    this.dialogForm.hi();
+                    this.dialogForm.EndEditing();
 
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -400,12 +400,12 @@ namespace NorvoZo.Proofing
             {
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    if (this.spellCheckDialog.ck.HasStartedEditing)
+                    if (this.spellCheckDialog.m_highlighter.HasStartedEditing)
                     {
                         this.spellCheckDialog.ChangeWord(this.spellCheckDialog._suggText);
-                        this.dialogForm.hi();
+                        this.dialogForm.EndEditing();
 
-                        this.spellCheckDialog.ck.HasStartedEditing = false;
+                        this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                     }
                     else
                     {
@@ -421,8 +421,8 @@ namespace NorvoZo.Proofing
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -436,12 +436,12 @@ namespace NorvoZo.Proofing
             }
             if (this.buttonType != ButtonType.UndoEdit)
             {
-                if (this.spellCheckDialog.ck.HasStartedEditing)
+                if (this.spellCheckDialog.m_highlighter.HasStartedEditing)
                 {
                     this.spellCheckDialog.ChangeAllWords(this.spellCheckDialog._suggText);
                     this.spellCheckDialog.TakeCurrentPosition();
                     this.spellCheckDialog.EndEditing();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
                 else
                 {
@@ -457,8 +457,8 @@ namespace NorvoZo.Proofing
             }
             else
             {
-                this.dialogForm.hi();
-                this.spellCheckDialog.ck.HasStartedEditing = false;
+                this.dialogForm.EndEditing();
+                this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
             }
         }
 
@@ -473,7 +473,7 @@ namespace NorvoZo.Proofing
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.AddWordToDictionary();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -486,8 +486,8 @@ namespace NorvoZo.Proofing
             }
             else
             {
-                this.dialogForm.hi();
-                this.spellCheckDialog.ck.HasStartedEditing = false;
+                this.dialogForm.EndEditing();
+                this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
             }
         }
 
@@ -499,8 +499,8 @@ namespace NorvoZo.Proofing
             }
             else
             {
-                this.dialogForm.hi();
-                this.spellCheckDialog.ck.HasStartedEditing = false;
+                this.dialogForm.EndEditing();
+                this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
             }
         }
 
@@ -526,8 +526,8 @@ namespace NorvoZo.Proofing
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -546,8 +546,8 @@ namespace NorvoZo.Proofing
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -563,14 +563,14 @@ namespace NorvoZo.Proofing
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.IgnoreAllWords();
-                    this.dialogForm.hi();
+                    this.dialogForm.EndEditing();
 
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -585,12 +585,12 @@ namespace NorvoZo.Proofing
             {
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    if (this.spellCheckDialog.ck.HasStartedEditing)
+                    if (this.spellCheckDialog.m_highlighter.HasStartedEditing)
                     {
                         this.spellCheckDialog.ChangeWord(this.spellCheckDialog._suggText);
-                        this.dialogForm.hi();
+                        this.dialogForm.EndEditing();
 
-                        this.spellCheckDialog.ck.HasStartedEditing = false;
+                        this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                     }
                     else
                     {
@@ -606,8 +606,8 @@ namespace NorvoZo.Proofing
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -622,12 +622,12 @@ namespace NorvoZo.Proofing
             {
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    if (this.spellCheckDialog.ck.HasStartedEditing)
+                    if (this.spellCheckDialog.m_highlighter.HasStartedEditing)
                     {
                         this.spellCheckDialog.ChangeAllWords(this.spellCheckDialog._suggText);
                         this.spellCheckDialog.TakeCurrentPosition();
                         this.spellCheckDialog.EndEditing();
-                        this.spellCheckDialog.ck.HasStartedEditing = false;
+                        this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                     }
                     else
                     {
@@ -643,8 +643,8 @@ namespace NorvoZo.Proofing
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -660,7 +660,7 @@ namespace NorvoZo.Proofing
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.AddWordToDictionary();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -673,8 +673,8 @@ namespace NorvoZo.Proofing
             }
             else
             {
-                this.dialogForm.hi();
-                this.spellCheckDialog.ck.HasStartedEditing = false;
+                this.dialogForm.EndEditing();
+                this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
             }
         }
 
@@ -686,8 +686,8 @@ namespace NorvoZo.Proofing
             }
             else
             {
-                this.dialogForm.hi();
-                this.spellCheckDialog.ck.HasStartedEditing = false;
+                this.dialogForm.EndEditing();
+                this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
             }
         }
 

@@ -21,11 +21,11 @@ namespace NorvoZo.Proofing
 
 		internal TXSpellChecker m_spellChecker;
 		internal SpellCheckDialogForm _dialogForm;			// the open form, null while the dialog is not shown
-		internal SpellCheckDialogStateManager cj;
-		internal SpellCheckHighlighter ck;					// the highlighter of the preview of the open form
+		internal SpellCheckDialogStateManager m_stateManager;
+		internal SpellCheckHighlighter m_highlighter;					// the highlighter of the preview of the open form
 		internal ResourceManager _ResourceMgr = new ResourceManager(typeof(TXSpell));
-		internal List<DialogButton> bx = new List<DialogButton>();	// buttons which turn into "Delete" for a repeated word
-		internal List<DialogButton> bz = new List<DialogButton>();	// buttons which turn into "Undo edit" while the word is edited
+		internal List<DialogButton> m_deleteButtons = new List<DialogButton>();	// buttons which turn into "Delete" for a repeated word
+		internal List<DialogButton> m_undoEditButtons = new List<DialogButton>();	// buttons which turn into "Undo edit" while the word is edited
 		internal bool _isObteZo;							// true: an ObteZo is checked, false: a text
 		internal IncorrectWord _incorrectWord;				// the word to correct (text)
 		internal object _nextIFormattedText;				// the word to correct and its text part (ObteZo)
@@ -63,7 +63,7 @@ namespace NorvoZo.Proofing
 			m_preview = new Preview(this);
 			m_suggestionList = new SuggestionList();
 			m_suggestionDictionaryComboBox = new SuggestionDictionaryComboBox(this);
-			cj = new SpellCheckDialogStateManager(this);
+			m_stateManager = new SpellCheckDialogStateManager(this);
 
 			// "Ignore" turns into "Undo edit" while the word is edited, "Change" into "Delete" for a repeated word
 			DialogButton ignoreButton = CreateButton(ButtonType.Ignore, "ID_SPELL_BTN_IGNORE");
@@ -217,14 +217,14 @@ namespace NorvoZo.Proofing
 			}
 
 			// a Close() of the state manager waits until the event has returned
-			cj.CloseRequested = true;
+			m_stateManager.CloseRequested = true;
 			try
 			{
-				m_spellChecker.RaiseSpellCheckDialogOpening(new SpellCheckDialogOpeningEventArgs(cj));
+				m_spellChecker.RaiseSpellCheckDialogOpening(new SpellCheckDialogOpeningEventArgs(m_stateManager));
 			}
 			finally
 			{
-				cj.CloseRequested = false;
+				m_stateManager.CloseRequested = false;
 			}
 
 			if (_closeOnEventReturn)
@@ -244,7 +244,7 @@ namespace NorvoZo.Proofing
 			SpellCheckDialogForm form = _dialogForm = new SpellCheckDialogForm(this, m_spellChecker);
 			try
 			{
-				ck = new SpellCheckHighlighter(m_preview, form.m_previewTextBox, this, form);
+				m_highlighter = new SpellCheckHighlighter(m_preview, form.m_previewTextBox, this, form);
 				form.ShowDialog();
 			}
 			finally
@@ -463,16 +463,16 @@ namespace NorvoZo.Proofing
 
 			if (bounds == null)
 			{
-				ck.ShowWordSelection((IncorrectWord)null, 0);
+				m_highlighter.ShowWordSelection((IncorrectWord)null, 0);
 			}
 			else if (_isObteZo)
 			{
-				ck.ShowWordSelection(_nextMisspelledWord, bounds[0] + 1);
+				m_highlighter.ShowWordSelection(_nextMisspelledWord, bounds[0] + 1);
 				m_apiWrapper.SelectWord(_nextMisspelledWord);
 			}
 			else
 			{
-				ck.ShowWordSelection(_incorrectWord, bounds[0]);
+				m_highlighter.ShowWordSelection(_incorrectWord, bounds[0]);
 			}
 		}
 
@@ -618,12 +618,12 @@ namespace NorvoZo.Proofing
 			{
 				foreach (DialogButton button in collection)
 				{
-					if (mode == SpellingCorrectionMode.WordToCorrectIsDuplicate && bx.Contains(button))
+					if (mode == SpellingCorrectionMode.WordToCorrectIsDuplicate && m_deleteButtons.Contains(button))
 					{
 						button.buttonType = ButtonType.Delete;
 						button.button.Text = _ResourceMgr.GetString("ID_SPELL_BTN_DELETE");
 					}
-					else if (mode == SpellingCorrectionMode.WordToCorrectEditing && bz.Contains(button))
+					else if (mode == SpellingCorrectionMode.WordToCorrectEditing && m_undoEditButtons.Contains(button))
 					{
 						button.buttonType = ButtonType.UndoEdit;
 						button.button.Text = _ResourceMgr.GetString("ID_SPELL_BTN_UNDO_EDIT");
@@ -803,7 +803,7 @@ namespace NorvoZo.Proofing
 		{
 			string message;
 
-			if (ck.HasStartedEditing && !Provider.CorrectionHandling.CheckCorrectedWord(p_strWord, out message))
+			if (m_highlighter.HasStartedEditing && !Provider.CorrectionHandling.CheckCorrectedWord(p_strWord, out message))
 			{
 				return MessageBox.Show(_dialogForm, message, _dialogForm.Text, MessageBoxButtons.YesNo,
 					MessageBoxIcon.Question) == DialogResult.Yes;

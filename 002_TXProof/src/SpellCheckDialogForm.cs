@@ -22,7 +22,7 @@ namespace NorvoZo.Proofing
 		internal RichTextBox m_previewTextBox = new RichTextBox();
 		internal ListBox m_suggestionList = new ListBox();
 		internal ComboBox m_dictionaryComboBox = new ComboBox();
-		internal bool ej;		// the closing is accepted: no further close after a button
+		internal bool m_closingAccepted;		// the closing is accepted: no further close after a button
 
 		private Label m_notInDictionaryLabel = new Label();
 		private Label m_suggestionsLabel = new Label();
@@ -165,14 +165,14 @@ namespace NorvoZo.Proofing
 			p_dbButton.spellCheckDialog = m_scDialog;
 			p_dbButton.dialogForm = this;
 
-			if (p_dbButton.IsDeleteButton && !m_scDialog.bx.Contains(p_dbButton))
+			if (p_dbButton.IsDeleteButton && !m_scDialog.m_deleteButtons.Contains(p_dbButton))
 			{
-				m_scDialog.bx.Add(p_dbButton);
+				m_scDialog.m_deleteButtons.Add(p_dbButton);
 			}
 
-			if (p_dbButton.IsUndoEditButton && !m_scDialog.bz.Contains(p_dbButton))
+			if (p_dbButton.IsUndoEditButton && !m_scDialog.m_undoEditButtons.Contains(p_dbButton))
 			{
-				m_scDialog.bz.Add(p_dbButton);
+				m_scDialog.m_undoEditButtons.Add(p_dbButton);
 			}
 
 			ButtonBinding binding = new ButtonBinding();
@@ -239,7 +239,7 @@ namespace NorvoZo.Proofing
 		/// Resets the word to correct: the editing ends. The buttons keep their type until the DialogButtonClicked
 		/// event is raised; OnFinishedClick then shows the word again and selects the first suggestion.
 		/// </summary>
-		internal void hi()
+		internal void EndEditing()
 		{
 			m_scDialog.EndEditing();
 		}
@@ -269,19 +269,19 @@ namespace NorvoZo.Proofing
 		{
 			if (m_scDialog._dialogForm == this)
 			{
-				m_scDialog.cj.IsClosingEventRaised = true;
+				m_scDialog.m_stateManager.IsClosingEventRaised = true;
 				try
 				{
-					m_spellChecker.RaiseSpellCheckDialogClosing(new SpellCheckDialogClosingEventArgs(m_scDialog.cj, e));
+					m_spellChecker.RaiseSpellCheckDialogClosing(new SpellCheckDialogClosingEventArgs(m_scDialog.m_stateManager, e));
 				}
 				finally
 				{
-					m_scDialog.cj.IsClosingEventRaised = false;
+					m_scDialog.m_stateManager.IsClosingEventRaised = false;
 				}
 
 				if (!e.Cancel)
 				{
-					ej = true;
+					m_closingAccepted = true;
 					m_scDialog.EndDialog();
 				}
 			}

@@ -118,13 +118,13 @@ namespace NorvoZo.Proofing.Tests
             RichTextBox preview = form.m_previewTextBox;
             Keys key = text == null ? Keys.Back : Keys.X;
             preview.Select(wordEnd, 0);
-            dialog.ck.OnKeyDown(preview, new KeyEventArgs(key));
+            dialog.m_highlighter.OnKeyDown(preview, new KeyEventArgs(key));
             if (text == null)
             {
                 preview.Select(wordEnd - 1, 1);
             }
             preview.SelectedText = text ?? "";
-            dialog.ck.OnKeyUp(preview, new KeyEventArgs(key));
+            dialog.m_highlighter.OnKeyUp(preview, new KeyEventArgs(key));
         }
 
         [Theory]
