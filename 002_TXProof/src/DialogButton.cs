@@ -193,39 +193,39 @@ namespace NorvoZo.Proofing
 
         #region methods
 
-		internal void OnPrimaryClick(object sender, EventArgs e)
+		internal void OnOptionsClick(object sender, EventArgs e)
 		{
 			if (this.spellCheckDialog._isObteZo)
 			{
-                this.PrimaryInControlMode();
+                this.OptionsInControlMode();
 			}
 			else
 			{
-                this.PrimaryInTextMode();
+                this.OptionsInTextMode();
 			}
 		}
 
-		internal void OnSkipClick(object sender, EventArgs e)
+		internal void OnIgnoreClick(object sender, EventArgs e)
 		{
 			if (this.spellCheckDialog._isObteZo)
 			{
-                this.SkipInControlMode();
+                this.IgnoreInControlMode();
 			}
 			else
 			{
-                this.SkipInTextMode();
+                this.IgnoreInTextMode();
 			}
 		}
 
-		internal void OnSkipAllClick(object sender, EventArgs e)
+		internal void OnIgnoreAllClick(object sender, EventArgs e)
 		{
 			if (this.spellCheckDialog._isObteZo)
 			{
-                this.SkipAllInControlMode();
+                this.IgnoreAllInControlMode();
 			}
 			else
 			{
-                this.SkipAllInTextMode();
+                this.IgnoreAllInTextMode();
 			}
 		}
 
@@ -265,39 +265,39 @@ namespace NorvoZo.Proofing
 			}
 		}
 
-		internal void OnIgnoreClick(object sender, EventArgs e)
+		internal void OnUndoEditClick(object sender, EventArgs e)
 		{
 			if (this.spellCheckDialog._isObteZo)
 			{
-                this.IgnoreInControlMode();
+                this.UndoEditInControlMode();
 			}
 			else
 			{
-                this.IgnoreInTextMode();
+                this.UndoEditInTextMode();
 			}
 		}
 
-		internal void OnCloseClick(object sender, EventArgs e)
+		internal void OnDeleteClick(object sender, EventArgs e)
 		{
 			if (this.spellCheckDialog._isObteZo)
 			{
-                this.CloseInControlMode();
+                this.DeleteInControlMode();
 			}
 			else
 			{
-                this.CloseInTextMode();
+                this.DeleteInTextMode();
 			}
 		}
 
-		internal void OnUndoClick(object sender, EventArgs e)
+		internal void OnUserClick(object sender, EventArgs e)
 		{
 			if (this.spellCheckDialog._isObteZo)
 			{
-                this.UndoInControlMode();
+                this.UserInControlMode();
 			}
 			else
 			{
-                this.UndoInTextMode();
+                this.UserInTextMode();
 			}
         }
 
@@ -327,7 +327,7 @@ namespace NorvoZo.Proofing
             }
         }
 
-        private void PrimaryInControlMode()
+        private void OptionsInControlMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -347,7 +347,7 @@ namespace NorvoZo.Proofing
             }
         }
 
-        private void SkipInControlMode()
+        private void IgnoreInControlMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -367,7 +367,7 @@ namespace NorvoZo.Proofing
             }
         }
 
-        private void SkipAllInControlMode()
+        private void IgnoreAllInControlMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -478,7 +478,7 @@ namespace NorvoZo.Proofing
             }
         }
 
-        private void IgnoreInControlMode()
+        private void UndoEditInControlMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -491,7 +491,7 @@ namespace NorvoZo.Proofing
             }
         }
 
-        private void CloseInControlMode()
+        private void DeleteInControlMode()
         {
             if (this.buttonType != ButtonType.UndoEdit)
             {
@@ -504,7 +504,7 @@ namespace NorvoZo.Proofing
             }
         }
 
-        private void UndoInControlMode()
+        private void UserInControlMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -512,7 +512,7 @@ namespace NorvoZo.Proofing
             }
         }
 
-        private void PrimaryInTextMode()
+        private void OptionsInTextMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -532,7 +532,7 @@ namespace NorvoZo.Proofing
             }
         }
 
-        private void SkipInTextMode()
+        private void IgnoreInTextMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -552,7 +552,7 @@ namespace NorvoZo.Proofing
             }
         }
 
-        private void SkipAllInTextMode()
+        private void IgnoreAllInTextMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -665,7 +665,7 @@ namespace NorvoZo.Proofing
             }
         }
 
-        private void IgnoreInTextMode()
+        private void UndoEditInTextMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -678,7 +678,7 @@ namespace NorvoZo.Proofing
             }
         }
 
-        private void CloseInTextMode()
+        private void DeleteInTextMode()
         {
             if (this.buttonType != ButtonType.UndoEdit)
             {
@@ -691,7 +691,7 @@ namespace NorvoZo.Proofing
             }
         }
 
-        private void UndoInTextMode()
+        private void UserInTextMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {

@@ -190,19 +190,18 @@ namespace NorvoZo.Proofing
 		}
 
 		/// <summary>
-		/// Gets the handler which runs the action of a button type. The handlers of DialogButton are named
-		/// otherwise: each is chosen by what it does.
+		/// Gets the handler which runs the action of a button type.
 		/// </summary>
 		private static EventHandler GetClickHandler(DialogButton p_dbButton)
 		{
 			switch (p_dbButton.Type)
 			{
 				case ButtonType.Options:
-					return new EventHandler(p_dbButton.OnPrimaryClick);
+					return new EventHandler(p_dbButton.OnOptionsClick);
 				case ButtonType.Ignore:
-					return new EventHandler(p_dbButton.OnSkipClick);
+					return new EventHandler(p_dbButton.OnIgnoreClick);
 				case ButtonType.IgnoreAll:
-					return new EventHandler(p_dbButton.OnSkipAllClick);
+					return new EventHandler(p_dbButton.OnIgnoreAllClick);
 				case ButtonType.Change:
 					return new EventHandler(p_dbButton.OnChangeClick);
 				case ButtonType.ChangeAll:
@@ -210,11 +209,11 @@ namespace NorvoZo.Proofing
 				case ButtonType.AddToDictionary:
 					return new EventHandler(p_dbButton.OnAddClick);
 				case ButtonType.UndoEdit:
-					return new EventHandler(p_dbButton.OnIgnoreClick);
+					return new EventHandler(p_dbButton.OnUndoEditClick);
 				case ButtonType.Delete:
-					return new EventHandler(p_dbButton.OnCloseClick);
+					return new EventHandler(p_dbButton.OnDeleteClick);
 				default:
-					return new EventHandler(p_dbButton.OnUndoClick);
+					return new EventHandler(p_dbButton.OnUserClick);
 			}
 		}
 
