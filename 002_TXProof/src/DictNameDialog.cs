@@ -158,7 +158,7 @@ namespace NorvoZo.Proofing
 			this.m_tbxName.Name = "m_tbxName";
 			this.m_tbxName.Size = new Size(274, 23);
 			this.m_tbxName.TabIndex = 3;
-			this.m_tbxName.TextChanged += new EventHandler(this.NewTextPasswordDialogEnableOkButton);
+			this.m_tbxName.TextChanged += new EventHandler(this.m_tbxName_TextChanged);
 			// 
 			// m_cmbxLanguage
 			// 
@@ -263,7 +263,7 @@ namespace NorvoZo.Proofing
 		/// </summary>
 		/// <param name="p_oSender">Control raising the event.</param>
 		/// <param name="p_eArgs">Event arguments.</param>
-		private void NewTextPasswordDialogEnableOkButton(object p_oSender, System.EventArgs p_eArgs)
+		private void m_tbxName_TextChanged(object p_oSender, System.EventArgs p_eArgs)
 		{
 			m_btnOK.Enabled = m_tbxName.Text.Length > 0;
 		}

@@ -373,7 +373,7 @@ namespace ProofingGrids
 			this.m_tbxAddWord.Name = "m_tbxAddWord";
 			this.m_tbxAddWord.Size = new Size(382, 23);
 			this.m_tbxAddWord.TabIndex = 3;
-			this.m_tbxAddWord.TextChanged += new EventHandler(this.NewTextPasswordDialogEnableOkButton);
+			this.m_tbxAddWord.TextChanged += new EventHandler(this.m_tbxAddWord_TextChanged);
 			this.m_tbxAddWord.KeyUp += new KeyEventHandler(this.m_tbxAddWord_KeyUp);
 			// 
 			// EditWordListDialog
@@ -527,7 +527,7 @@ namespace ProofingGrids
 		/// </summary>
 		/// <param name="p_oSender">Control raising the event.</param>
 		/// <param name="p_eArgs">Event arguments.</param>
-		private void NewTextPasswordDialogEnableOkButton(object p_oSender, System.EventArgs p_eArgs)
+		private void m_tbxAddWord_TextChanged(object p_oSender, System.EventArgs p_eArgs)
 		{
 			ValidateEditWordListDialogState();
 		}
