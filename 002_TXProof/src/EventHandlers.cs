@@ -20,7 +20,7 @@ namespace NorvoZo.Proofing
 	/// </summary>
 	public sealed class OptionsDialogOpeningEventArgs : EventArgs
 	{
-		bool m_bFalse;
+		bool m_bCancel;
 		OptionsDialog m_optionsDialog;
 
 		internal OptionsDialogOpeningEventArgs(OptionsDialog optionsDialog)
@@ -36,11 +36,11 @@ namespace NorvoZo.Proofing
 		{
 			get
 			{
-				return m_bFalse;
+				return m_bCancel;
 			}
 			set
 			{
-				m_bFalse = value;
+				m_bCancel = value;
 				m_optionsDialog.m_cancelDialogOpen = value;
 			}
 		}

@@ -52,13 +52,13 @@ namespace NorvoZo.Proofing
         }
 
         internal MenuItem(MenuItemType p_mitType, object p_oMisspelledWord,
-            object p_oObteZo, TXSpellChecker p_txsParent, LanguageDetection.ObteZoAccessor p_pnorvoZo)
+            object p_oObteZo, TXSpellChecker p_txsParent, LanguageDetection.ObteZoAccessor p_oObteZoHelper)
         {
             this.itemType = p_mitType;
             this.misspelledWord = p_oMisspelledWord;
             this.obteZo = p_oObteZo;
             this.spellChecker = p_txsParent;
-            this.obteZoHelper = p_pnorvoZo;
+            this.obteZoHelper = p_oObteZoHelper;
             this.Click += new EventHandler(this.OnClick);
             this.m_ItemClickedHandler += new ItemClickedHandler(this.OnItemClicked);
         }
@@ -205,8 +205,8 @@ namespace NorvoZo.Proofing
         [Obfuscation(Exclude = true)]
         internal bool WillBeDuplicate(object p_oMisspelledWord, string p_strNewWord)
         {
-            bool bNorvoZo = (this.obteZoHelper.GetVersion() == 17);
-            if (!bNorvoZo)
+            bool bVersion17 = (this.obteZoHelper.GetVersion() == 17);
+            if (!bVersion17)
             {
                 this.obteZoHelper.SetIsDuplicate(p_oMisspelledWord, false);
             }
@@ -244,7 +244,7 @@ namespace NorvoZo.Proofing
 
                         if (!this.nonWhitespaceRegex.IsMatch(strBetween))
                         {
-                            if (!bNorvoZo)
+                            if (!bVersion17)
                             {
                                 this.obteZoHelper.SetIsDuplicate(p_oMisspelledWord, true);
                             }
@@ -313,15 +313,15 @@ namespace NorvoZo.Proofing
 
             if (!this.spellChecker.TXSpell.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, this.misspelledWord, oParagraphs, ChangeType.Replace)))
             {
-                int iNorvoZo = this.obteZoHelper.GetVersion();
-                bool bNorvoZo = (iNorvoZo == 17);
+                int iVersion = this.obteZoHelper.GetVersion();
+                bool bVersion17 = (iVersion == 17);
 
-                if (!this.WillBeDuplicate(this.misspelledWord, this.newWord) | bNorvoZo)
+                if (!this.WillBeDuplicate(this.misspelledWord, this.newWord) | bVersion17)
                 {
                     IncorrectWord iwWord = new IncorrectWord();
                     iwWord.m_strText = this.newWord;
 
-                    if (Helper.IsCorrectWord(this.spellChecker.TXSpell, iwWord, this.obteZoHelper, this.spellChecker.Dictionaries, (iNorvoZo >= 20) ? this.misspelledWord : null) | bNorvoZo)
+                    if (Helper.IsCorrectWord(this.spellChecker.TXSpell, iwWord, this.obteZoHelper, this.spellChecker.Dictionaries, (iVersion >= 20) ? this.misspelledWord : null) | bVersion17)
                     {
                         this.obteZoHelper.RemoveWordWithReason(oParagraphText, this.misspelledWord, this.newWord);
                     }
@@ -543,7 +543,7 @@ namespace NorvoZo.Proofing
         {
             this.newWord = "";
             this.changedText = this.sourceText;
-            bool bNorvoZo = (this.obteZoHelper.GetVersion() == 17);
+            bool bVersion17 = (this.obteZoHelper.GetVersion() == 17);
 
             string strMisWord = this.obteZoHelper.GetMisspelledText(this.misspelledWord);
 
@@ -553,7 +553,7 @@ namespace NorvoZo.Proofing
                 {
                     if (this.obteZoHelper.GetMisspelledText(oParagraphs) == strMisWord)
                     {
-                        if (bNorvoZo)
+                        if (bVersion17)
                         {
                             MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oParagraphs, oBodyText, ChangeType.Ignore);
 
