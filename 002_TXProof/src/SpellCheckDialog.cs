@@ -34,15 +34,15 @@ namespace NorvoZo.Proofing
 		internal int _nextIFCollectionIndex;
 		internal bool _lastMisspelledCollection;
 		internal bool _closeOnEventReturn;
-		internal bool m_fRangeOrLinesPerPage;				// text frames are told apart by their insertion mode (ObteZo 17)
-		internal string m_iMisspelledWordCount;
+		internal bool m_fCompareInsertionMode;				// text frames are told apart by their insertion mode (ObteZo 17)
+		internal string m_strMisspelledWordText;
 		internal int m_iMisspelledWordPosition;
 		internal int m_iMisspelledWordLength;
 		internal ObteZoAccessor m_apiWrapper;
 		internal string _suggText;							// the word to correct as it is edited in the preview
 		internal Dictionary m_dictSuggDict;				// the selected suggestion dictionary
 		internal List<Dictionary> m_dictionaries = new List<Dictionary>();	// the dictionaries of the combo box
-		internal bool m_fDisplayAvailable;					// the "All" item is selected
+		internal bool m_fAllItemSelected;					// the "All" item is selected
 		private Preview m_preview;
 		private SuggestionList m_suggestionList;
 		private SuggestionDictionaryComboBox m_suggestionDictionaryComboBox;
@@ -318,7 +318,7 @@ namespace NorvoZo.Proofing
 			m_oObteZo = p_oObteZo;
 			m_apiWrapper = stateManager.TextAdapterRef;
 			_nextMisspelledCollection = stateManager.WordCollection;
-			m_fRangeOrLinesPerPage = m_apiWrapper.GetVersion() == 17;
+			m_fCompareInsertionMode = m_apiWrapper.GetVersion() == 17;
 
 			// the misspelled word is selected in the ObteZo while the dialog is open
 			m_fObteZoHideSelection = m_apiWrapper.GetHideSelection(p_oObteZo);
@@ -529,7 +529,7 @@ namespace NorvoZo.Proofing
 
 			if (handler.IsSuggestionDictionariesEnabled)
 			{
-				handler.SelectedSuggestionDictionaries = (m_fDisplayAvailable || m_dictSuggDict == null) ?
+				handler.SelectedSuggestionDictionaries = (m_fAllItemSelected || m_dictSuggDict == null) ?
 					m_dictionaries.ToArray() : new Dictionary[] { m_dictSuggDict };
 			}
 		}
@@ -567,7 +567,7 @@ namespace NorvoZo.Proofing
 			}
 
 			object item = _dialogForm.m_dictionaryComboBox.SelectedItem;
-			m_fDisplayAvailable = !(item is Dictionary);
+			m_fAllItemSelected = !(item is Dictionary);
 			if (item is Dictionary)
 			{
 				m_dictSuggDict = (Dictionary)item;

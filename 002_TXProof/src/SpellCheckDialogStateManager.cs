@@ -263,8 +263,8 @@ namespace NorvoZo.Proofing
 						int begin = -1; 
 						Point docPos = new Point();
 						Size docSize = new Size();
-						Object range = null, object_range = null; 
-						int object_length = -1;
+						Object insertionMode = null, headerFooterType = null; 
+						int sectionIndex = -1;
 						bool found = false;
 						bool exact = false;
 
@@ -282,9 +282,9 @@ namespace NorvoZo.Proofing
 							{
 								begin = _scDialog.m_apiWrapper.GetTextPosition(iFormattedText);
 								
-								if (_scDialog.m_fRangeOrLinesPerPage)
+								if (_scDialog.m_fCompareInsertionMode)
 								{
-									range = _scDialog.m_apiWrapper.GetInsertionMode(iFormattedText);
+									insertionMode = _scDialog.m_apiWrapper.GetInsertionMode(iFormattedText);
 								}
 								
 								docPos = _scDialog.m_apiWrapper.GetLocation(iFormattedText);
@@ -294,8 +294,8 @@ namespace NorvoZo.Proofing
 							}
 							else if (formattedTextType.Equals(_scDialog.m_apiWrapper.headerFooterType))
 							{
-								object_range = _scDialog.m_apiWrapper.GetHeaderFooterType(iFormattedText);
-								object_length = _scDialog.m_apiWrapper.GetSectionIndex(iFormattedText);
+								headerFooterType = _scDialog.m_apiWrapper.GetHeaderFooterType(iFormattedText);
+								sectionIndex = _scDialog.m_apiWrapper.GetSectionIndex(iFormattedText);
 							}
 							else
 							{
@@ -312,10 +312,10 @@ namespace NorvoZo.Proofing
 								{
 									if (found) // found (x/y)
 									{
-										bool sameRange = !_scDialog.m_fRangeOrLinesPerPage ||
-											_scDialog.m_apiWrapper.GetInsertionMode(obj).ToString() == range.ToString();
+										bool sameInsertionMode = !_scDialog.m_fCompareInsertionMode ||
+											_scDialog.m_apiWrapper.GetInsertionMode(obj).ToString() == insertionMode.ToString();
 
-										if (_scDialog.m_apiWrapper.GetTextPosition(obj) == begin && sameRange
+										if (_scDialog.m_apiWrapper.GetTextPosition(obj) == begin && sameInsertionMode
 											&& _scDialog.m_apiWrapper.GetLocation(obj).Equals(docPos)
 											&& _scDialog.m_apiWrapper.GetSize(obj).Equals(docSize))
 										{
@@ -329,8 +329,8 @@ namespace NorvoZo.Proofing
 									}
 									else
 									{
-										if (_scDialog.m_apiWrapper.GetHeaderFooterType(obj).ToString() == object_range.ToString() && 
-											_scDialog.m_apiWrapper.GetSectionIndex(obj) == object_length)
+										if (_scDialog.m_apiWrapper.GetHeaderFooterType(obj).ToString() == headerFooterType.ToString() && 
+											_scDialog.m_apiWrapper.GetSectionIndex(obj) == sectionIndex)
 										{
 											exact = IsSameList(obj, iFormattedText);
 
@@ -359,7 +359,7 @@ namespace NorvoZo.Proofing
 				
 						// find misspelled word
 
-						_scDialog.m_iMisspelledWordCount = _scDialog.m_apiWrapper.GetMisspelledText(misspelledWord);
+						_scDialog.m_strMisspelledWordText = _scDialog.m_apiWrapper.GetMisspelledText(misspelledWord);
 						_scDialog.m_iMisspelledWordPosition = _scDialog.m_apiWrapper.GetMisspelledStart(misspelledWord);
 						_scDialog.m_iMisspelledWordLength = _scDialog.m_apiWrapper.GetMisspelledLength(misspelledWord);
 
@@ -371,7 +371,7 @@ namespace NorvoZo.Proofing
 						{
 							object tempIFCollectionObj = _scDialog.m_apiWrapper.GetWordAt(tempIFCollection, temp);
 
-							if (_scDialog.m_iMisspelledWordCount != _scDialog.m_apiWrapper.GetMisspelledText(tempIFCollectionObj) ||
+							if (_scDialog.m_strMisspelledWordText != _scDialog.m_apiWrapper.GetMisspelledText(tempIFCollectionObj) ||
 								_scDialog.m_iMisspelledWordPosition != _scDialog.m_apiWrapper.GetMisspelledStart(tempIFCollectionObj))
 							{
 								throw new ArgumentException(

@@ -49,19 +49,19 @@ namespace NorvoZo.Proofing
 			{
 				if (m_scdDialog._dialogForm != null)
 				{
-					m_scdDialog.m_fDisplayAvailable = m_scdDialog.m_fDisplayAvailable && AllItemEnabledValue &&
+					m_scdDialog.m_fAllItemSelected = m_scdDialog.m_fAllItemSelected && AllItemEnabledValue &&
 						m_scdDialog.m_dictionaries.Count > 1;
 				}
 
-				return m_scdDialog.m_fDisplayAvailable;
+				return m_scdDialog.m_fAllItemSelected;
 			}
 			set
 			{
-				m_scdDialog.m_fDisplayAvailable = value;
+				m_scdDialog.m_fAllItemSelected = value;
 
 				if (m_scdDialog._dialogForm != null)
 				{
-					m_scdDialog.m_fDisplayAvailable = (value && AllItemEnabledValue && 
+					m_scdDialog.m_fAllItemSelected = (value && AllItemEnabledValue && 
 						m_scdDialog.m_dictionaries.Count > 1);
 				}
 			}
@@ -120,7 +120,7 @@ namespace NorvoZo.Proofing
 				{
 					m_scdDialog.SelectDictionaryInCombo(value);
 					m_scdDialog.m_dictSuggDict = (m_scdDialog.m_dictSuggDict.IsGetSuggestionsEnabled) ?  value : null;
-					m_scdDialog.m_fDisplayAvailable = false;
+					m_scdDialog.m_fAllItemSelected = false;
 				}
 				else
 				{
