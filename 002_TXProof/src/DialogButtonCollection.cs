@@ -120,7 +120,7 @@ namespace NorvoZo.Proofing
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return (IEnumerator)this.GetEnumerator();
+            return this.GetEnumerator();
         }
 
         #endregion

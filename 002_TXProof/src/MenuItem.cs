@@ -140,7 +140,7 @@ namespace NorvoZo.Proofing
                             
                             if (w.Primary == iBodyIndex)
                             {
-                                object oParagraph = this.obteZoHelper.GetItemAt((object)oParagraphs, w.Secondary);
+                                object oParagraph = this.obteZoHelper.GetItemAt(oParagraphs, w.Secondary);
                                 if (oParagraph != null)
                                 {
                                     if (this.obteZoHelper.GetMisspelledStart(oParagraph) == w.Secondary)
@@ -470,7 +470,7 @@ namespace NorvoZo.Proofing
             {
                 string strSentencePre = this.sourceText.Substring(this.incorrectWord.Start - 1, 1);
 
-                if (((IncorrectWord)this.incorrectWord).IsDuplicate || this.whitespaceRegex.IsMatch(strSentencePre))
+                if (this.incorrectWord.IsDuplicate || this.whitespaceRegex.IsMatch(strSentencePre))
                 {
                     iOStart = 1;
                     iOLength = 0;

@@ -1436,7 +1436,7 @@ namespace NorvoZo.Proofing
 			public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
 			{
 				if(value is string)
-					return (string) value;
+					return value;
 				else
 					return base.ConvertFrom(context, culture, value);
 			}
@@ -1472,7 +1472,7 @@ namespace NorvoZo.Proofing
 			public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
 			{
 				if(value is string)
-					return (string) value;
+					return value;
 				else
 					return base.ConvertFrom(context, culture, value);
 			}
@@ -1525,7 +1525,7 @@ namespace NorvoZo.Proofing
 			public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
 			{
 				if(value is string)
-					return (string) value;
+					return value;
 				else
 					return base.ConvertFrom(context, culture, value);
 			}
@@ -1578,7 +1578,7 @@ namespace NorvoZo.Proofing
 			public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
 			{
 				if(value is string)
-					return (string) value;
+					return value;
 				else
 					return base.ConvertFrom(context, culture, value);
 			}

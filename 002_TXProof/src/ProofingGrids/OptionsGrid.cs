@@ -333,9 +333,7 @@ namespace ProofingGrids
 			{
 				get
 				{
-					StatusCheckCell retval =
-						new StatusCheckCell();
-					return retval;
+					return new StatusCheckCell();
 				}
 			}
 			#endregion

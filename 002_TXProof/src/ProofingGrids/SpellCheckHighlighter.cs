@@ -186,13 +186,13 @@ namespace ProofingGrids
 			#endregion
 		}
 
-		internal void ShowWordSelection(IncorrectWord text, int iCounter)
+		internal void ShowWordSelection(IncorrectWord iwWord, int iCounter)
 		{
-			if (text != null)
+			if (iwWord != null)
 			{
 				m_textbox.Enabled = true;
-				m_iStart = ((IncorrectWord)text).Start - iCounter;
-				m_iLength = ((IncorrectWord)text).Length;
+				m_iStart = iwWord.Start - iCounter;
+				m_iLength = iwWord.Length;
 				
 				m_textbox.Select(m_iStart, m_iLength);
 			}
