@@ -386,17 +386,17 @@ namespace NorvoZo.Proofing
 			int iIgnoreWord = (int)m_txsChecker.IgnoreWord;
 			int iIgnoreCase = (int)m_txsChecker.IgnoreCase;
 
-			m_chkIgnoreNumbers.Checked = (iIgnoreWord & 8) == 8;
-			m_chkIgnoreInternet.Checked = (iIgnoreWord & 64) == 64;
-			m_chkIgnoreEmail.Checked = (iIgnoreWord & 32) == 32;
-			m_chkFlagRepeated.Checked = (iIgnoreWord & 16) != 16;
+			m_chkIgnoreNumbers.Checked = (iIgnoreWord & (int)TXSpell.IgnoreWordSettings.WithNumbers) != 0;
+			m_chkIgnoreInternet.Checked = (iIgnoreWord & (int)TXSpell.IgnoreWordSettings.IsURL) != 0;
+			m_chkIgnoreEmail.Checked = (iIgnoreWord & (int)TXSpell.IgnoreWordSettings.IsEmail) != 0;
+			m_chkFlagRepeated.Checked = (iIgnoreWord & (int)TXSpell.IgnoreWordSettings.Duplicated) == 0;
 
-			m_chkIgnoreUppercase.Checked = (iIgnoreWord & 1) == 1 || (iIgnoreCase & 2) == 2;
-			m_cmbxUppercaseMode.SelectedIndex = (iIgnoreWord & 1) == 1 || !m_chkIgnoreUppercase.Checked ? 0 : 1;
+			m_chkIgnoreUppercase.Checked = (iIgnoreWord & (int)TXSpell.IgnoreWordSettings.InUpperCase) != 0 || (iIgnoreCase & (int)TXSpell.IgnoreCaseSettings.AllUpper) != 0;
+			m_cmbxUppercaseMode.SelectedIndex = (iIgnoreWord & (int)TXSpell.IgnoreWordSettings.InUpperCase) != 0 || !m_chkIgnoreUppercase.Checked ? 0 : 1;
 			m_cmbxUppercaseMode.Enabled = m_chkIgnoreUppercase.Checked;
 
-			m_chkIgnoreCase.Checked = (iIgnoreCase & (4 | 32 | 64)) != 0;
-			m_cmbxIgnoreCase.SelectedIndex = (iIgnoreCase & 32) == 32 ? 1 : (iIgnoreCase & 64) == 64 ? 2 : 0;
+			m_chkIgnoreCase.Checked = (iIgnoreCase & (int)(TXSpell.IgnoreCaseSettings.Always | TXSpell.IgnoreCaseSettings.WordBegin | TXSpell.IgnoreCaseSettings.WordBeginUpper)) != 0;
+			m_cmbxIgnoreCase.SelectedIndex = (iIgnoreCase & (int)TXSpell.IgnoreCaseSettings.WordBegin) != 0 ? 1 : (iIgnoreCase & (int)TXSpell.IgnoreCaseSettings.WordBeginUpper) != 0 ? 2 : 0;
 			m_cmbxIgnoreCase.Enabled = m_chkIgnoreCase.Checked;
 
 			m_bFillingControls = false;
@@ -407,12 +407,12 @@ namespace NorvoZo.Proofing
 		/// </summary>
 		private void UpdateIgnoreWordSettings()
 		{
-			int iSettings = m_chkIgnoreNumbers.Checked ? 8 : 0;
-			iSettings += m_chkIgnoreInternet.Checked ? 64 : 0;
-			iSettings += m_chkIgnoreEmail.Checked ? 32 : 0;
-			iSettings += !m_chkFlagRepeated.Checked ? 16 : 0;
+			int iSettings = m_chkIgnoreNumbers.Checked ? (int)TXSpell.IgnoreWordSettings.WithNumbers : 0;
+			iSettings += m_chkIgnoreInternet.Checked ? (int)TXSpell.IgnoreWordSettings.IsURL : 0;
+			iSettings += m_chkIgnoreEmail.Checked ? (int)TXSpell.IgnoreWordSettings.IsEmail : 0;
+			iSettings += !m_chkFlagRepeated.Checked ? (int)TXSpell.IgnoreWordSettings.Duplicated : 0;
 
-			m_txsChecker.IgnoreWord = (TXSpell.IgnoreWordSettings)(iSettings != 0 ? iSettings : 2);
+			m_txsChecker.IgnoreWord = (TXSpell.IgnoreWordSettings)(iSettings != 0 ? iSettings : (int)TXSpell.IgnoreWordSettings.Never);
 		}
 
 		/// <summary>
@@ -455,8 +455,8 @@ namespace NorvoZo.Proofing
 
 			if (m_cmbxUppercaseMode.SelectedIndex == 0)
 			{
-				int iWordSettings = ((int)m_txsChecker.IgnoreWord & 2) != 2 ? (int)m_txsChecker.IgnoreWord : 0;
-				m_txsChecker.IgnoreWord = (TXSpell.IgnoreWordSettings)(iWordSettings + 1);
+				int iWordSettings = ((int)m_txsChecker.IgnoreWord & (int)TXSpell.IgnoreWordSettings.Never) == 0 ? (int)m_txsChecker.IgnoreWord : 0;
+				m_txsChecker.IgnoreWord = (TXSpell.IgnoreWordSettings)(iWordSettings + (int)TXSpell.IgnoreWordSettings.InUpperCase);
 			}
 			else
 			{
