@@ -9,7 +9,7 @@ namespace ProofingGrids
 	class OptionsGrid : DataGridView
 	{
 		#region Members
-		bool m_addFilesForDialog;
+		bool m_isOnOptionsDialog;
 		#endregion
 
 		#region Constructors
@@ -78,7 +78,7 @@ namespace ProofingGrids
 		/// </param>
 		internal void AddColumns(string[] headers, DataGridViewColumn[] cols)
 		{
-			this.m_addFilesForDialog = this.FindForm() is OptionsDialog;
+			this.m_isOnOptionsDialog = this.FindForm() is OptionsDialog;
 
 			// attach header cells to the data grid view
 			Columns.Add(new ReadOnlyTextColumn(headers[0]));
@@ -107,15 +107,15 @@ namespace ProofingGrids
 			}
 
 			// OptionsDialog only
-			if (this.m_addFilesForDialog)
+			if (this.m_isOnOptionsDialog)
 			{ 
-				DataGridViewTextBoxColumn txFileColumn =
+				DataGridViewTextBoxColumn languageColumn =
 					new DataGridViewTextBoxColumn();
 
-				txFileColumn.Name = headers[headers.Length - 1];
-				txFileColumn.ReadOnly = true;
-				txFileColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
-				Columns.Add(txFileColumn);
+				languageColumn.Name = headers[headers.Length - 1];
+				languageColumn.ReadOnly = true;
+				languageColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
+				Columns.Add(languageColumn);
 			}
 		}
 
@@ -151,7 +151,7 @@ namespace ProofingGrids
 				}
 
 				// the last column is wider if this grid is part of an OptionsDialog form
-				widthValues[ColumnCount - 1] = Helper.AwareOfDPI(this.m_addFilesForDialog ? 130 : 85, dpiScaleValues.X);
+				widthValues[ColumnCount - 1] = Helper.AwareOfDPI(this.m_isOnOptionsDialog ? 130 : 85, dpiScaleValues.X);
 			}
 			else // minimum widths are set
 			{
