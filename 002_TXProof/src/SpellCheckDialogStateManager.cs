@@ -122,24 +122,24 @@ namespace NorvoZo.Proofing
 
 		private bool IsSameList(object o1, object o2)
 		{
-			int oneStart = _scDialog.m_apiWrapper.GetMisspelledWords(o1).Count;
-			int twoStart = _scDialog.m_apiWrapper.GetMisspelledWords(o2).Count;
+			int oneCount = _scDialog.m_apiWrapper.GetMisspelledWords(o1).Count;
+			int twoCount = _scDialog.m_apiWrapper.GetMisspelledWords(o2).Count;
 
-			if (oneStart > 0 && twoStart > 0 && oneStart == twoStart)
+			if (oneCount > 0 && twoCount > 0 && oneCount == twoCount)
 			{
-				object froTemp = _scDialog.m_apiWrapper.GetSelection(o1);
-				_scDialog.m_apiWrapper.SetSelectionLength(froTemp, 0);
+				object oneSelection = _scDialog.m_apiWrapper.GetSelection(o1);
+				_scDialog.m_apiWrapper.SetSelectionLength(oneSelection, 0);
 
-				object twoTemp = _scDialog.m_apiWrapper.GetSelection(o2);
-				_scDialog.m_apiWrapper.SetSelectionLength(twoTemp, 1);
+				object twoSelection = _scDialog.m_apiWrapper.GetSelection(o2);
+				_scDialog.m_apiWrapper.SetSelectionLength(twoSelection, 1);
 
-				froTemp = _scDialog.m_apiWrapper.GetSelection(o1);
-				if (0 != _scDialog.m_apiWrapper.GetSelectionLength(froTemp))
+				oneSelection = _scDialog.m_apiWrapper.GetSelection(o1);
+				if (0 != _scDialog.m_apiWrapper.GetSelectionLength(oneSelection))
 				{
-					_scDialog.m_apiWrapper.SetSelectionLength(froTemp, 0);
+					_scDialog.m_apiWrapper.SetSelectionLength(oneSelection, 0);
 					return true;
 				}
-				_scDialog.m_apiWrapper.SetSelectionLength(twoTemp, 0);
+				_scDialog.m_apiWrapper.SetSelectionLength(twoSelection, 0);
 			}
 
 			return false;
@@ -268,8 +268,8 @@ namespace NorvoZo.Proofing
 						bool found = false;
 						bool exact = false;
 
-						int temp; 
-						System.Collections.ICollection tempIFCollection;
+						int misspelledNumber; 
+						System.Collections.ICollection misspelledWords;
 
 						if (formattedTextType.Equals(_scDialog.m_apiWrapper.mainTextType))
 						{
@@ -363,16 +363,16 @@ namespace NorvoZo.Proofing
 						_scDialog.m_iMisspelledWordPosition = _scDialog.m_apiWrapper.GetMisspelledStart(misspelledWord);
 						_scDialog.m_iMisspelledWordLength = _scDialog.m_apiWrapper.GetMisspelledLength(misspelledWord);
 
-						temp = _scDialog.m_apiWrapper.GetMisspelledNumber(misspelledWord);
+						misspelledNumber = _scDialog.m_apiWrapper.GetMisspelledNumber(misspelledWord);
 
-						tempIFCollection = _scDialog.m_apiWrapper.GetMisspelledWords(iFormattedText);				
+						misspelledWords = _scDialog.m_apiWrapper.GetMisspelledWords(iFormattedText);				
 
-						if (temp <= tempIFCollection.Count)
+						if (misspelledNumber <= misspelledWords.Count)
 						{
-							object tempIFCollectionObj = _scDialog.m_apiWrapper.GetWordAt(tempIFCollection, temp);
+							object wordAtNumber = _scDialog.m_apiWrapper.GetWordAt(misspelledWords, misspelledNumber);
 
-							if (_scDialog.m_strMisspelledWordText != _scDialog.m_apiWrapper.GetMisspelledText(tempIFCollectionObj) ||
-								_scDialog.m_iMisspelledWordPosition != _scDialog.m_apiWrapper.GetMisspelledStart(tempIFCollectionObj))
+							if (_scDialog.m_strMisspelledWordText != _scDialog.m_apiWrapper.GetMisspelledText(wordAtNumber) ||
+								_scDialog.m_iMisspelledWordPosition != _scDialog.m_apiWrapper.GetMisspelledStart(wordAtNumber))
 							{
 								throw new ArgumentException(
 									_ResourceMgr.GetString("ERR_MISSPELLEDWORD_NOT_FOUND"));
