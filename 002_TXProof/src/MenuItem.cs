@@ -130,9 +130,9 @@ namespace NorvoZo.Proofing
 
                 foreach (object oBodyText in this.obteZoHelper.GetTextParts(this.obteZo))
                 {
-                    System.Collections.ICollection oParagraphs = this.obteZoHelper.GetMisspelledWords(oBodyText);
+                    System.Collections.ICollection oMisspelledWords = this.obteZoHelper.GetMisspelledWords(oBodyText);
 
-                    if (oParagraphs.Count > 0)
+                    if (oMisspelledWords.Count > 0)
                     {
                         for (int i = iFirstEntry; i < this.savedEntries.Count; i++)
                         {
@@ -140,14 +140,14 @@ namespace NorvoZo.Proofing
                             
                             if (w.Primary == iBodyIndex)
                             {
-                                object oParagraph = this.obteZoHelper.GetItemAt(oParagraphs, w.Secondary);
-                                if (oParagraph != null)
+                                object oMisspelledWord = this.obteZoHelper.GetItemAt(oMisspelledWords, w.Secondary);
+                                if (oMisspelledWord != null)
                                 {
-                                    if (this.obteZoHelper.GetMisspelledStart(oParagraph) == w.Secondary)
+                                    if (this.obteZoHelper.GetMisspelledStart(oMisspelledWord) == w.Secondary)
                                     {
-                                        if (this.obteZoHelper.GetMisspelledText(oParagraph) == w.Text)
+                                        if (this.obteZoHelper.GetMisspelledText(oMisspelledWord) == w.Text)
                                         {
-                                            this.obteZoHelper.SetIsIgnored(oParagraph, w.IsTerminal);
+                                            this.obteZoHelper.SetIsIgnored(oMisspelledWord, w.IsTerminal);
                                         }
                                     }
                                 }
@@ -166,33 +166,33 @@ namespace NorvoZo.Proofing
 
         private void SaveEntries()
         {
-            System.Collections.ICollection oBodyText = this.obteZoHelper.GetTextParts(this.obteZo);
-            int iParagraphCount = 0;
+            System.Collections.ICollection oTextParts = this.obteZoHelper.GetTextParts(this.obteZo);
+            int iTextPartIndex = 0;
             this.savedEntries.Clear();
-            foreach (object oParagraphs in oBodyText)
+            foreach (object oTextPart in oTextParts)
             {
-                int iParagraphCount2;
-                object oParagraph = this.obteZoHelper.GetMisspelledWords(oParagraphs);
-                if ((iParagraphCount2 = this.obteZoHelper.GetCountOfKindTwo(oParagraph)) > 0)
+                int iMisspelledWordCount;
+                object oMisspelledWords = this.obteZoHelper.GetMisspelledWords(oTextPart);
+                if ((iMisspelledWordCount = this.obteZoHelper.GetCountOfKindTwo(oMisspelledWords)) > 0)
                 {
-                    int iParagraph = 0;
-                    for (int i = 0; i < iParagraphCount2; i++)
+                    int iPosition = 0;
+                    for (int i = 0; i < iMisspelledWordCount; i++)
                     {
-                        object oSplittedParagraph = this.obteZoHelper.GetItemOfKindTwo(oParagraph, iParagraph);
+                        object oMisspelledWord = this.obteZoHelper.GetItemOfKindTwo(oMisspelledWords, iPosition);
 
-                        int iStart = this.obteZoHelper.GetMisspelledStart(oSplittedParagraph);
-                        int iLength = this.obteZoHelper.GetMisspelledLength(oSplittedParagraph);
+                        int iStart = this.obteZoHelper.GetMisspelledStart(oMisspelledWord);
+                        int iLength = this.obteZoHelper.GetMisspelledLength(oMisspelledWord);
 
-                        string strText = this.obteZoHelper.GetMisspelledText(oSplittedParagraph);
+                        string strText = this.obteZoHelper.GetMisspelledText(oMisspelledWord);
 
-                        LanguageDetection.SortKey word = new LanguageDetection.SortKey(iParagraphCount, iStart, strText);
-                        word.IsTerminal = this.obteZoHelper.GetIsIgnored(oSplittedParagraph);
+                        LanguageDetection.SortKey word = new LanguageDetection.SortKey(iTextPartIndex, iStart, strText);
+                        word.IsTerminal = this.obteZoHelper.GetIsIgnored(oMisspelledWord);
                         this.savedEntries.Add(word);
 
-                        iParagraph = iStart + iLength;
+                        iPosition = iStart + iLength;
                     }
                 }
-                iParagraphCount++;
+                iTextPartIndex++;
             }
         }
 
@@ -549,29 +549,29 @@ namespace NorvoZo.Proofing
 
             foreach (object oBodyText in this.obteZoHelper.GetTextParts(this.obteZo))
             {
-                foreach (object oParagraphs in this.obteZoHelper.GetMisspelledWords(oBodyText))
+                foreach (object oMisspelledWord in this.obteZoHelper.GetMisspelledWords(oBodyText))
                 {
-                    if (this.obteZoHelper.GetMisspelledText(oParagraphs) == strMisWord)
+                    if (this.obteZoHelper.GetMisspelledText(oMisspelledWord) == strMisWord)
                     {
                         if (bVersion17)
                         {
-                            MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oParagraphs, oBodyText, ChangeType.Ignore);
+                            MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oMisspelledWord, oBodyText, ChangeType.Ignore);
 
                             if (!this.spellChecker.TXSpell.RaiseMisspelledWordChanging(scmwArgs))
                             {
                                 object oMisspelledWords = this.obteZoHelper.GetMisspelledWords(oBodyText);
-                                this.obteZoHelper.RemoveWord(oMisspelledWords, oParagraphs);
+                                this.obteZoHelper.RemoveWord(oMisspelledWords, oMisspelledWord);
                             }
                         }
                         else
                         {
-                            if (!this.WillBeDuplicate(oParagraphs, strMisWord))
+                            if (!this.WillBeDuplicate(oMisspelledWord, strMisWord))
                             {
-                                MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oParagraphs, oBodyText, ChangeType.Ignore);
+                                MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oMisspelledWord, oBodyText, ChangeType.Ignore);
 
                                 if (!this.spellChecker.TXSpell.RaiseMisspelledWordChanging(scmwArgs))
                                 {
-                                    this.obteZoHelper.SetIsIgnored(oParagraphs, true);
+                                    this.obteZoHelper.SetIsIgnored(oMisspelledWord, true);
                                 }
                             }
                         }
