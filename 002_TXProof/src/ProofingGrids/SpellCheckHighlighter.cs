@@ -35,11 +35,11 @@ namespace ProofingGrids
 		{
 			if (m_scDialog.Preview.EditableValue)
 			{
-				int iTemp = m_textbox.Text.Length - m_iRealTextLength;
+				int iLengthChange = m_textbox.Text.Length - m_iRealTextLength;
 				
 				m_iRealTextLength = m_textbox.Text.Length;
 	
-				m_iLength += iTemp;
+				m_iLength += iLengthChange;
 			}
 		}
 
@@ -157,17 +157,17 @@ namespace ProofingGrids
 		#endregion // eventHandlers
 		#region Methods
 
-		internal void ShowWordSelection(object oElement, int iCounter)
+		internal void ShowWordSelection(object oMisspelledWord, int iSentenceStart)
 		{
 			#region Write incorrect word
 			// change current position
 			
-			if (oElement != null)
+			if (oMisspelledWord != null)
 			{
 				m_textbox.Enabled = true;
 
-				m_iStart = m_scDialog.m_apiWrapper.GetMisspelledStart(oElement) - iCounter;
-				m_iLength = m_scDialog.m_apiWrapper.GetMisspelledText(oElement).Length;
+				m_iStart = m_scDialog.m_apiWrapper.GetMisspelledStart(oMisspelledWord) - iSentenceStart;
+				m_iLength = m_scDialog.m_apiWrapper.GetMisspelledText(oMisspelledWord).Length;
 				
 				m_textbox.Select(m_iStart, m_iLength);
 			}
@@ -186,12 +186,12 @@ namespace ProofingGrids
 			#endregion
 		}
 
-		internal void ShowWordSelection(IncorrectWord iwWord, int iCounter)
+		internal void ShowWordSelection(IncorrectWord iwWord, int iSentenceStart)
 		{
 			if (iwWord != null)
 			{
 				m_textbox.Enabled = true;
-				m_iStart = iwWord.Start - iCounter;
+				m_iStart = iwWord.Start - iSentenceStart;
 				m_iLength = iwWord.Length;
 				
 				m_textbox.Select(m_iStart, m_iLength);
