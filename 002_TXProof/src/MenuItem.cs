@@ -52,13 +52,13 @@ namespace NorvoZo.Proofing
         }
 
         internal MenuItem(MenuItemType p_mitType, object p_oMisspelledWord,
-            object p_oObteZo, TXSpellChecker p_txsParent, LanguageDetection.ObteZoAccessor p_pnorvoZo)
+            object p_oObteZo, TXSpellChecker p_txsParent, LanguageDetection.ObteZoAccessor p_oObteZoHelper)
         {
             this.itemType = p_mitType;
             this.misspelledWord = p_oMisspelledWord;
             this.obteZo = p_oObteZo;
             this.spellChecker = p_txsParent;
-            this.obteZoHelper = p_pnorvoZo;
+            this.obteZoHelper = p_oObteZoHelper;
             this.Click += new EventHandler(this.OnClick);
             this.m_ItemClickedHandler += new ItemClickedHandler(this.OnItemClicked);
         }
@@ -130,9 +130,9 @@ namespace NorvoZo.Proofing
 
                 foreach (object oBodyText in this.obteZoHelper.GetTextParts(this.obteZo))
                 {
-                    System.Collections.ICollection oParagraphs = this.obteZoHelper.GetMisspelledWords(oBodyText);
+                    System.Collections.ICollection oMisspelledWords = this.obteZoHelper.GetMisspelledWords(oBodyText);
 
-                    if (oParagraphs.Count > 0)
+                    if (oMisspelledWords.Count > 0)
                     {
                         for (int i = iFirstEntry; i < this.savedEntries.Count; i++)
                         {
@@ -140,14 +140,14 @@ namespace NorvoZo.Proofing
                             
                             if (w.Primary == iBodyIndex)
                             {
-                                object oParagraph = this.obteZoHelper.GetItemAt((object)oParagraphs, w.Secondary);
-                                if (oParagraph != null)
+                                object oMisspelledWord = this.obteZoHelper.GetItemAt(oMisspelledWords, w.Secondary);
+                                if (oMisspelledWord != null)
                                 {
-                                    if (this.obteZoHelper.GetMisspelledStart(oParagraph) == w.Secondary)
+                                    if (this.obteZoHelper.GetMisspelledStart(oMisspelledWord) == w.Secondary)
                                     {
-                                        if (this.obteZoHelper.GetMisspelledText(oParagraph) == w.Text)
+                                        if (this.obteZoHelper.GetMisspelledText(oMisspelledWord) == w.Text)
                                         {
-                                            this.obteZoHelper.SetIsIgnored(oParagraph, w.IsTerminal);
+                                            this.obteZoHelper.SetIsIgnored(oMisspelledWord, w.IsTerminal);
                                         }
                                     }
                                 }
@@ -166,33 +166,33 @@ namespace NorvoZo.Proofing
 
         private void SaveEntries()
         {
-            System.Collections.ICollection oBodyText = this.obteZoHelper.GetTextParts(this.obteZo);
-            int iParagraphCount = 0;
+            System.Collections.ICollection oTextParts = this.obteZoHelper.GetTextParts(this.obteZo);
+            int iTextPartIndex = 0;
             this.savedEntries.Clear();
-            foreach (object oParagraphs in oBodyText)
+            foreach (object oTextPart in oTextParts)
             {
-                int iParagraphCount2;
-                object oParagraph = this.obteZoHelper.GetMisspelledWords(oParagraphs);
-                if ((iParagraphCount2 = this.obteZoHelper.GetIgnoredCount(oParagraph)) > 0)
+                int iMisspelledWordCount;
+                object oMisspelledWords = this.obteZoHelper.GetMisspelledWords(oTextPart);
+                if ((iMisspelledWordCount = this.obteZoHelper.GetIgnoredCount(oMisspelledWords)) > 0)
                 {
-                    int iParagraph = 0;
-                    for (int i = 0; i < iParagraphCount2; i++)
+                    int iPosition = 0;
+                    for (int i = 0; i < iMisspelledWordCount; i++)
                     {
-                        object oSplittedParagraph = this.obteZoHelper.GetIgnoredItem(oParagraph, iParagraph);
+                        object oMisspelledWord = this.obteZoHelper.GetIgnoredItem(oMisspelledWords, iPosition);
 
-                        int iStart = this.obteZoHelper.GetMisspelledStart(oSplittedParagraph);
-                        int iLength = this.obteZoHelper.GetMisspelledLength(oSplittedParagraph);
+                        int iStart = this.obteZoHelper.GetMisspelledStart(oMisspelledWord);
+                        int iLength = this.obteZoHelper.GetMisspelledLength(oMisspelledWord);
 
-                        string strText = this.obteZoHelper.GetMisspelledText(oSplittedParagraph);
+                        string strText = this.obteZoHelper.GetMisspelledText(oMisspelledWord);
 
-                        LanguageDetection.SortKey word = new LanguageDetection.SortKey(iParagraphCount, iStart, strText);
-                        word.IsTerminal = this.obteZoHelper.GetIsIgnored(oSplittedParagraph);
+                        LanguageDetection.SortKey word = new LanguageDetection.SortKey(iTextPartIndex, iStart, strText);
+                        word.IsTerminal = this.obteZoHelper.GetIsIgnored(oMisspelledWord);
                         this.savedEntries.Add(word);
 
-                        iParagraph = iStart + iLength;
+                        iPosition = iStart + iLength;
                     }
                 }
-                iParagraphCount++;
+                iTextPartIndex++;
             }
         }
 
@@ -205,8 +205,8 @@ namespace NorvoZo.Proofing
         [Obfuscation(Exclude = true)]
         internal bool WillBeDuplicate(object p_oMisspelledWord, string p_strNewWord)
         {
-            bool bNorvoZo = (this.obteZoHelper.GetVersion() == 17);
-            if (!bNorvoZo)
+            bool bVersion17 = (this.obteZoHelper.GetVersion() == 17);
+            if (!bVersion17)
             {
                 this.obteZoHelper.SetIsDuplicate(p_oMisspelledWord, false);
             }
@@ -244,7 +244,7 @@ namespace NorvoZo.Proofing
 
                         if (!this.nonWhitespaceRegex.IsMatch(strBetween))
                         {
-                            if (!bNorvoZo)
+                            if (!bVersion17)
                             {
                                 this.obteZoHelper.SetIsDuplicate(p_oMisspelledWord, true);
                             }
@@ -313,15 +313,15 @@ namespace NorvoZo.Proofing
 
             if (!this.spellChecker.TXSpell.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, this.misspelledWord, oParagraphs, ChangeType.Replace)))
             {
-                int iNorvoZo = this.obteZoHelper.GetVersion();
-                bool bNorvoZo = (iNorvoZo == 17);
+                int iVersion = this.obteZoHelper.GetVersion();
+                bool bVersion17 = (iVersion == 17);
 
-                if (!this.WillBeDuplicate(this.misspelledWord, this.newWord) | bNorvoZo)
+                if (!this.WillBeDuplicate(this.misspelledWord, this.newWord) | bVersion17)
                 {
                     IncorrectWord iwWord = new IncorrectWord();
                     iwWord.m_strText = this.newWord;
 
-                    if (Helper.IsCorrectWord(this.spellChecker.TXSpell, iwWord, this.obteZoHelper, this.spellChecker.Dictionaries, (iNorvoZo >= 20) ? this.misspelledWord : null) | bNorvoZo)
+                    if (Helper.IsCorrectWord(this.spellChecker.TXSpell, iwWord, this.obteZoHelper, this.spellChecker.Dictionaries, (iVersion >= 20) ? this.misspelledWord : null) | bVersion17)
                     {
                         this.obteZoHelper.RemoveWordWithReason(oParagraphText, this.misspelledWord, this.newWord);
                     }
@@ -470,7 +470,7 @@ namespace NorvoZo.Proofing
             {
                 string strSentencePre = this.sourceText.Substring(this.incorrectWord.Start - 1, 1);
 
-                if (((IncorrectWord)this.incorrectWord).IsDuplicate || this.whitespaceRegex.IsMatch(strSentencePre))
+                if (this.incorrectWord.IsDuplicate || this.whitespaceRegex.IsMatch(strSentencePre))
                 {
                     iOStart = 1;
                     iOLength = 0;
@@ -543,35 +543,35 @@ namespace NorvoZo.Proofing
         {
             this.newWord = "";
             this.changedText = this.sourceText;
-            bool bNorvoZo = (this.obteZoHelper.GetVersion() == 17);
+            bool bVersion17 = (this.obteZoHelper.GetVersion() == 17);
 
             string strMisWord = this.obteZoHelper.GetMisspelledText(this.misspelledWord);
 
             foreach (object oBodyText in this.obteZoHelper.GetTextParts(this.obteZo))
             {
-                foreach (object oParagraphs in this.obteZoHelper.GetMisspelledWords(oBodyText))
+                foreach (object oMisspelledWord in this.obteZoHelper.GetMisspelledWords(oBodyText))
                 {
-                    if (this.obteZoHelper.GetMisspelledText(oParagraphs) == strMisWord)
+                    if (this.obteZoHelper.GetMisspelledText(oMisspelledWord) == strMisWord)
                     {
-                        if (bNorvoZo)
+                        if (bVersion17)
                         {
-                            MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oParagraphs, oBodyText, ChangeType.Ignore);
+                            MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oMisspelledWord, oBodyText, ChangeType.Ignore);
 
                             if (!this.spellChecker.TXSpell.RaiseMisspelledWordChanging(scmwArgs))
                             {
                                 object oMisspelledWords = this.obteZoHelper.GetMisspelledWords(oBodyText);
-                                this.obteZoHelper.RemoveWord(oMisspelledWords, oParagraphs);
+                                this.obteZoHelper.RemoveWord(oMisspelledWords, oMisspelledWord);
                             }
                         }
                         else
                         {
-                            if (!this.WillBeDuplicate(oParagraphs, strMisWord))
+                            if (!this.WillBeDuplicate(oMisspelledWord, strMisWord))
                             {
-                                MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oParagraphs, oBodyText, ChangeType.Ignore);
+                                MisspelledWordChangingEventArgs scmwArgs = new MisspelledWordChangingEventArgs(this, oMisspelledWord, oBodyText, ChangeType.Ignore);
 
                                 if (!this.spellChecker.TXSpell.RaiseMisspelledWordChanging(scmwArgs))
                                 {
-                                    this.obteZoHelper.SetIsIgnored(oParagraphs, true);
+                                    this.obteZoHelper.SetIsIgnored(oMisspelledWord, true);
                                 }
                             }
                         }

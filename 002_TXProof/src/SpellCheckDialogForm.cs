@@ -22,7 +22,7 @@ namespace NorvoZo.Proofing
 		internal RichTextBox m_previewTextBox = new RichTextBox();
 		internal ListBox m_suggestionList = new ListBox();
 		internal ComboBox m_dictionaryComboBox = new ComboBox();
-		internal bool ej;		// the closing is accepted: no further close after a button
+		internal bool m_closingAccepted;		// the closing is accepted: no further close after a button
 
 		private Label m_notInDictionaryLabel = new Label();
 		private Label m_suggestionsLabel = new Label();
@@ -165,14 +165,14 @@ namespace NorvoZo.Proofing
 			p_dbButton.spellCheckDialog = m_scDialog;
 			p_dbButton.dialogForm = this;
 
-			if (p_dbButton.IsDeleteButton && !m_scDialog.bx.Contains(p_dbButton))
+			if (p_dbButton.IsDeleteButton && !m_scDialog.m_deleteButtons.Contains(p_dbButton))
 			{
-				m_scDialog.bx.Add(p_dbButton);
+				m_scDialog.m_deleteButtons.Add(p_dbButton);
 			}
 
-			if (p_dbButton.IsUndoEditButton && !m_scDialog.bz.Contains(p_dbButton))
+			if (p_dbButton.IsUndoEditButton && !m_scDialog.m_undoEditButtons.Contains(p_dbButton))
 			{
-				m_scDialog.bz.Add(p_dbButton);
+				m_scDialog.m_undoEditButtons.Add(p_dbButton);
 			}
 
 			ButtonBinding binding = new ButtonBinding();
@@ -190,19 +190,18 @@ namespace NorvoZo.Proofing
 		}
 
 		/// <summary>
-		/// Gets the handler which runs the action of a button type. The handlers of DialogButton are named
-		/// otherwise: each is chosen by what it does.
+		/// Gets the handler which runs the action of a button type.
 		/// </summary>
 		private static EventHandler GetClickHandler(DialogButton p_dbButton)
 		{
 			switch (p_dbButton.Type)
 			{
 				case ButtonType.Options:
-					return new EventHandler(p_dbButton.OnPrimaryClick);
+					return new EventHandler(p_dbButton.OnOptionsClick);
 				case ButtonType.Ignore:
-					return new EventHandler(p_dbButton.OnSkipClick);
+					return new EventHandler(p_dbButton.OnIgnoreClick);
 				case ButtonType.IgnoreAll:
-					return new EventHandler(p_dbButton.OnSkipAllClick);
+					return new EventHandler(p_dbButton.OnIgnoreAllClick);
 				case ButtonType.Change:
 					return new EventHandler(p_dbButton.OnChangeClick);
 				case ButtonType.ChangeAll:
@@ -210,11 +209,11 @@ namespace NorvoZo.Proofing
 				case ButtonType.AddToDictionary:
 					return new EventHandler(p_dbButton.OnAddClick);
 				case ButtonType.UndoEdit:
-					return new EventHandler(p_dbButton.OnIgnoreClick);
+					return new EventHandler(p_dbButton.OnUndoEditClick);
 				case ButtonType.Delete:
-					return new EventHandler(p_dbButton.OnCloseClick);
+					return new EventHandler(p_dbButton.OnDeleteClick);
 				default:
-					return new EventHandler(p_dbButton.OnUndoClick);
+					return new EventHandler(p_dbButton.OnUserClick);
 			}
 		}
 
@@ -239,7 +238,7 @@ namespace NorvoZo.Proofing
 		/// Resets the word to correct: the editing ends. The buttons keep their type until the DialogButtonClicked
 		/// event is raised; OnFinishedClick then shows the word again and selects the first suggestion.
 		/// </summary>
-		internal void hi()
+		internal void EndEditing()
 		{
 			m_scDialog.EndEditing();
 		}
@@ -269,19 +268,19 @@ namespace NorvoZo.Proofing
 		{
 			if (m_scDialog._dialogForm == this)
 			{
-				m_scDialog.cj.IsClosingEventRaised = true;
+				m_scDialog.m_stateManager.IsClosingEventRaised = true;
 				try
 				{
-					m_spellChecker.RaiseSpellCheckDialogClosing(new SpellCheckDialogClosingEventArgs(m_scDialog.cj, e));
+					m_spellChecker.RaiseSpellCheckDialogClosing(new SpellCheckDialogClosingEventArgs(m_scDialog.m_stateManager, e));
 				}
 				finally
 				{
-					m_scDialog.cj.IsClosingEventRaised = false;
+					m_scDialog.m_stateManager.IsClosingEventRaised = false;
 				}
 
 				if (!e.Cancel)
 				{
-					ej = true;
+					m_closingAccepted = true;
 					m_scDialog.EndDialog();
 				}
 			}

@@ -101,20 +101,20 @@ namespace NorvoZo.Proofing
 			{
                 if (this.spellCheckDialog != null)
                 {
-                    bool bButtonListContainsThis = this.spellCheckDialog.bx.Contains(this);
+                    bool bButtonListContainsThis = this.spellCheckDialog.m_deleteButtons.Contains(this);
 
                     if (value == true)
                     {
                         if (!bButtonListContainsThis)
                         {
-                            this.spellCheckDialog.bx.Add(this);
+                            this.spellCheckDialog.m_deleteButtons.Add(this);
                         }
                     }
                     else
                     {
                         if (bButtonListContainsThis)
                         {
-                            this.spellCheckDialog.bx.Remove(this);
+                            this.spellCheckDialog.m_deleteButtons.Remove(this);
                             this.button.Text = this.defaultText;
                             this.button.Enabled = true;
                             this.buttonType = this.originalType;
@@ -141,20 +141,20 @@ namespace NorvoZo.Proofing
 			{
                 if (this.spellCheckDialog != null)
                 {
-                    bool bButtonListContainsThis = this.spellCheckDialog.bz.Contains(this);
+                    bool bButtonListContainsThis = this.spellCheckDialog.m_undoEditButtons.Contains(this);
 
                     if (value == true)
                     {
                         if (!bButtonListContainsThis)
                         {
-                            this.spellCheckDialog.bz.Add(this);
+                            this.spellCheckDialog.m_undoEditButtons.Add(this);
                         }
                     }
                     else
                     {
                         if (bButtonListContainsThis)
                         {
-                            this.spellCheckDialog.bz.Remove(this);
+                            this.spellCheckDialog.m_undoEditButtons.Remove(this);
                         }
                     }
                 }
@@ -193,39 +193,39 @@ namespace NorvoZo.Proofing
 
         #region methods
 
-		internal void OnPrimaryClick(object sender, EventArgs e)
+		internal void OnOptionsClick(object sender, EventArgs e)
 		{
 			if (this.spellCheckDialog._isObteZo)
 			{
-                this.PrimaryInControlMode();
+                this.OptionsInControlMode();
 			}
 			else
 			{
-                this.PrimaryInTextMode();
+                this.OptionsInTextMode();
 			}
 		}
 
-		internal void OnSkipClick(object sender, EventArgs e)
+		internal void OnIgnoreClick(object sender, EventArgs e)
 		{
 			if (this.spellCheckDialog._isObteZo)
 			{
-                this.SkipInControlMode();
+                this.IgnoreInControlMode();
 			}
 			else
 			{
-                this.SkipInTextMode();
+                this.IgnoreInTextMode();
 			}
 		}
 
-		internal void OnSkipAllClick(object sender, EventArgs e)
+		internal void OnIgnoreAllClick(object sender, EventArgs e)
 		{
 			if (this.spellCheckDialog._isObteZo)
 			{
-                this.SkipAllInControlMode();
+                this.IgnoreAllInControlMode();
 			}
 			else
 			{
-                this.SkipAllInTextMode();
+                this.IgnoreAllInTextMode();
 			}
 		}
 
@@ -265,45 +265,45 @@ namespace NorvoZo.Proofing
 			}
 		}
 
-		internal void OnIgnoreClick(object sender, EventArgs e)
+		internal void OnUndoEditClick(object sender, EventArgs e)
 		{
 			if (this.spellCheckDialog._isObteZo)
 			{
-                this.IgnoreInControlMode();
+                this.UndoEditInControlMode();
 			}
 			else
 			{
-                this.IgnoreInTextMode();
+                this.UndoEditInTextMode();
 			}
 		}
 
-		internal void OnCloseClick(object sender, EventArgs e)
+		internal void OnDeleteClick(object sender, EventArgs e)
 		{
 			if (this.spellCheckDialog._isObteZo)
 			{
-                this.CloseInControlMode();
+                this.DeleteInControlMode();
 			}
 			else
 			{
-                this.CloseInTextMode();
+                this.DeleteInTextMode();
 			}
 		}
 
-		internal void OnUndoClick(object sender, EventArgs e)
+		internal void OnUserClick(object sender, EventArgs e)
 		{
 			if (this.spellCheckDialog._isObteZo)
 			{
-                this.UndoInControlMode();
+                this.UserInControlMode();
 			}
 			else
 			{
-                this.UndoInTextMode();
+                this.UserInTextMode();
 			}
         }
 
         internal void OnCustomClick(object sender, EventArgs e)
         {
-            this.spellChecker.RaiseDialogButtonClicked(new DialogButtonEventArgs(this, this.spellCheckDialog.cj));
+            this.spellChecker.RaiseDialogButtonClicked(new DialogButtonEventArgs(this, this.spellCheckDialog.m_stateManager));
         }
 
         internal void OnFinishedClick(object sender, EventArgs e)
@@ -312,7 +312,7 @@ namespace NorvoZo.Proofing
             {
                 this.spellCheckDialog.FinishCheck();
 
-                if (!this.dialogForm.ej)
+                if (!this.dialogForm.m_closingAccepted)
                 {
                     if ((this.spellCheckDialog._incorrectWord == null) && (this.spellCheckDialog._nextMisspelledWord == null))
                     {
@@ -323,11 +323,11 @@ namespace NorvoZo.Proofing
                     }
                 }
 
-                this.dialogForm.ej = false;
+                this.dialogForm.m_closingAccepted = false;
             }
         }
 
-        private void PrimaryInControlMode()
+        private void OptionsInControlMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -341,13 +341,13 @@ namespace NorvoZo.Proofing
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
 
-        private void SkipInControlMode()
+        private void IgnoreInControlMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -361,13 +361,13 @@ namespace NorvoZo.Proofing
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
 
-        private void SkipAllInControlMode()
+        private void IgnoreAllInControlMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -378,14 +378,14 @@ namespace NorvoZo.Proofing
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.IgnoreAllWords();
-                    this.dialogForm.hi();
+                    this.dialogForm.EndEditing();
 
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -400,12 +400,12 @@ namespace NorvoZo.Proofing
             {
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    if (this.spellCheckDialog.ck.HasStartedEditing)
+                    if (this.spellCheckDialog.m_highlighter.HasStartedEditing)
                     {
                         this.spellCheckDialog.ChangeWord(this.spellCheckDialog._suggText);
-                        this.dialogForm.hi();
+                        this.dialogForm.EndEditing();
 
-                        this.spellCheckDialog.ck.HasStartedEditing = false;
+                        this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                     }
                     else
                     {
@@ -421,8 +421,8 @@ namespace NorvoZo.Proofing
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -436,12 +436,12 @@ namespace NorvoZo.Proofing
             }
             if (this.buttonType != ButtonType.UndoEdit)
             {
-                if (this.spellCheckDialog.ck.HasStartedEditing)
+                if (this.spellCheckDialog.m_highlighter.HasStartedEditing)
                 {
                     this.spellCheckDialog.ChangeAllWords(this.spellCheckDialog._suggText);
                     this.spellCheckDialog.TakeCurrentPosition();
                     this.spellCheckDialog.EndEditing();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
                 else
                 {
@@ -457,8 +457,8 @@ namespace NorvoZo.Proofing
             }
             else
             {
-                this.dialogForm.hi();
-                this.spellCheckDialog.ck.HasStartedEditing = false;
+                this.dialogForm.EndEditing();
+                this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
             }
         }
 
@@ -473,12 +473,12 @@ namespace NorvoZo.Proofing
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.AddWordToDictionary();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
 
-        private void IgnoreInControlMode()
+        private void UndoEditInControlMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -486,12 +486,12 @@ namespace NorvoZo.Proofing
             }
             else
             {
-                this.dialogForm.hi();
-                this.spellCheckDialog.ck.HasStartedEditing = false;
+                this.dialogForm.EndEditing();
+                this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
             }
         }
 
-        private void CloseInControlMode()
+        private void DeleteInControlMode()
         {
             if (this.buttonType != ButtonType.UndoEdit)
             {
@@ -499,12 +499,12 @@ namespace NorvoZo.Proofing
             }
             else
             {
-                this.dialogForm.hi();
-                this.spellCheckDialog.ck.HasStartedEditing = false;
+                this.dialogForm.EndEditing();
+                this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
             }
         }
 
-        private void UndoInControlMode()
+        private void UserInControlMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -512,7 +512,7 @@ namespace NorvoZo.Proofing
             }
         }
 
-        private void PrimaryInTextMode()
+        private void OptionsInTextMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -526,13 +526,13 @@ namespace NorvoZo.Proofing
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
 
-        private void SkipInTextMode()
+        private void IgnoreInTextMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -546,13 +546,13 @@ namespace NorvoZo.Proofing
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
 
-        private void SkipAllInTextMode()
+        private void IgnoreAllInTextMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -563,14 +563,14 @@ namespace NorvoZo.Proofing
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.IgnoreAllWords();
-                    this.dialogForm.hi();
+                    this.dialogForm.EndEditing();
 
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -585,12 +585,12 @@ namespace NorvoZo.Proofing
             {
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    if (this.spellCheckDialog.ck.HasStartedEditing)
+                    if (this.spellCheckDialog.m_highlighter.HasStartedEditing)
                     {
                         this.spellCheckDialog.ChangeWord(this.spellCheckDialog._suggText);
-                        this.dialogForm.hi();
+                        this.dialogForm.EndEditing();
 
-                        this.spellCheckDialog.ck.HasStartedEditing = false;
+                        this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                     }
                     else
                     {
@@ -606,8 +606,8 @@ namespace NorvoZo.Proofing
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -622,12 +622,12 @@ namespace NorvoZo.Proofing
             {
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
-                    if (this.spellCheckDialog.ck.HasStartedEditing)
+                    if (this.spellCheckDialog.m_highlighter.HasStartedEditing)
                     {
                         this.spellCheckDialog.ChangeAllWords(this.spellCheckDialog._suggText);
                         this.spellCheckDialog.TakeCurrentPosition();
                         this.spellCheckDialog.EndEditing();
-                        this.spellCheckDialog.ck.HasStartedEditing = false;
+                        this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                     }
                     else
                     {
@@ -643,8 +643,8 @@ namespace NorvoZo.Proofing
                 }
                 else
                 {
-                    this.dialogForm.hi();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.dialogForm.EndEditing();
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
@@ -660,12 +660,12 @@ namespace NorvoZo.Proofing
                 if (this.buttonType != ButtonType.UndoEdit)
                 {
                     this.spellCheckDialog.AddWordToDictionary();
-                    this.spellCheckDialog.ck.HasStartedEditing = false;
+                    this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
                 }
             }
         }
 
-        private void IgnoreInTextMode()
+        private void UndoEditInTextMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {
@@ -673,12 +673,12 @@ namespace NorvoZo.Proofing
             }
             else
             {
-                this.dialogForm.hi();
-                this.spellCheckDialog.ck.HasStartedEditing = false;
+                this.dialogForm.EndEditing();
+                this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
             }
         }
 
-        private void CloseInTextMode()
+        private void DeleteInTextMode()
         {
             if (this.buttonType != ButtonType.UndoEdit)
             {
@@ -686,12 +686,12 @@ namespace NorvoZo.Proofing
             }
             else
             {
-                this.dialogForm.hi();
-                this.spellCheckDialog.ck.HasStartedEditing = false;
+                this.dialogForm.EndEditing();
+                this.spellCheckDialog.m_highlighter.HasStartedEditing = false;
             }
         }
 
-        private void UndoInTextMode()
+        private void UserInTextMode()
         {
             if (this.buttonType == ButtonType.Delete)
             {

@@ -122,24 +122,24 @@ namespace NorvoZo.Proofing
 
 		private bool IsSameList(object o1, object o2)
 		{
-			int oneStart = _scDialog.m_apiWrapper.GetMisspelledWords(o1).Count;
-			int twoStart = _scDialog.m_apiWrapper.GetMisspelledWords(o2).Count;
+			int oneCount = _scDialog.m_apiWrapper.GetMisspelledWords(o1).Count;
+			int twoCount = _scDialog.m_apiWrapper.GetMisspelledWords(o2).Count;
 
-			if (oneStart > 0 && twoStart > 0 && oneStart == twoStart)
+			if (oneCount > 0 && twoCount > 0 && oneCount == twoCount)
 			{
-				object froTemp = _scDialog.m_apiWrapper.GetSelection(o1);
-				_scDialog.m_apiWrapper.SetSelectionLength(froTemp, 0);
+				object oneSelection = _scDialog.m_apiWrapper.GetSelection(o1);
+				_scDialog.m_apiWrapper.SetSelectionLength(oneSelection, 0);
 
-				object twoTemp = _scDialog.m_apiWrapper.GetSelection(o2);
-				_scDialog.m_apiWrapper.SetSelectionLength(twoTemp, 1);
+				object twoSelection = _scDialog.m_apiWrapper.GetSelection(o2);
+				_scDialog.m_apiWrapper.SetSelectionLength(twoSelection, 1);
 
-				froTemp = _scDialog.m_apiWrapper.GetSelection(o1);
-				if (0 != _scDialog.m_apiWrapper.GetSelectionLength(froTemp))
+				oneSelection = _scDialog.m_apiWrapper.GetSelection(o1);
+				if (0 != _scDialog.m_apiWrapper.GetSelectionLength(oneSelection))
 				{
-					_scDialog.m_apiWrapper.SetSelectionLength(froTemp, 0);
+					_scDialog.m_apiWrapper.SetSelectionLength(oneSelection, 0);
 					return true;
 				}
-				_scDialog.m_apiWrapper.SetSelectionLength(twoTemp, 0);
+				_scDialog.m_apiWrapper.SetSelectionLength(twoSelection, 0);
 			}
 
 			return false;
@@ -263,13 +263,13 @@ namespace NorvoZo.Proofing
 						int begin = -1; 
 						Point docPos = new Point();
 						Size docSize = new Size();
-						Object range = null, object_range = null; 
-						int object_length = -1;
+						Object insertionMode = null, headerFooterType = null; 
+						int sectionIndex = -1;
 						bool found = false;
 						bool exact = false;
 
-						int temp; 
-						System.Collections.ICollection tempIFCollection;
+						int misspelledNumber; 
+						System.Collections.ICollection misspelledWords;
 
 						if (formattedTextType.Equals(_scDialog.m_apiWrapper.mainTextType))
 						{
@@ -282,9 +282,9 @@ namespace NorvoZo.Proofing
 							{
 								begin = _scDialog.m_apiWrapper.GetTextPosition(iFormattedText);
 								
-								if (_scDialog.m_fRangeOrLinesPerPage)
+								if (_scDialog.m_fCompareInsertionMode)
 								{
-									range = _scDialog.m_apiWrapper.GetInsertionMode(iFormattedText);
+									insertionMode = _scDialog.m_apiWrapper.GetInsertionMode(iFormattedText);
 								}
 								
 								docPos = _scDialog.m_apiWrapper.GetLocation(iFormattedText);
@@ -294,8 +294,8 @@ namespace NorvoZo.Proofing
 							}
 							else if (formattedTextType.Equals(_scDialog.m_apiWrapper.headerFooterType))
 							{
-								object_range = _scDialog.m_apiWrapper.GetHeaderFooterType(iFormattedText);
-								object_length = _scDialog.m_apiWrapper.GetSectionIndex(iFormattedText);
+								headerFooterType = _scDialog.m_apiWrapper.GetHeaderFooterType(iFormattedText);
+								sectionIndex = _scDialog.m_apiWrapper.GetSectionIndex(iFormattedText);
 							}
 							else
 							{
@@ -312,10 +312,10 @@ namespace NorvoZo.Proofing
 								{
 									if (found) // found (x/y)
 									{
-										bool sameRange = !_scDialog.m_fRangeOrLinesPerPage ||
-											_scDialog.m_apiWrapper.GetInsertionMode(obj).ToString() == range.ToString();
+										bool sameInsertionMode = !_scDialog.m_fCompareInsertionMode ||
+											_scDialog.m_apiWrapper.GetInsertionMode(obj).ToString() == insertionMode.ToString();
 
-										if (_scDialog.m_apiWrapper.GetTextPosition(obj) == begin && sameRange
+										if (_scDialog.m_apiWrapper.GetTextPosition(obj) == begin && sameInsertionMode
 											&& _scDialog.m_apiWrapper.GetLocation(obj).Equals(docPos)
 											&& _scDialog.m_apiWrapper.GetSize(obj).Equals(docSize))
 										{
@@ -329,8 +329,8 @@ namespace NorvoZo.Proofing
 									}
 									else
 									{
-										if (_scDialog.m_apiWrapper.GetHeaderFooterType(obj).ToString() == object_range.ToString() && 
-											_scDialog.m_apiWrapper.GetSectionIndex(obj) == object_length)
+										if (_scDialog.m_apiWrapper.GetHeaderFooterType(obj).ToString() == headerFooterType.ToString() && 
+											_scDialog.m_apiWrapper.GetSectionIndex(obj) == sectionIndex)
 										{
 											exact = IsSameList(obj, iFormattedText);
 
@@ -359,20 +359,20 @@ namespace NorvoZo.Proofing
 				
 						// find misspelled word
 
-						_scDialog.m_iMisspelledWordCount = _scDialog.m_apiWrapper.GetMisspelledText(misspelledWord);
+						_scDialog.m_strMisspelledWordText = _scDialog.m_apiWrapper.GetMisspelledText(misspelledWord);
 						_scDialog.m_iMisspelledWordPosition = _scDialog.m_apiWrapper.GetMisspelledStart(misspelledWord);
 						_scDialog.m_iMisspelledWordLength = _scDialog.m_apiWrapper.GetMisspelledLength(misspelledWord);
 
-						temp = _scDialog.m_apiWrapper.GetMisspelledNumber(misspelledWord);
+						misspelledNumber = _scDialog.m_apiWrapper.GetMisspelledNumber(misspelledWord);
 
-						tempIFCollection = _scDialog.m_apiWrapper.GetMisspelledWords(iFormattedText);				
+						misspelledWords = _scDialog.m_apiWrapper.GetMisspelledWords(iFormattedText);				
 
-						if (temp <= tempIFCollection.Count)
+						if (misspelledNumber <= misspelledWords.Count)
 						{
-							object tempIFCollectionObj = _scDialog.m_apiWrapper.GetWordAt(tempIFCollection, temp);
+							object wordAtNumber = _scDialog.m_apiWrapper.GetWordAt(misspelledWords, misspelledNumber);
 
-							if (_scDialog.m_iMisspelledWordCount != _scDialog.m_apiWrapper.GetMisspelledText(tempIFCollectionObj) ||
-								_scDialog.m_iMisspelledWordPosition != _scDialog.m_apiWrapper.GetMisspelledStart(tempIFCollectionObj))
+							if (_scDialog.m_strMisspelledWordText != _scDialog.m_apiWrapper.GetMisspelledText(wordAtNumber) ||
+								_scDialog.m_iMisspelledWordPosition != _scDialog.m_apiWrapper.GetMisspelledStart(wordAtNumber))
 							{
 								throw new ArgumentException(
 									_ResourceMgr.GetString("ERR_MISSPELLEDWORD_NOT_FOUND"));

@@ -21,11 +21,11 @@ namespace NorvoZo.Proofing
 
 		internal TXSpellChecker m_spellChecker;
 		internal SpellCheckDialogForm _dialogForm;			// the open form, null while the dialog is not shown
-		internal SpellCheckDialogStateManager cj;
-		internal SpellCheckHighlighter ck;					// the highlighter of the preview of the open form
+		internal SpellCheckDialogStateManager m_stateManager;
+		internal SpellCheckHighlighter m_highlighter;					// the highlighter of the preview of the open form
 		internal ResourceManager _ResourceMgr = new ResourceManager(typeof(TXSpell));
-		internal List<DialogButton> bx = new List<DialogButton>();	// buttons which turn into "Delete" for a repeated word
-		internal List<DialogButton> bz = new List<DialogButton>();	// buttons which turn into "Undo edit" while the word is edited
+		internal List<DialogButton> m_deleteButtons = new List<DialogButton>();	// buttons which turn into "Delete" for a repeated word
+		internal List<DialogButton> m_undoEditButtons = new List<DialogButton>();	// buttons which turn into "Undo edit" while the word is edited
 		internal bool _isObteZo;							// true: an ObteZo is checked, false: a text
 		internal IncorrectWord _incorrectWord;				// the word to correct (text)
 		internal object _nextIFormattedText;				// the word to correct and its text part (ObteZo)
@@ -34,15 +34,15 @@ namespace NorvoZo.Proofing
 		internal int _nextIFCollectionIndex;
 		internal bool _lastMisspelledCollection;
 		internal bool _closeOnEventReturn;
-		internal bool m_fRangeOrLinesPerPage;				// text frames are told apart by their insertion mode (ObteZo 17)
-		internal string m_iMisspelledWordCount;
+		internal bool m_fCompareInsertionMode;				// text frames are told apart by their insertion mode (ObteZo 17)
+		internal string m_strMisspelledWordText;
 		internal int m_iMisspelledWordPosition;
 		internal int m_iMisspelledWordLength;
 		internal ObteZoAccessor m_apiWrapper;
 		internal string _suggText;							// the word to correct as it is edited in the preview
 		internal Dictionary m_dictSuggDict;				// the selected suggestion dictionary
 		internal List<Dictionary> m_dictionaries = new List<Dictionary>();	// the dictionaries of the combo box
-		internal bool m_fDisplayAvailable;					// the "All" item is selected
+		internal bool m_fAllItemSelected;					// the "All" item is selected
 		private Preview m_preview;
 		private SuggestionList m_suggestionList;
 		private SuggestionDictionaryComboBox m_suggestionDictionaryComboBox;
@@ -63,7 +63,7 @@ namespace NorvoZo.Proofing
 			m_preview = new Preview(this);
 			m_suggestionList = new SuggestionList();
 			m_suggestionDictionaryComboBox = new SuggestionDictionaryComboBox(this);
-			cj = new SpellCheckDialogStateManager(this);
+			m_stateManager = new SpellCheckDialogStateManager(this);
 
 			// "Ignore" turns into "Undo edit" while the word is edited, "Change" into "Delete" for a repeated word
 			DialogButton ignoreButton = CreateButton(ButtonType.Ignore, "ID_SPELL_BTN_IGNORE");
@@ -217,14 +217,14 @@ namespace NorvoZo.Proofing
 			}
 
 			// a Close() of the state manager waits until the event has returned
-			cj.CloseRequested = true;
+			m_stateManager.CloseRequested = true;
 			try
 			{
-				m_spellChecker.RaiseSpellCheckDialogOpening(new SpellCheckDialogOpeningEventArgs(cj));
+				m_spellChecker.RaiseSpellCheckDialogOpening(new SpellCheckDialogOpeningEventArgs(m_stateManager));
 			}
 			finally
 			{
-				cj.CloseRequested = false;
+				m_stateManager.CloseRequested = false;
 			}
 
 			if (_closeOnEventReturn)
@@ -244,7 +244,7 @@ namespace NorvoZo.Proofing
 			SpellCheckDialogForm form = _dialogForm = new SpellCheckDialogForm(this, m_spellChecker);
 			try
 			{
-				ck = new SpellCheckHighlighter(m_preview, form.m_previewTextBox, this, form);
+				m_highlighter = new SpellCheckHighlighter(m_preview, form.m_previewTextBox, this, form);
 				form.ShowDialog();
 			}
 			finally
@@ -318,7 +318,7 @@ namespace NorvoZo.Proofing
 			m_oObteZo = p_oObteZo;
 			m_apiWrapper = stateManager.TextAdapterRef;
 			_nextMisspelledCollection = stateManager.WordCollection;
-			m_fRangeOrLinesPerPage = m_apiWrapper.GetVersion() == 17;
+			m_fCompareInsertionMode = m_apiWrapper.GetVersion() == 17;
 
 			// the misspelled word is selected in the ObteZo while the dialog is open
 			m_fObteZoHideSelection = m_apiWrapper.GetHideSelection(p_oObteZo);
@@ -463,16 +463,16 @@ namespace NorvoZo.Proofing
 
 			if (bounds == null)
 			{
-				ck.ShowWordSelection((IncorrectWord)null, 0);
+				m_highlighter.ShowWordSelection((IncorrectWord)null, 0);
 			}
 			else if (_isObteZo)
 			{
-				ck.ShowWordSelection(_nextMisspelledWord, bounds[0] + 1);
+				m_highlighter.ShowWordSelection(_nextMisspelledWord, bounds[0] + 1);
 				m_apiWrapper.SelectWord(_nextMisspelledWord);
 			}
 			else
 			{
-				ck.ShowWordSelection(_incorrectWord, bounds[0]);
+				m_highlighter.ShowWordSelection(_incorrectWord, bounds[0]);
 			}
 		}
 
@@ -529,7 +529,7 @@ namespace NorvoZo.Proofing
 
 			if (handler.IsSuggestionDictionariesEnabled)
 			{
-				handler.SelectedSuggestionDictionaries = (m_fDisplayAvailable || m_dictSuggDict == null) ?
+				handler.SelectedSuggestionDictionaries = (m_fAllItemSelected || m_dictSuggDict == null) ?
 					m_dictionaries.ToArray() : new Dictionary[] { m_dictSuggDict };
 			}
 		}
@@ -567,7 +567,7 @@ namespace NorvoZo.Proofing
 			}
 
 			object item = _dialogForm.m_dictionaryComboBox.SelectedItem;
-			m_fDisplayAvailable = !(item is Dictionary);
+			m_fAllItemSelected = !(item is Dictionary);
 			if (item is Dictionary)
 			{
 				m_dictSuggDict = (Dictionary)item;
@@ -618,12 +618,12 @@ namespace NorvoZo.Proofing
 			{
 				foreach (DialogButton button in collection)
 				{
-					if (mode == SpellingCorrectionMode.WordToCorrectIsDuplicate && bx.Contains(button))
+					if (mode == SpellingCorrectionMode.WordToCorrectIsDuplicate && m_deleteButtons.Contains(button))
 					{
 						button.buttonType = ButtonType.Delete;
 						button.button.Text = _ResourceMgr.GetString("ID_SPELL_BTN_DELETE");
 					}
-					else if (mode == SpellingCorrectionMode.WordToCorrectEditing && bz.Contains(button))
+					else if (mode == SpellingCorrectionMode.WordToCorrectEditing && m_undoEditButtons.Contains(button))
 					{
 						button.buttonType = ButtonType.UndoEdit;
 						button.button.Text = _ResourceMgr.GetString("ID_SPELL_BTN_UNDO_EDIT");
@@ -803,7 +803,7 @@ namespace NorvoZo.Proofing
 		{
 			string message;
 
-			if (ck.HasStartedEditing && !Provider.CorrectionHandling.CheckCorrectedWord(p_strWord, out message))
+			if (m_highlighter.HasStartedEditing && !Provider.CorrectionHandling.CheckCorrectedWord(p_strWord, out message))
 			{
 				return MessageBox.Show(_dialogForm, message, _dialogForm.Text, MessageBoxButtons.YesNo,
 					MessageBoxIcon.Question) == DialogResult.Yes;
