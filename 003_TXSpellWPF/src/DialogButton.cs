@@ -365,7 +365,7 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Suggestions_btnIgnore_Click();
+				this.Dialog.Suggestions_btnOptions_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
@@ -381,7 +381,7 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Suggestions_btnIgnoreAll_Click();
+				this.Dialog.Suggestions_btnIgnore_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
@@ -397,7 +397,7 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Suggestions_btnChange_Click();
+				this.Dialog.Suggestions_btnIgnoreAll_Click();
 				this.DialogWindow.ResetSelection();
 				this.Dialog.m_Preview.IsHighlighted = false;
 				return;
@@ -417,14 +417,14 @@ namespace NorvoZo.WPF.Proofing
 			{
 				if (this.Dialog.m_Preview.IsHighlighted)
 				{
-					this.Dialog.Suggestions_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
+					this.Dialog.Suggestions_btnChange_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.DialogWindow.ResetSelection();
 					this.Dialog.m_Preview.IsHighlighted = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
 				{
-					this.Dialog.Suggestions_btnChangeAll_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
+					this.Dialog.Suggestions_btnChange_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
 					return;
 				}
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
@@ -444,15 +444,15 @@ namespace NorvoZo.WPF.Proofing
 			{
 				if (this.Dialog.m_Preview.IsHighlighted)
 				{
-					this.Dialog.Suggestions_btnAdd_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
-					this.Dialog.RefreshAfterAdd();
-					this.Dialog.CompleteAdd();
+					this.Dialog.Suggestions_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
+					this.Dialog.RefreshAfterChangeAll();
+					this.Dialog.CompleteChangeAll();
 					this.Dialog.m_Preview.IsHighlighted = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
 				{
-					this.Dialog.Suggestions_btnAdd_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
+					this.Dialog.Suggestions_btnChangeAll_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
 					return;
 				}
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
@@ -470,7 +470,7 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Suggestions_btnUndo_Click();
+				this.Dialog.Suggestions_btnAdd_Click();
 				this.Dialog.m_Preview.IsHighlighted = false;
 			}
 		}
@@ -514,7 +514,7 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Button_btnIgnore_Click();
+				this.Dialog.Button_btnOptions_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
@@ -530,7 +530,7 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Button_btnIgnoreAll_Click();
+				this.Dialog.Button_btnIgnore_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
@@ -546,7 +546,7 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Button_btnChange_Click();
+				this.Dialog.Button_btnIgnoreAll_Click();
 				this.DialogWindow.ResetSelection();
 				this.Dialog.m_Preview.IsHighlighted = false;
 				return;
@@ -566,14 +566,14 @@ namespace NorvoZo.WPF.Proofing
 			{
 				if (this.Dialog.m_Preview.IsHighlighted)
 				{
-					this.Dialog.Button_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
+					this.Dialog.Button_btnChange_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.DialogWindow.ResetSelection();
 					this.Dialog.m_Preview.IsHighlighted = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
 				{
-					this.Dialog.Button_btnChangeAll_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
+					this.Dialog.Button_btnChange_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
 					return;
 				}
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
@@ -593,15 +593,15 @@ namespace NorvoZo.WPF.Proofing
 			{
 				if (this.Dialog.m_Preview.IsHighlighted)
 				{
-					this.Dialog.Button_btnAdd_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
-					this.Dialog.RefreshAfterAdd();
-					this.Dialog.CompleteAdd();
+					this.Dialog.Button_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
+					this.Dialog.RefreshAfterChangeAll();
+					this.Dialog.CompleteChangeAll();
 					this.Dialog.m_Preview.IsHighlighted = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
 				{
-					this.Dialog.Button_btnAdd_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
+					this.Dialog.Button_btnChangeAll_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
 					return;
 				}
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
@@ -619,7 +619,7 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Button_btnUndo_Click();
+				this.Dialog.Button_btnAdd_Click();
 				this.Dialog.m_Preview.IsHighlighted = false;
 			}
 		}

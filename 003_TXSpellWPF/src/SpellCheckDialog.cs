@@ -829,7 +829,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Takes the position the correction has moved to after a word has been changed everywhere.
 		/// </summary>
-		internal void RefreshAfterAdd()
+		internal void RefreshAfterChangeAll()
 		{
 			TakeCurrentPosition();
 		}
@@ -837,7 +837,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Completes the change of an edited word: the editing ends and the suggestion is unselected.
 		/// </summary>
-		internal void CompleteAdd()
+		internal void CompleteChangeAll()
 		{
 			if (Provider.StateManaging.IsWordToCorrectEditing)
 				Provider.StateManaging.IsWordToCorrectEditing = false;
@@ -912,12 +912,11 @@ namespace NorvoZo.WPF.Proofing
 
 		// The dialog buttons call one method per action in text mode (Button_btn*) and one in ObteZo mode
 		// (Suggestions_btn*). The correction provider works in both modes, so both call the same action.
-		// The methods are named after the handlers of the first design; what each one does is said below.
 
 		/// <summary>
 		/// Options: shows the options dialog and checks the text again with the new options.
 		/// </summary>
-		internal void Button_btnIgnore_Click()
+		internal void Button_btnOptions_Click()
 		{
 			ShowOptions();
 		}
@@ -925,7 +924,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Ignores the word to correct once.
 		/// </summary>
-		internal void Button_btnIgnoreAll_Click()
+		internal void Button_btnIgnore_Click()
 		{
 			Correct(delegate { Provider.CorrectionHandling.Ignore(); });
 		}
@@ -933,7 +932,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Ignores all instances of the word to correct.
 		/// </summary>
-		internal void Button_btnChange_Click()
+		internal void Button_btnIgnoreAll_Click()
 		{
 			Correct(delegate { Provider.CorrectionHandling.IgnoreAll(); });
 		}
@@ -941,7 +940,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Changes the word to correct.
 		/// </summary>
-		internal void Button_btnChangeAll_Click(string p_strWord)
+		internal void Button_btnChange_Click(string p_strWord)
 		{
 			Correct(delegate
 			{
@@ -953,7 +952,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Changes all instances of the word to correct.
 		/// </summary>
-		internal void Button_btnAdd_Click(string p_strWord)
+		internal void Button_btnChangeAll_Click(string p_strWord)
 		{
 			Correct(delegate
 			{
@@ -965,7 +964,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Adds the word to correct to the editable user dictionaries.
 		/// </summary>
-		internal void Button_btnUndo_Click()
+		internal void Button_btnAdd_Click()
 		{
 			Correct(delegate { Provider.CorrectionHandling.AddToDictionary(); });
 		}
@@ -978,6 +977,11 @@ namespace NorvoZo.WPF.Proofing
 			Correct(delegate { Provider.CorrectionHandling.Delete(); });
 		}
 
+		internal void Suggestions_btnOptions_Click()
+		{
+			Button_btnOptions_Click();
+		}
+
 		internal void Suggestions_btnIgnore_Click()
 		{
 			Button_btnIgnore_Click();
@@ -988,9 +992,9 @@ namespace NorvoZo.WPF.Proofing
 			Button_btnIgnoreAll_Click();
 		}
 
-		internal void Suggestions_btnChange_Click()
+		internal void Suggestions_btnChange_Click(string p_strWord)
 		{
-			Button_btnChange_Click();
+			Button_btnChange_Click(p_strWord);
 		}
 
 		internal void Suggestions_btnChangeAll_Click(string p_strWord)
@@ -998,14 +1002,9 @@ namespace NorvoZo.WPF.Proofing
 			Button_btnChangeAll_Click(p_strWord);
 		}
 
-		internal void Suggestions_btnAdd_Click(string p_strWord)
+		internal void Suggestions_btnAdd_Click()
 		{
-			Button_btnAdd_Click(p_strWord);
-		}
-
-		internal void Suggestions_btnUndo_Click()
-		{
-			Button_btnUndo_Click();
+			Button_btnAdd_Click();
 		}
 
 		internal void Suggestions_btnDelete_Click()
