@@ -244,6 +244,16 @@ namespace NorvoZo.WPF.Proofing
 	
 		private ResourceManager rm;
 
+		internal void OnOptionsClicked(object sender, EventArgs e)
+		{
+			if (Dialog.SuggestionsMode)
+			{
+				SuggestionsOptions();
+				return;
+			}
+			DialogOptions();
+		}
+
 		internal void OnIgnoreClicked(object sender, EventArgs e)
 		{
 			if (Dialog.SuggestionsMode)
@@ -294,44 +304,34 @@ namespace NorvoZo.WPF.Proofing
 			DialogAdd();
 		}
 
-		internal void OnUndoClicked(object sender, EventArgs e)
+		internal void OnUndoEditClicked(object sender, EventArgs e)
 		{
 			if (Dialog.SuggestionsMode)
 			{
-				SuggestionsUndo();
+				SuggestionsUndoEdit();
 				return;
 			}
-			DialogUndo();
+			DialogUndoEdit();
 		}
 
-		internal void OnSkipClicked(object sender, EventArgs e)
+		internal void OnDeleteClicked(object sender, EventArgs e)
 		{
 			if (Dialog.SuggestionsMode)
 			{
-				SuggestionsSkip();
+				SuggestionsDelete();
 				return;
 			}
-			DialogSkip();
+			DialogDelete();
 		}
 
-		internal void OnProceedClicked(object sender, EventArgs e)
+		internal void OnUserClicked(object sender, EventArgs e)
 		{
 			if (Dialog.SuggestionsMode)
 			{
-				SuggestionsProceed();
+				SuggestionsUser();
 				return;
 			}
-			DialogProceed();
-		}
-
-		internal void OnContinueClicked(object sender, EventArgs e)
-		{
-			if (Dialog.SuggestionsMode)
-			{
-				SuggestionsContinue();
-				return;
-			}
-			DialogContinue();
+			DialogUser();
 		}
 
 		internal void OnButtonRaised(object sender, EventArgs e)
@@ -356,7 +356,7 @@ namespace NorvoZo.WPF.Proofing
 			}
 		}
 
-		private void SuggestionsIgnore()
+		private void SuggestionsOptions()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -372,7 +372,7 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
-		private void SuggestionsIgnoreAll()
+		private void SuggestionsIgnore()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -388,7 +388,7 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
-		private void SuggestionsChange()
+		private void SuggestionsIgnoreAll()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -406,7 +406,7 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
-		private void SuggestionsChangeAll()
+		private void SuggestionsChange()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -433,7 +433,7 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
-		private void SuggestionsAdd()
+		private void SuggestionsChangeAll()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -461,7 +461,7 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
-		private void SuggestionsUndo()
+		private void SuggestionsAdd()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -475,7 +475,7 @@ namespace NorvoZo.WPF.Proofing
 			}
 		}
 
-		private void SuggestionsSkip()
+		private void SuggestionsUndoEdit()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -486,7 +486,7 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
-		private void SuggestionsProceed()
+		private void SuggestionsDelete()
 		{
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
@@ -497,7 +497,7 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
-		private void SuggestionsContinue()
+		private void SuggestionsUser()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -505,7 +505,7 @@ namespace NorvoZo.WPF.Proofing
 			}
 		}
 
-		private void DialogIgnore()
+		private void DialogOptions()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -521,7 +521,7 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
-		private void DialogIgnoreAll()
+		private void DialogIgnore()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -537,7 +537,7 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
-		private void DialogChange()
+		private void DialogIgnoreAll()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -555,7 +555,7 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
-		private void DialogChangeAll()
+		private void DialogChange()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -582,7 +582,7 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
-		private void DialogAdd()
+		private void DialogChangeAll()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -610,7 +610,7 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
-		private void DialogUndo()
+		private void DialogAdd()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -624,7 +624,7 @@ namespace NorvoZo.WPF.Proofing
 			}
 		}
 
-		private void DialogSkip()
+		private void DialogUndoEdit()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -635,7 +635,7 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
-		private void DialogProceed()
+		private void DialogDelete()
 		{
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
@@ -646,7 +646,7 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsHighlighted = false;
 		}
 
-		private void DialogContinue()
+		private void DialogUser()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{

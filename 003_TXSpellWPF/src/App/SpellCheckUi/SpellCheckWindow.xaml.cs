@@ -182,31 +182,31 @@ namespace App.SpellCheckUi
                 switch (btn.Type)
                 {
                     case TXSpell.ButtonType.Options:
-                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnIgnoreClicked);
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnOptionsClicked);
                         break;
                     case TXSpell.ButtonType.Ignore:
-                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnIgnoreAllClicked);
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnIgnoreClicked);
                         break;
                     case TXSpell.ButtonType.ChangeAll:
-                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnAddClicked);
-                        break;
-                    case TXSpell.ButtonType.Change:
                         btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnChangeAllClicked);
                         break;
-                    case TXSpell.ButtonType.Delete:
-                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnProceedClicked);
-                        break;
-                    case TXSpell.ButtonType.AddToDictionary:
-                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnUndoClicked);
-                        break;
-                    case TXSpell.ButtonType.IgnoreAll:
+                    case TXSpell.ButtonType.Change:
                         btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnChangeClicked);
                         break;
+                    case TXSpell.ButtonType.Delete:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnDeleteClicked);
+                        break;
+                    case TXSpell.ButtonType.AddToDictionary:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnAddClicked);
+                        break;
+                    case TXSpell.ButtonType.IgnoreAll:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnIgnoreAllClicked);
+                        break;
                     case TXSpell.ButtonType.UndoEdit:
-                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnSkipClicked);
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnUndoEditClicked);
                         break;
                     case TXSpell.ButtonType.User:
-                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnContinueClicked);
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnUserClicked);
                         break;                      
                 }
 
@@ -259,31 +259,31 @@ namespace App.SpellCheckUi
             switch (db.Type)
             {
                 case TXSpell.ButtonType.Options:
-                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnIgnoreClicked);
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnOptionsClicked);
                     break;
                 case TXSpell.ButtonType.Ignore:
-                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnIgnoreAllClicked);
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnIgnoreClicked);
                     break;
                 case TXSpell.ButtonType.ChangeAll:
-                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnAddClicked);
-                    break;
-                case TXSpell.ButtonType.Change:
                     db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnChangeAllClicked);
                     break;
-                case TXSpell.ButtonType.Delete:
-                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnProceedClicked);
-                    break;
-                case TXSpell.ButtonType.AddToDictionary:
-                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnUndoClicked);
-                    break;
-                case TXSpell.ButtonType.IgnoreAll:
+                case TXSpell.ButtonType.Change:
                     db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnChangeClicked);
                     break;
+                case TXSpell.ButtonType.Delete:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnDeleteClicked);
+                    break;
+                case TXSpell.ButtonType.AddToDictionary:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnAddClicked);
+                    break;
+                case TXSpell.ButtonType.IgnoreAll:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnIgnoreAllClicked);
+                    break;
                 case TXSpell.ButtonType.UndoEdit:
-                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnSkipClicked);
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnUndoEditClicked);
                     break;
                 case TXSpell.ButtonType.User:
-                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnContinueClicked);
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnUserClicked);
                     break;
             }
 
