@@ -23,7 +23,7 @@ namespace NorvoZo.WPF.Proofing
         private const int MultiLanguageMode = 20;
 
         Regex m_rxParagraphSplit = new Regex(@"(.*\r\n)|(.*\n)|(.*\r)|(.*$)"),
-        m_rxWord = new Regex(@"\s"),
+        m_rxWhitespace = new Regex(@"\s"),
         m_rxSplitWord = new Regex(@"\w+");
 
         List<WordSpan> m_lstTextChanges = new List<WordSpan>();
@@ -123,7 +123,7 @@ namespace NorvoZo.WPF.Proofing
             return null;
         }
 
-        private void ChangeMergedChars()
+        private void RestoreIgnoredStates()
         {
             this.m_lstTextChanges.Sort();
 
@@ -142,14 +142,14 @@ namespace NorvoZo.WPF.Proofing
                         {
                             WordSpan curChange = this.m_lstTextChanges[i];
 
-                            if(curChange.Position == nParagraphCounter)
+                            if(curChange.ParagraphIndex == nParagraphCounter)
                             {
-                                object oTextAttributes = this.m_pnorvoZo.GetItemAt(currChars, curChange.Sequence);
+                                object oTextAttributes = this.m_pnorvoZo.GetItemAt(currChars, curChange.Start);
 
                                 if(oTextAttributes != null &&
-                                    this.m_pnorvoZo.GetMisspelledStart(oTextAttributes) == curChange.Sequence &&
+                                    this.m_pnorvoZo.GetMisspelledStart(oTextAttributes) == curChange.Start &&
                                     this.m_pnorvoZo.GetMisspelledText(oTextAttributes) == curChange.Text)
-                                    this.m_pnorvoZo.SetIsIgnored(oTextAttributes, curChange.IsMarked);
+                                    this.m_pnorvoZo.SetIsIgnored(oTextAttributes, curChange.IsIgnored);
                             }
                             else
                             {
@@ -163,7 +163,7 @@ namespace NorvoZo.WPF.Proofing
                 }
             }
         }
-        private void ParseChangesMergedChars()
+        private void SaveIgnoredStates()
         {
             ICollection colText = this.m_pnorvoZo.GetTextParts(this.m_oObteZo);
 
@@ -188,7 +188,7 @@ namespace NorvoZo.WPF.Proofing
                         string strText = this.m_pnorvoZo.GetMisspelledText(oTextAttrbutes);
 
                         WordSpan currChanges = new WordSpan(nParagraphCounter, nPos, strText);
-                        currChanges.IsMarked = this.m_pnorvoZo.GetIsIgnored(oTextAttrbutes);
+                        currChanges.IsIgnored = this.m_pnorvoZo.GetIsIgnored(oTextAttrbutes);
 
                         this.m_lstTextChanges.Add(currChanges);
 
@@ -303,8 +303,8 @@ namespace NorvoZo.WPF.Proofing
 
             if(!this.m_txsParent.spellEngine.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, this.m_oMisspelledWord, oText, ChangeType.Replace)))
             {
-                int nSpellingEvents = this.m_pnorvoZo.GetVersion();
-                bool bComplex = nSpellingEvents == ComplexScriptMode;
+                int nVersion = this.m_pnorvoZo.GetVersion();
+                bool bComplex = nVersion == ComplexScriptMode;
 
                 if(this.WillBeDuplicate(this.m_oMisspelledWord, this.m_strNewTextValue) && !bComplex)
                 {
@@ -318,9 +318,9 @@ namespace NorvoZo.WPF.Proofing
                     IncorrectWord iw = new IncorrectWord();
                     iw.m_strText = this.m_strNewTextValue;
 
-                    bool bDoubleWordDialog = Helper.IsCorrectWord(this.m_txsParent.spellEngine, iw, this.m_pnorvoZo, this.m_txsParent.Dictionaries, (nSpellingEvents >= MultiLanguageMode ? this.m_oMisspelledWord : null));
+                    bool bIsCorrectWord = Helper.IsCorrectWord(this.m_txsParent.spellEngine, iw, this.m_pnorvoZo, this.m_txsParent.Dictionaries, (nVersion >= MultiLanguageMode ? this.m_oMisspelledWord : null));
 
-                    if(bDoubleWordDialog || bComplex)
+                    if(bIsCorrectWord || bComplex)
                         this.m_pnorvoZo.RemoveWordWithReason(colTextAttributes, this.m_oMisspelledWord, this.m_strNewTextValue);
                     else
                         this.m_pnorvoZo.IgnoreWord(colTextAttributes, this.m_oMisspelledWord, this.m_strNewTextValue);
@@ -348,7 +348,7 @@ namespace NorvoZo.WPF.Proofing
             }
         }
 
-        private void OmitSpaceEndingParagraphClickHandlder()
+        private void DeleteClickHandler()
         {
             this.m_strNewTextValue = "";
 
@@ -381,7 +381,7 @@ namespace NorvoZo.WPF.Proofing
                     {
                         string strNextChar = strTextAttribute.Substring(nMisspelledLength, 1);
 
-                        if(this.m_rxWord.IsMatch(strNextChar))
+                        if(this.m_rxWhitespace.IsMatch(strNextChar))
                             nLengthDiff = 1;
                         else
                             nLengthDiff = 0;
@@ -392,7 +392,7 @@ namespace NorvoZo.WPF.Proofing
                     string strChar = strTextAttribute.Substring(nPos - nPosAttribute - 1, 1);
 
                     if(this.m_pnorvoZo.GetVersion() > ComplexScriptMode && this.m_pnorvoZo.GetIsDuplicate(this.m_oMisspelledWord) ||
-                        this.m_rxWord.IsMatch(strChar))
+                        this.m_rxWhitespace.IsMatch(strChar))
                     {
                         nPosDiff = 2;
                         nLengthDiff = 1;
@@ -404,7 +404,7 @@ namespace NorvoZo.WPF.Proofing
                     }
                 }
 
-                this.ParseChangesMergedChars();
+                this.SaveIgnoredStates();
 
                 this.m_pnorvoZo.SetSelectionStart(oCurrentError, nPos - nPosDiff);
                 this.m_pnorvoZo.SetSelectionLength(oCurrentError, nMisspelledLength + nLengthDiff);
@@ -413,10 +413,10 @@ namespace NorvoZo.WPF.Proofing
 
                 this.m_pnorvoZo.SetSelectionLength(oCurrentError, 0);
 
-                this.ChangeMergedChars();
+                this.RestoreIgnoredStates();
             }
         }
-        private void OmitSpaceEndingParagraphIncorrectClickHandlder()
+        private void DeleteIncorrectClickHandler()
         {
             Match currMatch = this.MatchText(this.m_iwIncorrectWord.Start);
             int nMatchStart = currMatch.Index;
@@ -432,7 +432,7 @@ namespace NorvoZo.WPF.Proofing
                     nLengthDiff = 0;
 
                     string strChar = this.originalText.Substring(this.m_iwIncorrectWord.Start + this.m_iwIncorrectWord.Length, 1);
-                    if(this.m_rxWord.IsMatch(strChar))
+                    if(this.m_rxWhitespace.IsMatch(strChar))
                     {
                         nPosDiff = 0;
                         nLengthDiff = 1;
@@ -442,7 +442,7 @@ namespace NorvoZo.WPF.Proofing
             else
             {
                 string strChar = this.originalText.Substring(this.m_iwIncorrectWord.Start - 1, 1);
-                if(this.m_iwIncorrectWord.IsDuplicate || this.m_rxWord.IsMatch(strChar))
+                if(this.m_iwIncorrectWord.IsDuplicate || this.m_rxWhitespace.IsMatch(strChar))
                 {
                     nPosDiff = 1;
                     nLengthDiff = 0;
@@ -609,9 +609,9 @@ namespace NorvoZo.WPF.Proofing
             else if(this.m_mitType == MenuItemType.Delete)
             {
                 if(this.m_oMisspelledWord != null)
-                    this.OmitSpaceEndingParagraphClickHandlder();
+                    this.DeleteClickHandler();
                 else
-                    this.OmitSpaceEndingParagraphIncorrectClickHandlder();
+                    this.DeleteIncorrectClickHandler();
             }
             else if(this.m_mitType == MenuItemType.IgnoreOnce)
             {

@@ -5,25 +5,25 @@ namespace App.SpellCheckUi
 
     class WordSpan : IComparable<WordSpan>
     {
-        internal Int32 Position;
-        internal Int32 Sequence;
-        internal Boolean IsMarked;
+        internal Int32 ParagraphIndex;
+        internal Int32 Start;
+        internal Boolean IsIgnored;
         internal String Text;
 
-        internal WordSpan(Int32 nGlobalStart, Int32 nIgnoreLength, String stString)
+        internal WordSpan(Int32 nParagraphIndex, Int32 nStart, String stString)
         {
-            this.Position = nGlobalStart;
-            this.Sequence = nIgnoreLength;
+            this.ParagraphIndex = nParagraphIndex;
+            this.Start = nStart;
             this.Text = stString;
         }
 
         [Obfuscation(Exclude = true)]
         public Int32 CompareTo(WordSpan other)
         {
-            Int32 n = this.Position.CompareTo(other.Position);
+            Int32 n = this.ParagraphIndex.CompareTo(other.ParagraphIndex);
 
             if(n==0)
-                return this.Sequence.CompareTo(other.Sequence);
+                return this.Start.CompareTo(other.Start);
             else
                 return n;
         }
