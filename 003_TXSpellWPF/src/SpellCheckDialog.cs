@@ -67,12 +67,12 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// True, if the next formatted text set by SetNext is another text part than the main text.
 		/// </summary>
-		internal bool m_bObteZo;
+		internal bool m_bIsOtherTextPart;
 
 		/// <summary>
 		/// True, if the text frames of the ObteZo are told apart by their insertion mode (ObteZo 17).
 		/// </summary>
-		internal bool m_bNES;
+		internal bool m_bHasInsertionMode;
 
 		/// <summary>
 		/// Set, if the dialog has been closed in the SpellCheckDialogOpening event.
@@ -109,7 +109,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// The misspelled word set by SetNext: the index of its text part, its position, length and text.
 		/// </summary>
-		internal int m_intSPCounter;
+		internal int m_intTextPartIndex;
 		internal int m_intTempErrorPosition;
 		internal int m_intTempErrorLength;
 		internal string m_strTempMisspelledWord;
@@ -313,7 +313,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			m_fClosedWithAccept = false;
 			m_bForceClose = false;
-			m_bObteZo = false;
+			m_bIsOtherTextPart = false;
 			m_incwNext = null;
 			m_otMisspelledWord = null;
 			m_otIFormattedText = null;
@@ -396,7 +396,7 @@ namespace NorvoZo.WPF.Proofing
 			m_oObteZo = p_oObteZo;
 			m_utilSPManager = stateManager.TextAdapterRef;
 			m_iSourceList = stateManager.WordCollection;
-			m_bNES = m_utilSPManager.GetVersion() == 17;
+			m_bHasInsertionMode = m_utilSPManager.GetVersion() == 17;
 			m_bObteZoHideSelection = m_utilSPManager.GetHideSelection(p_oObteZo);
 
 			RestoreObteZoEvents();

@@ -84,24 +84,24 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException (m_rmManager.GetString ("ERR_CLOSE_ON_CLOSING_EVENT"));
 		}
 
-		private bool IsObjectInIFormattedText (object a_otMisspelledWord, object a_otIFormattedText) 
+		private bool IsObjectInIFormattedText (object a_otTextPart, object a_otIFormattedText) 
 		{
-			int intCount1 = m_scdDialog.m_utilSPManager.GetMisspelledWords(a_otMisspelledWord).Count;
+			int intCount1 = m_scdDialog.m_utilSPManager.GetMisspelledWords(a_otTextPart).Count;
 			int intCount2 = m_scdDialog.m_utilSPManager.GetMisspelledWords(a_otIFormattedText).Count;
 			if(intCount1 > 0 && intCount2 > 0 && intCount1 == intCount2) 
 			{
-				object otSPNoSPCFormat1 = m_scdDialog.m_utilSPManager.GetSelection (a_otMisspelledWord);
-				m_scdDialog.m_utilSPManager.SetSelectionLength (otSPNoSPCFormat1, 0);
-				object otSPChar1 = m_scdDialog.m_utilSPManager.GetSelection (a_otIFormattedText);
-				m_scdDialog.m_utilSPManager.SetSelectionLength (otSPChar1, 1);
+				object otTextPartSelection = m_scdDialog.m_utilSPManager.GetSelection (a_otTextPart);
+				m_scdDialog.m_utilSPManager.SetSelectionLength (otTextPartSelection, 0);
+				object otFormattedTextSelection = m_scdDialog.m_utilSPManager.GetSelection (a_otIFormattedText);
+				m_scdDialog.m_utilSPManager.SetSelectionLength (otFormattedTextSelection, 1);
 
-				otSPNoSPCFormat1 = m_scdDialog.m_utilSPManager.GetSelection (a_otMisspelledWord);
-				if (m_scdDialog.m_utilSPManager.GetSelectionLength (otSPNoSPCFormat1) != 0) 
+				otTextPartSelection = m_scdDialog.m_utilSPManager.GetSelection (a_otTextPart);
+				if (m_scdDialog.m_utilSPManager.GetSelectionLength (otTextPartSelection) != 0) 
 				{
-					m_scdDialog.m_utilSPManager.SetSelectionLength (otSPNoSPCFormat1, 0);
+					m_scdDialog.m_utilSPManager.SetSelectionLength (otTextPartSelection, 0);
 					return true;
 				}
-				m_scdDialog.m_utilSPManager.SetSelectionLength (otSPChar1, 0);
+				m_scdDialog.m_utilSPManager.SetSelectionLength (otFormattedTextSelection, 0);
 			}
 			return false;
 		}
@@ -192,11 +192,11 @@ namespace NorvoZo.WPF.Proofing
 						int index = 0;
 						Type objType = iFormattedText.GetType();
 						int intStart = -1;
-						object Source = null;
-						Point P = new Point();
-						Size S = new Size();
-						Boolean isHeaderFooter = false;
-						object context = null;
+						object insertionMode = null;
+						Point location = new Point();
+						Size size = new Size();
+						Boolean isTextFrame = false;
+						object headerFooterType = null;
 						int sectionIndex = -1;
 						bool isFound = false;
 						if(objType.Equals(m_scdDialog.m_utilSPManager.mainTextType)) 
@@ -209,15 +209,15 @@ namespace NorvoZo.WPF.Proofing
 							if(objType.Equals(m_scdDialog.m_utilSPManager.textFrameType)) 
 							{
 								intStart = m_scdDialog.m_utilSPManager.GetTextPosition(iFormattedText);
-								if(m_scdDialog.m_bNES)
-									Source = m_scdDialog.m_utilSPManager.GetInsertionMode(iFormattedText);
-								P = m_scdDialog.m_utilSPManager.GetLocation(iFormattedText);
-								S = m_scdDialog.m_utilSPManager.GetSize(iFormattedText);
-								isHeaderFooter = true;
+								if(m_scdDialog.m_bHasInsertionMode)
+									insertionMode = m_scdDialog.m_utilSPManager.GetInsertionMode(iFormattedText);
+								location = m_scdDialog.m_utilSPManager.GetLocation(iFormattedText);
+								size = m_scdDialog.m_utilSPManager.GetSize(iFormattedText);
+								isTextFrame = true;
 							}
 							else if(objType.Equals(m_scdDialog.m_utilSPManager.headerFooterType)) 
 							{
-								context = m_scdDialog.m_utilSPManager.GetHeaderFooterType(iFormattedText);
+								headerFooterType = m_scdDialog.m_utilSPManager.GetHeaderFooterType(iFormattedText);
 								sectionIndex = m_scdDialog.m_utilSPManager.GetSectionIndex(iFormattedText);
 							}
 							else
@@ -228,14 +228,14 @@ namespace NorvoZo.WPF.Proofing
 								index ++;
 								if(otCurrentObject.GetType().Equals(objType)) 
 								{
-									if(isHeaderFooter) 
+									if(isTextFrame) 
 									{
-										Boolean isSourceEqual = !m_scdDialog.m_bNES || m_scdDialog.m_utilSPManager.GetInsertionMode(otCurrentObject).ToString() == Source.ToString();
-										if(m_scdDialog.m_utilSPManager.GetTextPosition(otCurrentObject) == intStart && isSourceEqual) 
+										Boolean isInsertionModeEqual = !m_scdDialog.m_bHasInsertionMode || m_scdDialog.m_utilSPManager.GetInsertionMode(otCurrentObject).ToString() == insertionMode.ToString();
+										if(m_scdDialog.m_utilSPManager.GetTextPosition(otCurrentObject) == intStart && isInsertionModeEqual) 
 										{
-											if(m_scdDialog.m_utilSPManager.GetLocation(otCurrentObject).Equals(P)) 
+											if(m_scdDialog.m_utilSPManager.GetLocation(otCurrentObject).Equals(location)) 
 											{
-												if(m_scdDialog.m_utilSPManager.GetSize(otCurrentObject).Equals(S)) 
+												if(m_scdDialog.m_utilSPManager.GetSize(otCurrentObject).Equals(size)) 
 												{
 													isFound = IsObjectInIFormattedText(otCurrentObject, iFormattedText);
 													if(isFound)
@@ -246,7 +246,7 @@ namespace NorvoZo.WPF.Proofing
 									}
 									else 
 									{
-										if(m_scdDialog.m_utilSPManager.GetHeaderFooterType(otCurrentObject).ToString() == context.ToString() && m_scdDialog.m_utilSPManager.GetSectionIndex(otCurrentObject) == sectionIndex) 
+										if(m_scdDialog.m_utilSPManager.GetHeaderFooterType(otCurrentObject).ToString() == headerFooterType.ToString() && m_scdDialog.m_utilSPManager.GetSectionIndex(otCurrentObject) == sectionIndex) 
 										{
 											isFound = IsObjectInIFormattedText(otCurrentObject,iFormattedText);
 											if (isFound)
@@ -255,13 +255,13 @@ namespace NorvoZo.WPF.Proofing
 									}
 								}
 							}
-							m_scdDialog.m_bObteZo = true;
+							m_scdDialog.m_bIsOtherTextPart = true;
 						}
 					
 						if(!isFound)
 							throw new ArgumentException (m_rmManager.GetString ("ERR_IFORMATTEDTEXT_NOT_FOUND"));
 
-						m_scdDialog.m_intSPCounter = index;
+						m_scdDialog.m_intTextPartIndex = index;
 						m_scdDialog.m_otMisspelledWord = misspelledWord;
 						m_scdDialog.m_otIFormattedText = iFormattedText;
 						m_scdDialog.m_strTempMisspelledWord = m_scdDialog.m_utilSPManager.GetMisspelledText (misspelledWord);
