@@ -15,7 +15,7 @@ using LanguageDetection;
 namespace App.SpellCheckUi
 {
     /// <summary>
-    /// Interaction logic for dictnamedialog.xaml
+    /// Interaction logic for DictionaryNameDialog.xaml
     /// </summary>
     internal partial class DictionaryNameDialog : Window
     {
@@ -24,7 +24,7 @@ namespace App.SpellCheckUi
 
         UserDictionary Dictionary;
         ResourceManager rm;
-        bool NewDictionary;
+        bool ExistingDictionary;
 
         [DllImport("user32.dll", SetLastError = true)]
         static extern UInt32 GetWindowLong(IntPtr hWnd, int nIndex);
@@ -46,7 +46,7 @@ namespace App.SpellCheckUi
 
         }
 
-        internal DictionaryNameDialog(UserDictionary Dictionary, bool NewDict)
+        internal DictionaryNameDialog(UserDictionary Dictionary, bool ExistingDict)
         {
             InitializeComponent();
 
@@ -54,7 +54,7 @@ namespace App.SpellCheckUi
             rm = new ResourceManager(typeof(TXSpell));
 
             this.Dictionary = Dictionary;
-            Title = NewDict ? GetResourceText(rm, "HDR_EDIT_USER_DICTIONARY_DIALOG") :
+            Title = ExistingDict ? GetResourceText(rm, "HDR_EDIT_USER_DICTIONARY_DIALOG") :
                 GetResourceText(rm, "HDR_NEW_USER_DICTIONARY_DIALOG");
 
             this.EditGroup.Header = GetResourceText(rm, "LBL_EDIT_USER_DICTIONARY");
@@ -63,9 +63,9 @@ namespace App.SpellCheckUi
             OkButton.Content = GetResourceText(rm, "BTN_OK");
             LanguageLabel.Content = GetResourceText(rm, "LBL_LANGUAGE");
 
-            NewDictionary = NewDict;
+            ExistingDictionary = ExistingDict;
 
-            if (NewDict)
+            if (ExistingDict)
             {
                 NameBox.Text = Dictionary.Name;
             }
@@ -134,7 +134,7 @@ namespace App.SpellCheckUi
             {
                 i++;
                 li = new LocaleItem(c);
-                if (!NewDictionary)
+                if (!ExistingDictionary)
                 {
                     if (InputLanguageManager.Current.CurrentInputLanguage.IetfLanguageTag == li.Culture.IetfLanguageTag)
                     {

@@ -14,7 +14,7 @@ using NorvoZo.Proofing;
 namespace App.SpellCheckUi
 {
     /// <summary>
-    /// Interaction logic for editwordlistdialog.xaml
+    /// Interaction logic for EditWordListDialog.xaml
     /// </summary>
     internal partial class EditWordListDialog : Window
     {

@@ -32,12 +32,12 @@ namespace App.SpellCheckUi
 
         #region Private Members
 
-        private TXSpellChecker _obteZoProofingTools;
+        private TXSpellChecker _spellChecker;
         private ResourceManager _resourceManager;
         private int _iModifyIndex;
 
         private const int GWL_STYLE = -16;
-        private const uint WS_EX_CONTEXTHELP = 0x00080000;
+        private const uint WS_SYSMENU = 0x00080000;
         
         internal int StatusColumnWidth;
         internal int NameColumnWidth;
@@ -54,9 +54,9 @@ namespace App.SpellCheckUi
 
         #region Constructors
 
-        internal UserDictionaryDialog(TXSpellChecker controlTP)
+        internal UserDictionaryDialog(TXSpellChecker spellChecker)
         {
-            _obteZoProofingTools = controlTP;
+            _spellChecker = spellChecker;
 
             this.InitializeComponent();
 
@@ -86,7 +86,7 @@ namespace App.SpellCheckUi
         protected override void OnSourceInitialized(EventArgs e)
         {
             IntPtr hwnd = new System.Windows.Interop.WindowInteropHelper(this).Handle;
-            SetWindowLong(hwnd, GWL_STYLE, (GetWindowLong(hwnd, GWL_STYLE) & ~WS_EX_CONTEXTHELP));
+            SetWindowLong(hwnd, GWL_STYLE, (GetWindowLong(hwnd, GWL_STYLE) & ~WS_SYSMENU));
 
             base.OnSourceInitialized(e);
         }
@@ -104,10 +104,10 @@ namespace App.SpellCheckUi
         /// </summary>
         private void btnAdd_Click(object sender, RoutedEventArgs e)
         {
-            EditWordListDialog dlgEAddDictionary =
+            EditWordListDialog dlgEditWordList =
                 new EditWordListDialog((UserDictionary)((OptionsDialog.DictionaryItem)DictionaryList.SelectedItem).SourceDictionary);
 
-            dlgEAddDictionary.ShowDialog();
+            dlgEditWordList.ShowDialog();
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace App.SpellCheckUi
 
             if ((bool)fNewDictionaryDialog.ShowDialog())
             {
-                _obteZoProofingTools.Dictionaries.Add(txuDictionary);
+                _spellChecker.Dictionaries.Add(txuDictionary);
 
                 FillList();
             }
@@ -159,9 +159,9 @@ namespace App.SpellCheckUi
 
                 try
                 {
-                    if (_obteZoProofingTools.Dictionaries.Add(txuDictionary) != -1)
+                    if (_spellChecker.Dictionaries.Add(txuDictionary) != -1)
                     {
-                        _iModifyIndex = _obteZoProofingTools.Dictionaries.Count - 1;
+                        _iModifyIndex = _spellChecker.Dictionaries.Count - 1;
 
                         FillList();
                     }
@@ -188,7 +188,7 @@ namespace App.SpellCheckUi
         /// </summary>
         private void btnRemove_Click(object sender, RoutedEventArgs e)
         {
-            _obteZoProofingTools.Dictionaries.Remove((Dictionary)(UserDictionary)((OptionsDialog.DictionaryItem)DictionaryList.SelectedItem).SourceDictionary);
+            _spellChecker.Dictionaries.Remove(((OptionsDialog.DictionaryItem)DictionaryList.SelectedItem).SourceDictionary);
 
             _iModifyIndex = DictionaryList.SelectedIndex;
 
@@ -204,7 +204,7 @@ namespace App.SpellCheckUi
         {
             DictionaryList.Items.Clear();
 
-            foreach (NorvoZo.Proofing.Dictionary dictionary in _obteZoProofingTools.Dictionaries)
+            foreach (NorvoZo.Proofing.Dictionary dictionary in _spellChecker.Dictionaries)
             {
                 if (dictionary.GetType() == typeof(UserDictionary))
                 {
