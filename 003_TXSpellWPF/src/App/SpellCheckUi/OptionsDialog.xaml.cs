@@ -6,13 +6,13 @@ namespace App.SpellCheckUi
 
 		private const uint WsSysMenu = 524288u;
 
-		private const NorvoZo.Proofing.TXSpell.IgnoreCaseSettings CaseAll = (NorvoZo.Proofing.TXSpell.IgnoreCaseSettings)4;
+		private const NorvoZo.Proofing.TXSpell.IgnoreCaseSettings CaseAll = NorvoZo.Proofing.TXSpell.IgnoreCaseSettings.Always;
 
-		private const NorvoZo.Proofing.TXSpell.IgnoreCaseSettings CaseWordBeginAlways = (NorvoZo.Proofing.TXSpell.IgnoreCaseSettings)32;
+		private const NorvoZo.Proofing.TXSpell.IgnoreCaseSettings CaseWordBeginAlways = NorvoZo.Proofing.TXSpell.IgnoreCaseSettings.WordBegin;
 
-		private const NorvoZo.Proofing.TXSpell.IgnoreCaseSettings CaseWordBeginIsUpper = (NorvoZo.Proofing.TXSpell.IgnoreCaseSettings)64;
+		private const NorvoZo.Proofing.TXSpell.IgnoreCaseSettings CaseWordBeginIsUpper = NorvoZo.Proofing.TXSpell.IgnoreCaseSettings.WordBeginUpper;
 
-		private const NorvoZo.Proofing.TXSpell.IgnoreCaseSettings CaseNone = (NorvoZo.Proofing.TXSpell.IgnoreCaseSettings)8;
+		private const NorvoZo.Proofing.TXSpell.IgnoreCaseSettings CaseNone = NorvoZo.Proofing.TXSpell.IgnoreCaseSettings.Never;
 
 		private NorvoZo.WPF.Proofing.TXSpellChecker spellChecker;
 
@@ -123,7 +123,7 @@ namespace App.SpellCheckUi
 		protected override void OnSourceInitialized(System.EventArgs e)
 		{
 			nint handle = new System.Windows.Interop.WindowInteropHelper(this).Handle;
-			SetWindowLong(handle, -16, GetWindowLong(handle, -16) & 4294443007u);
+			SetWindowLong(handle, GwlStyle, GetWindowLong(handle, GwlStyle) & ~WsSysMenu);
 			base.OnSourceInitialized(e);
 		}
 
@@ -959,9 +959,9 @@ namespace App.SpellCheckUi
 			public static void ApplyDialogFrameStyle(System.Windows.Window window)
 			{
 				nint hwnd = new System.Windows.Interop.WindowInteropHelper(window).Handle;
-				int extendedStyle = GetWindowLong(hwnd, -20);
-				SetWindowLong(hwnd, -20, extendedStyle | 1);
-				SetWindowPos(hwnd, System.IntPtr.Zero, 0, 0, 0, 0, 39u);
+				int extendedStyle = GetWindowLong(hwnd, GwlExStyle);
+				SetWindowLong(hwnd, GwlExStyle, extendedStyle | WsExDlgModalFrame);
+				SetWindowPos(hwnd, System.IntPtr.Zero, 0, 0, 0, 0, SwpNoSize | SwpNoMove | SwpNoZOrder | SwpFrameChanged);
 			}
 		}
 
