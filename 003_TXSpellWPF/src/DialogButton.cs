@@ -336,7 +336,7 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnButtonRaised(object sender, EventArgs e)
 		{
-			SpellChecker.RaiseDialogButtonClicked(new DialogButtonEventArgs(this, Dialog.Handle));
+			SpellChecker.RaiseDialogButtonClicked(new DialogButtonEventArgs(this, Dialog.StateManager));
 		}
 
 		internal void OnDialogFinished(object sender, EventArgs e)

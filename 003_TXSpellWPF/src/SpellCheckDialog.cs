@@ -32,7 +32,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// The state manager handed to the dialog events.
 		/// </summary>
-		internal SpellCheckDialogStateManager Handle;
+		internal SpellCheckDialogStateManager StateManager;
 
 		/// <summary>
 		/// The open dialog window, null while the dialog is not shown.
@@ -132,7 +132,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// The dictionaries listed in the suggestion dictionary combo box.
 		/// </summary>
-		internal List<Dictionary> m_dictSuggestionDictionary = new List<Dictionary>();
+		internal List<Dictionary> m_lstSuggestionDictionaries = new List<Dictionary>();
 
 		private DialogButtonCollection m_dbcIgnoreButtons = new DialogButtonCollection();
 		private DialogButtonCollection m_dbcChangeButtons = new DialogButtonCollection();
@@ -156,7 +156,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			m_spchecSpellChecker = p_spchecSpellChecker;
 			resMan = new ResourceManager(typeof(TXSpell));
-			Handle = new SpellCheckDialogStateManager(this);
+			StateManager = new SpellCheckDialogStateManager(this);
 			m_pvPreview = new Preview(this);
 			m_slSuggestionList = new SuggestionList();
 			m_sdcSuggestionDictionaryComboBox = new SuggestionDictionaryComboBox(this);
@@ -332,9 +332,9 @@ namespace NorvoZo.WPF.Proofing
 
 			if (!(m_fClosedWithAccept && m_bCloseOnFinished))
 			{
-				Handle.IsCloseRequested = true;
-				m_spchecSpellChecker.RaiseSpellCheckDialogOpening(new SpellCheckDialogOpeningEventArgs(Handle));
-				Handle.IsCloseRequested = false;
+				StateManager.IsCloseRequested = true;
+				m_spchecSpellChecker.RaiseSpellCheckDialogOpening(new SpellCheckDialogOpeningEventArgs(StateManager));
+				StateManager.IsCloseRequested = false;
 
 				if (!m_bForceClose)
 				{
@@ -365,7 +365,7 @@ namespace NorvoZo.WPF.Proofing
 		internal void GoToNextError()
 		{
 			if (SuggestionsMode)
-				RemoveHandlersObteZo();
+				RestoreObteZoHideSelection();
 
 			SuggestionsMode = false;
 			m_oObteZo = null;
@@ -387,7 +387,7 @@ namespace NorvoZo.WPF.Proofing
 		internal void SetObteZo(object p_oObteZo)
 		{
 			if (SuggestionsMode)
-				RemoveHandlersObteZo();
+				RestoreObteZoHideSelection();
 
 			SpellingCorrectionUIProvider.StateManager stateManager = Provider.StateManaging;
 			stateManager.SetCurrent(p_oObteZo);
@@ -399,7 +399,7 @@ namespace NorvoZo.WPF.Proofing
 			m_bHasInsertionMode = m_utilSPManager.GetVersion() == 17;
 			m_bObteZoHideSelection = m_utilSPManager.GetHideSelection(p_oObteZo);
 
-			RestoreObteZoEvents();
+			KeepObteZoSelectionVisible();
 			TakeCurrentPosition();
 		}
 
@@ -519,7 +519,7 @@ namespace NorvoZo.WPF.Proofing
 			m_dbcChangeButtons.IsBoundToDialog = false;
 			m_dbcOptionButtons.IsBoundToDialog = false;
 
-			RemoveHandlersObteZo();
+			RestoreObteZoHideSelection();
 			m_oObteZo = null;
 
 			m_spchecSpellChecker.isDialogMode = false;
@@ -531,7 +531,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Gives the ObteZo its own HideSelection setting back.
 		/// </summary>
-		internal void RemoveHandlersObteZo()
+		internal void RestoreObteZoHideSelection()
 		{
 			if (SuggestionsMode && m_oObteZo != null)
 				m_utilSPManager.SetHideSelection(m_oObteZo, m_bObteZoHideSelection);
@@ -540,7 +540,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Keeps the selection of the ObteZo (the misspelled word) visible while the dialog is open.
 		/// </summary>
-		internal void RestoreObteZoEvents()
+		internal void KeepObteZoSelectionVisible()
 		{
 			if (SuggestionsMode && m_oObteZo != null)
 				m_utilSPManager.SetHideSelection(m_oObteZo, false);
@@ -660,7 +660,7 @@ namespace NorvoZo.WPF.Proofing
 			SpellingCorrectionUIProvider.SuggestionDictionariesHandler handler = Provider.SuggestionDictionariesHandling;
 			ComboBox comboBox = m_DialogForm.dictionaryComboBox;
 
-			m_dictSuggestionDictionary = new List<Dictionary>(handler.SuggestionDictionaries);
+			m_lstSuggestionDictionaries = new List<Dictionary>(handler.SuggestionDictionaries);
 			if (m_dictSuggDictionary != null && !IsContainItem(m_dictSuggDictionary))
 				m_dictSuggDictionary = null;
 
@@ -668,10 +668,10 @@ namespace NorvoZo.WPF.Proofing
 			comboBox.Items.Clear();
 
 			bool isAllSelected = m_sdcSuggestionDictionaryComboBox.IsAllItemSelected;
-			if (m_sdcSuggestionDictionaryComboBox.IsAllItemEnabled && m_dictSuggestionDictionary.Count > 1)
+			if (m_sdcSuggestionDictionaryComboBox.IsAllItemEnabled && m_lstSuggestionDictionaries.Count > 1)
 				comboBox.Items.Add(resMan.GetString("ITM_ALL_DICTIONARIES"));
 
-			foreach (Dictionary dictionary in m_dictSuggestionDictionary)
+			foreach (Dictionary dictionary in m_lstSuggestionDictionaries)
 				comboBox.Items.Add(dictionary);
 
 			if (isAllSelected)
@@ -695,7 +695,7 @@ namespace NorvoZo.WPF.Proofing
 			if (handler.IsSuggestionDictionariesEnabled)
 			{
 				handler.SelectedSuggestionDictionaries = (m_bIsAllSelected || m_dictSuggDictionary == null) ?
-					m_dictSuggestionDictionary.ToArray() : new Dictionary[] { m_dictSuggDictionary };
+					m_lstSuggestionDictionaries.ToArray() : new Dictionary[] { m_dictSuggDictionary };
 			}
 		}
 
@@ -817,7 +817,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Leaves the editing of the word (the preview shows the word as it was) and sets the buttons back.
 		/// </summary>
-		internal void DisableDialogButtons()
+		internal void CancelWordEditing()
 		{
 			if (Provider.StateManaging.IsWordToCorrectEditing)
 				Provider.StateManaging.IsWordToCorrectEditing = false;
@@ -883,7 +883,7 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal bool IsContainItem(Dictionary p_dicDictionary)
 		{
-			return m_dictSuggestionDictionary.Contains(p_dicDictionary);
+			return m_lstSuggestionDictionaries.Contains(p_dicDictionary);
 		}
 
 		/// <summary>
@@ -891,13 +891,13 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal Dictionary GetFirstSuggestionDictionary()
 		{
-			return m_dictSuggestionDictionary.Count > 0 ? m_dictSuggestionDictionary[0] : null;
+			return m_lstSuggestionDictionaries.Count > 0 ? m_lstSuggestionDictionaries[0] : null;
 		}
 
 		/// <summary>
 		/// Selects the dictionary the suggestions are taken from.
 		/// </summary>
-		internal void SetSuggestions(Dictionary p_dicDictionary)
+		internal void SelectSuggestionDictionary(Dictionary p_dicDictionary)
 		{
 			m_dictSuggDictionary = p_dicDictionary;
 			m_bIsAllSelected = false;

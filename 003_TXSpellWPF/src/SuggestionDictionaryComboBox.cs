@@ -37,7 +37,7 @@ namespace NorvoZo.WPF.Proofing
 			get
 			{
 				if (this.m_scdDialog.m_DialogForm != null)
-					this.m_scdDialog.m_bIsAllSelected = this.m_scdDialog.m_bIsAllSelected && this.AllItemEnabledState && this.m_scdDialog.m_dictSuggestionDictionary.Count > 1;
+					this.m_scdDialog.m_bIsAllSelected = this.m_scdDialog.m_bIsAllSelected && this.AllItemEnabledState && this.m_scdDialog.m_lstSuggestionDictionaries.Count > 1;
 				return this.m_scdDialog.m_bIsAllSelected;
 			}
 
@@ -45,7 +45,7 @@ namespace NorvoZo.WPF.Proofing
 			{
 				this.m_scdDialog.m_bIsAllSelected = value;
 				if (this.m_scdDialog.m_DialogForm != null)
-					this.m_scdDialog.m_bIsAllSelected = value && this.AllItemEnabledState && this.m_scdDialog.m_dictSuggestionDictionary.Count > 1;
+					this.m_scdDialog.m_bIsAllSelected = value && this.AllItemEnabledState && this.m_scdDialog.m_lstSuggestionDictionaries.Count > 1;
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace NorvoZo.WPF.Proofing
 			{
 				if (value != null)
 				{
-					this.m_scdDialog.SetSuggestions(value);
+					this.m_scdDialog.SelectSuggestionDictionary(value);
 					this.m_scdDialog.m_dictSuggDictionary = this.m_scdDialog.m_dictSuggDictionary.IsGetSuggestionsEnabled == true ? value : null;
 					this.m_scdDialog.m_bIsAllSelected = false;
 				}

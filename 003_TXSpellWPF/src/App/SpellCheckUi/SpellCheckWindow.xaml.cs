@@ -219,7 +219,7 @@ namespace App.SpellCheckUi
         internal void ResetSelection()
         {
             m_SpellCheckDialog.ClearSuggestionSelection();
-            m_SpellCheckDialog.DisableDialogButtons();
+            m_SpellCheckDialog.CancelWordEditing();
         }
 
         void InitializeTabIndices()
@@ -338,12 +338,12 @@ namespace App.SpellCheckUi
         {				
             if (m_SpellCheckDialog.m_DialogForm != null)
             {
-                m_SpellCheckDialog.RemoveHandlersObteZo();
+                m_SpellCheckDialog.RestoreObteZoHideSelection();
                 
-                SpellCheckDialogClosingEventArgs e2 = new SpellCheckDialogClosingEventArgs(m_SpellCheckDialog.Handle, e);
-                m_SpellCheckDialog.Handle.IsClosing = true;
+                SpellCheckDialogClosingEventArgs e2 = new SpellCheckDialogClosingEventArgs(m_SpellCheckDialog.StateManager, e);
+                m_SpellCheckDialog.StateManager.IsClosing = true;
                 m_SpellCheckDialog.OnSpellCheckDialogClosing(e2);
-                m_SpellCheckDialog.Handle.IsClosing = false;
+                m_SpellCheckDialog.StateManager.IsClosing = false;
 
                 if (!e.Cancel)
                 {
@@ -361,7 +361,7 @@ namespace App.SpellCheckUi
                 else
                 {
                     isAccepted = false;                        
-                    m_SpellCheckDialog.RestoreObteZoEvents();
+                    m_SpellCheckDialog.KeepObteZoSelectionVisible();
                 }
 
                 m_SpellCheckDialog.RestoreCursorPosition();
