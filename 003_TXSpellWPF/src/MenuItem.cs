@@ -222,16 +222,16 @@ namespace NorvoZo.WPF.Proofing
             //Get global data.
             ICollection colRoot = this.m_pnorvoZo.GetTextParts(this.m_oObteZo);
             object oRootText = this.m_pnorvoZo.GetTextPartItem(colRoot);
-            object oTextAttrbutes = this.m_pnorvoZo.GetParagraphs(oRootText);
+            object oParagraphs = this.m_pnorvoZo.GetParagraphs(oRootText);
             int nStartPos = this.m_pnorvoZo.GetMisspelledStart(p_oMisspelledWord);
 
             //Get text attributes only for the paragraph the misspelled word is contained.
-            object oTextAttrbutes2 = this.m_pnorvoZo.GetParagraphAt(oTextAttrbutes, nStartPos - 1);
+            object oParagraph = this.m_pnorvoZo.GetParagraphAt(oParagraphs, nStartPos - 1);
 
-            int nPos = this.m_pnorvoZo.GetParagraphStart(oTextAttrbutes2);
+            int nPos = this.m_pnorvoZo.GetParagraphStart(oParagraph);
 
             //Get the text inside the text attributes.
-            string strPosParagraph = this.m_pnorvoZo.GetParagraphText(oTextAttrbutes2);
+            string strPosParagraph = this.m_pnorvoZo.GetParagraphText(oParagraph);
 
             MatchCollection wordMatches = this.m_rxSplitWord.Matches(strPosParagraph);
             for(int i = 1; i < wordMatches.Count; i++)

@@ -628,13 +628,13 @@ namespace NorvoZo.WPF.Proofing
 
 			LanguageDetection.ObteZoAccessor txwrapper = new LanguageDetection.ObteZoAccessor(obteZo);
 
-			ICollection txwrapperListCopy = txwrapper.GetTextParts(obteZo);
+			ICollection textParts = txwrapper.GetTextParts(obteZo);
 
-			object txwrapperWordListEntry = txwrapper.GetTextPartItem(txwrapperListCopy);
+			object textPart = txwrapper.GetTextPartItem(textParts);
 
 			try
 			{
-				txwrapper.ActivateTextPart(txwrapperListCopy, txwrapperWordListEntry);
+				txwrapper.ActivateTextPart(textParts, textPart);
 			}
 			catch
 			{

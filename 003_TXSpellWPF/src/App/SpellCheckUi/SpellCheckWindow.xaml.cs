@@ -49,7 +49,7 @@ namespace App.SpellCheckUi
             InitializeDialogButtons(m_SpellCheckDialog.ChangeButtons, changePanel);
             InitializeDialogOptionButtons();
 
-            m_SpellCheckDialog.deleteButtons = GetCollectionUndoDeleteButtons();
+            m_SpellCheckDialog.deleteButtons = GetCollectionDeleteButtons();
 
             m_SpellCheckDialog.undoEditButtons = GetCollectionUndoEditButtons();                
 
@@ -69,7 +69,7 @@ namespace App.SpellCheckUi
             this.dictionaryLabel.Content = Helper.GetLocalizedText(resmgr, "ID_SPELL_LBL_SUGGESTIONS_DICTIONARY");
         }
 
-        void InitializeDialogButtons(DialogButtonCollection collection, WrapPanel p)
+        void InitializeDialogButtons(DialogButtonCollection collection, WrapPanel panel)
         {
             DialogButton btn;
             for (int i = 0; i < collection.Count; i++)
@@ -78,7 +78,7 @@ namespace App.SpellCheckUi
                 btn.ButtonControl.Margin = new Thickness(0, 0, 0, 7);
                 btn.ButtonControl.HorizontalAlignment = HorizontalAlignment.Stretch;
                 btn.SpellChecker = spellChecker;
-                p.Children.Add(btn.ButtonControl);                    
+                panel.Children.Add(btn.ButtonControl);                    
                 SetHandler(btn);
                 btn.Dialog = this.m_SpellCheckDialog;
                 btn.DialogWindow = this;
@@ -105,16 +105,16 @@ namespace App.SpellCheckUi
             }
         }
 
-        System.Collections.Generic.List<DialogButton> GetCollectionUndoDeleteButtons()
+        System.Collections.Generic.List<DialogButton> GetCollectionDeleteButtons()
         {
-            System.Collections.Generic.List<DialogButton> arUndoableDeleteButtons = new System.Collections.Generic.List<DialogButton>();
+            System.Collections.Generic.List<DialogButton> arDeleteButtons = new System.Collections.Generic.List<DialogButton>();
 
             foreach (DialogButton db in m_SpellCheckDialog.IgnoreButtons)
             {
                 if (db.IsDeleteButton == true ||
                     db.Type == TXSpell.ButtonType.Delete)
                 {
-                    arUndoableDeleteButtons.Add(db);
+                    arDeleteButtons.Add(db);
                 }
             }
 
@@ -123,7 +123,7 @@ namespace App.SpellCheckUi
                 if (db.IsDeleteButton == true ||
                     db.Type == TXSpell.ButtonType.Delete)
                 {
-                    arUndoableDeleteButtons.Add(db);
+                    arDeleteButtons.Add(db);
                 }
             }
 
@@ -132,11 +132,11 @@ namespace App.SpellCheckUi
                 if (db.IsDeleteButton == true ||
                     db.Type == TXSpell.ButtonType.Delete)
                 {
-                    arUndoableDeleteButtons.Add(db);
+                    arDeleteButtons.Add(db);
                 }
             }
 
-            return arUndoableDeleteButtons;
+            return arDeleteButtons;
         }
 
         System.Collections.Generic.List<DialogButton> GetCollectionUndoEditButtons()
@@ -314,18 +314,18 @@ namespace App.SpellCheckUi
 
         internal void SyncButtonWidths()
         {
-            double d;
-            d = Math.Max(ignorePanel.RenderSize.Width,
+            double width;
+            width = Math.Max(ignorePanel.RenderSize.Width,
                 changePanel.RenderSize.Width);
 
             foreach (DialogButton btn in m_SpellCheckDialog.IgnoreButtons)
             {
-                btn.ButtonControl.Width = d;
+                btn.ButtonControl.Width = width;
             }
 
             foreach (DialogButton btn in m_SpellCheckDialog.ChangeButtons)
             {
-                btn.ButtonControl.Width = d;
+                btn.ButtonControl.Width = width;
             }
         }
 
