@@ -369,7 +369,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
 		private void SuggestionsIgnore()
@@ -385,7 +385,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
 		private void SuggestionsIgnoreAll()
@@ -399,11 +399,11 @@ namespace NorvoZo.WPF.Proofing
 			{
 				this.Dialog.Suggestions_btnIgnoreAll_Click();
 				this.DialogWindow.ResetSelection();
-				this.Dialog.m_Preview.IsHighlighted = false;
+				this.Dialog.m_Preview.IsWordEdited = false;
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
 		private void SuggestionsChange()
@@ -415,11 +415,11 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.m_Preview.IsHighlighted)
+				if (this.Dialog.m_Preview.IsWordEdited)
 				{
 					this.Dialog.Suggestions_btnChange_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.DialogWindow.ResetSelection();
-					this.Dialog.m_Preview.IsHighlighted = false;
+					this.Dialog.m_Preview.IsWordEdited = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
@@ -430,7 +430,7 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
 		private void SuggestionsChangeAll()
@@ -442,12 +442,12 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.m_Preview.IsHighlighted)
+				if (this.Dialog.m_Preview.IsWordEdited)
 				{
 					this.Dialog.Suggestions_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.Dialog.RefreshAfterChangeAll();
 					this.Dialog.CompleteChangeAll();
-					this.Dialog.m_Preview.IsHighlighted = false;
+					this.Dialog.m_Preview.IsWordEdited = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
@@ -458,7 +458,7 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
 		private void SuggestionsAdd()
@@ -471,7 +471,7 @@ namespace NorvoZo.WPF.Proofing
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.Suggestions_btnAdd_Click();
-				this.Dialog.m_Preview.IsHighlighted = false;
+				this.Dialog.m_Preview.IsWordEdited = false;
 			}
 		}
 
@@ -483,7 +483,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
 		private void SuggestionsDelete()
@@ -494,7 +494,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
 		private void SuggestionsUser()
@@ -518,7 +518,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
 		private void DialogIgnore()
@@ -534,7 +534,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
 		private void DialogIgnoreAll()
@@ -548,11 +548,11 @@ namespace NorvoZo.WPF.Proofing
 			{
 				this.Dialog.Button_btnIgnoreAll_Click();
 				this.DialogWindow.ResetSelection();
-				this.Dialog.m_Preview.IsHighlighted = false;
+				this.Dialog.m_Preview.IsWordEdited = false;
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
 		private void DialogChange()
@@ -564,11 +564,11 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.m_Preview.IsHighlighted)
+				if (this.Dialog.m_Preview.IsWordEdited)
 				{
 					this.Dialog.Button_btnChange_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.DialogWindow.ResetSelection();
-					this.Dialog.m_Preview.IsHighlighted = false;
+					this.Dialog.m_Preview.IsWordEdited = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
@@ -579,7 +579,7 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
 		private void DialogChangeAll()
@@ -591,12 +591,12 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.m_Preview.IsHighlighted)
+				if (this.Dialog.m_Preview.IsWordEdited)
 				{
 					this.Dialog.Button_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.Dialog.RefreshAfterChangeAll();
 					this.Dialog.CompleteChangeAll();
-					this.Dialog.m_Preview.IsHighlighted = false;
+					this.Dialog.m_Preview.IsWordEdited = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
@@ -607,7 +607,7 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
 		private void DialogAdd()
@@ -620,7 +620,7 @@ namespace NorvoZo.WPF.Proofing
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.Button_btnAdd_Click();
-				this.Dialog.m_Preview.IsHighlighted = false;
+				this.Dialog.m_Preview.IsWordEdited = false;
 			}
 		}
 
@@ -632,7 +632,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
 		private void DialogDelete()
@@ -643,7 +643,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
 		private void DialogUser()

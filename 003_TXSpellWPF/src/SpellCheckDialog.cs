@@ -611,7 +611,7 @@ namespace NorvoZo.WPF.Proofing
 		private void FillPreview()
 		{
 			int[] bounds = Provider.PreviewHandling.PreviewSentenceBounds;
-			m_Preview.IsHighlighted = false;
+			m_Preview.IsWordEdited = false;
 
 			if (bounds == null)
 			{
@@ -1040,7 +1040,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			string message;
 
-			if (m_Preview.IsHighlighted && !Provider.CorrectionHandling.CheckCorrectedWord(p_strWord, out message))
+			if (m_Preview.IsWordEdited && !Provider.CorrectionHandling.CheckCorrectedWord(p_strWord, out message))
 				return MessageBox.Show(m_DialogForm, message, m_DialogForm.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
 
 			return true;

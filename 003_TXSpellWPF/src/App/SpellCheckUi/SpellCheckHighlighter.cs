@@ -14,7 +14,7 @@ namespace App.SpellCheckUi
         #region Private Variables
         Int32 m_nIgnoreStart = 0;
         Int32 m_nIgnoreLength = 0;
-        internal Boolean IsHighlighted = false;
+        internal Boolean IsWordEdited = false;
         SpellCheckWindow m_SpellCheckWindow = null;
         SpellCheckDialog m_SpellCheckDlg = null;        
         Int32 m_LastLength = 0;        
@@ -139,10 +139,10 @@ namespace App.SpellCheckUi
                     trInsert.ApplyPropertyValue(TextElement.ForegroundProperty, brush);
                 }
 
-                if (!this.IsHighlighted)
+                if (!this.IsWordEdited)
                 {
                     m_SpellCheckDlg.OnSpellingViewChanged();
-                    this.IsHighlighted = true;
+                    this.IsWordEdited = true;
                 }
 
                 e.Handled = false;

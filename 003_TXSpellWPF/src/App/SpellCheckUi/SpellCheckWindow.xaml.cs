@@ -380,12 +380,12 @@ namespace App.SpellCheckUi
         {
             m_SpellCheckDialog.SelectCustomDictionaryNameUpdate();
 
-            if (m_SpellCheckDialog.m_Preview.IsHighlighted == true)
+            if (m_SpellCheckDialog.m_Preview.IsWordEdited == true)
             {
                 ResetSelection();
                 m_SpellCheckDialog.RefreshSuggestions(false);
 
-                m_SpellCheckDialog.m_Preview.IsHighlighted = false;
+                m_SpellCheckDialog.m_Preview.IsWordEdited = false;
             }
             
             m_SpellCheckDialog.ComboBoxSelectionChangedUpdate();
