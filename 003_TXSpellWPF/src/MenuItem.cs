@@ -34,7 +34,7 @@ namespace NorvoZo.WPF.Proofing
         TXSpellChecker m_txsParent = null;
         object m_oMisspelledWord;
         object m_oObteZo;
-        LanguageDetection.ObteZoAccessor m_pnorvoZo;
+        LanguageDetection.ObteZoAccessor m_ozaAccessor;
         private string m_strChangedText;
         internal List<MenuItem> siblingItems;
         #endregion
@@ -62,14 +62,14 @@ namespace NorvoZo.WPF.Proofing
         internal MenuItem(MenuItemType p_mitType, 
             object p_oMisspelledWord,
             object p_oObteZo,
-            TXSpellChecker p_txsParent, LanguageDetection.ObteZoAccessor p_pnorvoZo)
+            TXSpellChecker p_txsParent, LanguageDetection.ObteZoAccessor p_ozaAccessor)
         {
             m_mitType = p_mitType;
             m_oMisspelledWord = p_oMisspelledWord;
             m_oObteZo = p_oObteZo;
             m_txsParent = p_txsParent;
 
-            this.m_pnorvoZo = p_pnorvoZo;
+            this.m_ozaAccessor = p_ozaAccessor;
 
             this.Click += new RoutedEventHandler(MenuItemInternalClick);
             this.m_ItemClickedHandler += new ItemClickedHandler(this.OnMenuItemInternalClicked);
@@ -132,9 +132,9 @@ namespace NorvoZo.WPF.Proofing
                 int nParagraphCounter = 0;
                 int nStartingCounter = 0;
 
-                foreach(object currText in this.m_pnorvoZo.GetTextParts(this.m_oObteZo))
+                foreach(object currText in this.m_ozaAccessor.GetTextParts(this.m_oObteZo))
                 {
-                    ICollection currChars = this.m_pnorvoZo.GetMisspelledWords(currText);
+                    ICollection currChars = this.m_ozaAccessor.GetMisspelledWords(currText);
 
                     if(currChars.Count > 0)
                     {
@@ -144,12 +144,12 @@ namespace NorvoZo.WPF.Proofing
 
                             if(curChange.ParagraphIndex == nParagraphCounter)
                             {
-                                object oTextAttributes = this.m_pnorvoZo.GetItemAt(currChars, curChange.Start);
+                                object oTextAttributes = this.m_ozaAccessor.GetItemAt(currChars, curChange.Start);
 
                                 if(oTextAttributes != null &&
-                                    this.m_pnorvoZo.GetMisspelledStart(oTextAttributes) == curChange.Start &&
-                                    this.m_pnorvoZo.GetMisspelledText(oTextAttributes) == curChange.Text)
-                                    this.m_pnorvoZo.SetIsIgnored(oTextAttributes, curChange.IsIgnored);
+                                    this.m_ozaAccessor.GetMisspelledStart(oTextAttributes) == curChange.Start &&
+                                    this.m_ozaAccessor.GetMisspelledText(oTextAttributes) == curChange.Text)
+                                    this.m_ozaAccessor.SetIsIgnored(oTextAttributes, curChange.IsIgnored);
                             }
                             else
                             {
@@ -165,30 +165,30 @@ namespace NorvoZo.WPF.Proofing
         }
         private void SaveIgnoredStates()
         {
-            ICollection colText = this.m_pnorvoZo.GetTextParts(this.m_oObteZo);
+            ICollection colText = this.m_ozaAccessor.GetTextParts(this.m_oObteZo);
 
             int nParagraphCounter = 0;
             this.m_lstTextChanges.Clear();
 
             foreach(object oText in colText)
             {
-                ICollection colChars = this.m_pnorvoZo.GetMisspelledWords(oText);
+                ICollection colChars = this.m_ozaAccessor.GetMisspelledWords(oText);
 
                 int nCollectionCount;
-                if((nCollectionCount = this.m_pnorvoZo.GetCountOfKindTwo(colChars)) > 0)
+                if((nCollectionCount = this.m_ozaAccessor.GetCountOfKindTwo(colChars)) > 0)
                 {
                     int nCurPos = 0;
 
                     for(int i = 0; i < nCollectionCount; i++)
                     {
-                        object oTextAttrbutes = this.m_pnorvoZo.GetItemOfKindTwo(colChars, nCurPos);
+                        object oTextAttrbutes = this.m_ozaAccessor.GetItemOfKindTwo(colChars, nCurPos);
 
-                        int nPos = this.m_pnorvoZo.GetMisspelledStart(oTextAttrbutes);
-                        int nLength = this.m_pnorvoZo.GetMisspelledLength(oTextAttrbutes);
-                        string strText = this.m_pnorvoZo.GetMisspelledText(oTextAttrbutes);
+                        int nPos = this.m_ozaAccessor.GetMisspelledStart(oTextAttrbutes);
+                        int nLength = this.m_ozaAccessor.GetMisspelledLength(oTextAttrbutes);
+                        string strText = this.m_ozaAccessor.GetMisspelledText(oTextAttrbutes);
 
                         WordSpan currChanges = new WordSpan(nParagraphCounter, nPos, strText);
-                        currChanges.IsIgnored = this.m_pnorvoZo.GetIsIgnored(oTextAttrbutes);
+                        currChanges.IsIgnored = this.m_ozaAccessor.GetIsIgnored(oTextAttrbutes);
 
                         this.m_lstTextChanges.Add(currChanges);
 
@@ -209,29 +209,29 @@ namespace NorvoZo.WPF.Proofing
         [Obfuscation(Exclude = true)]
         internal bool WillBeDuplicate(object p_oMisspelledWord, string p_strNewWord)
         {
-            bool bComplex = this.m_pnorvoZo.GetVersion() == ComplexScriptMode;
+            bool bComplex = this.m_ozaAccessor.GetVersion() == ComplexScriptMode;
 
             //Clear error context for the current incorrect word.
             if(!bComplex)
-                this.m_pnorvoZo.SetIsDuplicate(p_oMisspelledWord, false);
+                this.m_ozaAccessor.SetIsDuplicate(p_oMisspelledWord, false);
 
             //Check if the requested check for duplicates is denied.
             if((this.m_txsParent.IgnoreWord & IgnoreWordSettings.Duplicated) == IgnoreWordSettings.Duplicated)
                 return false;
 
             //Get global data.
-            ICollection colRoot = this.m_pnorvoZo.GetTextParts(this.m_oObteZo);
-            object oRootText = this.m_pnorvoZo.GetTextPartItem(colRoot);
-            object oParagraphs = this.m_pnorvoZo.GetParagraphs(oRootText);
-            int nStartPos = this.m_pnorvoZo.GetMisspelledStart(p_oMisspelledWord);
+            ICollection colRoot = this.m_ozaAccessor.GetTextParts(this.m_oObteZo);
+            object oRootText = this.m_ozaAccessor.GetTextPartItem(colRoot);
+            object oParagraphs = this.m_ozaAccessor.GetParagraphs(oRootText);
+            int nStartPos = this.m_ozaAccessor.GetMisspelledStart(p_oMisspelledWord);
 
             //Get text attributes only for the paragraph the misspelled word is contained.
-            object oParagraph = this.m_pnorvoZo.GetParagraphAt(oParagraphs, nStartPos - 1);
+            object oParagraph = this.m_ozaAccessor.GetParagraphAt(oParagraphs, nStartPos - 1);
 
-            int nPos = this.m_pnorvoZo.GetParagraphStart(oParagraph);
+            int nPos = this.m_ozaAccessor.GetParagraphStart(oParagraph);
 
             //Get the text inside the text attributes.
-            string strPosParagraph = this.m_pnorvoZo.GetParagraphText(oParagraph);
+            string strPosParagraph = this.m_ozaAccessor.GetParagraphText(oParagraph);
 
             MatchCollection wordMatches = this.m_rxSplitWord.Matches(strPosParagraph);
             for(int i = 1; i < wordMatches.Count; i++)
@@ -244,7 +244,7 @@ namespace NorvoZo.WPF.Proofing
                 if(match.Index == nStartPos - nPos && wordMatches[i - 1].Value.ToLower() == p_strNewWord.ToLower())
                 {
                     if(!bComplex)
-                        this.m_pnorvoZo.SetIsDuplicate(p_oMisspelledWord, true);
+                        this.m_ozaAccessor.SetIsDuplicate(p_oMisspelledWord, true);
 
                     return true;
                 }
@@ -297,19 +297,19 @@ namespace NorvoZo.WPF.Proofing
         {
             this.m_strNewTextValue = (string)this.Header;
 
-            ICollection colText = this.m_pnorvoZo.GetTextParts(this.m_oObteZo);
-            object oText = this.m_pnorvoZo.GetTextPartItem(colText);
-            ICollection colTextAttributes = this.m_pnorvoZo.GetMisspelledWords(oText);
+            ICollection colText = this.m_ozaAccessor.GetTextParts(this.m_oObteZo);
+            object oText = this.m_ozaAccessor.GetTextPartItem(colText);
+            ICollection colTextAttributes = this.m_ozaAccessor.GetMisspelledWords(oText);
 
             if(!this.m_txsParent.spellEngine.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, this.m_oMisspelledWord, oText, ChangeType.Replace)))
             {
-                int nVersion = this.m_pnorvoZo.GetVersion();
+                int nVersion = this.m_ozaAccessor.GetVersion();
                 bool bComplex = nVersion == ComplexScriptMode;
 
                 if(this.WillBeDuplicate(this.m_oMisspelledWord, this.m_strNewTextValue) && !bComplex)
                 {
-                    this.m_pnorvoZo.IgnoreWord(colTextAttributes, this.m_oMisspelledWord, this.m_strNewTextValue);
-                    this.m_pnorvoZo.SetIsIgnored(this.m_oMisspelledWord, false);
+                    this.m_ozaAccessor.IgnoreWord(colTextAttributes, this.m_oMisspelledWord, this.m_strNewTextValue);
+                    this.m_ozaAccessor.SetIsIgnored(this.m_oMisspelledWord, false);
                 }
                 else
                 {
@@ -318,12 +318,12 @@ namespace NorvoZo.WPF.Proofing
                     IncorrectWord iw = new IncorrectWord();
                     iw.m_strText = this.m_strNewTextValue;
 
-                    bool bIsCorrectWord = Helper.IsCorrectWord(this.m_txsParent.spellEngine, iw, this.m_pnorvoZo, this.m_txsParent.Dictionaries, (nVersion >= MultiLanguageMode ? this.m_oMisspelledWord : null));
+                    bool bIsCorrectWord = Helper.IsCorrectWord(this.m_txsParent.spellEngine, iw, this.m_ozaAccessor, this.m_txsParent.Dictionaries, (nVersion >= MultiLanguageMode ? this.m_oMisspelledWord : null));
 
                     if(bIsCorrectWord || bComplex)
-                        this.m_pnorvoZo.RemoveWordWithReason(colTextAttributes, this.m_oMisspelledWord, this.m_strNewTextValue);
+                        this.m_ozaAccessor.RemoveWordWithReason(colTextAttributes, this.m_oMisspelledWord, this.m_strNewTextValue);
                     else
-                        this.m_pnorvoZo.IgnoreWord(colTextAttributes, this.m_oMisspelledWord, this.m_strNewTextValue);
+                        this.m_ozaAccessor.IgnoreWord(colTextAttributes, this.m_oMisspelledWord, this.m_strNewTextValue);
                 }
             }
         }
@@ -352,22 +352,22 @@ namespace NorvoZo.WPF.Proofing
         {
             this.m_strNewTextValue = "";
 
-            int nPos = this.m_pnorvoZo.GetMisspelledStart(this.m_oMisspelledWord);
-            int nMisspelledLength = this.m_pnorvoZo.GetMisspelledLength(this.m_oMisspelledWord);
+            int nPos = this.m_ozaAccessor.GetMisspelledStart(this.m_oMisspelledWord);
+            int nMisspelledLength = this.m_ozaAccessor.GetMisspelledLength(this.m_oMisspelledWord);
 
-            ICollection colText = this.m_pnorvoZo.GetTextParts(this.m_oObteZo);
-            object oText = this.m_pnorvoZo.GetTextPartItem(colText);
+            ICollection colText = this.m_ozaAccessor.GetTextParts(this.m_oObteZo);
+            object oText = this.m_ozaAccessor.GetTextPartItem(colText);
 
             if(!this.m_txsParent.spellEngine.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, this.m_oMisspelledWord, oText, ChangeType.Delete)))
             {
-                object oCurrentError = this.m_pnorvoZo.GetSelection(oText);
-                object colTextAttributes = this.m_pnorvoZo.GetParagraphs(oText);
+                object oCurrentError = this.m_ozaAccessor.GetSelection(oText);
+                object colTextAttributes = this.m_ozaAccessor.GetParagraphs(oText);
 
-                object oTextAttributes = this.m_pnorvoZo.GetParagraphAt(colTextAttributes, nPos - 1);
+                object oTextAttributes = this.m_ozaAccessor.GetParagraphAt(colTextAttributes, nPos - 1);
 
-                int nPosAttribute = this.m_pnorvoZo.GetParagraphStart(oTextAttributes);
-                int nLengthAttr = this.m_pnorvoZo.GetParagraphLength(oTextAttributes);
-                string strTextAttribute = this.m_pnorvoZo.GetParagraphText(oTextAttributes);
+                int nPosAttribute = this.m_ozaAccessor.GetParagraphStart(oTextAttributes);
+                int nLengthAttr = this.m_ozaAccessor.GetParagraphLength(oTextAttributes);
+                string strTextAttribute = this.m_ozaAccessor.GetParagraphText(oTextAttributes);
 
                 int nPosDiff, nLengthDiff;
 
@@ -391,7 +391,7 @@ namespace NorvoZo.WPF.Proofing
                 {
                     string strChar = strTextAttribute.Substring(nPos - nPosAttribute - 1, 1);
 
-                    if(this.m_pnorvoZo.GetVersion() > ComplexScriptMode && this.m_pnorvoZo.GetIsDuplicate(this.m_oMisspelledWord) ||
+                    if(this.m_ozaAccessor.GetVersion() > ComplexScriptMode && this.m_ozaAccessor.GetIsDuplicate(this.m_oMisspelledWord) ||
                         this.m_rxWhitespace.IsMatch(strChar))
                     {
                         nPosDiff = 2;
@@ -406,12 +406,12 @@ namespace NorvoZo.WPF.Proofing
 
                 this.SaveIgnoredStates();
 
-                this.m_pnorvoZo.SetSelectionStart(oCurrentError, nPos - nPosDiff);
-                this.m_pnorvoZo.SetSelectionLength(oCurrentError, nMisspelledLength + nLengthDiff);
+                this.m_ozaAccessor.SetSelectionStart(oCurrentError, nPos - nPosDiff);
+                this.m_ozaAccessor.SetSelectionLength(oCurrentError, nMisspelledLength + nLengthDiff);
 
-                this.m_pnorvoZo.SetSelectionText(oCurrentError, "");
+                this.m_ozaAccessor.SetSelectionText(oCurrentError, "");
 
-                this.m_pnorvoZo.SetSelectionLength(oCurrentError, 0);
+                this.m_ozaAccessor.SetSelectionLength(oCurrentError, 0);
 
                 this.RestoreIgnoredStates();
             }
@@ -474,18 +474,18 @@ namespace NorvoZo.WPF.Proofing
 
         private void OmitWordOnceClickHandler()
         {
-            ICollection colText = this.m_pnorvoZo.GetTextParts(this.m_oObteZo);
-            object oText = this.m_pnorvoZo.GetTextPartItem(colText);
+            ICollection colText = this.m_ozaAccessor.GetTextParts(this.m_oObteZo);
+            object oText = this.m_ozaAccessor.GetTextPartItem(colText);
 
             if(!this.m_txsParent.spellEngine.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, this.m_oMisspelledWord, oText, ChangeType.Ignore)))
             {
-                if(this.m_pnorvoZo.GetVersion() > ComplexScriptMode)
-                    this.m_pnorvoZo.SetIsIgnored(this.m_oMisspelledWord, true);
+                if(this.m_ozaAccessor.GetVersion() > ComplexScriptMode)
+                    this.m_ozaAccessor.SetIsIgnored(this.m_oMisspelledWord, true);
                 else
                 {
-                    ICollection colTextAttributes = this.m_pnorvoZo.GetMisspelledWords(oText);
+                    ICollection colTextAttributes = this.m_ozaAccessor.GetMisspelledWords(oText);
 
-                    this.m_pnorvoZo.RemoveWord(colTextAttributes, this.m_oMisspelledWord);
+                    this.m_ozaAccessor.RemoveWord(colTextAttributes, this.m_oMisspelledWord);
                 }
             }
         }
@@ -503,14 +503,14 @@ namespace NorvoZo.WPF.Proofing
             this.m_strNewTextValue = "";
             this.m_strChangedText = this.originalText;
 
-            bool bComplex = this.m_pnorvoZo.GetVersion() == ComplexScriptMode;
-            string strRoot = this.m_pnorvoZo.GetMisspelledText(this.m_oMisspelledWord);
+            bool bComplex = this.m_ozaAccessor.GetVersion() == ComplexScriptMode;
+            string strRoot = this.m_ozaAccessor.GetMisspelledText(this.m_oMisspelledWord);
 
-            foreach(object oText in this.m_pnorvoZo.GetTextParts(this.m_oObteZo))
+            foreach(object oText in this.m_ozaAccessor.GetTextParts(this.m_oObteZo))
             {
-                foreach(object oWord in this.m_pnorvoZo.GetMisspelledWords(oText))
+                foreach(object oWord in this.m_ozaAccessor.GetMisspelledWords(oText))
                 {
-                    string strMisspelledWord = this.m_pnorvoZo.GetMisspelledText(oWord);
+                    string strMisspelledWord = this.m_ozaAccessor.GetMisspelledText(oWord);
 
                     if(strMisspelledWord == strRoot)
                     {
@@ -518,8 +518,8 @@ namespace NorvoZo.WPF.Proofing
                         {
                             if(!this.m_txsParent.spellEngine.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, oWord, oText, ChangeType.Ignore)))
                             {
-                                ICollection colTextAttributes = this.m_pnorvoZo.GetMisspelledWords(oText);
-                                this.m_pnorvoZo.RemoveWord(colTextAttributes, oWord);
+                                ICollection colTextAttributes = this.m_ozaAccessor.GetMisspelledWords(oText);
+                                this.m_ozaAccessor.RemoveWord(colTextAttributes, oWord);
                             }
                         }
                         else
@@ -527,7 +527,7 @@ namespace NorvoZo.WPF.Proofing
                             if(!this.WillBeDuplicate(oWord, strRoot))
                             {
                                 if(!this.m_txsParent.spellEngine.RaiseMisspelledWordChanging(new MisspelledWordChangingEventArgs(this, oWord, oText, ChangeType.Ignore)))
-                                    this.m_pnorvoZo.SetIsIgnored(oWord, true);
+                                    this.m_ozaAccessor.SetIsIgnored(oWord, true);
                             }
                         }
                     }
@@ -560,11 +560,11 @@ namespace NorvoZo.WPF.Proofing
 
         private void AddToUserDictionaryClickHandler()
         {
-            string strWord = this.m_pnorvoZo.GetMisspelledText(this.m_oMisspelledWord);
+            string strWord = this.m_ozaAccessor.GetMisspelledText(this.m_oMisspelledWord);
 
             CultureInfo ci = null;
-            if(this.m_pnorvoZo.GetVersion() >= MultiLanguageMode &&
-                (ci = this.m_pnorvoZo.GetCulture(this.m_oMisspelledWord)) != null)
+            if(this.m_ozaAccessor.GetVersion() >= MultiLanguageMode &&
+                (ci = this.m_ozaAccessor.GetCulture(this.m_oMisspelledWord)) != null)
             {
                 foreach(UserDictionary curUD in Helper.GetLanguageEditableUserDictionaries(this.m_txsParent.Dictionaries, ci))
                     curUD.AddWord(strWord);
