@@ -57,7 +57,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Reflection access to the ObteZo which is checked.
 		/// </summary>
-		internal LanguageDetection.ObteZoAccessor m_utilSPManager;
+		internal LanguageDetection.ObteZoAccessor m_ozaAccessor;
 
 		/// <summary>
 		/// True, if an ObteZo is checked, false, if a text is checked.
@@ -394,10 +394,10 @@ namespace NorvoZo.WPF.Proofing
 
 			SuggestionsMode = true;
 			m_oObteZo = p_oObteZo;
-			m_utilSPManager = stateManager.TextAdapterRef;
+			m_ozaAccessor = stateManager.TextAdapterRef;
 			m_iSourceList = stateManager.WordCollection;
-			m_bHasInsertionMode = m_utilSPManager.GetVersion() == 17;
-			m_bObteZoHideSelection = m_utilSPManager.GetHideSelection(p_oObteZo);
+			m_bHasInsertionMode = m_ozaAccessor.GetVersion() == 17;
+			m_bObteZoHideSelection = m_ozaAccessor.GetHideSelection(p_oObteZo);
 
 			KeepObteZoSelectionVisible();
 			TakeCurrentPosition();
@@ -435,7 +435,7 @@ namespace NorvoZo.WPF.Proofing
 				if (m_otMisspelledWord != null && m_otIFormattedText != null && m_otMisspelledWord != stateManager.CurrentWordToCorrect)
 				{
 					stateManager.CurrentPosition = new LanguageDetection.WordRecord(m_otMisspelledWord,
-						new LanguageDetection.DocumentElementInfo(m_otIFormattedText, m_utilSPManager), m_utilSPManager);
+						new LanguageDetection.DocumentElementInfo(m_otIFormattedText, m_ozaAccessor), m_ozaAccessor);
 					stateManager.RefreshAfterNavigation();
 				}
 			}
@@ -534,7 +534,7 @@ namespace NorvoZo.WPF.Proofing
 		internal void RestoreObteZoHideSelection()
 		{
 			if (SuggestionsMode && m_oObteZo != null)
-				m_utilSPManager.SetHideSelection(m_oObteZo, m_bObteZoHideSelection);
+				m_ozaAccessor.SetHideSelection(m_oObteZo, m_bObteZoHideSelection);
 		}
 
 		/// <summary>
@@ -543,7 +543,7 @@ namespace NorvoZo.WPF.Proofing
 		internal void KeepObteZoSelectionVisible()
 		{
 			if (SuggestionsMode && m_oObteZo != null)
-				m_utilSPManager.SetHideSelection(m_oObteZo, false);
+				m_ozaAccessor.SetHideSelection(m_oObteZo, false);
 		}
 
 		/// <summary>
@@ -595,7 +595,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 
 			if (SuggestionsMode)
-				SetText(m_otMisspelledWord != null ? m_utilSPManager.GetMisspelledText(m_otMisspelledWord) : "");
+				SetText(m_otMisspelledWord != null ? m_ozaAccessor.GetMisspelledText(m_otMisspelledWord) : "");
 			else
 				SetText(m_incwNext != null ? m_incwNext.Text : "");
 
@@ -626,14 +626,14 @@ namespace NorvoZo.WPF.Proofing
 			if (SuggestionsMode)
 			{
 				// ObteZo positions are one-based, the bounds are zero-based
-				object paragraph = m_utilSPManager.GetParagraphAt(m_utilSPManager.GetParagraphs(m_otIFormattedText),
-					m_utilSPManager.GetMisspelledStart(m_otMisspelledWord) - 1);
-				int paragraphStart = m_utilSPManager.GetParagraphStart(paragraph);
-				string paragraphText = m_utilSPManager.GetParagraphText(paragraph).Replace("\r\n", " ");
+				object paragraph = m_ozaAccessor.GetParagraphAt(m_ozaAccessor.GetParagraphs(m_otIFormattedText),
+					m_ozaAccessor.GetMisspelledStart(m_otMisspelledWord) - 1);
+				int paragraphStart = m_ozaAccessor.GetParagraphStart(paragraph);
+				string paragraphText = m_ozaAccessor.GetParagraphText(paragraph).Replace("\r\n", " ");
 
 				SetPreviewText(paragraphText.Substring(bounds[0] - paragraphStart + 1, bounds[1]));
 				m_Preview.HighlightWord(m_otMisspelledWord, bounds[0] + 1);
-				m_utilSPManager.SelectWord(m_otMisspelledWord);
+				m_ozaAccessor.SelectWord(m_otMisspelledWord);
 			}
 			else
 			{

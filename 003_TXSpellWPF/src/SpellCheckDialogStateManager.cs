@@ -86,22 +86,22 @@ namespace NorvoZo.WPF.Proofing
 
 		private bool IsObjectInIFormattedText (object a_otTextPart, object a_otIFormattedText) 
 		{
-			int intCount1 = m_scdDialog.m_utilSPManager.GetMisspelledWords(a_otTextPart).Count;
-			int intCount2 = m_scdDialog.m_utilSPManager.GetMisspelledWords(a_otIFormattedText).Count;
+			int intCount1 = m_scdDialog.m_ozaAccessor.GetMisspelledWords(a_otTextPart).Count;
+			int intCount2 = m_scdDialog.m_ozaAccessor.GetMisspelledWords(a_otIFormattedText).Count;
 			if(intCount1 > 0 && intCount2 > 0 && intCount1 == intCount2) 
 			{
-				object otTextPartSelection = m_scdDialog.m_utilSPManager.GetSelection (a_otTextPart);
-				m_scdDialog.m_utilSPManager.SetSelectionLength (otTextPartSelection, 0);
-				object otFormattedTextSelection = m_scdDialog.m_utilSPManager.GetSelection (a_otIFormattedText);
-				m_scdDialog.m_utilSPManager.SetSelectionLength (otFormattedTextSelection, 1);
+				object otTextPartSelection = m_scdDialog.m_ozaAccessor.GetSelection (a_otTextPart);
+				m_scdDialog.m_ozaAccessor.SetSelectionLength (otTextPartSelection, 0);
+				object otFormattedTextSelection = m_scdDialog.m_ozaAccessor.GetSelection (a_otIFormattedText);
+				m_scdDialog.m_ozaAccessor.SetSelectionLength (otFormattedTextSelection, 1);
 
-				otTextPartSelection = m_scdDialog.m_utilSPManager.GetSelection (a_otTextPart);
-				if (m_scdDialog.m_utilSPManager.GetSelectionLength (otTextPartSelection) != 0) 
+				otTextPartSelection = m_scdDialog.m_ozaAccessor.GetSelection (a_otTextPart);
+				if (m_scdDialog.m_ozaAccessor.GetSelectionLength (otTextPartSelection) != 0) 
 				{
-					m_scdDialog.m_utilSPManager.SetSelectionLength (otTextPartSelection, 0);
+					m_scdDialog.m_ozaAccessor.SetSelectionLength (otTextPartSelection, 0);
 					return true;
 				}
-				m_scdDialog.m_utilSPManager.SetSelectionLength (otFormattedTextSelection, 0);
+				m_scdDialog.m_ozaAccessor.SetSelectionLength (otFormattedTextSelection, 0);
 			}
 			return false;
 		}
@@ -179,11 +179,11 @@ namespace NorvoZo.WPF.Proofing
 			{
 				if (iFormattedText != null && misspelledWord != null) 
 				{
-					if (misspelledWord.GetType().Equals(m_scdDialog.m_utilSPManager.misspelledWordType)) 
+					if (misspelledWord.GetType().Equals(m_scdDialog.m_ozaAccessor.misspelledWordType)) 
 					{
 						try 
 						{
-							m_scdDialog.m_utilSPManager.GetMisspelledWords (iFormattedText);
+							m_scdDialog.m_ozaAccessor.GetMisspelledWords (iFormattedText);
 						}
 						catch 
 						{
@@ -199,26 +199,26 @@ namespace NorvoZo.WPF.Proofing
 						object headerFooterType = null;
 						int sectionIndex = -1;
 						bool isFound = false;
-						if(objType.Equals(m_scdDialog.m_utilSPManager.mainTextType)) 
+						if(objType.Equals(m_scdDialog.m_ozaAccessor.mainTextType)) 
 						{
-							isFound = IsObjectInIFormattedText (m_scdDialog.m_utilSPManager.GetMainText(m_scdDialog.m_iSourceList), iFormattedText);
+							isFound = IsObjectInIFormattedText (m_scdDialog.m_ozaAccessor.GetMainText(m_scdDialog.m_iSourceList), iFormattedText);
 							index = 1;
 						}
 						else
 						{
-							if(objType.Equals(m_scdDialog.m_utilSPManager.textFrameType)) 
+							if(objType.Equals(m_scdDialog.m_ozaAccessor.textFrameType)) 
 							{
-								intStart = m_scdDialog.m_utilSPManager.GetTextPosition(iFormattedText);
+								intStart = m_scdDialog.m_ozaAccessor.GetTextPosition(iFormattedText);
 								if(m_scdDialog.m_bHasInsertionMode)
-									insertionMode = m_scdDialog.m_utilSPManager.GetInsertionMode(iFormattedText);
-								location = m_scdDialog.m_utilSPManager.GetLocation(iFormattedText);
-								size = m_scdDialog.m_utilSPManager.GetSize(iFormattedText);
+									insertionMode = m_scdDialog.m_ozaAccessor.GetInsertionMode(iFormattedText);
+								location = m_scdDialog.m_ozaAccessor.GetLocation(iFormattedText);
+								size = m_scdDialog.m_ozaAccessor.GetSize(iFormattedText);
 								isTextFrame = true;
 							}
-							else if(objType.Equals(m_scdDialog.m_utilSPManager.headerFooterType)) 
+							else if(objType.Equals(m_scdDialog.m_ozaAccessor.headerFooterType)) 
 							{
-								headerFooterType = m_scdDialog.m_utilSPManager.GetHeaderFooterType(iFormattedText);
-								sectionIndex = m_scdDialog.m_utilSPManager.GetSectionIndex(iFormattedText);
+								headerFooterType = m_scdDialog.m_ozaAccessor.GetHeaderFooterType(iFormattedText);
+								sectionIndex = m_scdDialog.m_ozaAccessor.GetSectionIndex(iFormattedText);
 							}
 							else
 								throw new ArgumentException (m_rmManager.GetString ("ERR_UNKNOWN_IFORMATTEDTEXT"));
@@ -230,12 +230,12 @@ namespace NorvoZo.WPF.Proofing
 								{
 									if(isTextFrame) 
 									{
-										Boolean isInsertionModeEqual = !m_scdDialog.m_bHasInsertionMode || m_scdDialog.m_utilSPManager.GetInsertionMode(otCurrentObject).ToString() == insertionMode.ToString();
-										if(m_scdDialog.m_utilSPManager.GetTextPosition(otCurrentObject) == intStart && isInsertionModeEqual) 
+										Boolean isInsertionModeEqual = !m_scdDialog.m_bHasInsertionMode || m_scdDialog.m_ozaAccessor.GetInsertionMode(otCurrentObject).ToString() == insertionMode.ToString();
+										if(m_scdDialog.m_ozaAccessor.GetTextPosition(otCurrentObject) == intStart && isInsertionModeEqual) 
 										{
-											if(m_scdDialog.m_utilSPManager.GetLocation(otCurrentObject).Equals(location)) 
+											if(m_scdDialog.m_ozaAccessor.GetLocation(otCurrentObject).Equals(location)) 
 											{
-												if(m_scdDialog.m_utilSPManager.GetSize(otCurrentObject).Equals(size)) 
+												if(m_scdDialog.m_ozaAccessor.GetSize(otCurrentObject).Equals(size)) 
 												{
 													isFound = IsObjectInIFormattedText(otCurrentObject, iFormattedText);
 													if(isFound)
@@ -246,7 +246,7 @@ namespace NorvoZo.WPF.Proofing
 									}
 									else 
 									{
-										if(m_scdDialog.m_utilSPManager.GetHeaderFooterType(otCurrentObject).ToString() == headerFooterType.ToString() && m_scdDialog.m_utilSPManager.GetSectionIndex(otCurrentObject) == sectionIndex) 
+										if(m_scdDialog.m_ozaAccessor.GetHeaderFooterType(otCurrentObject).ToString() == headerFooterType.ToString() && m_scdDialog.m_ozaAccessor.GetSectionIndex(otCurrentObject) == sectionIndex) 
 										{
 											isFound = IsObjectInIFormattedText(otCurrentObject,iFormattedText);
 											if (isFound)
@@ -264,17 +264,17 @@ namespace NorvoZo.WPF.Proofing
 						m_scdDialog.m_intTextPartIndex = index;
 						m_scdDialog.m_otMisspelledWord = misspelledWord;
 						m_scdDialog.m_otIFormattedText = iFormattedText;
-						m_scdDialog.m_strTempMisspelledWord = m_scdDialog.m_utilSPManager.GetMisspelledText (misspelledWord);
-						m_scdDialog.m_intTempErrorPosition = m_scdDialog.m_utilSPManager.GetMisspelledStart (misspelledWord);
-						m_scdDialog.m_intTempErrorLength = m_scdDialog.m_utilSPManager.GetMisspelledLength (misspelledWord);
+						m_scdDialog.m_strTempMisspelledWord = m_scdDialog.m_ozaAccessor.GetMisspelledText (misspelledWord);
+						m_scdDialog.m_intTempErrorPosition = m_scdDialog.m_ozaAccessor.GetMisspelledStart (misspelledWord);
+						m_scdDialog.m_intTempErrorLength = m_scdDialog.m_ozaAccessor.GetMisspelledLength (misspelledWord);
 					
 						//Check for misspelled word
-						int intIndex = m_scdDialog.m_utilSPManager.GetMisspelledNumber(misspelledWord);
-						ICollection collection = m_scdDialog.m_utilSPManager.GetMisspelledWords(iFormattedText);
+						int intIndex = m_scdDialog.m_ozaAccessor.GetMisspelledNumber(misspelledWord);
+						ICollection collection = m_scdDialog.m_ozaAccessor.GetMisspelledWords(iFormattedText);
 						if(intIndex <= collection.Count) 
 						{
-							object tempObject = m_scdDialog.m_utilSPManager.GetWordAt(collection,intIndex);
-							if(m_scdDialog.m_strTempMisspelledWord != m_scdDialog.m_utilSPManager.GetMisspelledText(tempObject) || m_scdDialog.m_intTempErrorPosition != m_scdDialog.m_utilSPManager.GetMisspelledStart(tempObject))
+							object tempObject = m_scdDialog.m_ozaAccessor.GetWordAt(collection,intIndex);
+							if(m_scdDialog.m_strTempMisspelledWord != m_scdDialog.m_ozaAccessor.GetMisspelledText(tempObject) || m_scdDialog.m_intTempErrorPosition != m_scdDialog.m_ozaAccessor.GetMisspelledStart(tempObject))
 								throw new ArgumentException (m_rmManager.GetString ("ERR_MISSPELLEDWORD_NOT_FOUND"));
 						}
 						else

@@ -246,11 +246,11 @@ namespace App.SpellCheckUi
                 m_SpellingView.IsEnabled = true;                
 
                 this.m_nIgnoreStart = 
-                    m_SpellCheckDlg.m_utilSPManager.
+                    m_SpellCheckDlg.m_ozaAccessor.
                         GetMisspelledStart(objIncorrectWord) - nOffset;
 
                 this.m_nIgnoreLength =
-                    m_SpellCheckDlg.m_utilSPManager.
+                    m_SpellCheckDlg.m_ozaAccessor.
                         GetMisspelledLength(objIncorrectWord);
 
                 TextPointer tpStart = m_SpellingView.Document.ContentStart;
