@@ -246,9 +246,9 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnOptionsClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsOptions();
+				ObteZoOptions();
 				return;
 			}
 			DialogOptions();
@@ -256,9 +256,9 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnIgnoreClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsIgnore();
+				ObteZoIgnore();
 				return;
 			}
 			DialogIgnore();
@@ -266,9 +266,9 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnIgnoreAllClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsIgnoreAll();
+				ObteZoIgnoreAll();
 				return;
 			}
 			DialogIgnoreAll();
@@ -276,9 +276,9 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnChangeClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsChange();
+				ObteZoChange();
 				return;
 			}
 			DialogChange();
@@ -286,9 +286,9 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnChangeAllClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsChangeAll();
+				ObteZoChangeAll();
 				return;
 			}
 			DialogChangeAll();
@@ -296,9 +296,9 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnAddClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsAdd();
+				ObteZoAdd();
 				return;
 			}
 			DialogAdd();
@@ -306,9 +306,9 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnUndoEditClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsUndoEdit();
+				ObteZoUndoEdit();
 				return;
 			}
 			DialogUndoEdit();
@@ -316,9 +316,9 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnDeleteClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsDelete();
+				ObteZoDelete();
 				return;
 			}
 			DialogDelete();
@@ -326,9 +326,9 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnUserClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsUser();
+				ObteZoUser();
 				return;
 			}
 			DialogUser();
@@ -356,48 +356,48 @@ namespace NorvoZo.WPF.Proofing
 			}
 		}
 
-		private void SuggestionsOptions()
+		private void ObteZoOptions()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Suggestions_btnOptions_Click();
+				this.Dialog.ObteZo_btnOptions_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
 			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
-		private void SuggestionsIgnore()
+		private void ObteZoIgnore()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Suggestions_btnIgnore_Click();
+				this.Dialog.ObteZo_btnIgnore_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
 			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
-		private void SuggestionsIgnoreAll()
+		private void ObteZoIgnoreAll()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Suggestions_btnIgnoreAll_Click();
+				this.Dialog.ObteZo_btnIgnoreAll_Click();
 				this.DialogWindow.ResetSelection();
 				this.Dialog.m_Preview.IsWordEdited = false;
 				return;
@@ -406,25 +406,25 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
-		private void SuggestionsChange()
+		private void ObteZoChange()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				if (this.Dialog.m_Preview.IsWordEdited)
 				{
-					this.Dialog.Suggestions_btnChange_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
+					this.Dialog.ObteZo_btnChange_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.DialogWindow.ResetSelection();
 					this.Dialog.m_Preview.IsWordEdited = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
 				{
-					this.Dialog.Suggestions_btnChange_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
+					this.Dialog.ObteZo_btnChange_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
 					return;
 				}
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
@@ -433,18 +433,18 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
-		private void SuggestionsChangeAll()
+		private void ObteZoChangeAll()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				if (this.Dialog.m_Preview.IsWordEdited)
 				{
-					this.Dialog.Suggestions_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
+					this.Dialog.ObteZo_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.Dialog.RefreshAfterChangeAll();
 					this.Dialog.CompleteChangeAll();
 					this.Dialog.m_Preview.IsWordEdited = false;
@@ -452,7 +452,7 @@ namespace NorvoZo.WPF.Proofing
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
 				{
-					this.Dialog.Suggestions_btnChangeAll_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
+					this.Dialog.ObteZo_btnChangeAll_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
 					return;
 				}
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
@@ -461,47 +461,47 @@ namespace NorvoZo.WPF.Proofing
 			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
-		private void SuggestionsAdd()
+		private void ObteZoAdd()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Suggestions_btnAdd_Click();
+				this.Dialog.ObteZo_btnAdd_Click();
 				this.Dialog.m_Preview.IsWordEdited = false;
 			}
 		}
 
-		private void SuggestionsUndoEdit()
+		private void ObteZoUndoEdit()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
 			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
-		private void SuggestionsDelete()
+		private void ObteZoDelete()
 		{
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
 			this.Dialog.m_Preview.IsWordEdited = false;
 		}
 
-		private void SuggestionsUser()
+		private void ObteZoUser()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 			}
 		}
 

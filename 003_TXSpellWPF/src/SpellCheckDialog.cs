@@ -62,7 +62,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// True, if an ObteZo is checked, false, if a text is checked.
 		/// </summary>
-		internal bool SuggestionsMode;
+		internal bool ObteZoMode;
 
 		/// <summary>
 		/// True, if the next formatted text set by SetNext is another text part than the main text.
@@ -364,10 +364,10 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal void GoToNextError()
 		{
-			if (SuggestionsMode)
+			if (ObteZoMode)
 				RestoreObteZoHideSelection();
 
-			SuggestionsMode = false;
+			ObteZoMode = false;
 			m_oObteZo = null;
 			Provider.StateManaging.SetCurrent(m_spchecSpellChecker.lastCheckedText);
 			TakeCurrentPosition();
@@ -386,13 +386,13 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal void SetObteZo(object p_oObteZo)
 		{
-			if (SuggestionsMode)
+			if (ObteZoMode)
 				RestoreObteZoHideSelection();
 
 			SpellingCorrectionUIProvider.StateManager stateManager = Provider.StateManaging;
 			stateManager.SetCurrent(p_oObteZo);
 
-			SuggestionsMode = true;
+			ObteZoMode = true;
 			m_oObteZo = p_oObteZo;
 			m_ozaAccessor = stateManager.TextAdapterRef;
 			m_iSourceList = stateManager.WordCollection;
@@ -410,7 +410,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			SpellingCorrectionUIProvider.StateManager stateManager = Provider.StateManaging;
 
-			if (SuggestionsMode)
+			if (ObteZoMode)
 			{
 				m_otMisspelledWord = stateManager.CurrentWordToCorrect;
 				m_otIFormattedText = stateManager.CurrentIFormattedText;
@@ -430,7 +430,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			SpellingCorrectionUIProvider.StateManager stateManager = Provider.StateManaging;
 
-			if (SuggestionsMode)
+			if (ObteZoMode)
 			{
 				if (m_otMisspelledWord != null && m_otIFormattedText != null && m_otMisspelledWord != stateManager.CurrentWordToCorrect)
 				{
@@ -492,7 +492,7 @@ namespace NorvoZo.WPF.Proofing
 
 		private void TakeCorrectedText()
 		{
-			if (!SuggestionsMode && Provider.StateManaging.CurrentText != null)
+			if (!ObteZoMode && Provider.StateManaging.CurrentText != null)
 				m_spchecSpellChecker.lastCheckedText = m_strCorrectedText = Provider.StateManaging.CurrentText;
 		}
 
@@ -533,7 +533,7 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal void RestoreObteZoHideSelection()
 		{
-			if (SuggestionsMode && m_oObteZo != null)
+			if (ObteZoMode && m_oObteZo != null)
 				m_ozaAccessor.SetHideSelection(m_oObteZo, m_bObteZoHideSelection);
 		}
 
@@ -542,7 +542,7 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal void KeepObteZoSelectionVisible()
 		{
-			if (SuggestionsMode && m_oObteZo != null)
+			if (ObteZoMode && m_oObteZo != null)
 				m_ozaAccessor.SetHideSelection(m_oObteZo, false);
 		}
 
@@ -594,7 +594,7 @@ namespace NorvoZo.WPF.Proofing
 			if (m_DialogForm == null)
 				return;
 
-			if (SuggestionsMode)
+			if (ObteZoMode)
 				SetText(m_otMisspelledWord != null ? m_ozaAccessor.GetMisspelledText(m_otMisspelledWord) : "");
 			else
 				SetText(m_incwNext != null ? m_incwNext.Text : "");
@@ -616,14 +616,14 @@ namespace NorvoZo.WPF.Proofing
 			if (bounds == null)
 			{
 				SetPreviewText("");
-				if (SuggestionsMode)
+				if (ObteZoMode)
 					m_Preview.HighlightWord(null, 0);
 				else
 					m_Preview.HighlightIncorrectWord(null, 0);
 				return;
 			}
 
-			if (SuggestionsMode)
+			if (ObteZoMode)
 			{
 				// ObteZo positions are one-based, the bounds are zero-based
 				object paragraph = m_ozaAccessor.GetParagraphAt(m_ozaAccessor.GetParagraphs(m_otIFormattedText),
@@ -911,7 +911,7 @@ namespace NorvoZo.WPF.Proofing
 		#region Corrections
 
 		// The dialog buttons call one method per action in text mode (Button_btn*) and one in ObteZo mode
-		// (Suggestions_btn*). The correction provider works in both modes, so both call the same action.
+		// (ObteZo_btn*). The correction provider works in both modes, so both call the same action.
 
 		/// <summary>
 		/// Options: shows the options dialog and checks the text again with the new options.
@@ -977,37 +977,37 @@ namespace NorvoZo.WPF.Proofing
 			Correct(delegate { Provider.CorrectionHandling.Delete(); });
 		}
 
-		internal void Suggestions_btnOptions_Click()
+		internal void ObteZo_btnOptions_Click()
 		{
 			Button_btnOptions_Click();
 		}
 
-		internal void Suggestions_btnIgnore_Click()
+		internal void ObteZo_btnIgnore_Click()
 		{
 			Button_btnIgnore_Click();
 		}
 
-		internal void Suggestions_btnIgnoreAll_Click()
+		internal void ObteZo_btnIgnoreAll_Click()
 		{
 			Button_btnIgnoreAll_Click();
 		}
 
-		internal void Suggestions_btnChange_Click(string p_strWord)
+		internal void ObteZo_btnChange_Click(string p_strWord)
 		{
 			Button_btnChange_Click(p_strWord);
 		}
 
-		internal void Suggestions_btnChangeAll_Click(string p_strWord)
+		internal void ObteZo_btnChangeAll_Click(string p_strWord)
 		{
 			Button_btnChangeAll_Click(p_strWord);
 		}
 
-		internal void Suggestions_btnAdd_Click()
+		internal void ObteZo_btnAdd_Click()
 		{
 			Button_btnAdd_Click();
 		}
 
-		internal void Suggestions_btnDelete_Click()
+		internal void ObteZo_btnDelete_Click()
 		{
 			Button_btnDelete_Click();
 		}
@@ -1019,7 +1019,7 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		private void Correct(Action p_action)
 		{
-			m_spchecSpellChecker.isDialogMode = !SuggestionsMode;
+			m_spchecSpellChecker.isDialogMode = !ObteZoMode;
 			try
 			{
 				p_action();

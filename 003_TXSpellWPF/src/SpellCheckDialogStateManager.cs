@@ -30,7 +30,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			get 
 			{
-				if (!m_scdDialog.SuggestionsMode)
+				if (!m_scdDialog.ObteZoMode)
 					return m_scdDialog.m_incwNext;
 				else
 					throw new ArgumentException (m_rmManager.GetString ("ERR_PROPERTY_NOT_WITH_OBTEZO"));
@@ -45,7 +45,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			get 
 			{
-				if (m_scdDialog.SuggestionsMode)
+				if (m_scdDialog.ObteZoMode)
 					return m_scdDialog.m_otIFormattedText;
 				else
 					throw new ArgumentException (m_rmManager.GetString ("ERR_PROPERTY_ONLY_WITH_OBTEZO"));
@@ -60,7 +60,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			get 
 			{
-				if (m_scdDialog.SuggestionsMode)
+				if (m_scdDialog.ObteZoMode)
 					return m_scdDialog.m_otMisspelledWord;
 				else
 					throw new ArgumentException (m_rmManager.GetString ("ERR_PROPERTY_ONLY_WITH_OBTEZO"));
@@ -135,7 +135,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <param name="incorrectWord">The IncorrectWord object spell checking should continue with.</param>
 		public void SetNext (IncorrectWord incorrectWord) 
 		{
-			if (!m_scdDialog.SuggestionsMode) 
+			if (!m_scdDialog.ObteZoMode) 
 			{
 				if (incorrectWord != null) 
 				{
@@ -175,7 +175,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <param name="iFormattedText">An <c>IFormattedText</c> object or ObteZo containing the misspelled word.</param>
 		public void SetNext (object misspelledWord, object iFormattedText) 
 		{
-			if (m_scdDialog.SuggestionsMode) 
+			if (m_scdDialog.ObteZoMode) 
 			{
 				if (iFormattedText != null && misspelledWord != null) 
 				{
