@@ -369,7 +369,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsWordEdited = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void ObteZoIgnore()
@@ -385,7 +385,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsWordEdited = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void ObteZoIgnoreAll()
@@ -399,11 +399,11 @@ namespace NorvoZo.WPF.Proofing
 			{
 				this.Dialog.ObteZo_btnIgnoreAll_Click();
 				this.DialogWindow.ResetSelection();
-				this.Dialog.m_Preview.IsWordEdited = false;
+				this.Dialog.m_Highlighter.IsWordEdited = false;
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsWordEdited = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void ObteZoChange()
@@ -415,11 +415,11 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.m_Preview.IsWordEdited)
+				if (this.Dialog.m_Highlighter.IsWordEdited)
 				{
 					this.Dialog.ObteZo_btnChange_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.DialogWindow.ResetSelection();
-					this.Dialog.m_Preview.IsWordEdited = false;
+					this.Dialog.m_Highlighter.IsWordEdited = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
@@ -430,7 +430,7 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsWordEdited = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void ObteZoChangeAll()
@@ -442,12 +442,12 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.m_Preview.IsWordEdited)
+				if (this.Dialog.m_Highlighter.IsWordEdited)
 				{
 					this.Dialog.ObteZo_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.Dialog.RefreshAfterChangeAll();
 					this.Dialog.CompleteChangeAll();
-					this.Dialog.m_Preview.IsWordEdited = false;
+					this.Dialog.m_Highlighter.IsWordEdited = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
@@ -458,7 +458,7 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsWordEdited = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void ObteZoAdd()
@@ -471,7 +471,7 @@ namespace NorvoZo.WPF.Proofing
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.ObteZo_btnAdd_Click();
-				this.Dialog.m_Preview.IsWordEdited = false;
+				this.Dialog.m_Highlighter.IsWordEdited = false;
 			}
 		}
 
@@ -483,7 +483,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsWordEdited = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void ObteZoDelete()
@@ -494,7 +494,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsWordEdited = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void ObteZoUser()
@@ -518,7 +518,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsWordEdited = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void DialogIgnore()
@@ -534,7 +534,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsWordEdited = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void DialogIgnoreAll()
@@ -548,11 +548,11 @@ namespace NorvoZo.WPF.Proofing
 			{
 				this.Dialog.Button_btnIgnoreAll_Click();
 				this.DialogWindow.ResetSelection();
-				this.Dialog.m_Preview.IsWordEdited = false;
+				this.Dialog.m_Highlighter.IsWordEdited = false;
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsWordEdited = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void DialogChange()
@@ -564,11 +564,11 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.m_Preview.IsWordEdited)
+				if (this.Dialog.m_Highlighter.IsWordEdited)
 				{
 					this.Dialog.Button_btnChange_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.DialogWindow.ResetSelection();
-					this.Dialog.m_Preview.IsWordEdited = false;
+					this.Dialog.m_Highlighter.IsWordEdited = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
@@ -579,7 +579,7 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsWordEdited = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void DialogChangeAll()
@@ -591,12 +591,12 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.m_Preview.IsWordEdited)
+				if (this.Dialog.m_Highlighter.IsWordEdited)
 				{
 					this.Dialog.Button_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.Dialog.RefreshAfterChangeAll();
 					this.Dialog.CompleteChangeAll();
-					this.Dialog.m_Preview.IsWordEdited = false;
+					this.Dialog.m_Highlighter.IsWordEdited = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
@@ -607,7 +607,7 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsWordEdited = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void DialogAdd()
@@ -620,7 +620,7 @@ namespace NorvoZo.WPF.Proofing
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.Button_btnAdd_Click();
-				this.Dialog.m_Preview.IsWordEdited = false;
+				this.Dialog.m_Highlighter.IsWordEdited = false;
 			}
 		}
 
@@ -632,7 +632,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsWordEdited = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void DialogDelete()
@@ -643,7 +643,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsWordEdited = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void DialogUser()

@@ -42,7 +42,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// The highlighter of the preview of the open window.
 		/// </summary>
-		internal SpellCheckHighlighter m_Preview;
+		internal SpellCheckHighlighter m_Highlighter;
 
 		/// <summary>
 		/// The buttons which turn into "Delete" buttons when the word to correct is a repeated word.
@@ -611,15 +611,15 @@ namespace NorvoZo.WPF.Proofing
 		private void FillPreview()
 		{
 			int[] bounds = Provider.PreviewHandling.PreviewSentenceBounds;
-			m_Preview.IsWordEdited = false;
+			m_Highlighter.IsWordEdited = false;
 
 			if (bounds == null)
 			{
 				SetPreviewText("");
 				if (ObteZoMode)
-					m_Preview.HighlightWord(null, 0);
+					m_Highlighter.HighlightWord(null, 0);
 				else
-					m_Preview.HighlightIncorrectWord(null, 0);
+					m_Highlighter.HighlightIncorrectWord(null, 0);
 				return;
 			}
 
@@ -632,13 +632,13 @@ namespace NorvoZo.WPF.Proofing
 				string paragraphText = m_ozaAccessor.GetParagraphText(paragraph).Replace("\r\n", " ");
 
 				SetPreviewText(paragraphText.Substring(bounds[0] - paragraphStart + 1, bounds[1]));
-				m_Preview.HighlightWord(m_otMisspelledWord, bounds[0] + 1);
+				m_Highlighter.HighlightWord(m_otMisspelledWord, bounds[0] + 1);
 				m_ozaAccessor.SelectWord(m_otMisspelledWord);
 			}
 			else
 			{
 				SetPreviewText(Provider.StateManaging.CurrentText.Substring(bounds[0], bounds[1]));
-				m_Preview.HighlightIncorrectWord(m_incwNext, bounds[0]);
+				m_Highlighter.HighlightIncorrectWord(m_incwNext, bounds[0]);
 			}
 		}
 
@@ -1040,7 +1040,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			string message;
 
-			if (m_Preview.IsWordEdited && !Provider.CorrectionHandling.CheckCorrectedWord(p_strWord, out message))
+			if (m_Highlighter.IsWordEdited && !Provider.CorrectionHandling.CheckCorrectedWord(p_strWord, out message))
 				return MessageBox.Show(m_DialogForm, message, m_DialogForm.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
 
 			return true;

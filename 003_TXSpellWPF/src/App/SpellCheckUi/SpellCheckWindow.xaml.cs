@@ -53,7 +53,7 @@ namespace App.SpellCheckUi
 
             m_SpellCheckDialog.undoEditButtons = GetCollectionUndoEditButtons();                
 
-            m_SpellCheckDialog.m_Preview = new SpellCheckHighlighter(m_SpellCheckDialog.Preview,
+            m_SpellCheckDialog.m_Highlighter = new SpellCheckHighlighter(m_SpellCheckDialog.Preview,
                 this.previewTextBox,
                 m_SpellCheckDialog,
                 this);                
@@ -380,12 +380,12 @@ namespace App.SpellCheckUi
         {
             m_SpellCheckDialog.SelectCustomDictionaryNameUpdate();
 
-            if (m_SpellCheckDialog.m_Preview.IsWordEdited == true)
+            if (m_SpellCheckDialog.m_Highlighter.IsWordEdited == true)
             {
                 ResetSelection();
                 m_SpellCheckDialog.RefreshSuggestions(false);
 
-                m_SpellCheckDialog.m_Preview.IsWordEdited = false;
+                m_SpellCheckDialog.m_Highlighter.IsWordEdited = false;
             }
             
             m_SpellCheckDialog.ComboBoxSelectionChangedUpdate();
