@@ -852,7 +852,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Takes the dictionary selected in the combo box.
 		/// </summary>
-		internal void SelectCustomDictionaryNameUpdate()
+		internal void TakeSelectedDictionary()
 		{
 			if (m_bFillingDictionaries || m_DialogForm == null)
 				return;

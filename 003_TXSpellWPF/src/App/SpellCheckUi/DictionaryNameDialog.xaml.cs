@@ -39,9 +39,9 @@ namespace App.SpellCheckUi
         // ## this function replaces the & with _ in order to get proper shortcut facility
         // ## (does not work with Content="&xxx")
         // ##
-        internal string GetResourceText(ResourceManager r, string strName)
+        internal string GetResourceText(ResourceManager resourceManager, string strName)
         {
-            string strOut = r.GetString(strName);
+            string strOut = resourceManager.GetString(strName);
             return strOut.Replace("&", "_");
 
         }
@@ -129,26 +129,26 @@ namespace App.SpellCheckUi
             LanguageBox.Items.Add(rm.GetString("LBL_NO_LANGUAGE"));
             int iSelected = 0;
             int i = 0;
-            LocaleItem li;
-            foreach (System.Globalization.CultureInfo c in InstalledCultures)
+            LocaleItem localeItem;
+            foreach (System.Globalization.CultureInfo culture in InstalledCultures)
             {
                 i++;
-                li = new LocaleItem(c);
+                localeItem = new LocaleItem(culture);
                 if (!ExistingDictionary)
                 {
-                    if (InputLanguageManager.Current.CurrentInputLanguage.IetfLanguageTag == li.Culture.IetfLanguageTag)
+                    if (InputLanguageManager.Current.CurrentInputLanguage.IetfLanguageTag == localeItem.Culture.IetfLanguageTag)
                     {
                         iSelected = i;
                     }
                 }
                 else
                 {
-                    if ((Dictionary.Language != null) && (li.Culture.IetfLanguageTag == Dictionary.Language.IetfLanguageTag))
+                    if ((Dictionary.Language != null) && (localeItem.Culture.IetfLanguageTag == Dictionary.Language.IetfLanguageTag))
                     {
                         iSelected = i;
                     }
                 }
-                LanguageBox.Items.Add(new LocaleItem(c));
+                LanguageBox.Items.Add(new LocaleItem(culture));
             }
             LanguageBox.SelectedIndex = iSelected;
         }

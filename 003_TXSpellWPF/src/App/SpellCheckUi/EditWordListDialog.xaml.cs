@@ -38,9 +38,9 @@ namespace App.SpellCheckUi
         // ## this function replaces the & with _ in order to get proper shortcut facility
         // ## (does not work with Content="&xxx")
         // ##
-        internal string GetResourceText(ResourceManager r, string strName)
+        internal string GetResourceText(ResourceManager resourceManager, string strName)
         {
-            string strOut = r.GetString(strName);
+            string strOut = resourceManager.GetString(strName);
             return strOut.Replace("&", "_");
         }
 

@@ -30,7 +30,7 @@ namespace App.SpellCheckUi
         internal TXSpellChecker spellChecker;
         private System.Resources.ResourceManager resmgr;
         internal bool isAccepted;
-        private bool m_fDefaultAccept;
+        private bool m_fSuggestionsFocused;
 
         internal SpellCheckWindow(SpellCheckDialog p_ScdDialog, TXSpellChecker p_SpellChecker)
         {
@@ -378,7 +378,7 @@ namespace App.SpellCheckUi
 
         private void ComboBox1_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            m_SpellCheckDialog.SelectCustomDictionaryNameUpdate();
+            m_SpellCheckDialog.TakeSelectedDictionary();
 
             if (m_SpellCheckDialog.m_Highlighter.IsWordEdited == true)
             {
@@ -412,7 +412,7 @@ namespace App.SpellCheckUi
 
         private void Suggestions_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            if (m_fDefaultAccept == true)
+            if (m_fSuggestionsFocused == true)
             {
                 m_SpellCheckDialog.AcceptButton.ButtonControl.IsDefault = false;
 
@@ -447,12 +447,12 @@ namespace App.SpellCheckUi
 
         private void Suggestions_GotFocus(object sender, System.Windows.RoutedEventArgs e)
         {
-            m_fDefaultAccept = true;
+            m_fSuggestionsFocused = true;
         }
 
         private void Suggestions_Lost_Focus(object sender, System.Windows.RoutedEventArgs e)
         {
-            m_fDefaultAccept = false;
+            m_fSuggestionsFocused = false;
         }
 
         private void WrapPanel1_SizeChanged(object sender, System.Windows.SizeChangedEventArgs e)

@@ -117,9 +117,9 @@ namespace App.SpellCheckUi
         {
             UserDictionary txuDictionary = (UserDictionary)((OptionsDialog.DictionaryItem)DictionaryList.SelectedItem).SourceDictionary;
 
-            DictionaryNameDialog fNewDictionaryDialog = new DictionaryNameDialog(txuDictionary, true);
+            DictionaryNameDialog fDictionaryNameDialog = new DictionaryNameDialog(txuDictionary, true);
 
-            if ((bool)fNewDictionaryDialog.ShowDialog())
+            if ((bool)fDictionaryNameDialog.ShowDialog())
                 FillList();
         }
 
@@ -130,9 +130,9 @@ namespace App.SpellCheckUi
         {
             UserDictionary txuDictionary = new UserDictionary();
 
-            DictionaryNameDialog fNewDictionaryDialog = new DictionaryNameDialog(txuDictionary, false);
+            DictionaryNameDialog fDictionaryNameDialog = new DictionaryNameDialog(txuDictionary, false);
 
-            if ((bool)fNewDictionaryDialog.ShowDialog())
+            if ((bool)fDictionaryNameDialog.ShowDialog())
             {
                 _spellChecker.Dictionaries.Add(txuDictionary);
 
