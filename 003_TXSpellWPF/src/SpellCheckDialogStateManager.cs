@@ -30,7 +30,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			get 
 			{
-				if (!m_scdDialog.SuggestionsMode)
+				if (!m_scdDialog.ObteZoMode)
 					return m_scdDialog.m_incwNext;
 				else
 					throw new ArgumentException (m_rmManager.GetString ("ERR_PROPERTY_NOT_WITH_OBTEZO"));
@@ -45,7 +45,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			get 
 			{
-				if (m_scdDialog.SuggestionsMode)
+				if (m_scdDialog.ObteZoMode)
 					return m_scdDialog.m_otIFormattedText;
 				else
 					throw new ArgumentException (m_rmManager.GetString ("ERR_PROPERTY_ONLY_WITH_OBTEZO"));
@@ -60,7 +60,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			get 
 			{
-				if (m_scdDialog.SuggestionsMode)
+				if (m_scdDialog.ObteZoMode)
 					return m_scdDialog.m_otMisspelledWord;
 				else
 					throw new ArgumentException (m_rmManager.GetString ("ERR_PROPERTY_ONLY_WITH_OBTEZO"));
@@ -84,24 +84,24 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException (m_rmManager.GetString ("ERR_CLOSE_ON_CLOSING_EVENT"));
 		}
 
-		private bool IsObjectInIFormattedText (object a_otMisspelledWord, object a_otIFormattedText) 
+		private bool IsObjectInIFormattedText (object a_otTextPart, object a_otIFormattedText) 
 		{
-			int intCount1 = m_scdDialog.m_utilSPManager.GetMisspelledWords(a_otMisspelledWord).Count;
-			int intCount2 = m_scdDialog.m_utilSPManager.GetMisspelledWords(a_otIFormattedText).Count;
+			int intCount1 = m_scdDialog.m_ozaAccessor.GetMisspelledWords(a_otTextPart).Count;
+			int intCount2 = m_scdDialog.m_ozaAccessor.GetMisspelledWords(a_otIFormattedText).Count;
 			if(intCount1 > 0 && intCount2 > 0 && intCount1 == intCount2) 
 			{
-				object otSPNoSPCFormat1 = m_scdDialog.m_utilSPManager.GetSelection (a_otMisspelledWord);
-				m_scdDialog.m_utilSPManager.SetSelectionLength (otSPNoSPCFormat1, 0);
-				object otSPChar1 = m_scdDialog.m_utilSPManager.GetSelection (a_otIFormattedText);
-				m_scdDialog.m_utilSPManager.SetSelectionLength (otSPChar1, 1);
+				object otTextPartSelection = m_scdDialog.m_ozaAccessor.GetSelection (a_otTextPart);
+				m_scdDialog.m_ozaAccessor.SetSelectionLength (otTextPartSelection, 0);
+				object otFormattedTextSelection = m_scdDialog.m_ozaAccessor.GetSelection (a_otIFormattedText);
+				m_scdDialog.m_ozaAccessor.SetSelectionLength (otFormattedTextSelection, 1);
 
-				otSPNoSPCFormat1 = m_scdDialog.m_utilSPManager.GetSelection (a_otMisspelledWord);
-				if (m_scdDialog.m_utilSPManager.GetSelectionLength (otSPNoSPCFormat1) != 0) 
+				otTextPartSelection = m_scdDialog.m_ozaAccessor.GetSelection (a_otTextPart);
+				if (m_scdDialog.m_ozaAccessor.GetSelectionLength (otTextPartSelection) != 0) 
 				{
-					m_scdDialog.m_utilSPManager.SetSelectionLength (otSPNoSPCFormat1, 0);
+					m_scdDialog.m_ozaAccessor.SetSelectionLength (otTextPartSelection, 0);
 					return true;
 				}
-				m_scdDialog.m_utilSPManager.SetSelectionLength (otSPChar1, 0);
+				m_scdDialog.m_ozaAccessor.SetSelectionLength (otFormattedTextSelection, 0);
 			}
 			return false;
 		}
@@ -135,7 +135,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <param name="incorrectWord">The IncorrectWord object spell checking should continue with.</param>
 		public void SetNext (IncorrectWord incorrectWord) 
 		{
-			if (!m_scdDialog.SuggestionsMode) 
+			if (!m_scdDialog.ObteZoMode) 
 			{
 				if (incorrectWord != null) 
 				{
@@ -175,15 +175,15 @@ namespace NorvoZo.WPF.Proofing
 		/// <param name="iFormattedText">An <c>IFormattedText</c> object or ObteZo containing the misspelled word.</param>
 		public void SetNext (object misspelledWord, object iFormattedText) 
 		{
-			if (m_scdDialog.SuggestionsMode) 
+			if (m_scdDialog.ObteZoMode) 
 			{
 				if (iFormattedText != null && misspelledWord != null) 
 				{
-					if (misspelledWord.GetType().Equals(m_scdDialog.m_utilSPManager.misspelledWordType)) 
+					if (misspelledWord.GetType().Equals(m_scdDialog.m_ozaAccessor.misspelledWordType)) 
 					{
 						try 
 						{
-							m_scdDialog.m_utilSPManager.GetMisspelledWords (iFormattedText);
+							m_scdDialog.m_ozaAccessor.GetMisspelledWords (iFormattedText);
 						}
 						catch 
 						{
@@ -192,33 +192,33 @@ namespace NorvoZo.WPF.Proofing
 						int index = 0;
 						Type objType = iFormattedText.GetType();
 						int intStart = -1;
-						object Source = null;
-						Point P = new Point();
-						Size S = new Size();
-						Boolean isHeaderFooter = false;
-						object context = null;
+						object insertionMode = null;
+						Point location = new Point();
+						Size size = new Size();
+						Boolean isTextFrame = false;
+						object headerFooterType = null;
 						int sectionIndex = -1;
 						bool isFound = false;
-						if(objType.Equals(m_scdDialog.m_utilSPManager.mainTextType)) 
+						if(objType.Equals(m_scdDialog.m_ozaAccessor.mainTextType)) 
 						{
-							isFound = IsObjectInIFormattedText (m_scdDialog.m_utilSPManager.GetMainText(m_scdDialog.m_iSourceList), iFormattedText);
+							isFound = IsObjectInIFormattedText (m_scdDialog.m_ozaAccessor.GetMainText(m_scdDialog.m_iSourceList), iFormattedText);
 							index = 1;
 						}
 						else
 						{
-							if(objType.Equals(m_scdDialog.m_utilSPManager.textFrameType)) 
+							if(objType.Equals(m_scdDialog.m_ozaAccessor.textFrameType)) 
 							{
-								intStart = m_scdDialog.m_utilSPManager.GetTextPosition(iFormattedText);
-								if(m_scdDialog.m_bNES)
-									Source = m_scdDialog.m_utilSPManager.GetInsertionMode(iFormattedText);
-								P = m_scdDialog.m_utilSPManager.GetLocation(iFormattedText);
-								S = m_scdDialog.m_utilSPManager.GetSize(iFormattedText);
-								isHeaderFooter = true;
+								intStart = m_scdDialog.m_ozaAccessor.GetTextPosition(iFormattedText);
+								if(m_scdDialog.m_bHasInsertionMode)
+									insertionMode = m_scdDialog.m_ozaAccessor.GetInsertionMode(iFormattedText);
+								location = m_scdDialog.m_ozaAccessor.GetLocation(iFormattedText);
+								size = m_scdDialog.m_ozaAccessor.GetSize(iFormattedText);
+								isTextFrame = true;
 							}
-							else if(objType.Equals(m_scdDialog.m_utilSPManager.headerFooterType)) 
+							else if(objType.Equals(m_scdDialog.m_ozaAccessor.headerFooterType)) 
 							{
-								context = m_scdDialog.m_utilSPManager.GetHeaderFooterType(iFormattedText);
-								sectionIndex = m_scdDialog.m_utilSPManager.GetSectionIndex(iFormattedText);
+								headerFooterType = m_scdDialog.m_ozaAccessor.GetHeaderFooterType(iFormattedText);
+								sectionIndex = m_scdDialog.m_ozaAccessor.GetSectionIndex(iFormattedText);
 							}
 							else
 								throw new ArgumentException (m_rmManager.GetString ("ERR_UNKNOWN_IFORMATTEDTEXT"));
@@ -228,14 +228,14 @@ namespace NorvoZo.WPF.Proofing
 								index ++;
 								if(otCurrentObject.GetType().Equals(objType)) 
 								{
-									if(isHeaderFooter) 
+									if(isTextFrame) 
 									{
-										Boolean isSourceEqual = !m_scdDialog.m_bNES || m_scdDialog.m_utilSPManager.GetInsertionMode(otCurrentObject).ToString() == Source.ToString();
-										if(m_scdDialog.m_utilSPManager.GetTextPosition(otCurrentObject) == intStart && isSourceEqual) 
+										Boolean isInsertionModeEqual = !m_scdDialog.m_bHasInsertionMode || m_scdDialog.m_ozaAccessor.GetInsertionMode(otCurrentObject).ToString() == insertionMode.ToString();
+										if(m_scdDialog.m_ozaAccessor.GetTextPosition(otCurrentObject) == intStart && isInsertionModeEqual) 
 										{
-											if(m_scdDialog.m_utilSPManager.GetLocation(otCurrentObject).Equals(P)) 
+											if(m_scdDialog.m_ozaAccessor.GetLocation(otCurrentObject).Equals(location)) 
 											{
-												if(m_scdDialog.m_utilSPManager.GetSize(otCurrentObject).Equals(S)) 
+												if(m_scdDialog.m_ozaAccessor.GetSize(otCurrentObject).Equals(size)) 
 												{
 													isFound = IsObjectInIFormattedText(otCurrentObject, iFormattedText);
 													if(isFound)
@@ -246,7 +246,7 @@ namespace NorvoZo.WPF.Proofing
 									}
 									else 
 									{
-										if(m_scdDialog.m_utilSPManager.GetHeaderFooterType(otCurrentObject).ToString() == context.ToString() && m_scdDialog.m_utilSPManager.GetSectionIndex(otCurrentObject) == sectionIndex) 
+										if(m_scdDialog.m_ozaAccessor.GetHeaderFooterType(otCurrentObject).ToString() == headerFooterType.ToString() && m_scdDialog.m_ozaAccessor.GetSectionIndex(otCurrentObject) == sectionIndex) 
 										{
 											isFound = IsObjectInIFormattedText(otCurrentObject,iFormattedText);
 											if (isFound)
@@ -255,26 +255,26 @@ namespace NorvoZo.WPF.Proofing
 									}
 								}
 							}
-							m_scdDialog.m_bObteZo = true;
+							m_scdDialog.m_bIsOtherTextPart = true;
 						}
 					
 						if(!isFound)
 							throw new ArgumentException (m_rmManager.GetString ("ERR_IFORMATTEDTEXT_NOT_FOUND"));
 
-						m_scdDialog.m_intSPCounter = index;
+						m_scdDialog.m_intTextPartIndex = index;
 						m_scdDialog.m_otMisspelledWord = misspelledWord;
 						m_scdDialog.m_otIFormattedText = iFormattedText;
-						m_scdDialog.m_strTempMisspelledWord = m_scdDialog.m_utilSPManager.GetMisspelledText (misspelledWord);
-						m_scdDialog.m_intTempErrorPosition = m_scdDialog.m_utilSPManager.GetMisspelledStart (misspelledWord);
-						m_scdDialog.m_intTempErrorLength = m_scdDialog.m_utilSPManager.GetMisspelledLength (misspelledWord);
+						m_scdDialog.m_strTempMisspelledWord = m_scdDialog.m_ozaAccessor.GetMisspelledText (misspelledWord);
+						m_scdDialog.m_intTempErrorPosition = m_scdDialog.m_ozaAccessor.GetMisspelledStart (misspelledWord);
+						m_scdDialog.m_intTempErrorLength = m_scdDialog.m_ozaAccessor.GetMisspelledLength (misspelledWord);
 					
 						//Check for misspelled word
-						int intIndex = m_scdDialog.m_utilSPManager.GetMisspelledNumber(misspelledWord);
-						ICollection collection = m_scdDialog.m_utilSPManager.GetMisspelledWords(iFormattedText);
+						int intIndex = m_scdDialog.m_ozaAccessor.GetMisspelledNumber(misspelledWord);
+						ICollection collection = m_scdDialog.m_ozaAccessor.GetMisspelledWords(iFormattedText);
 						if(intIndex <= collection.Count) 
 						{
-							object tempObject = m_scdDialog.m_utilSPManager.GetWordAt(collection,intIndex);
-							if(m_scdDialog.m_strTempMisspelledWord != m_scdDialog.m_utilSPManager.GetMisspelledText(tempObject) || m_scdDialog.m_intTempErrorPosition != m_scdDialog.m_utilSPManager.GetMisspelledStart(tempObject))
+							object tempObject = m_scdDialog.m_ozaAccessor.GetWordAt(collection,intIndex);
+							if(m_scdDialog.m_strTempMisspelledWord != m_scdDialog.m_ozaAccessor.GetMisspelledText(tempObject) || m_scdDialog.m_intTempErrorPosition != m_scdDialog.m_ozaAccessor.GetMisspelledStart(tempObject))
 								throw new ArgumentException (m_rmManager.GetString ("ERR_MISSPELLEDWORD_NOT_FOUND"));
 						}
 						else

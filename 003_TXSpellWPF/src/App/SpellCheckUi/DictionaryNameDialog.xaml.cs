@@ -15,7 +15,7 @@ using LanguageDetection;
 namespace App.SpellCheckUi
 {
     /// <summary>
-    /// Interaction logic for dictnamedialog.xaml
+    /// Interaction logic for DictionaryNameDialog.xaml
     /// </summary>
     internal partial class DictionaryNameDialog : Window
     {
@@ -24,7 +24,7 @@ namespace App.SpellCheckUi
 
         UserDictionary Dictionary;
         ResourceManager rm;
-        bool NewDictionary;
+        bool ExistingDictionary;
 
         [DllImport("user32.dll", SetLastError = true)]
         static extern UInt32 GetWindowLong(IntPtr hWnd, int nIndex);
@@ -39,14 +39,14 @@ namespace App.SpellCheckUi
         // ## this function replaces the & with _ in order to get proper shortcut facility
         // ## (does not work with Content="&xxx")
         // ##
-        internal string GetResourceText(ResourceManager r, string strName)
+        internal string GetResourceText(ResourceManager resourceManager, string strName)
         {
-            string strOut = r.GetString(strName);
+            string strOut = resourceManager.GetString(strName);
             return strOut.Replace("&", "_");
 
         }
 
-        internal DictionaryNameDialog(UserDictionary Dictionary, bool NewDict)
+        internal DictionaryNameDialog(UserDictionary Dictionary, bool ExistingDict)
         {
             InitializeComponent();
 
@@ -54,7 +54,7 @@ namespace App.SpellCheckUi
             rm = new ResourceManager(typeof(TXSpell));
 
             this.Dictionary = Dictionary;
-            Title = NewDict ? GetResourceText(rm, "HDR_EDIT_USER_DICTIONARY_DIALOG") :
+            Title = ExistingDict ? GetResourceText(rm, "HDR_EDIT_USER_DICTIONARY_DIALOG") :
                 GetResourceText(rm, "HDR_NEW_USER_DICTIONARY_DIALOG");
 
             this.EditGroup.Header = GetResourceText(rm, "LBL_EDIT_USER_DICTIONARY");
@@ -63,9 +63,9 @@ namespace App.SpellCheckUi
             OkButton.Content = GetResourceText(rm, "BTN_OK");
             LanguageLabel.Content = GetResourceText(rm, "LBL_LANGUAGE");
 
-            NewDictionary = NewDict;
+            ExistingDictionary = ExistingDict;
 
-            if (NewDict)
+            if (ExistingDict)
             {
                 NameBox.Text = Dictionary.Name;
             }
@@ -129,26 +129,26 @@ namespace App.SpellCheckUi
             LanguageBox.Items.Add(rm.GetString("LBL_NO_LANGUAGE"));
             int iSelected = 0;
             int i = 0;
-            LocaleItem li;
-            foreach (System.Globalization.CultureInfo c in InstalledCultures)
+            LocaleItem localeItem;
+            foreach (System.Globalization.CultureInfo culture in InstalledCultures)
             {
                 i++;
-                li = new LocaleItem(c);
-                if (!NewDictionary)
+                localeItem = new LocaleItem(culture);
+                if (!ExistingDictionary)
                 {
-                    if (InputLanguageManager.Current.CurrentInputLanguage.IetfLanguageTag == li.Culture.IetfLanguageTag)
+                    if (InputLanguageManager.Current.CurrentInputLanguage.IetfLanguageTag == localeItem.Culture.IetfLanguageTag)
                     {
                         iSelected = i;
                     }
                 }
                 else
                 {
-                    if ((Dictionary.Language != null) && (li.Culture.IetfLanguageTag == Dictionary.Language.IetfLanguageTag))
+                    if ((Dictionary.Language != null) && (localeItem.Culture.IetfLanguageTag == Dictionary.Language.IetfLanguageTag))
                     {
                         iSelected = i;
                     }
                 }
-                LanguageBox.Items.Add(new LocaleItem(c));
+                LanguageBox.Items.Add(new LocaleItem(culture));
             }
             LanguageBox.SelectedIndex = iSelected;
         }

@@ -7,54 +7,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
 
-namespace NorvoZo.WPF.Proofing
-{
-    /// <summary>
-    /// Specifies the preview of the spell check dialog.
-    /// </summary>
-    public sealed class Preview
-    {
-        /// <summary>
-        /// Specified a Boolean value whether ths Preview control is editable.
-        /// </summary>
-        [DefaultValueAttribute(true)]
-        public bool Editable
-        {
-            get { return editable; }
-            set 
-            {	
-                editable = value;
-                ApplyReadOnly();
-            }
-        }
-        internal bool editable = true;
-        
-        /// <summary>
-        /// Indicates the color used for incorrect words.
-        /// </summary>
-        public Color IncorrectWordColor
-        {
-            get { return incorrectWordColor; }
-            set { incorrectWordColor = value; }
-        }
-        internal Color incorrectWordColor = Colors.Red;
-             
-        internal void ApplyReadOnly()
-        {
-            if (m_SpellCheckDialog.m_DialogForm != null)
-            {            
-                m_SpellCheckDialog.m_DialogForm.previewTextBox.IsReadOnly = !editable;                
-            }
-        }
-
-        private SpellCheckDialog m_SpellCheckDialog;
-        internal Preview(SpellCheckDialog p_scdDialog)
-        {
-            m_SpellCheckDialog = p_scdDialog;            
-        }          
-    }
-}
-
 namespace App.SpellCheckUi
 {
     using NorvoZo.Proofing;
@@ -78,7 +30,7 @@ namespace App.SpellCheckUi
         internal TXSpellChecker spellChecker;
         private System.Resources.ResourceManager resmgr;
         internal bool isAccepted;
-        private bool m_fDefaultAccept;
+        private bool m_fSuggestionsFocused;
 
         internal SpellCheckWindow(SpellCheckDialog p_ScdDialog, TXSpellChecker p_SpellChecker)
         {
@@ -97,11 +49,11 @@ namespace App.SpellCheckUi
             InitializeDialogButtons(m_SpellCheckDialog.ChangeButtons, changePanel);
             InitializeDialogOptionButtons();
 
-            m_SpellCheckDialog.deleteButtons = GetCollectionUndoDeleteButtons();
+            m_SpellCheckDialog.deleteButtons = GetCollectionDeleteButtons();
 
             m_SpellCheckDialog.undoEditButtons = GetCollectionUndoEditButtons();                
 
-            m_SpellCheckDialog.m_Preview = new SpellCheckHighlighter(m_SpellCheckDialog.Preview,
+            m_SpellCheckDialog.m_Highlighter = new SpellCheckHighlighter(m_SpellCheckDialog.Preview,
                 this.previewTextBox,
                 m_SpellCheckDialog,
                 this);                
@@ -117,7 +69,7 @@ namespace App.SpellCheckUi
             this.dictionaryLabel.Content = Helper.GetLocalizedText(resmgr, "ID_SPELL_LBL_SUGGESTIONS_DICTIONARY");
         }
 
-        void InitializeDialogButtons(DialogButtonCollection collection, WrapPanel p)
+        void InitializeDialogButtons(DialogButtonCollection collection, WrapPanel panel)
         {
             DialogButton btn;
             for (int i = 0; i < collection.Count; i++)
@@ -126,7 +78,7 @@ namespace App.SpellCheckUi
                 btn.ButtonControl.Margin = new Thickness(0, 0, 0, 7);
                 btn.ButtonControl.HorizontalAlignment = HorizontalAlignment.Stretch;
                 btn.SpellChecker = spellChecker;
-                p.Children.Add(btn.ButtonControl);                    
+                panel.Children.Add(btn.ButtonControl);                    
                 SetHandler(btn);
                 btn.Dialog = this.m_SpellCheckDialog;
                 btn.DialogWindow = this;
@@ -153,16 +105,16 @@ namespace App.SpellCheckUi
             }
         }
 
-        System.Collections.Generic.List<DialogButton> GetCollectionUndoDeleteButtons()
+        System.Collections.Generic.List<DialogButton> GetCollectionDeleteButtons()
         {
-            System.Collections.Generic.List<DialogButton> arUndoableDeleteButtons = new System.Collections.Generic.List<DialogButton>();
+            System.Collections.Generic.List<DialogButton> arDeleteButtons = new System.Collections.Generic.List<DialogButton>();
 
             foreach (DialogButton db in m_SpellCheckDialog.IgnoreButtons)
             {
                 if (db.IsDeleteButton == true ||
                     db.Type == TXSpell.ButtonType.Delete)
                 {
-                    arUndoableDeleteButtons.Add(db);
+                    arDeleteButtons.Add(db);
                 }
             }
 
@@ -171,7 +123,7 @@ namespace App.SpellCheckUi
                 if (db.IsDeleteButton == true ||
                     db.Type == TXSpell.ButtonType.Delete)
                 {
-                    arUndoableDeleteButtons.Add(db);
+                    arDeleteButtons.Add(db);
                 }
             }
 
@@ -180,11 +132,11 @@ namespace App.SpellCheckUi
                 if (db.IsDeleteButton == true ||
                     db.Type == TXSpell.ButtonType.Delete)
                 {
-                    arUndoableDeleteButtons.Add(db);
+                    arDeleteButtons.Add(db);
                 }
             }
 
-            return arUndoableDeleteButtons;
+            return arDeleteButtons;
         }
 
         System.Collections.Generic.List<DialogButton> GetCollectionUndoEditButtons()
@@ -230,31 +182,31 @@ namespace App.SpellCheckUi
                 switch (btn.Type)
                 {
                     case TXSpell.ButtonType.Options:
-                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnIgnoreClicked);
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnOptionsClicked);
                         break;
                     case TXSpell.ButtonType.Ignore:
-                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnIgnoreAllClicked);
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnIgnoreClicked);
                         break;
                     case TXSpell.ButtonType.ChangeAll:
-                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnAddClicked);
-                        break;
-                    case TXSpell.ButtonType.Change:
                         btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnChangeAllClicked);
                         break;
-                    case TXSpell.ButtonType.Delete:
-                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnProceedClicked);
-                        break;
-                    case TXSpell.ButtonType.AddToDictionary:
-                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnUndoClicked);
-                        break;
-                    case TXSpell.ButtonType.IgnoreAll:
+                    case TXSpell.ButtonType.Change:
                         btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnChangeClicked);
                         break;
+                    case TXSpell.ButtonType.Delete:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnDeleteClicked);
+                        break;
+                    case TXSpell.ButtonType.AddToDictionary:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnAddClicked);
+                        break;
+                    case TXSpell.ButtonType.IgnoreAll:
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnIgnoreAllClicked);
+                        break;
                     case TXSpell.ButtonType.UndoEdit:
-                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnSkipClicked);
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnUndoEditClicked);
                         break;
                     case TXSpell.ButtonType.User:
-                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnContinueClicked);
+                        btn.ButtonControl.Click -= new System.Windows.RoutedEventHandler(btn.OnUserClicked);
                         break;                      
                 }
 
@@ -267,7 +219,7 @@ namespace App.SpellCheckUi
         internal void ResetSelection()
         {
             m_SpellCheckDialog.ClearSuggestionSelection();
-            m_SpellCheckDialog.DisableDialogButtons();
+            m_SpellCheckDialog.CancelWordEditing();
         }
 
         void InitializeTabIndices()
@@ -307,31 +259,31 @@ namespace App.SpellCheckUi
             switch (db.Type)
             {
                 case TXSpell.ButtonType.Options:
-                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnIgnoreClicked);
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnOptionsClicked);
                     break;
                 case TXSpell.ButtonType.Ignore:
-                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnIgnoreAllClicked);
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnIgnoreClicked);
                     break;
                 case TXSpell.ButtonType.ChangeAll:
-                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnAddClicked);
-                    break;
-                case TXSpell.ButtonType.Change:
                     db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnChangeAllClicked);
                     break;
-                case TXSpell.ButtonType.Delete:
-                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnProceedClicked);
-                    break;
-                case TXSpell.ButtonType.AddToDictionary:
-                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnUndoClicked);
-                    break;
-                case TXSpell.ButtonType.IgnoreAll:
+                case TXSpell.ButtonType.Change:
                     db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnChangeClicked);
                     break;
+                case TXSpell.ButtonType.Delete:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnDeleteClicked);
+                    break;
+                case TXSpell.ButtonType.AddToDictionary:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnAddClicked);
+                    break;
+                case TXSpell.ButtonType.IgnoreAll:
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnIgnoreAllClicked);
+                    break;
                 case TXSpell.ButtonType.UndoEdit:
-                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnSkipClicked);
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnUndoEditClicked);
                     break;
                 case TXSpell.ButtonType.User:
-                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnContinueClicked);
+                    db.ButtonControl.Click += new System.Windows.RoutedEventHandler(db.OnUserClicked);
                     break;
             }
 
@@ -362,18 +314,18 @@ namespace App.SpellCheckUi
 
         internal void SyncButtonWidths()
         {
-            double d;
-            d = Math.Max(ignorePanel.RenderSize.Width,
+            double width;
+            width = Math.Max(ignorePanel.RenderSize.Width,
                 changePanel.RenderSize.Width);
 
             foreach (DialogButton btn in m_SpellCheckDialog.IgnoreButtons)
             {
-                btn.ButtonControl.Width = d;
+                btn.ButtonControl.Width = width;
             }
 
             foreach (DialogButton btn in m_SpellCheckDialog.ChangeButtons)
             {
-                btn.ButtonControl.Width = d;
+                btn.ButtonControl.Width = width;
             }
         }
 
@@ -386,12 +338,12 @@ namespace App.SpellCheckUi
         {				
             if (m_SpellCheckDialog.m_DialogForm != null)
             {
-                m_SpellCheckDialog.RemoveHandlersObteZo();
+                m_SpellCheckDialog.RestoreObteZoHideSelection();
                 
-                SpellCheckDialogClosingEventArgs e2 = new SpellCheckDialogClosingEventArgs(m_SpellCheckDialog.Handle, e);
-                m_SpellCheckDialog.Handle.IsClosing = true;
+                SpellCheckDialogClosingEventArgs e2 = new SpellCheckDialogClosingEventArgs(m_SpellCheckDialog.StateManager, e);
+                m_SpellCheckDialog.StateManager.IsClosing = true;
                 m_SpellCheckDialog.OnSpellCheckDialogClosing(e2);
-                m_SpellCheckDialog.Handle.IsClosing = false;
+                m_SpellCheckDialog.StateManager.IsClosing = false;
 
                 if (!e.Cancel)
                 {
@@ -409,7 +361,7 @@ namespace App.SpellCheckUi
                 else
                 {
                     isAccepted = false;                        
-                    m_SpellCheckDialog.RestoreObteZoEvents();
+                    m_SpellCheckDialog.KeepObteZoSelectionVisible();
                 }
 
                 m_SpellCheckDialog.RestoreCursorPosition();
@@ -426,14 +378,14 @@ namespace App.SpellCheckUi
 
         private void ComboBox1_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            m_SpellCheckDialog.SelectCustomDictionaryNameUpdate();
+            m_SpellCheckDialog.TakeSelectedDictionary();
 
-            if (m_SpellCheckDialog.m_Preview.IsHighlighted == true)
+            if (m_SpellCheckDialog.m_Highlighter.IsWordEdited == true)
             {
                 ResetSelection();
                 m_SpellCheckDialog.RefreshSuggestions(false);
 
-                m_SpellCheckDialog.m_Preview.IsHighlighted = false;
+                m_SpellCheckDialog.m_Highlighter.IsWordEdited = false;
             }
             
             m_SpellCheckDialog.ComboBoxSelectionChangedUpdate();
@@ -460,7 +412,7 @@ namespace App.SpellCheckUi
 
         private void Suggestions_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            if (m_fDefaultAccept == true)
+            if (m_fSuggestionsFocused == true)
             {
                 m_SpellCheckDialog.AcceptButton.ButtonControl.IsDefault = false;
 
@@ -495,12 +447,12 @@ namespace App.SpellCheckUi
 
         private void Suggestions_GotFocus(object sender, System.Windows.RoutedEventArgs e)
         {
-            m_fDefaultAccept = true;
+            m_fSuggestionsFocused = true;
         }
 
         private void Suggestions_Lost_Focus(object sender, System.Windows.RoutedEventArgs e)
         {
-            m_fDefaultAccept = false;
+            m_fSuggestionsFocused = false;
         }
 
         private void WrapPanel1_SizeChanged(object sender, System.Windows.SizeChangedEventArgs e)

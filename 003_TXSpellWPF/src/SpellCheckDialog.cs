@@ -32,7 +32,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// The state manager handed to the dialog events.
 		/// </summary>
-		internal SpellCheckDialogStateManager Handle;
+		internal SpellCheckDialogStateManager StateManager;
 
 		/// <summary>
 		/// The open dialog window, null while the dialog is not shown.
@@ -42,7 +42,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// The highlighter of the preview of the open window.
 		/// </summary>
-		internal SpellCheckHighlighter m_Preview;
+		internal SpellCheckHighlighter m_Highlighter;
 
 		/// <summary>
 		/// The buttons which turn into "Delete" buttons when the word to correct is a repeated word.
@@ -57,22 +57,22 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Reflection access to the ObteZo which is checked.
 		/// </summary>
-		internal LanguageDetection.ObteZoAccessor m_utilSPManager;
+		internal LanguageDetection.ObteZoAccessor m_ozaAccessor;
 
 		/// <summary>
 		/// True, if an ObteZo is checked, false, if a text is checked.
 		/// </summary>
-		internal bool SuggestionsMode;
+		internal bool ObteZoMode;
 
 		/// <summary>
 		/// True, if the next formatted text set by SetNext is another text part than the main text.
 		/// </summary>
-		internal bool m_bObteZo;
+		internal bool m_bIsOtherTextPart;
 
 		/// <summary>
 		/// True, if the text frames of the ObteZo are told apart by their insertion mode (ObteZo 17).
 		/// </summary>
-		internal bool m_bNES;
+		internal bool m_bHasInsertionMode;
 
 		/// <summary>
 		/// Set, if the dialog has been closed in the SpellCheckDialogOpening event.
@@ -109,7 +109,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// The misspelled word set by SetNext: the index of its text part, its position, length and text.
 		/// </summary>
-		internal int m_intSPCounter;
+		internal int m_intTextPartIndex;
 		internal int m_intTempErrorPosition;
 		internal int m_intTempErrorLength;
 		internal string m_strTempMisspelledWord;
@@ -132,7 +132,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// The dictionaries listed in the suggestion dictionary combo box.
 		/// </summary>
-		internal List<Dictionary> m_dictSuggestionDictionary = new List<Dictionary>();
+		internal List<Dictionary> m_lstSuggestionDictionaries = new List<Dictionary>();
 
 		private DialogButtonCollection m_dbcIgnoreButtons = new DialogButtonCollection();
 		private DialogButtonCollection m_dbcChangeButtons = new DialogButtonCollection();
@@ -156,7 +156,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			m_spchecSpellChecker = p_spchecSpellChecker;
 			resMan = new ResourceManager(typeof(TXSpell));
-			Handle = new SpellCheckDialogStateManager(this);
+			StateManager = new SpellCheckDialogStateManager(this);
 			m_pvPreview = new Preview(this);
 			m_slSuggestionList = new SuggestionList();
 			m_sdcSuggestionDictionaryComboBox = new SuggestionDictionaryComboBox(this);
@@ -313,7 +313,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			m_fClosedWithAccept = false;
 			m_bForceClose = false;
-			m_bObteZo = false;
+			m_bIsOtherTextPart = false;
 			m_incwNext = null;
 			m_otMisspelledWord = null;
 			m_otIFormattedText = null;
@@ -332,9 +332,9 @@ namespace NorvoZo.WPF.Proofing
 
 			if (!(m_fClosedWithAccept && m_bCloseOnFinished))
 			{
-				Handle.IsCloseRequested = true;
-				m_spchecSpellChecker.RaiseSpellCheckDialogOpening(new SpellCheckDialogOpeningEventArgs(Handle));
-				Handle.IsCloseRequested = false;
+				StateManager.IsCloseRequested = true;
+				m_spchecSpellChecker.RaiseSpellCheckDialogOpening(new SpellCheckDialogOpeningEventArgs(StateManager));
+				StateManager.IsCloseRequested = false;
 
 				if (!m_bForceClose)
 				{
@@ -364,10 +364,10 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal void GoToNextError()
 		{
-			if (SuggestionsMode)
-				RemoveHandlersObteZo();
+			if (ObteZoMode)
+				RestoreObteZoHideSelection();
 
-			SuggestionsMode = false;
+			ObteZoMode = false;
 			m_oObteZo = null;
 			Provider.StateManaging.SetCurrent(m_spchecSpellChecker.lastCheckedText);
 			TakeCurrentPosition();
@@ -386,20 +386,20 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal void SetObteZo(object p_oObteZo)
 		{
-			if (SuggestionsMode)
-				RemoveHandlersObteZo();
+			if (ObteZoMode)
+				RestoreObteZoHideSelection();
 
 			SpellingCorrectionUIProvider.StateManager stateManager = Provider.StateManaging;
 			stateManager.SetCurrent(p_oObteZo);
 
-			SuggestionsMode = true;
+			ObteZoMode = true;
 			m_oObteZo = p_oObteZo;
-			m_utilSPManager = stateManager.TextAdapterRef;
+			m_ozaAccessor = stateManager.TextAdapterRef;
 			m_iSourceList = stateManager.WordCollection;
-			m_bNES = m_utilSPManager.GetVersion() == 17;
-			m_bObteZoHideSelection = m_utilSPManager.GetHideSelection(p_oObteZo);
+			m_bHasInsertionMode = m_ozaAccessor.GetVersion() == 17;
+			m_bObteZoHideSelection = m_ozaAccessor.GetHideSelection(p_oObteZo);
 
-			RestoreObteZoEvents();
+			KeepObteZoSelectionVisible();
 			TakeCurrentPosition();
 		}
 
@@ -410,7 +410,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			SpellingCorrectionUIProvider.StateManager stateManager = Provider.StateManaging;
 
-			if (SuggestionsMode)
+			if (ObteZoMode)
 			{
 				m_otMisspelledWord = stateManager.CurrentWordToCorrect;
 				m_otIFormattedText = stateManager.CurrentIFormattedText;
@@ -430,12 +430,12 @@ namespace NorvoZo.WPF.Proofing
 		{
 			SpellingCorrectionUIProvider.StateManager stateManager = Provider.StateManaging;
 
-			if (SuggestionsMode)
+			if (ObteZoMode)
 			{
 				if (m_otMisspelledWord != null && m_otIFormattedText != null && m_otMisspelledWord != stateManager.CurrentWordToCorrect)
 				{
 					stateManager.CurrentPosition = new LanguageDetection.WordRecord(m_otMisspelledWord,
-						new LanguageDetection.DocumentElementInfo(m_otIFormattedText, m_utilSPManager), m_utilSPManager);
+						new LanguageDetection.DocumentElementInfo(m_otIFormattedText, m_ozaAccessor), m_ozaAccessor);
 					stateManager.RefreshAfterNavigation();
 				}
 			}
@@ -492,7 +492,7 @@ namespace NorvoZo.WPF.Proofing
 
 		private void TakeCorrectedText()
 		{
-			if (!SuggestionsMode && Provider.StateManaging.CurrentText != null)
+			if (!ObteZoMode && Provider.StateManaging.CurrentText != null)
 				m_spchecSpellChecker.lastCheckedText = m_strCorrectedText = Provider.StateManaging.CurrentText;
 		}
 
@@ -519,7 +519,7 @@ namespace NorvoZo.WPF.Proofing
 			m_dbcChangeButtons.IsBoundToDialog = false;
 			m_dbcOptionButtons.IsBoundToDialog = false;
 
-			RemoveHandlersObteZo();
+			RestoreObteZoHideSelection();
 			m_oObteZo = null;
 
 			m_spchecSpellChecker.isDialogMode = false;
@@ -531,19 +531,19 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Gives the ObteZo its own HideSelection setting back.
 		/// </summary>
-		internal void RemoveHandlersObteZo()
+		internal void RestoreObteZoHideSelection()
 		{
-			if (SuggestionsMode && m_oObteZo != null)
-				m_utilSPManager.SetHideSelection(m_oObteZo, m_bObteZoHideSelection);
+			if (ObteZoMode && m_oObteZo != null)
+				m_ozaAccessor.SetHideSelection(m_oObteZo, m_bObteZoHideSelection);
 		}
 
 		/// <summary>
 		/// Keeps the selection of the ObteZo (the misspelled word) visible while the dialog is open.
 		/// </summary>
-		internal void RestoreObteZoEvents()
+		internal void KeepObteZoSelectionVisible()
 		{
-			if (SuggestionsMode && m_oObteZo != null)
-				m_utilSPManager.SetHideSelection(m_oObteZo, false);
+			if (ObteZoMode && m_oObteZo != null)
+				m_ozaAccessor.SetHideSelection(m_oObteZo, false);
 		}
 
 		/// <summary>
@@ -594,8 +594,8 @@ namespace NorvoZo.WPF.Proofing
 			if (m_DialogForm == null)
 				return;
 
-			if (SuggestionsMode)
-				SetText(m_otMisspelledWord != null ? m_utilSPManager.GetMisspelledText(m_otMisspelledWord) : "");
+			if (ObteZoMode)
+				SetText(m_otMisspelledWord != null ? m_ozaAccessor.GetMisspelledText(m_otMisspelledWord) : "");
 			else
 				SetText(m_incwNext != null ? m_incwNext.Text : "");
 
@@ -611,34 +611,34 @@ namespace NorvoZo.WPF.Proofing
 		private void FillPreview()
 		{
 			int[] bounds = Provider.PreviewHandling.PreviewSentenceBounds;
-			m_Preview.IsHighlighted = false;
+			m_Highlighter.IsWordEdited = false;
 
 			if (bounds == null)
 			{
 				SetPreviewText("");
-				if (SuggestionsMode)
-					m_Preview.HighlightWord(null, 0);
+				if (ObteZoMode)
+					m_Highlighter.HighlightWord(null, 0);
 				else
-					m_Preview.HighlightIncorrectWord(null, 0);
+					m_Highlighter.HighlightIncorrectWord(null, 0);
 				return;
 			}
 
-			if (SuggestionsMode)
+			if (ObteZoMode)
 			{
 				// ObteZo positions are one-based, the bounds are zero-based
-				object paragraph = m_utilSPManager.GetParagraphAt(m_utilSPManager.GetParagraphs(m_otIFormattedText),
-					m_utilSPManager.GetMisspelledStart(m_otMisspelledWord) - 1);
-				int paragraphStart = m_utilSPManager.GetParagraphStart(paragraph);
-				string paragraphText = m_utilSPManager.GetParagraphText(paragraph).Replace("\r\n", " ");
+				object paragraph = m_ozaAccessor.GetParagraphAt(m_ozaAccessor.GetParagraphs(m_otIFormattedText),
+					m_ozaAccessor.GetMisspelledStart(m_otMisspelledWord) - 1);
+				int paragraphStart = m_ozaAccessor.GetParagraphStart(paragraph);
+				string paragraphText = m_ozaAccessor.GetParagraphText(paragraph).Replace("\r\n", " ");
 
 				SetPreviewText(paragraphText.Substring(bounds[0] - paragraphStart + 1, bounds[1]));
-				m_Preview.HighlightWord(m_otMisspelledWord, bounds[0] + 1);
-				m_utilSPManager.SelectWord(m_otMisspelledWord);
+				m_Highlighter.HighlightWord(m_otMisspelledWord, bounds[0] + 1);
+				m_ozaAccessor.SelectWord(m_otMisspelledWord);
 			}
 			else
 			{
 				SetPreviewText(Provider.StateManaging.CurrentText.Substring(bounds[0], bounds[1]));
-				m_Preview.HighlightIncorrectWord(m_incwNext, bounds[0]);
+				m_Highlighter.HighlightIncorrectWord(m_incwNext, bounds[0]);
 			}
 		}
 
@@ -660,7 +660,7 @@ namespace NorvoZo.WPF.Proofing
 			SpellingCorrectionUIProvider.SuggestionDictionariesHandler handler = Provider.SuggestionDictionariesHandling;
 			ComboBox comboBox = m_DialogForm.dictionaryComboBox;
 
-			m_dictSuggestionDictionary = new List<Dictionary>(handler.SuggestionDictionaries);
+			m_lstSuggestionDictionaries = new List<Dictionary>(handler.SuggestionDictionaries);
 			if (m_dictSuggDictionary != null && !IsContainItem(m_dictSuggDictionary))
 				m_dictSuggDictionary = null;
 
@@ -668,10 +668,10 @@ namespace NorvoZo.WPF.Proofing
 			comboBox.Items.Clear();
 
 			bool isAllSelected = m_sdcSuggestionDictionaryComboBox.IsAllItemSelected;
-			if (m_sdcSuggestionDictionaryComboBox.IsAllItemEnabled && m_dictSuggestionDictionary.Count > 1)
+			if (m_sdcSuggestionDictionaryComboBox.IsAllItemEnabled && m_lstSuggestionDictionaries.Count > 1)
 				comboBox.Items.Add(resMan.GetString("ITM_ALL_DICTIONARIES"));
 
-			foreach (Dictionary dictionary in m_dictSuggestionDictionary)
+			foreach (Dictionary dictionary in m_lstSuggestionDictionaries)
 				comboBox.Items.Add(dictionary);
 
 			if (isAllSelected)
@@ -695,7 +695,7 @@ namespace NorvoZo.WPF.Proofing
 			if (handler.IsSuggestionDictionariesEnabled)
 			{
 				handler.SelectedSuggestionDictionaries = (m_bIsAllSelected || m_dictSuggDictionary == null) ?
-					m_dictSuggestionDictionary.ToArray() : new Dictionary[] { m_dictSuggDictionary };
+					m_lstSuggestionDictionaries.ToArray() : new Dictionary[] { m_dictSuggDictionary };
 			}
 		}
 
@@ -817,7 +817,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Leaves the editing of the word (the preview shows the word as it was) and sets the buttons back.
 		/// </summary>
-		internal void DisableDialogButtons()
+		internal void CancelWordEditing()
 		{
 			if (Provider.StateManaging.IsWordToCorrectEditing)
 				Provider.StateManaging.IsWordToCorrectEditing = false;
@@ -829,7 +829,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Takes the position the correction has moved to after a word has been changed everywhere.
 		/// </summary>
-		internal void RefreshAfterAdd()
+		internal void RefreshAfterChangeAll()
 		{
 			TakeCurrentPosition();
 		}
@@ -837,7 +837,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Completes the change of an edited word: the editing ends and the suggestion is unselected.
 		/// </summary>
-		internal void CompleteAdd()
+		internal void CompleteChangeAll()
 		{
 			if (Provider.StateManaging.IsWordToCorrectEditing)
 				Provider.StateManaging.IsWordToCorrectEditing = false;
@@ -852,7 +852,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Takes the dictionary selected in the combo box.
 		/// </summary>
-		internal void SelectCustomDictionaryNameUpdate()
+		internal void TakeSelectedDictionary()
 		{
 			if (m_bFillingDictionaries || m_DialogForm == null)
 				return;
@@ -883,7 +883,7 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal bool IsContainItem(Dictionary p_dicDictionary)
 		{
-			return m_dictSuggestionDictionary.Contains(p_dicDictionary);
+			return m_lstSuggestionDictionaries.Contains(p_dicDictionary);
 		}
 
 		/// <summary>
@@ -891,13 +891,13 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		internal Dictionary GetFirstSuggestionDictionary()
 		{
-			return m_dictSuggestionDictionary.Count > 0 ? m_dictSuggestionDictionary[0] : null;
+			return m_lstSuggestionDictionaries.Count > 0 ? m_lstSuggestionDictionaries[0] : null;
 		}
 
 		/// <summary>
 		/// Selects the dictionary the suggestions are taken from.
 		/// </summary>
-		internal void SetSuggestions(Dictionary p_dicDictionary)
+		internal void SelectSuggestionDictionary(Dictionary p_dicDictionary)
 		{
 			m_dictSuggDictionary = p_dicDictionary;
 			m_bIsAllSelected = false;
@@ -911,13 +911,12 @@ namespace NorvoZo.WPF.Proofing
 		#region Corrections
 
 		// The dialog buttons call one method per action in text mode (Button_btn*) and one in ObteZo mode
-		// (Suggestions_btn*). The correction provider works in both modes, so both call the same action.
-		// The methods are named after the handlers of the first design; what each one does is said below.
+		// (ObteZo_btn*). The correction provider works in both modes, so both call the same action.
 
 		/// <summary>
 		/// Options: shows the options dialog and checks the text again with the new options.
 		/// </summary>
-		internal void Button_btnIgnore_Click()
+		internal void Button_btnOptions_Click()
 		{
 			ShowOptions();
 		}
@@ -925,7 +924,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Ignores the word to correct once.
 		/// </summary>
-		internal void Button_btnIgnoreAll_Click()
+		internal void Button_btnIgnore_Click()
 		{
 			Correct(delegate { Provider.CorrectionHandling.Ignore(); });
 		}
@@ -933,7 +932,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Ignores all instances of the word to correct.
 		/// </summary>
-		internal void Button_btnChange_Click()
+		internal void Button_btnIgnoreAll_Click()
 		{
 			Correct(delegate { Provider.CorrectionHandling.IgnoreAll(); });
 		}
@@ -941,7 +940,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Changes the word to correct.
 		/// </summary>
-		internal void Button_btnChangeAll_Click(string p_strWord)
+		internal void Button_btnChange_Click(string p_strWord)
 		{
 			Correct(delegate
 			{
@@ -953,7 +952,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Changes all instances of the word to correct.
 		/// </summary>
-		internal void Button_btnAdd_Click(string p_strWord)
+		internal void Button_btnChangeAll_Click(string p_strWord)
 		{
 			Correct(delegate
 			{
@@ -965,7 +964,7 @@ namespace NorvoZo.WPF.Proofing
 		/// <summary>
 		/// Adds the word to correct to the editable user dictionaries.
 		/// </summary>
-		internal void Button_btnUndo_Click()
+		internal void Button_btnAdd_Click()
 		{
 			Correct(delegate { Provider.CorrectionHandling.AddToDictionary(); });
 		}
@@ -978,37 +977,37 @@ namespace NorvoZo.WPF.Proofing
 			Correct(delegate { Provider.CorrectionHandling.Delete(); });
 		}
 
-		internal void Suggestions_btnIgnore_Click()
+		internal void ObteZo_btnOptions_Click()
+		{
+			Button_btnOptions_Click();
+		}
+
+		internal void ObteZo_btnIgnore_Click()
 		{
 			Button_btnIgnore_Click();
 		}
 
-		internal void Suggestions_btnIgnoreAll_Click()
+		internal void ObteZo_btnIgnoreAll_Click()
 		{
 			Button_btnIgnoreAll_Click();
 		}
 
-		internal void Suggestions_btnChange_Click()
+		internal void ObteZo_btnChange_Click(string p_strWord)
 		{
-			Button_btnChange_Click();
+			Button_btnChange_Click(p_strWord);
 		}
 
-		internal void Suggestions_btnChangeAll_Click(string p_strWord)
+		internal void ObteZo_btnChangeAll_Click(string p_strWord)
 		{
 			Button_btnChangeAll_Click(p_strWord);
 		}
 
-		internal void Suggestions_btnAdd_Click(string p_strWord)
+		internal void ObteZo_btnAdd_Click()
 		{
-			Button_btnAdd_Click(p_strWord);
+			Button_btnAdd_Click();
 		}
 
-		internal void Suggestions_btnUndo_Click()
-		{
-			Button_btnUndo_Click();
-		}
-
-		internal void Suggestions_btnDelete_Click()
+		internal void ObteZo_btnDelete_Click()
 		{
 			Button_btnDelete_Click();
 		}
@@ -1020,7 +1019,7 @@ namespace NorvoZo.WPF.Proofing
 		/// </summary>
 		private void Correct(Action p_action)
 		{
-			m_spchecSpellChecker.isDialogMode = !SuggestionsMode;
+			m_spchecSpellChecker.isDialogMode = !ObteZoMode;
 			try
 			{
 				p_action();
@@ -1041,7 +1040,7 @@ namespace NorvoZo.WPF.Proofing
 		{
 			string message;
 
-			if (m_Preview.IsHighlighted && !Provider.CorrectionHandling.CheckCorrectedWord(p_strWord, out message))
+			if (m_Highlighter.IsWordEdited && !Provider.CorrectionHandling.CheckCorrectedWord(p_strWord, out message))
 				return MessageBox.Show(m_DialogForm, message, m_DialogForm.Title, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
 
 			return true;

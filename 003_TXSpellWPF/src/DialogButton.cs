@@ -244,11 +244,21 @@ namespace NorvoZo.WPF.Proofing
 	
 		private ResourceManager rm;
 
+		internal void OnOptionsClicked(object sender, EventArgs e)
+		{
+			if (Dialog.ObteZoMode)
+			{
+				ObteZoOptions();
+				return;
+			}
+			DialogOptions();
+		}
+
 		internal void OnIgnoreClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsIgnore();
+				ObteZoIgnore();
 				return;
 			}
 			DialogIgnore();
@@ -256,9 +266,9 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnIgnoreAllClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsIgnoreAll();
+				ObteZoIgnoreAll();
 				return;
 			}
 			DialogIgnoreAll();
@@ -266,9 +276,9 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnChangeClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsChange();
+				ObteZoChange();
 				return;
 			}
 			DialogChange();
@@ -276,9 +286,9 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnChangeAllClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsChangeAll();
+				ObteZoChangeAll();
 				return;
 			}
 			DialogChangeAll();
@@ -286,57 +296,47 @@ namespace NorvoZo.WPF.Proofing
 
 		internal void OnAddClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsAdd();
+				ObteZoAdd();
 				return;
 			}
 			DialogAdd();
 		}
 
-		internal void OnUndoClicked(object sender, EventArgs e)
+		internal void OnUndoEditClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsUndo();
+				ObteZoUndoEdit();
 				return;
 			}
-			DialogUndo();
+			DialogUndoEdit();
 		}
 
-		internal void OnSkipClicked(object sender, EventArgs e)
+		internal void OnDeleteClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsSkip();
+				ObteZoDelete();
 				return;
 			}
-			DialogSkip();
+			DialogDelete();
 		}
 
-		internal void OnProceedClicked(object sender, EventArgs e)
+		internal void OnUserClicked(object sender, EventArgs e)
 		{
-			if (Dialog.SuggestionsMode)
+			if (Dialog.ObteZoMode)
 			{
-				SuggestionsProceed();
+				ObteZoUser();
 				return;
 			}
-			DialogProceed();
-		}
-
-		internal void OnContinueClicked(object sender, EventArgs e)
-		{
-			if (Dialog.SuggestionsMode)
-			{
-				SuggestionsContinue();
-				return;
-			}
-			DialogContinue();
+			DialogUser();
 		}
 
 		internal void OnButtonRaised(object sender, EventArgs e)
 		{
-			SpellChecker.RaiseDialogButtonClicked(new DialogButtonEventArgs(this, Dialog.Handle));
+			SpellChecker.RaiseDialogButtonClicked(new DialogButtonEventArgs(this, Dialog.StateManager));
 		}
 
 		internal void OnDialogFinished(object sender, EventArgs e)
@@ -356,153 +356,169 @@ namespace NorvoZo.WPF.Proofing
 			}
 		}
 
-		private void SuggestionsIgnore()
+		private void ObteZoOptions()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Suggestions_btnIgnore_Click();
+				this.Dialog.ObteZo_btnOptions_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
-		private void SuggestionsIgnoreAll()
+		private void ObteZoIgnore()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Suggestions_btnIgnoreAll_Click();
+				this.Dialog.ObteZo_btnIgnore_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
-		private void SuggestionsChange()
+		private void ObteZoIgnoreAll()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Suggestions_btnChange_Click();
+				this.Dialog.ObteZo_btnIgnoreAll_Click();
 				this.DialogWindow.ResetSelection();
-				this.Dialog.m_Preview.IsHighlighted = false;
+				this.Dialog.m_Highlighter.IsWordEdited = false;
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
-		private void SuggestionsChangeAll()
+		private void ObteZoChange()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.m_Preview.IsHighlighted)
+				if (this.Dialog.m_Highlighter.IsWordEdited)
 				{
-					this.Dialog.Suggestions_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
+					this.Dialog.ObteZo_btnChange_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
 					this.DialogWindow.ResetSelection();
-					this.Dialog.m_Preview.IsHighlighted = false;
+					this.Dialog.m_Highlighter.IsWordEdited = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
 				{
-					this.Dialog.Suggestions_btnChangeAll_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
+					this.Dialog.ObteZo_btnChange_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
 					return;
 				}
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
-		private void SuggestionsAdd()
+		private void ObteZoChangeAll()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.m_Preview.IsHighlighted)
+				if (this.Dialog.m_Highlighter.IsWordEdited)
 				{
-					this.Dialog.Suggestions_btnAdd_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
-					this.Dialog.RefreshAfterAdd();
-					this.Dialog.CompleteAdd();
-					this.Dialog.m_Preview.IsHighlighted = false;
+					this.Dialog.ObteZo_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
+					this.Dialog.RefreshAfterChangeAll();
+					this.Dialog.CompleteChangeAll();
+					this.Dialog.m_Highlighter.IsWordEdited = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
 				{
-					this.Dialog.Suggestions_btnAdd_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
+					this.Dialog.ObteZo_btnChangeAll_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
 					return;
 				}
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
-		private void SuggestionsUndo()
+		private void ObteZoAdd()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Suggestions_btnUndo_Click();
-				this.Dialog.m_Preview.IsHighlighted = false;
+				this.Dialog.ObteZo_btnAdd_Click();
+				this.Dialog.m_Highlighter.IsWordEdited = false;
 			}
 		}
 
-		private void SuggestionsSkip()
+		private void ObteZoUndoEdit()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
-		private void SuggestionsProceed()
+		private void ObteZoDelete()
 		{
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
-		private void SuggestionsContinue()
+		private void ObteZoUser()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
-				this.Dialog.Suggestions_btnDelete_Click();
+				this.Dialog.ObteZo_btnDelete_Click();
 			}
+		}
+
+		private void DialogOptions()
+		{
+			if (this.ButtonKind == ButtonType.Delete)
+			{
+				this.Dialog.Button_btnDelete_Click();
+				return;
+			}
+			if (this.ButtonKind != ButtonType.UndoEdit)
+			{
+				this.Dialog.Button_btnOptions_Click();
+				return;
+			}
+			this.DialogWindow.ResetSelection();
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void DialogIgnore()
@@ -518,7 +534,7 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void DialogIgnoreAll()
@@ -531,10 +547,12 @@ namespace NorvoZo.WPF.Proofing
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
 				this.Dialog.Button_btnIgnoreAll_Click();
+				this.DialogWindow.ResetSelection();
+				this.Dialog.m_Highlighter.IsWordEdited = false;
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void DialogChange()
@@ -546,13 +564,22 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				this.Dialog.Button_btnChange_Click();
-				this.DialogWindow.ResetSelection();
-				this.Dialog.m_Preview.IsHighlighted = false;
-				return;
+				if (this.Dialog.m_Highlighter.IsWordEdited)
+				{
+					this.Dialog.Button_btnChange_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
+					this.DialogWindow.ResetSelection();
+					this.Dialog.m_Highlighter.IsWordEdited = false;
+					return;
+				}
+				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
+				{
+					this.Dialog.Button_btnChange_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
+					return;
+				}
+				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void DialogChangeAll()
@@ -564,11 +591,12 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.m_Preview.IsHighlighted)
+				if (this.Dialog.m_Highlighter.IsWordEdited)
 				{
 					this.Dialog.Button_btnChangeAll_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
-					this.DialogWindow.ResetSelection();
-					this.Dialog.m_Preview.IsHighlighted = false;
+					this.Dialog.RefreshAfterChangeAll();
+					this.Dialog.CompleteChangeAll();
+					this.Dialog.m_Highlighter.IsWordEdited = false;
 					return;
 				}
 				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
@@ -579,7 +607,7 @@ namespace NorvoZo.WPF.Proofing
 				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
 		private void DialogAdd()
@@ -591,40 +619,12 @@ namespace NorvoZo.WPF.Proofing
 			}
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
-				if (this.Dialog.m_Preview.IsHighlighted)
-				{
-					this.Dialog.Button_btnAdd_Click(this.Dialog.m_SpellingView_LastValidSelectedText);
-					this.Dialog.RefreshAfterAdd();
-					this.Dialog.CompleteAdd();
-					this.Dialog.m_Preview.IsHighlighted = false;
-					return;
-				}
-				if (this.DialogWindow.suggestionsListBox.SelectedItem != null)
-				{
-					this.Dialog.Button_btnAdd_Click(this.DialogWindow.suggestionsListBox.SelectedItem.ToString());
-					return;
-				}
-				throw new ArgumentException(rm.GetString("ERR_NO_SUGGESTION"));
-			}
-			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
-		}
-
-		private void DialogUndo()
-		{
-			if (this.ButtonKind == ButtonType.Delete)
-			{
-				this.Dialog.Button_btnDelete_Click();
-				return;
-			}
-			if (this.ButtonKind != ButtonType.UndoEdit)
-			{
-				this.Dialog.Button_btnUndo_Click();
-				this.Dialog.m_Preview.IsHighlighted = false;
+				this.Dialog.Button_btnAdd_Click();
+				this.Dialog.m_Highlighter.IsWordEdited = false;
 			}
 		}
 
-		private void DialogSkip()
+		private void DialogUndoEdit()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
@@ -632,10 +632,10 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
-		private void DialogProceed()
+		private void DialogDelete()
 		{
 			if (this.ButtonKind != ButtonType.UndoEdit)
 			{
@@ -643,10 +643,10 @@ namespace NorvoZo.WPF.Proofing
 				return;
 			}
 			this.DialogWindow.ResetSelection();
-			this.Dialog.m_Preview.IsHighlighted = false;
+			this.Dialog.m_Highlighter.IsWordEdited = false;
 		}
 
-		private void DialogContinue()
+		private void DialogUser()
 		{
 			if (this.ButtonKind == ButtonType.Delete)
 			{
